@@ -1,0 +1,84 @@
+namespace TalnoNor.Tests
+{
+    using System;
+    using System.Net.NetworkInformation;
+    using System.Threading;
+
+    /// <summary>
+    /// Simulates ping replies from a PingDataWatcher list indexed by TTL, with random delays.
+    /// </summary>
+    public class PingTest : IPingTest
+    {
+        private System.Random rd;
+
+        /// <summary>
+        /// Shared across instances; the first constructor creates it and later ones reuse it.
+        /// </summary>
+        public static PingDataWatcher PingData
+        {
+            get;
+            set;
+        }
+
+        public PingTest()
+        {
+            if (PingData == null)
+            {
+                PingData = new PingDataWatcher();
+            }            
+            rd = new Random();
+        }
+        
+        public PingReplyTest Send(string ip, int timeOut, byte[] bytes, PingOptions dest_opt, int request = 0)
+        {
+            PingReplyTest r = new PingReplyTest {Status = IPStatus.TimedOut, Address = null};
+            try
+            {                
+                // The list is indexed directly by TTL, so entry 0 is never reached by a TTL of 1
+                // and TTLs past the end return a timeout with no delay.
+                if (PingData != null && PingData.PingDataList != null && PingData.PingDataList.Count > dest_opt.Ttl)
+                {
+                    PingData dd = PingData.PingDataList[dest_opt.Ttl];
+                    // Random.Next excludes the upper bound, so the delay falls in [pingStart,
+                    // pingFinish); pingStart greater than pingFinish throws and is swallowed.
+                    var delay = rd.Next(dd.pingStart, dd.pingFinish);
+                    // "nr" marks a hop that never replies; a delay above timeOut is also reported
+                    // as a timeout but still slept.
+                    if (delay > timeOut || dd.Address == "nr")
+                    {
+                        r.Address = null;
+                        r.Status = IPStatus.TimedOut;
+                    }
+                    else if (dd.Address.Contains("unreach"))
+                    {
+                        // An address tagged "unreach" has the marker stripped and is reported as
+                        // network unreachable.
+                        r.Address = dd.Address.Replace("unreach", string.Empty);
+                        r.Status = IPStatus.DestinationNetworkUnreachable;
+                    }
+                    else
+                    {
+                        // Only the hop whose address equals the target counts as success; earlier
+                        // hops report TtlExpired as in a traceroute.
+                        if (dd.Address == ip)
+                        {
+                            r.Status = IPStatus.Success;
+                        }
+                        else
+                        {
+                            r.Status = IPStatus.TtlExpired;
+                        }
+                        r.Address = dd.Address;
+                    }
+
+                    Thread.Sleep(delay);
+                }                                 
+            }
+            catch (Exception)
+            {      
+            }
+
+            return r;
+        }
+    }
+}
