@@ -3,7 +3,6 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using TalnoNor.UserData;
 using TalnoNor.Localization;
 
 namespace TalnoNor.Controls

@@ -19,7 +19,7 @@ namespace TalnoNor.Diagnostics
     using TalnoNor.Localization;
     using TalnoNor.Manager;
 
-    using GaldeVel.model.SystemConfig;
+    using WGDevTools.model.SystemConfig;
     #endregion
 
     public class DxDiagManager

@@ -14,7 +14,7 @@ using TalnoNor.Controls;
 using TalnoNor.Diagnostics;
 using TalnoNor.Localization;
 using TalnoNor.Model.Client;
-using GaldeVel.model;
+using WGDevTools.model;
 
 namespace TalnoNor.Manager
 {

@@ -45,7 +45,7 @@ namespace TalnoNor.Manager
         /// Opens a new modal window owned by OwnerWindow; only an explicit true dialog result
         /// counts as true.
         /// </summary>
-        public static bool ShowDialog(string message, InfoBlockIcon infoBlockIcon, ModalDialogButtons dialogButtons)
+        public static bool ShowDialog(string message, InfoBlockIcon infoBlockIcon, ModalDialogButtons dialogButtons = ModalDialogButtons.OK)
         {
             bool result = false;
             try
@@ -101,7 +101,7 @@ namespace TalnoNor.Manager
         /// Appends to the log, updates the view message, optionally shows an info dialog and
         /// records the exception; all errors are swallowed.
         /// </summary>
-        public static void LogAction(LogFile logFile, string actionString, bool showMessageBox, ViewParam view, bool writeToTalnonorLog = true, Exception except = null)
+        public static void LogAction(LogFile logFile, string actionString, bool showMessageBox = false, ViewParam viewClientCheckInfo = null, bool writeToTalnonorLog = true, Exception except = null, bool showMessageInUi = false)
         {
             try
             {
@@ -110,7 +110,7 @@ namespace TalnoNor.Manager
                     StringBuilder stringBuilder = new StringBuilder();
                     // A message containing "[" gets no timestamp prefix, and line breaks are
                     // flattened so each entry stays on one line.
-                    stringBuilder = stringBuilder.AppendLine((actionString.Contains("[") ? actionString : $"{DateTime.Now.ToUniversalTime().ToString()}: {actionString}").Replace("\n", " ").Replace(Environment.NewLine, " "));
+                    stringBuilder = stringBuilder.AppendLine((actionString.Contains("[") ? actionString : $"{DateTime.Now.ToUniversalTime().ToString()}: {actionString}").Replace(Environment.NewLine, " ").Replace("\n", " "));
                     logFile.TalnoNorLog += stringBuilder?.ToString();
                 }
                 // The first and last characters are dropped, assuming the message starts and ends
@@ -120,9 +120,9 @@ namespace TalnoNor.Manager
                     actionString = actionString.Remove(0, 1);
                     actionString = actionString.Remove(actionString.Length - 1, 1);
                 }
-                if (view != null)
+                if (viewClientCheckInfo != null)
                 {
-                    view.Message = actionString;
+                    viewClientCheckInfo.Message = actionString;
                 }
 
                 if (showMessageBox)
@@ -144,6 +144,11 @@ namespace TalnoNor.Manager
             }
         }
 
+        public static void LogAction(LogFile logFile, string actionString, bool showMessageBox, Exception except)
+        {
+            LogAction(logFile, actionString, showMessageBox, null, true, except);
+        }
+
         /// <summary>
         /// Unlike the other overload, this one does not catch exceptions, and its dialog goes
         /// through the shared Dialog with the given icon.
@@ -153,7 +158,7 @@ namespace TalnoNor.Manager
             if (writeToLog == WriteToLog.LogFile)
             {
                 StringBuilder stringBuilder = new StringBuilder();
-                stringBuilder = stringBuilder.AppendLine((actionString.Contains("[") ? actionString : $"{DateTime.Now.ToUniversalTime().ToString()}: {actionString}").Replace("\n", " ").Replace(Environment.NewLine, " "));
+                stringBuilder = stringBuilder.AppendLine((actionString.Contains("[") ? actionString : $"{DateTime.Now.ToUniversalTime().ToString()}: {actionString}").Replace(Environment.NewLine, " ").Replace("\n", " "));
                 logFile.TalnoNorLog += stringBuilder?.ToString();
             }
             if (actionString.Contains("[") && actionString.Contains("]"))

@@ -15,7 +15,7 @@ namespace TalnoNor.Manager
     /// files. Nearly every method swallows its exceptions and reports failure through its return
     /// value instead of throwing.
     /// </summary>
-    public class Serialize
+    public static class Serialize
     {
         /// <summary>
         /// Returns null when the text is not valid JSON for T or cannot be read. A null strData
@@ -107,7 +107,7 @@ namespace TalnoNor.Manager
         /// <summary>
         /// Returns null both for malformed XML and for XML whose root does not match T.
         /// </summary>
-        public static T DeserializeFromXmlString<T>(string xmlString) where T : class
+        public static T DeserializeFromXmlString<T>(this string xmlString) where T : class
         {
             T result;
             try

@@ -7,16 +7,12 @@ using System.Linq;
 using System.Text;
 using System.Threading;
 using System.Windows;
-using TalnoNor.Client.Model.Checker;
-using TalnoNor.Client.ViewModel;
 using TalnoNor.Extensions;
 using TalnoNor.Localization;
 using TalnoNor.Manager;
 using TalnoNor.Manager.GameUpdaters;
-using TalnoNor.Manager.ReportSender;
 using TalnoNor.Model;
 using TalnoNor.Model.Client;
-using WGDevTools.model.NetTestAgentModel;
 using WGDevTools.model.SystemConfig;
 
 namespace TalnoNor.Client.Model
@@ -339,7 +335,7 @@ namespace TalnoNor.Client.Model
                     string.Format(LocalizationManager.GetLocalizedString("Message_Searching_Net_Diag_In_Folder"), path));
                 if (Directory.Exists(path))
                 {
-                    var array = AppConfig.AppSettings.Properties.ReportExtentions
+                    var array = TalnoNor.Model.AppConfig.AppSettings.Properties.ReportExtentions
                         .SelectMany(e => Directory.GetFiles(path, "*" + e, SearchOption.AllDirectories)).ToArray();
                     if (array.Length != 0)
                     {

@@ -10,7 +10,6 @@ using TalnoNor.Manager;
 using TalnoNor.Model;
 using TalnoNor.Model.AppConfig;
 using TalnoNor.Model.Client;
-using TalnoNor.View;
 using WGDevTools.model;
 using WGUpdateServiceApi.model;
 

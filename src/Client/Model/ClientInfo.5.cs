@@ -4,32 +4,16 @@ using System.Linq;
 using System.Threading;
 using System.Xml;
 using System.Xml.Serialization;
-using OpenHardwareMonitor.Hardware;
-using WG;
-using WG.Models.WGC;
 using WGDevTools.model;
-using TalnoNor.Client.ClientInfoSettings;
-using TalnoNor.Client.Model.Data;
-using TalnoNor.Client.ViewModel;
-using TalnoNor.Component.Utils;
 using TalnoNor.Components;
-using TalnoNor.InfoManager.Implementation.Windows;
-using TalnoNor.InfoManager.Model.Windows;
 using TalnoNor.Localization;
 using TalnoNor.Manager;
 using TalnoNor.Model.AppConfig;
 using TalnoNor.Model.Client;
-using TalnoNor.Model.HardwareInfo;
-using TalnoNor.Model.ProgramTreeModel;
-using TalnoNor.WG;
-using TalnoNor.WG.Models.Game;
-using TalnoNor.WG.Models.ServerData;
 using TalnoNor.EVRETIA;
 using TalnoNor.EVRETIA.Requests;
 using TalnoNor.EVRETIA.Responses;
-using Utils = TalnoNor.Manager.Utils;
 using Action = System.Action;
-using Version = TalnoNor.Model.Client.Version;
 
 namespace TalnoNor.Client.Model
 {

@@ -9,8 +9,6 @@ using TalnoNor.Model.Client;
 using TalnoNor.Components;
 using TalnoNor.Model;
 using System.Threading;
-using TalnoNor.Manager.FileProcessors;
-using TalnoNor.Manager.CheckSum;
 using TalnoNor.Localization;
 using TalnoNor.Manager;
 using TalnoNor.Manager.GameUpdaters;

@@ -7,18 +7,13 @@ using System.Timers;
 using System.Xml;
 using System.Xml.Serialization;
 using TalnoNor.Components;
-using TalnoNor.Components.Safety.Exceptions;
 using TalnoNor.Extensions;
 using TalnoNor.Localization;
 using TalnoNor.Manager;
 using TalnoNor.Model;
 using TalnoNor.Model.AppConfig;
 using TalnoNor.Model.Client;
-using TalnoNor.Model.UpdateServer;
-using TalnoNor.Tools;
-using WGDevTools.main;
 using WGDevTools.model;
-using WGDevTools.Tools;
 using WGUpdateServiceApi.model;
 
 namespace TalnoNor.Client.Model
@@ -217,8 +212,8 @@ namespace TalnoNor.Client.Model
                 if (manifest == null || !VKEtalonBuildVersion.Equals(manifest.Build))
                 {
                     var exception = $"{String.Format(LocalizationManager.GetLocalizedString("Message_Client_Versions_Didnt_Match"), clientDirectoryPath)}";
-                    CheckingState interr = CheckingState.ClientVersionsDidntMatch;
-                    this.ClientCheckingState = CheckingState.ClientVersionsDidntMatch;
+                    CheckingState interr = CheckingState.VersionsDidntMatch;
+                    this.ClientCheckingState = CheckingState.VersionsDidntMatch;
                     SetThreadInterrupted(exception, interr, InfoBlockIcon.WarningOrange);
                     return false;
                 }

@@ -11,7 +11,6 @@ using System.Windows.Threading;
 using System.Diagnostics;
 using WGDevTools;
 using WGDevTools.model;
-using WGDevTools.controls;
 using TalnoNor.Manager;
 using TalnoNor.Localization;
 using TalnoNor.Model.Client;

@@ -11,7 +11,6 @@ using File = System.IO.File;
 using TalnoNor.Manager;
 using TalnoNor.Localization;
 using TalnoNor.Model.Client;
-using TalnoNor.Utils;
 
 namespace TalnoNor.Client.Model
 {

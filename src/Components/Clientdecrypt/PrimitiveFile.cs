@@ -78,8 +78,8 @@ namespace TalnoNor.Components.Clientdecrypt
                 lastOffset = lastOffset + sizeFile + 3 & -4;
                 xmlElement.AppendChild(xmlElementoffset);
                 xmlElement.AppendChild(xmlElementlen);
-                // The loop ends once this passes the start of the 4-byte trailer.
-                list = (int)reader.BaseStream.Position + lenName;
+                // The loop ends once this reaches the start of the 4-byte trailer.
+                list = (int)reader.BaseStream.Position;
                 element.AppendChild(xmlElement);
             }
         }

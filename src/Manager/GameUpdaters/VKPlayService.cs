@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Xml;
 using TalnoNor.Client.Model;
-using TalnoNor.Client.Model.Logging;
 using TalnoNor.Model.AppConfig;
 using TalnoNor.Manager;
 

@@ -15,7 +15,6 @@ using TalnoNor.Manager;
 using TalnoNor.Model.AppConfig;
 using WGUpdateServiceApi;
 using WGUpdateServiceApi.model;
-using WGUpdateServiceApi.model.Responce;
 
 namespace TalnoNor.Model.Client
 {

@@ -10,7 +10,6 @@ using System.Windows;
 using System.Windows.Media;
 using TalnoNor.Controls;
 using TalnoNor.Localization;
-using TalnoNor.Messages;
 
 using System;
 using System.Windows.Forms.DataVisualization.Charting;

@@ -1,0 +1,8 @@
+namespace TalnoNor.Components
+{
+    public enum HashMetod
+    {
+        MD5,
+        SHA1
+    }
+}

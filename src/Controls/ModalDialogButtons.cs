@@ -1,0 +1,11 @@
+namespace TalnoNor.Controls
+{
+    public enum ModalDialogButtons
+    {
+        OK,
+        Cancle,
+        OKCancle,
+        YesNo,
+        ContinueCancle
+    }
+}

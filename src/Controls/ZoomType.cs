@@ -1,0 +1,9 @@
+namespace TalnoNor.Controls
+{
+    public enum ZoomType
+    {
+        Default,
+        Plus,
+        Minus
+    }
+}

@@ -1,0 +1,12 @@
+namespace TalnoNor
+{
+    public enum InfoBlockIcon
+    {
+        None,
+        Info,
+        Acept,
+        Progress,
+        WarningOrange,
+        WarningRed
+    }
+}

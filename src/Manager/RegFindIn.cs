@@ -1,0 +1,8 @@
+namespace TalnoNor.Manager
+{
+    public enum RegFindIn
+    {
+        Value,
+        Property
+    }
+}

@@ -1,0 +1,9 @@
+namespace TalnoNor.Model.AppConfig
+{
+    public enum DeliveryType
+    {
+        CDN,
+        LGC,
+        MSStore
+    }
+}

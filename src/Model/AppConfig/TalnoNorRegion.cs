@@ -1,0 +1,13 @@
+namespace TalnoNor.Model.AppConfig
+{
+    public enum TalnoNorRegion
+    {
+        RU,
+        RUBY,
+        EU,
+        NA,
+        ASIA,
+        CN,
+        WW
+    }
+}

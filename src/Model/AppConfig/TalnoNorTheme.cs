@@ -1,0 +1,8 @@
+namespace TalnoNor.Model.AppConfig
+{
+    public enum TalnoNorTheme
+    {
+        WGC,
+        LGC
+    }
+}

@@ -1,0 +1,11 @@
+namespace TalnoNor.Model.AppConfig.WGC
+{
+    public enum GameCenterTypeEnum
+    {
+        Unknown,
+        WGC,
+        WGC360,
+        WGCSteam,
+        LGC
+    }
+}

@@ -1,0 +1,32 @@
+namespace TalnoNor.Model.Client
+{
+    public enum CheckingState
+    {
+        NoneNetworkCheck,
+        Completed,
+        VersionsDidntMatch,
+        ClientDamaged,
+        ClientDidntSelected,
+        ServerDidntSelected,
+        InQueueClientCheck,
+        InProgressClientCheck,
+        UserPressedCancellClientCheck,
+        UserCancelledClientCheck,
+        ExceptionClientCheck,
+        InQueueClientRepair,
+        InProgressClientRepair,
+        UserPressedCancellClientRepair,
+        UserCancelledClientRepair,
+        ExceptionClientRepair,
+        InQueueClientClear,
+        InProgressClientClear,
+        UserPressedCancellClientClear,
+        UserCancelledClientClear,
+        ExceptionClientClear,
+        InQueueNetworkCheck,
+        InProgressNetworkCheck,
+        UserPressedCancellNetworkCheck,
+        UserCancelledNetworkCheck,
+        ExceptionNetworkCheck
+    }
+}

@@ -1,0 +1,7 @@
+namespace TalnoNor.Model.Client
+{
+    public enum InfoBlockAdditionalButton
+    {
+        Collapsed
+    }
+}

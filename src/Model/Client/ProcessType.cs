@@ -1,0 +1,14 @@
+namespace TalnoNor.Model.Client
+{
+    public enum ProcessType
+    {
+        NetworkDiagnostic,
+        WorldOfTanksCheck,
+        WorldOfTanksLCheck,
+        WorldOfTanksMCheck,
+        WorldOfWarplanesCheck,
+        WorldOfWarshipsLCheck,
+        WorldOfWarshipsMCheck,
+        WotblitzLCheck
+    }
+}

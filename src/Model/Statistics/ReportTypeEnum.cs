@@ -1,0 +1,8 @@
+namespace TalnoNor.Model.Statistics
+{
+    public enum ReportTypeEnum
+    {
+        Client,
+        Network
+    }
+}

@@ -1,0 +1,7 @@
+namespace WGDevTools.model
+{
+    public enum WriteToLog
+    {
+        LogFile
+    }
+}
