@@ -80,9 +80,9 @@ namespace TalnoNor.EVRETIA
                             {
                                 response.Chain_id = node0.InnerText;
                             }
-                            // The metadata version element is looked up with this casing first;
-                            // the protocol version element is the fallback.
-                            var node1 = doc.DocumentElement.SelectSingleNode("//protocol//predefined_section//Metadata_version");
+                            // The metadata version element is looked up first; the protocol
+                            // version element is the fallback.
+                            var node1 = doc.DocumentElement.SelectSingleNode("//protocol//predefined_section//metadata_version");
                             if (node1 != null)
                             {
                                 response.Metadata_version = node1.InnerText;

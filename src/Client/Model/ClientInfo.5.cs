@@ -49,7 +49,7 @@ namespace TalnoNor.Client.Model
                     return false;
                 }
 
-                WGCUpdateService updateService = new WGCUpdateService();
+                EVRETIAUpdateService updateService = new EVRETIAUpdateService();
                 ClientData clientData = new ClientData();
                 ClientManager client = new ClientManager();
 

@@ -328,7 +328,7 @@ namespace TalnoNor.Manager.GameUpdaters
         public GameVersion GetGameVersion(PatchesChainRequest patchesChainRequest, ICollection<PreinstallPatch> preinstallPatches, ICollection<PartVersion> partVersions)
         {
             GameVersion gameVersion = new GameVersion();
-            var wgcUpdateService = new WGCUpdateService();
+            var wgcUpdateService = new EVRETIAUpdateService();
 
             MetadataRequest metadataRequest = new MetadataRequest()
             {

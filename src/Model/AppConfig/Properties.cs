@@ -143,9 +143,9 @@ namespace TalnoNor.Model.AppConfig
         }
 
         /// <summary>
-        /// Not virtual, so every variant uses the same meta address.
+        /// No variant overrides it, so every variant uses the same meta address.
         /// </summary>
-        public string VkPlayMetaLink
+        public virtual string VkPlayMetaLink
         {
             get { return vkplayMetaLink; }
         }

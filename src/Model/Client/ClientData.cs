@@ -1275,7 +1275,7 @@ namespace TalnoNor.Model.Client
         /// Empty request fields fall back to default versions and language. Missing nodes leave the
         /// matching response fields unset.
         /// </summary>
-        private PatchResponse GetPatchResponce(PatchRequest _patchRequest)
+        internal static PatchResponse GetPatchResponce(PatchRequest _patchRequest)
         {
             using (WebClient _webClient = new WebClient())
             {
@@ -1311,6 +1311,10 @@ namespace TalnoNor.Model.Client
 
                     case "sdcontent":
                         paramsCollection["sdcontent_ver"] = string.IsNullOrEmpty(_patchRequest.SdContentVer) ? "0.001" : _patchRequest.SdContentVer;
+                        break;
+
+                    case "udsound":
+                        paramsCollection["udsound_ver"] = string.IsNullOrEmpty(_patchRequest.UdSoundVer) ? "0.001" : _patchRequest.UdSoundVer;
                         break;
                 }
                 paramsCollection["protocol_ver"] = string.IsNullOrEmpty(_patchRequest.ProtocolVer) ? "3" : _patchRequest.ProtocolVer;

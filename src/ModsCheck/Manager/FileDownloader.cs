@@ -362,6 +362,13 @@ namespace ModsCheck.Manager
                     using (Stream resSteam = res.GetResponseStream())
                     {
                         // Открываем файл для записи информации            
+                        // A server that ignores the range sends the whole file (200): write it anew.
+                        if (res.StatusCode != System.Net.HttpStatusCode.PartialContent)
+                        {
+                            mod = FileMode.Create;
+                            fromByteCount = 0;
+                        }
+
                         using (FileStream writer = new FileStream(filePath, mod, FileAccess.Write, FileShare.ReadWrite))
                         {
                             // заменил на ContentLength вместо resSteam.Length так как последнее делает многие устройства дохнут прост так при использовании загрузок более мб
@@ -532,6 +539,13 @@ namespace ModsCheck.Manager
                     using (Stream resSteam = res.GetResponseStream())
                     {
                         // Открываем файл для записи информации            
+                        // A server that ignores the range sends the whole file (200): write it anew.
+                        if (res.StatusCode != System.Net.HttpStatusCode.PartialContent)
+                        {
+                            mod = FileMode.Create;
+                            fromByteCount = 0;
+                        }
+
                         using (FileStream writer = new FileStream(filePath, mod, FileAccess.Write, FileShare.ReadWrite))
                         {
                             // заменил на ContentLength вместо resSteam.Length так как последнее делает многие устройства дохнут прост так при использовании загрузок более мб

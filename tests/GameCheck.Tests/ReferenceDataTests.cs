@@ -1,0 +1,92 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using GameCheck.Stubs;
+using TalnoNor.Components;
+using TalnoNor.EVRETIA;
+using TalnoNor.EVRETIA.Requests;
+using TalnoNor.Manager;
+using TalnoNor.Model.Client;
+using WGUpdateServiceApi;
+using WGUpdateServiceApi.model;
+using Xunit;
+
+namespace GameCheck.Tests
+{
+    public class ReferenceDataTests : System.IDisposable
+    {
+        private readonly string data = Directory.CreateTempSubdirectory().FullName;
+        private readonly UpdateServer server;
+
+        public ReferenceDataTests()
+        {
+            server = new UpdateServer(data);
+            server.Start();
+        }
+
+        public void Dispose() => server.Dispose();
+
+        private void Write(string path, string text)
+        {
+            path = Path.Combine(data, path);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllText(path, text);
+        }
+
+        [Fact]
+        public void IntegrityTorrentGivesReferenceFileList()
+        {
+            Write("wot/references/client_11/a.txt", "first file");
+            Write("wot/references/client_11/res/b.bin", "second");
+            Write("api/v2/integrity_check/client_check_version=11",
+                $"<protocol><torrents><torrent><file>{server.BaseUrl}wot/references/client_11.torrent</file><part>client</part><version>11</version></torrent>" +
+                $"<torrent><file>{server.BaseUrl}wot/references/client_9.torrent</file><part>client</part><version>9</version></torrent></torrents></protocol>");
+
+            var responses = new EVRETIAUpdateService().GetIntegrityCheckResponses(new IntegrityCheckRequest { Url = server.BaseUrl, GameId = "G.1", Сhainid = "7", ClientCheckVersion = "11" });
+            var torrent = responses.Single().Torrents.Torrent.Where(t => t.Part == "client").OrderBy(t => t.Version.Length).ThenBy(t => t.Version).Last();
+            var url = NetworkUtils.GetFirstAvalibleUrl(new List<string> { "http://127.0.0.1:1/none.torrent" }.Concat(torrent.File).ToList());
+            var files = new ClientData().GetFilesInfoFromTorrent(url);
+
+            Assert.Equal(new[] { "a.txt", Path.Combine("res", "b.bin") }, files.Select(f => f.FilePath).OrderBy(p => p));
+            foreach (var file in files)
+            {
+                var local = Path.Combine(data, "wot/references/client_11", file.FilePath);
+                Assert.Equal(MD5.GetFilesSha1Hash(local), file.FileHash);
+                Assert.Equal(File.ReadAllText(local), new WebClient().DownloadString(file.Http));
+            }
+            Assert.Contains(server.Requests, r => r.Url.Contains("chain_id=7") && r.Url.Contains("client_check_version=11"));
+        }
+
+        [Fact]
+        public void MetadataVersionIsReadFromThePredefinedSection()
+        {
+            Write("api/v1/metadata/guid=G.1", "<protocol><version>6.1</version><predefined_section><app_id>APP.1</app_id><chain_id>3</chain_id><metadata_version>42</metadata_version></predefined_section></protocol>");
+
+            var response = new EVRETIAUpdateService().GetMetadataResponse(new MetadataRequest { Url = server.BaseUrl, Guid = "G.1" });
+
+            Assert.Equal("APP.1", response.App_id);
+            Assert.Equal("42", response.Metadata_version);
+        }
+
+        [Theory]
+        [InlineData("launcher")]
+        [InlineData("udsound")]
+        public void LegacyPatchWalkEndsAtTheNewestVersion(string target)
+        {
+            Write($"patch/{target}.txt", "0.001\n2.1\n2.4\n");
+            var request = new PatchRequest { Url = server.BaseUrl + "patch", Target = target, ProtocolVer = "4" };
+            var asked = new List<string>();
+            string version = "0.001";
+            for (int i = 0; i < 5 && version != null; i++)
+            {
+                asked.Add(version);
+                request.LauncherVer = request.UdSoundVer = version;
+                version = new WgUpdateService(request).GetPatchResponce().VersionTo;
+            }
+
+            Assert.Null(version);
+            Assert.Equal(new[] { "0.001", "2.1", "2.4" }, asked);
+        }
+    }
+}
