@@ -10,12 +10,16 @@ using TalnoNor.Manager;
 using TalnoNor.Model;
 using TalnoNor.Model.AppConfig;
 using TalnoNor.Model.AppConfig.CommandLine;
+using TalnoNor.Model.AppConfig.WGC;
+using TalnoNor.Manager.GameUpdaters;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Globalization;
+using System.Text;
 using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
@@ -25,6 +29,179 @@ namespace TalnoNor
 {
     public partial class MainWindow : Window
     {
+        private static readonly string ConfigFilePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "GameCheckConfig.xml");
+
+        private static readonly string GamesFilePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "GameCheckGames.xml");
+
+        public static readonly DependencyProperty UsefulLinksProperty = DependencyProperty.Register(nameof(UsefulLinks), typeof(UsefulLinks), typeof(MainWindow));
+
+        public MainWindow()
+        {
+            InitializeComponent();
+        }
+
+        public TalnoNorConfig TalnoNorConfig { get; set; }
+
+        public QueueProcesses QueueProcesses { get; private set; }
+
+        public Model.SensorsConfig.HardwareInfo HardwareInfoPC { get; set; }
+
+        public KirplotterUserControl KirplotterChartControl => listViewMtrChart_NET;
+
+        public UsefulLinks UsefulLinks
+        {
+            get { return (UsefulLinks)GetValue(UsefulLinksProperty); }
+            set { SetValue(UsefulLinksProperty, value); }
+        }
+
+        private bool ClientLogDirectoryWasOpened;
+
+        private void Window_Loaded(object sender, RoutedEventArgs e)
+        {
+            Logging.OwnerWindow = this;
+            Logging.Dialog = ModalDialog;
+            Logging.GridWithDialogs = GridWithlDialogs;
+            Logging.InitializationPercentOfProcess();
+            QueueProcesses = new QueueProcesses(ModalDialog);
+            ListBoxQoueue.ItemsSource = QueueProcesses.ClientInfoList_Queue;
+            TalnoNorConfig = (File.Exists(ConfigFilePath) ? FileManager.ReadStringFromFile(ConfigFilePath, Encoding.UTF8).DeserializeFromXmlString<TalnoNorConfig>() : null) ?? new TalnoNorConfig();
+            LocalizationManager.Language = new CultureInfo(TalnoNorConfig.Lang ?? CultureInfo.CurrentUICulture.Name);
+            ResourceSwitcher.SwitchByRegion(TalnoNorConfig.Region);
+            ComboBoxLangChange.SelectedItem = LocalizationManager.Language.Name == "en-GB" ? ComboBoxItemEnglishLang : LocalizationManager.Language.Name == "zh-CN" ? ComboBoxItemZhCnLang : ComboBoxItemRussianLang;
+            TextBoxVersion.Text = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString();
+        }
+
+        private void Window_ContentRendered(object sender, EventArgs e)
+        {
+            FindGameClients();
+            HardwareInfoPC = new Model.SensorsConfig.HardwareInfo();
+            HardwareInfoPC.Open(Dispatcher);
+            CheckVersionAndUpdate();
+        }
+
+        /// <summary>
+        /// Клиенты игр из списков лаунчеров, реестра и сохраненного списка; вкладка клиента по префиксу его типа
+        /// </summary>
+        private void FindGameClients()
+        {
+            var directories = new List<string>();
+            foreach (var gameCenterType in new[] { GameCenterTypeEnum.WGC, GameCenterTypeEnum.WGCSteam, GameCenterTypeEnum.WGC360, GameCenterTypeEnum.LGC })
+            {
+                directories.AddRange(ClientManager.GetLauncherGameDirectories(GameCenterService.GetDirectoty(gameCenterType)));
+            }
+
+            try
+            {
+                var registryManager = new RegistryManager();
+                foreach (var parameters in Enum.GetValues(typeof(ClientType)).Cast<ClientType>().Select(t => t.GetParameters()).Where(p => !string.IsNullOrEmpty(p?.RegistryName)))
+                {
+                    var uninstallKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall");
+                    var found = (uninstallKey != null ? registryManager.RegFindList(uninstallKey, parameters.RegistryName) : new List<RegFindValue>())
+                        .Concat(registryManager.RegFindListForAllUsers(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall", parameters.RegistryName));
+                    foreach (var regFindValue in found)
+                    {
+                        var exePath = Microsoft.Win32.Registry.GetValue(regFindValue.KeyName, "DisplayIcon", string.Empty)?.ToString().Split(',')[0].Trim('"');
+                        if (!string.IsNullOrEmpty(exePath))
+                            directories.Add(Path.GetDirectoryName(exePath));
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                Logging.AddLogToFile(string.Format("{0} - Ошибка при поиске клиентов в реестре: {1}" + Environment.NewLine, DateTime.Now.ToString(), ex.Message.ToString() + "|" + ex.StackTrace));
+            }
+
+            if (File.Exists(GamesFilePath))
+            {
+                var games = FileManager.ReadStringFromFile(GamesFilePath, Encoding.UTF8).DeserializeFromXmlString<List<GameCheckGame>>();
+                directories.AddRange(games?.Select(g => g.DirectoryPath) ?? Enumerable.Empty<string>());
+            }
+
+            var lists = new Dictionary<string, ObservableCollection<ClientInfo>>();
+            foreach (var prefix in new[] { "WOTL", "WOWSL", "WOTBlitzL", "NET", "REP" })
+            {
+                lists[prefix] = new ObservableCollection<ClientInfo>();
+                ((ListBox)FindName($"ListBoxClientInfo_{prefix}")).ItemsSource = lists[prefix];
+            }
+
+            foreach (var directory in directories.Where(d => !string.IsNullOrEmpty(d) && Directory.Exists(d)).Select(d => d.TrimEnd('\\', '/')).Distinct(StringComparer.OrdinalIgnoreCase))
+            {
+                try
+                {
+                    if (ClientManager.GetClientType(directory) == ClientType.Error)
+                        continue;
+
+                    ClientInfo client = new ClientManager().GetClientInfo(directory);
+                    client.Servers = client.UpdateServers = new GameCenterService().GetUpdateServers(client.GameCenterType);
+                    if (lists.TryGetValue(client.ClientType.GetParameters().Prefix, out var list))
+                        list.Add(client);
+                    lists["NET"].Add(client.CloneForNet());
+                    lists["REP"].Add(client.CloneForRep());
+                }
+                catch (Exception ex)
+                {
+                    Logging.AddLogToFile(string.Format("{0} - Ошибка при чтении клиента {1}: {2}" + Environment.NewLine, DateTime.Now.ToString(), directory, ex.Message.ToString() + "|" + ex.StackTrace));
+                }
+            }
+
+            foreach (var prefix in lists.Keys)
+            {
+                ((ListBox)FindName($"ListBoxClientInfo_{prefix}")).SelectedIndex = 0;
+            }
+        }
+
+        public void SaveAddedToTalnoNorGameClients()
+        {
+            var games = (ListBoxClientInfo_REP.ItemsSource as IEnumerable<ClientInfo> ?? Enumerable.Empty<ClientInfo>())
+                .Select(c => new GameCheckGame { DirectoryPath = c.ClientDirectoryPath, Name = c.ClientName, Region = c.ClientRegion }).ToList();
+            Serialize.SerializeXMLToFile(games, GamesFilePath);
+            if (TalnoNorConfig != null)
+                Serialize.SerializeXMLToFile(TalnoNorConfig, ConfigFilePath);
+        }
+
+        /// <summary>
+        /// Суффикс имени элемента после последнего "_" (ButtonPause__REP → REP)
+        /// </summary>
+        public string GetPrefixByControlName(string controlName)
+        {
+            return controlName.Substring(controlName.LastIndexOf('_') + 1);
+        }
+
+        public bool CheckThertPartyFiles(ClientInfo client)
+        {
+            return !string.IsNullOrEmpty(client.SelectedLogFile?.FoundThirdPartyFile);
+        }
+
+        public bool CheckModsFiles(ClientInfo client)
+        {
+            return !string.IsNullOrEmpty(client.SelectedLogFile?.FoundModificationFile);
+        }
+
+        /// <summary>
+        /// Перечитывает отчет после очистки файлов
+        /// </summary>
+        public void CheckClientLog(ClientInfo client)
+        {
+            client.SelectedLogFile = FileManager.GetDataFromGzipLog(client.SelectedReportPath, false) ?? client.SelectedLogFile;
+        }
+
+        /// <summary>
+        /// Загружает файл отчета во вкладку отчетов и открывает ее
+        /// </summary>
+        public void OpenReportFromFile(string reportPath)
+        {
+            var logFile = FileManager.GetDataFromGzipLog(reportPath, true);
+            var clients = ListBoxClientInfo_REP.ItemsSource as IEnumerable<ClientInfo> ?? Enumerable.Empty<ClientInfo>();
+            var client = clients.FirstOrDefault(c => c.ReportsList.Contains(reportPath)) ?? ListBoxClientInfo_REP.SelectedItem as ClientInfo;
+            if (logFile == null || client == null)
+                return;
+
+            client.SelectedLogFile = logFile;
+            client.SelectedReportPath = reportPath;
+            ListBoxClientInfo_REP.SelectedItem = client;
+            TabItemVewReports.IsSelected = true;
+        }
+
         /// <summary>
         /// Вывод на экран логов
         /// </summary>
@@ -412,7 +589,7 @@ namespace TalnoNor
             TabItem tabItem = sender as TabItem;
             if (tabItem != null)
             {
-                if (tabItem == TabItemVewReports)
+                if (tabItem == TabItemVewReports && e.OriginalSource == TabItemVewReports)
                 {
                     ClientInfo clientInfo = ListBoxClientInfo_REP.SelectedItem as ClientInfo;
                     ClearClientFiles(clientInfo);

@@ -87,13 +87,13 @@ namespace TalnoNor.Controls
 			{
 				if (tabItemAdd != null)
 				{
-					// Template tab TabItemAdd mirrors the item container named TabItemAddClient1.
+					// Template tab TabItemAdd mirrors the item container named TabItemAddClient.
 					// The binding is one-way from that container, so selecting the container
 					// selects the template tab. If no container has that name, no binding is set.
 					var tiAdd = Items.Cast<Object>().Select(item => ItemContainerGenerator.ContainerFromItem(item) as TabItem)
 					.ToList()
 					.Where(ti => ti != null)
-					.Where(item => item.Name.Equals("TabItemAddClient1"))
+					.Where(item => item.Name.Equals("TabItemAddClient"))
 					.FirstOrDefault();
 
 					if (tiAdd != null)

@@ -10,7 +10,7 @@ namespace TalnoNor.Controls
     {
         public static readonly DependencyProperty AllowsColumnReorderProperty =
             DependencyProperty.Register(nameof(AllowsColumnReorder), typeof(bool),
-                typeof(TreeListView), new UIPropertyMetadata(null));
+                typeof(TreeListView), new UIPropertyMetadata(false));
 
         public static readonly DependencyProperty ColumnsProperty =
             DependencyProperty.Register(nameof(Columns), typeof(GridViewColumnCollection),

@@ -256,11 +256,7 @@ namespace TalnoNor.Diagnostics
 
                         if (!cancelToken.IsCancellationRequested)
                         {
-                            // The divisor is client.Servers.Count, but the loop covers one extra
-                            // host. So the added total exceeds the configured share by one
-                            // server's portion. If Servers is empty, the division runs with a zero
-                            // divisor.
-                            client.ViewClientCheckInfo.ProgressValue += (Logging.SelectedProcessPercent.ContainsKey("CreatePingMTU") ? Logging.SelectedProcessPercent["CreatePingMTU"] : 1) / client.Servers.Count;
+                            client.ViewClientCheckInfo.ProgressValue += (Logging.SelectedProcessPercent.ContainsKey("CreatePingMTU") ? Logging.SelectedProcessPercent["CreatePingMTU"] : 1) / testServers.Count;
                         }
                     }
                     return values;

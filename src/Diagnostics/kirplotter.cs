@@ -1148,8 +1148,9 @@ namespace TalnoNor.Diagnostics
                 int i = 0;
 
                 // With equal lengths, hops are matched by position. Every pair of IPs falls into
-                // one branch, since the branches cover all combinations of equal, "noresponse" and
-                // different.
+                // one branch; the last one takes two different real IPs at one index (reached when
+                // CreateNewRoute failed), which would otherwise never advance i and would spin
+                // forever under the static locker.
                 if (oldNodes.Count == newNodes.Count)
                 {
 
@@ -1212,6 +1213,12 @@ namespace TalnoNor.Diagnostics
                         else if (oldNodes[i].ServerIP != newNodes[i].ServerIP && oldNodes[i].ServerIP != "noresponse" && newNodes[i].ServerIP == "noresponse")
                         {
                             //просто добавляем недоступность запроса
+                            oldNodes[i].AddPing(request, date, new IcmpPing() { Ping = -1, RequestTime = date });
+                            i++;
+                        }
+                        else
+                        {
+                            // another real IP answered at this hop: the route's hop counts it as lost
                             oldNodes[i].AddPing(request, date, new IcmpPing() { Ping = -1, RequestTime = date });
                             i++;
                         }
@@ -2246,7 +2253,7 @@ namespace TalnoNor.Diagnostics
                         node.PingsDictionary = null;
                     }
                 }
-                reportInfo = WGDevTools.Helper.Serialize.SerializeJsonToString(report);
+                reportInfo = Serialize.SerializeJsonToString(report);
             }
             catch (Exception e)
             {
@@ -2495,7 +2502,7 @@ namespace TalnoNor.Diagnostics
                     {
                         // Route segments hold nodes without ping history, so they are replaced by
                         // the matching full nodes from AllNodes by Identifier.
-                        KirplotterReport rep = WGDevTools.Helper.Serialize.DeserializeJson<KirplotterReport>(reportItems[1]);
+                        KirplotterReport rep = Serialize.DeserializeJson<KirplotterReport>(reportItems[1]);
                         if (rep != null && rep.RouteList != null && rep.RouteList.Count > 0)
                         {
                             UpdateNodeData(rep.AllNodes);
@@ -2724,7 +2731,8 @@ namespace TalnoNor.Diagnostics
                         Names.Add("Time");
                         foreach (var item in rep.AllNodes)
                         {
-                            Names.Add(item.ServerIP + Environment.NewLine + item.ServerIP);
+                            // address and host name (the address stood here twice)
+                            Names.Add(item.ServerIP + Environment.NewLine + item.ServerName);
                         }
 
                         TablePrinter table = new TablePrinter(Names.ToArray());
@@ -2735,8 +2743,9 @@ namespace TalnoNor.Diagnostics
 
                             row.Add(item.Number.ToString());
                             row.Add(item.ServerIP);
-                            row.Add(LocalizationManager.GetLocalizedString("Message_listViewMtr_Name"));
-                            foreach (var jtem in rep.AllNodes[0].PingsDictionary.OrderBy(p => p.Key).ToDictionary(p => p.Key, p => p.Value).Values)
+                            // the row's own name and pings (the column caption and hop 1's pings stood here)
+                            row.Add(item.ServerName);
+                            foreach (var jtem in item.PingsDictionary.OrderBy(p => p.Key).ToDictionary(p => p.Key, p => p.Value).Values)
                             {
                                 row.Add(jtem.Ping.ToString());
                             }

@@ -13,6 +13,7 @@ using System.Xml;
 using System.Xml.Serialization;
 using TalnoNor.Extensions;
 using TalnoNor.Manager;
+using TalnoNor.Manager.GameUpdaters;
 using TalnoNor.EVRETIA.Requests;
 
 namespace TalnoNor.Client.Model
@@ -45,7 +46,7 @@ namespace TalnoNor.Client.Model
                     // request describes a client with nothing installed. The reply should then
                     // carry the newest version of each part. Fields set to null are parts this
                     // game type does not ask about.
-                    _gameVers = client_manager.GetGameVersionFromWGC(new PatchesChainRequest()
+                    _gameVers = new GameCenterService().GetGameVersion(new PatchesChainRequest()
                     {
                         Url = updateHost,
                         ChainId = "unknown",
@@ -88,7 +89,7 @@ namespace TalnoNor.Client.Model
                         {
                             _etalonLocalizationInfo = new PatchResponse();
                             _etalonLocalizationInfo.VersionTo = clientLocaleVersion;
-                            ClientEtalonLocaleVersion = _gameVers.Locale;
+                            ClientEtalonLocaleVersion = clientLocaleVersion;
                         }
                         else
                             throw new Exception(LocalizationManager.GetLocalizedString("Message_Error_While_Download_From_UpdateServer_Content"));
@@ -111,7 +112,7 @@ namespace TalnoNor.Client.Model
                 {
                     // The request differs from the tanks one in the client type "high", and in
                     // asking for UD sound and hotfix versions instead of HD content.
-                    _gameVers = client_manager.GetGameVersionFromWGC(new PatchesChainRequest()
+                    _gameVers = new GameCenterService().GetGameVersion(new PatchesChainRequest()
                     {
                         Url = updateHost,
                         ChainId = "unknown",
@@ -185,7 +186,7 @@ namespace TalnoNor.Client.Model
 
                     // Only client and locale current versions are sent for Blitz, and only the
                     // client version is read back from the reply.
-                    _gameVers = client_manager.GetGameVersionFromWGC(new PatchesChainRequest()
+                    _gameVers = new GameCenterService().GetGameVersion(new PatchesChainRequest()
                     {
                         Url = updateHost,
                         ChainId = "unknown",

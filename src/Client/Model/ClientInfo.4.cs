@@ -264,7 +264,7 @@ namespace TalnoNor.Client.Model
                     return true;
                 }
 
-                SetThreadInterrupted(string.Format(LocalizationManager.GetLocalizedString("Message_HDClient_Matches"), clientDirectoryPath), CheckingState.VersionsDidntMatch, InfoBlockIcon.WarningOrange);
+                SetThreadInterrupted(string.Format(LocalizationManager.GetLocalizedString("Message_Client_Versions_Didnt_Match"), clientDirectoryPath), CheckingState.VersionsDidntMatch, InfoBlockIcon.WarningOrange);
                 return false;
             }
 
@@ -277,7 +277,7 @@ namespace TalnoNor.Client.Model
                     return true;
                 }
 
-                SetThreadInterrupted(string.Format(LocalizationManager.GetLocalizedString("Message_UDClient_Matches"), clientDirectoryPath), CheckingState.VersionsDidntMatch, InfoBlockIcon.WarningOrange);
+                SetThreadInterrupted(string.Format(LocalizationManager.GetLocalizedString("Message_Client_Versions_Didnt_Match"), clientDirectoryPath), CheckingState.VersionsDidntMatch, InfoBlockIcon.WarningOrange);
                 return false;
             }
 

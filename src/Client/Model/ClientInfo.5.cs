@@ -8,6 +8,7 @@ using WGDevTools.model;
 using TalnoNor.Components;
 using TalnoNor.Localization;
 using TalnoNor.Manager;
+using TalnoNor.Manager.GameUpdaters;
 using TalnoNor.Model.AppConfig;
 using TalnoNor.Model.Client;
 using TalnoNor.EVRETIA;
@@ -75,7 +76,7 @@ namespace TalnoNor.Client.Model
                             // delta. Parts set to null are left out of the request for this game.
                             // The request reads the field updateHost, while the branch above
                             // assigns the property UpdateHost.
-                            _gameVers = client.GetGameVersionFromWGC(new PatchesChainRequest
+                            _gameVers = new GameCenterService().GetGameVersion(new PatchesChainRequest
                             {
                                 Url = updateHost,
                                 ChainId = "unknown",
@@ -134,7 +135,7 @@ namespace TalnoNor.Client.Model
 
                             // This game sends UdSound and HotFix versions instead of Hdcontent, so
                             // the lookup covers the ultra sound part and the hotfix part as well.
-                            _gameVers = client.GetGameVersionFromWGC(new PatchesChainRequest
+                            _gameVers = new GameCenterService().GetGameVersion(new PatchesChainRequest
                             {
                                 Url = updateHost,
                                 ChainId = "unknown",
@@ -167,7 +168,7 @@ namespace TalnoNor.Client.Model
 
                             // This game has a single "full" content type, so only the client and
                             // locale versions are sent.
-                            _gameVers = client.GetGameVersionFromWGC(new PatchesChainRequest
+                            _gameVers = new GameCenterService().GetGameVersion(new PatchesChainRequest
                             {
                                 Url = updateHost,
                                 ChainId = "unknown",

@@ -51,7 +51,7 @@ namespace TalnoNor.Client.Model
                 _restrictFiles.AddRange(GameCenterService.RestrictFiles);
 
 
-                _restrictFiles.Add(@"__deleteAfterlauncherDisable__");
+                _restrictFiles.Add(@"__deleteafterlauncherdisable__");
                 _restrictFiles.Add(@"wowslauncher.exe");
                 _restrictFiles.Add(@"wotlauncher.exe");
                 _restrictFiles.Add(@"platform.dll");
@@ -103,10 +103,10 @@ namespace TalnoNor.Client.Model
                 _restrictFiles.Add(@"wg_hook_launcher_patch.dll");
                 _restrictFiles.Add(@"wg_hook_locale_patch.dll");
                 _restrictFiles.Add(@"_service\service.xml");
-                _restrictFiles.Add(@"wg_SoundQualitySelector_launcher_patch");
+                _restrictFiles.Add(@"wg_soundqualityselector_launcher_patch");
                 _restrictFiles.Add(@"-gup-");
-                // Per-client entries come on top of the common ones. Case does not matter, because
-                // both sides are lowercased when compared.
+                // Per-client entries come on top of the common ones. Entries stay lower case, because
+                // HashLocalClientData lowercases only the local path.
                 switch (clientType)
                 {
                     case ClientType.WorldOfTanksL:
@@ -125,13 +125,13 @@ namespace TalnoNor.Client.Model
                         _restrictFiles.Add(@"worldofwarships.ico");
                         _restrictFiles.Add(@"bfk.bin");
                         _restrictFiles.Add(@"_commonredist\");
-                        _restrictFiles.Add(@"usermusiс\");
+                        _restrictFiles.Add(@"usermusic\");
                         _restrictFiles.Add(@"temparenainfo.json");
                         _restrictFiles.Add(@"engine_config.xml");
                         break;
                     case ClientType.WotblitzL:
                         _restrictFiles.Add(@"libcef.zip");
-                        _restrictFiles.Add(@"_CommonRedist\");
+                        _restrictFiles.Add(@"_commonredist\");
                         break;
                     default:
                         break;
@@ -256,7 +256,7 @@ namespace TalnoNor.Client.Model
                                     }
                                     catch (Exception)
                                     {
-                                        _restrictFiles = new List<string>();
+                                        _sandboxFiles = new List<string>();
                                     }
                                 }
                             }
@@ -420,7 +420,7 @@ namespace TalnoNor.Client.Model
                                     }
                                     catch (Exception)
                                     {
-                                        _restrictFiles = new List<string>();
+                                        _sandboxFiles = new List<string>();
                                     }
                                 }
                             }

@@ -718,7 +718,7 @@ namespace TalnoNor.Client.Model
         private List<ClientFileInfo> _allEtalonModsFileInfos;
         private List<ClientFileInfo> _otherFileInfos;
         private List<string> _restrictFiles;
-        private List<string> _sandboxFiles;
+        private List<string> _sandboxFiles = new List<string>();
 
         private bool _aditionInfoIsEnable;
 

@@ -63,6 +63,22 @@ namespace WGDevTools.model
 
         public string IpconfigLog { get; set; }
 
+        public string DXDiagLog { get; set; }
+
+        public string ProcessLog { get; set; }
+
+        public string StartupLog { get; set; }
+
+        public string InstProgramsLog { get; set; }
+
+        public string WindowsEventLog { get; set; }
+
+        public string DiskSmartLog { get; set; }
+
+        public string DirectXFilesLog { get; set; }
+
+        public byte[] SensorsLog { get; set; }
+
         public string PowerScheme { get; set; }
 
         public string AppManifest { get; set; }
