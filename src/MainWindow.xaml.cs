@@ -35,6 +35,10 @@ namespace TalnoNor
 
         public static readonly DependencyProperty UsefulLinksProperty = DependencyProperty.Register(nameof(UsefulLinks), typeof(UsefulLinks), typeof(MainWindow));
 
+        public static readonly DependencyProperty QueueProcessesProperty = DependencyProperty.Register(nameof(QueueProcesses), typeof(QueueProcesses), typeof(MainWindow));
+
+        public static readonly DependencyProperty HardwareInfoPCProperty = DependencyProperty.Register(nameof(HardwareInfoPC), typeof(Model.SensorsConfig.HardwareInfo), typeof(MainWindow));
+
         public MainWindow()
         {
             InitializeComponent();
@@ -42,9 +46,17 @@ namespace TalnoNor
 
         public TalnoNorConfig TalnoNorConfig { get; set; }
 
-        public QueueProcesses QueueProcesses { get; private set; }
+        public QueueProcesses QueueProcesses
+        {
+            get { return (QueueProcesses)GetValue(QueueProcessesProperty); }
+            private set { SetValue(QueueProcessesProperty, value); }
+        }
 
-        public Model.SensorsConfig.HardwareInfo HardwareInfoPC { get; set; }
+        public Model.SensorsConfig.HardwareInfo HardwareInfoPC
+        {
+            get { return (Model.SensorsConfig.HardwareInfo)GetValue(HardwareInfoPCProperty); }
+            set { SetValue(HardwareInfoPCProperty, value); }
+        }
 
         public KirplotterUserControl KirplotterChartControl => listViewMtrChart_NET;
 
@@ -63,7 +75,6 @@ namespace TalnoNor
             Logging.GridWithDialogs = GridWithlDialogs;
             Logging.InitializationPercentOfProcess();
             QueueProcesses = new QueueProcesses(ModalDialog);
-            ListBoxQoueue.ItemsSource = QueueProcesses.ClientInfoList_Queue;
             TalnoNorConfig = (File.Exists(ConfigFilePath) ? FileManager.ReadStringFromFile(ConfigFilePath, Encoding.UTF8).DeserializeFromXmlString<TalnoNorConfig>() : null) ?? new TalnoNorConfig();
             LocalizationManager.Language = new CultureInfo(TalnoNorConfig.Lang ?? CultureInfo.CurrentUICulture.Name);
             ResourceSwitcher.SwitchByRegion(TalnoNorConfig.Region);

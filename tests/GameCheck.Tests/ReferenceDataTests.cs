@@ -7,6 +7,8 @@ using TalnoNor.Components;
 using TalnoNor.EVRETIA;
 using TalnoNor.EVRETIA.Requests;
 using TalnoNor.Manager;
+using TalnoNor.Manager.GameUpdaters;
+using TalnoNor.Model.Client.GameInfo;
 using TalnoNor.Model.Client;
 using WGUpdateServiceApi;
 using WGUpdateServiceApi.model;
@@ -67,6 +69,25 @@ namespace GameCheck.Tests
 
             Assert.Equal("APP.1", response.App_id);
             Assert.Equal("42", response.Metadata_version);
+        }
+
+        [Theory]
+        [InlineData("10", "11")]
+        [InlineData("12", "12")]
+        public void GameVersionComesFromTheChainThatFitsTheInstalledClient(string installed, string client)
+        {
+            Write("api/v1/metadata/guid=G.1", "<protocol><app_id>APP.1</app_id><chain_id>C1</chain_id><metadata_version>M9</metadata_version></protocol>");
+            Write("api/v1/patches_chain/game_id=APP.1", "<protocol>" +
+                "<patches_chain type=\"install\"><patch><part>client</part><version_to>9</version_to></patch><patch><part>client</part><version_to>11</version_to></patch>" +
+                "<patch><part>client</part><version_to>10</version_to></patch><patch><part>locale</part><version_to>5</version_to></patch></patches_chain>" +
+                "<patches_chain type=\"preinstall\"><patch><part>client</part><version_to>12</version_to></patch></patches_chain></protocol>");
+            var request = new PatchesChainRequest { Url = server.BaseUrl, GameId = "G.1", ChainId = "unknown", Lang = "RU", ClientCurrentVersion = "0" };
+
+            var version = new GameCenterService().GetGameVersion(request, null, new[] { new PartVersion { Name = "client", Installed = installed } });
+
+            Assert.Equal(client, version.Client);
+            Assert.Equal("C1", version.Сhainid);
+            Assert.Contains(server.Requests, r => r.Url.Contains("metadata_version=M9") && r.Url.Contains("game_id=APP.1"));
         }
 
         [Theory]
