@@ -8,10 +8,14 @@ using TalnoNor.Extensions;
 using TalnoNor.Localization;
 using TalnoNor.Manager;
 using TalnoNor.Model;
+using TalnoNor.Model.Client;
 using TalnoNor.Model.AppConfig;
 using TalnoNor.Model.AppConfig.CommandLine;
 using TalnoNor.Model.AppConfig.WGC;
 using TalnoNor.Manager.GameUpdaters;
+using TalnoNor.Diagnostics;
+using TalnoNor.Model.Kirplotter;
+using TalnoNor.Model.SensorsConfig.Logs;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -23,7 +27,11 @@ using System.Text;
 using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
 using System.Windows.Input;
+using System.Windows.Media;
+using System.Windows.Media.Imaging;
+using WGDevTools.model;
 
 namespace TalnoNor
 {
@@ -87,6 +95,7 @@ namespace TalnoNor
             FindGameClients();
             HardwareInfoPC = new Model.SensorsConfig.HardwareInfo();
             HardwareInfoPC.Open(Dispatcher);
+            FillPCInformation();
             CheckVersionAndUpdate();
         }
 
@@ -194,6 +203,7 @@ namespace TalnoNor
         public void CheckClientLog(ClientInfo client)
         {
             client.SelectedLogFile = FileManager.GetDataFromGzipLog(client.SelectedReportPath, false) ?? client.SelectedLogFile;
+            TreeViewLogs_SelectedItemChanged(null, null);
         }
 
         /// <summary>
@@ -211,6 +221,9 @@ namespace TalnoNor
             client.SelectedReportPath = reportPath;
             ListBoxClientInfo_REP.SelectedItem = client;
             TabItemVewReports.IsSelected = true;
+            ShowReportHeader(client);
+            TreeViewItemTalnoNorLog.IsSelected = false;
+            TreeViewItemTalnoNorLog.IsSelected = true;
         }
 
         /// <summary>
@@ -304,6 +317,195 @@ namespace TalnoNor
 
             Mouse.OverrideCursor = null;
         }
+
+        /// <summary>
+        /// Узлы дерева отчета (имя TreeViewItem) → часть отчета; узлы-группы и поля, которых нет в отчете, показывают пустой список
+        /// </summary>
+        private static readonly Dictionary<string, Func<LogFile, object>> ReportNodes = new Dictionary<string, Func<LogFile, object>>
+        {
+            ["TreeViewItemDamageClientFiles"] = l => l.FileModified + l.FileDidntExists,
+            ["TreeViewItemDamageLocalFiles"] = l => l.FileLocaleModified + l.FileLocaleDidntExists,
+            ["TreeViewItemDamageLoncherFiles"] = l => l.FileLauncherModified + l.FileLauncherDidntExists,
+            ["TreeViewItemExtraneousFiles"] = l => l.FoundThirdPartyFile,
+            ["TreeViewItemModsFiles"] = l => l.FoundModificationFile,
+            ["TreeViewItemTalnoNorLog"] = l => l.TalnoNorLog,
+            ["TreeViewItemPythonLog"] = l => l.PythonLog,
+            ["TreeViewItemPythonLog32"] = l => l.PythonLog32,
+            ["TreeViewItemPythonLog64"] = l => l.PythonLog64,
+            ["TreeViewItemMonitorLog32"] = l => ReportBlocks.Split(l.MonitorLog32),
+            ["TreeViewItemMonitorLog64"] = l => ReportBlocks.Split(l.MonitorLog64),
+            ["TreeViewItemWOTBLogs"] = l => ReportBlocks.Split(l.WOTBlitzLogs),
+            ["TreeViewItemVersionXml"] = l => l.VersionXml,
+            ["TreeViewItemApp_typeXml"] = l => l.AppTypeXml,
+            ["TreeViewItemClientRunnerLog"] = l => l.ClientrunnerLog,
+            ["TreeViewItemEngineConfigXml"] = l => l.EngineConfigXml,
+            ["TreeViewItemGuiUrlsXml"] = l => l.GuiUrlsXml,
+            ["TreeViewItemLocaleConfigXml"] = l => l.LocaleConfigXml,
+            ["TreeViewItemCommonClientLog"] = l => l.CommonClientLog,
+            ["TreeViewItemNodeDebugLog"] = l => l.DebugLog,
+            ["TreeViewItemNodeDebugLog32"] = l => l.DebugLog32,
+            ["TreeViewItemNodeDebugLog64"] = l => l.DebugLog64,
+            ["TreeViewItemCrashesWows"] = l => ReportBlocks.Split(l.CrashesWows),
+            ["TreeViewItemCrashesWows32"] = l => ReportBlocks.Split(l.CrashesWows32),
+            ["TreeViewItemCrashesWows64"] = l => ReportBlocks.Split(l.CrashesWows64),
+            ["TreeViewItemDumpsWows"] = l => ReportBlocks.Dumps(l.DictDampsWows, l.DictCrashesWows),
+            ["TreeViewItemDumpsWows32"] = l => ReportBlocks.Dumps(l.DictDampsWows32, l.DictCrashesWows32),
+            ["TreeViewItemDumpsWows64"] = l => ReportBlocks.Dumps(l.DictDampsWows64, l.DictCrashesWows64),
+            ["TreeViewItemZipFiles"] = l => ReportBlocks.ZipEntries(l.ZipFiles),
+            ["TreeViewItemUserPreferencesXml"] = l => l.UserPreferences,
+            ["TreeViewItemPreferencesXml"] = l => l.Preferences,
+            ["TreeViewItemPreferencesXmlBak"] = l => l.PreferencesBak,
+            ["TreeViewItemlocalOptionsYaml"] = l => l.LocalOptionsYaml,
+            ["TreeViewItemScreenshots"] = l => l.DictScreens?.Values.Select(ToImage).ToList(),
+            ["TreeViewItemReplayes"] = l => l.DictReplays?.Select(r => $"{r.Key}  {r.Value.Length:N0} B").ToList(),
+            ["TreeViewItemLauncherCfg"] = l => l.WOTLauncherCfg,
+            ["TreeViewItemLauncherLog"] = l => l.WOTLauncherLog,
+            ["TreeViewItemLauncherLogBak"] = l => l.WOTLauncherLogBak,
+            ["TreeViewItemMetadataXml"] = l => l.MetadataXml,
+            ["TreeViewItemGameInfoXml"] = l => l.GameInfoXml,
+            ["TreeViewItemGameInfoXmlBak"] = l => l.GameInfoXmlBak,
+            ["TreeViewItemWGCNotificationsXml"] = l => l.WGCNotificationsXml,
+            ["TreeViewItemWGCPreferencesXml"] = l => l.WGCPreferencesXml,
+            ["TreeViewItemWGCPreferencesXmlBak"] = l => l.WGCPreferencesXmlBak,
+            ["TreeViewItemWGCReportingCfg"] = l => l.WGCReportingCfg,
+            ["TreeViewItemWGCVersionXml"] = l => l.WGCVersionXml,
+            ["TreeViewItemWGCLog"] = l => ReportBlocks.Split(l.WGCLog),
+            ["TreeViewItemAppmanifest"] = l => l.AppManifest,
+            ["TreeViewItemAppxmanifest"] = l => l.AppXManifest,
+            ["TreeViewItemEpicStoremanifest"] = l => l.AppEpicManifest,
+            ["TreeViewItemVKPlayLastXml"] = l => l.VKPlayLastXml,
+            ["TreeViewItemVKPlayMainLog"] = l => l.VKPlayMainLog,
+            ["TreeViewItemVkPlaymanifestXmlGz"] = l => Serialize.DeserializeGzipToString(l.VKPlayManifest),
+            ["TreeViewItemDXDiagLog"] = l => l.DXDiagLog,
+            ["TreeViewItemProcessLog"] = l => l.ProcessLog,
+            ["TreeViewItemStartupLog"] = l => l.StartupLog,
+            ["TreeViewItemInstProgramsLog"] = l => l.InstProgramsLog,
+            ["TreeViewItemWindowsEventLog"] = l => l.WindowsEventLog,
+            ["TreeViewItemDiskSmartLog"] = l => l.DiskSmartLog,
+            ["TreeViewItemDirectXFilesLog"] = l => l.DirectXFilesLog,
+            ["TreeViewItemSensorsLog"] = l => HardwareLogNode.GetHardwares(l.SensorsLog),
+            ["TreeViewItemNetworkDiagLog"] = l => NetworkReports(l.NetworkDiagLog),
+            ["TreeViewItemServersLog"] = l => NetworkReports(l.KirplotterLog),
+            ["TreeViewItemTracertLog"] = l => l.PathPingLog,
+            ["TreeViewItemIPConfigLog"] = l => l.IpconfigLog,
+            ["TreeViewItemPingMTULog"] = l => ReportBlocks.Split(l.PingMTULog),
+        };
+
+        private static BitmapImage ToImage(byte[] bytes)
+        {
+            BitmapImage image = new BitmapImage();
+            image.BeginInit();
+            image.CacheOption = BitmapCacheOption.OnLoad;
+            image.StreamSource = new MemoryStream(bytes);
+            image.EndInit();
+            return image;
+        }
+
+        /// <summary>
+        /// Отчеты сетевой диагностики по хостам; формат с маршрутами (JSON) узнается по "RouteList"
+        /// </summary>
+        private static List<KeyValuePair<string, KirplotterReport>> NetworkReports(string log)
+        {
+            KirPlotter kirPlotter = new KirPlotter();
+            return (log != null && log.Contains("RouteList") ? kirPlotter.GetKirplotterReportWithRoute(log) : kirPlotter.GetKirplotterReport(log))
+                .Select(r => new KeyValuePair<string, KirplotterReport>(r.Name, r)).ToList();
+        }
+
+        private void ShowReportHeader(ClientInfo client)
+        {
+            TextBlockReportFile_REP.Text = Path.GetFileName(client?.SelectedReportPath);
+            RunBlockReportCreated_REP.Text = client?.SelectedLogFile?.CreationTime;
+        }
+
+        /// <summary>
+        /// Показ части отчета: текст, список именованных частей (ComboBoxLogList), скриншоты, датчики или сетевая диагностика
+        /// </summary>
+        private void ShowReportSection(object section)
+        {
+            try
+            {
+                UIElement view = section is List<BitmapImage> ? ListBoxImageLog : section is ObservableCollection<HardwareLogNode> ? listTreeViewSens_REP : section is KirplotterReport ? listViewMtrChart_REP : (UIElement)ListBoxReportLog;
+                foreach (UIElement element in new UIElement[] { ListBoxReportLog, ListBoxImageLog, listTreeViewSens_REP, listViewMtrChart_REP })
+                    element.Visibility = element == view ? Visibility.Visible : Visibility.Collapsed;
+
+                switch (section)
+                {
+                    case List<BitmapImage> images:
+                        ListBoxImageLog.ItemsSource = images;
+                        break;
+                    case ObservableCollection<HardwareLogNode> hardwares:
+                        listTreeViewSens_REP.ItemsSource = hardwares;
+                        break;
+                    case KirplotterReport report:
+                        listViewMtrChart_REP.InizializeAllNodes(report.AllNodes, false);
+                        break;
+                    case List<string> lines:
+                        ViewCollectionInListBoxReport(lines, TextWrapping.NoWrap);
+                        break;
+                    case System.Collections.IEnumerable parts when !(section is string):
+                        ListBoxReportLog.ItemsSource = null;
+                        StackPanelLogList.Visibility = Visibility.Visible;
+                        ComboBoxLogList.ItemsSource = parts;
+                        ComboBoxLogList.SelectedIndex = 0;
+                        break;
+                    default:
+                        ViewTextLogInListBoxReport(section as string ?? string.Empty, TextWrapping.NoWrap);
+                        break;
+                }
+            }
+            catch (Exception ex)
+            {
+                Logging.AddLogToFile(string.Format("{0} - Ошибка при показе части отчета: {1}" + Environment.NewLine, DateTime.Now.ToString(), ex.Message.ToString() + "|" + ex.StackTrace));
+            }
+        }
+
+        private void TreeViewLogs_SelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
+        {
+            LogFile logFile = (ListBoxClientInfo_REP.SelectedItem as ClientInfo)?.SelectedLogFile;
+            StackPanelLogList.Visibility = Visibility.Collapsed;
+            ComboBoxLogList.ItemsSource = null;
+            ShowReportSection(logFile != null && TreeViewLogs.SelectedItem is TreeViewItem item && ReportNodes.TryGetValue(item.Name, out var read) ? read(logFile) : null);
+        }
+
+        private void ComboBoxLogList_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            ShowReportSection(ComboBoxLogList.SelectedValue);
+        }
+
+        /// <summary>
+        /// Выбор отчета в списке: загрузка файла и показ выбранного узла
+        /// </summary>
+        private void ComboBoxReportsList_REP_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            ClientInfo client = ComboBoxReportsList_REP.DataContext as ClientInfo;
+            string reportPath = ComboBoxReportsList_REP.SelectedItem as string;
+            if (client != null && reportPath != null)
+            {
+                LogFile logFile = FileManager.GetDataFromGzipLog(reportPath, true);
+                if (logFile == null)
+                    return;
+
+                client.SelectedLogFile = logFile;
+                client.SelectedReportPath = reportPath;
+            }
+
+            ShowReportHeader(client);
+            TreeViewLogs_SelectedItemChanged(null, null);
+        }
+
+        private void TextBoxOpenFolder_REP_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            OpenClientLogDirectory((ListBoxClientInfo_REP.SelectedItem as ClientInfo)?.SelectedReportPath);
+        }
+
+        /// <summary>
+        /// Протокола отправки нет: файл отчета показывается в папке, чтобы приложить его вручную (как ссылки подсказки кнопки)
+        /// </summary>
+        private void ButonSendReport_REP_Click(object sender, RoutedEventArgs e)
+        {
+            OpenClientLogDirectory((ListBoxClientInfo_REP.SelectedItem as ClientInfo)?.SelectedReportPath);
+        }
+
         private void textBox_PreviewExecuted(object sender, ExecutedRoutedEventArgs e)
         {
             if (e.Command == ApplicationCommands.Copy ||
@@ -319,6 +521,70 @@ namespace TalnoNor
         private void TextBlockSensors_PC_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
 
+        }
+
+        /// <summary>
+        /// ОС, процессор, память, видеокарты, файлы DirectX и схема электропитания на вкладке ПК: читаются вне потока UI, показываются через Dispatcher
+        /// </summary>
+        private void FillPCInformation()
+        {
+            ThreadPool.QueueUserWorkItem(state =>
+            {
+                try
+                {
+                    var os = Diagnostics.WMIManager.GetOperatingSystem();
+                    var cpu = Diagnostics.WMIManager.GetProcessor();
+                    var ram = Diagnostics.WMIManager.GetMemoryInfo();
+                    var cards = Diagnostics.WMIManager.GetVideoController();
+                    var displayDevices = Diagnostics.DxDiagManager.GetDisplayDevices();
+                    Diagnostics.DxDiagManager.RewriteDisplayMemoryFormDisplayDeviceList(displayDevices, cards);
+                    Diagnostics.DxDiagManager.CheckVideoCardDeviceKey(displayDevices, cards);
+                    var directX = Diagnostics.DxDiagManager.GetDirectXComponents();
+                    PowerManager.ReadActiveScheme();
+                    Dispatcher.Invoke(new Action(() =>
+                    {
+                        TextBlockOSName_PC.Text = os == null ? string.Empty : os.Caption + " " + os.Version;
+                        TextBlockOSBit_PC.Text = os?.OSBit;
+                        TextBlockProcessorName_PC.Text = cpu.ProcessorFullName;
+                        RunCpuClockInfo_PC.Text = cpu.CurrentClockSpeed + " MHz";
+                        TextBlockRAM_PC.Text = ram.TotalRamMemory / 1048576 + " MB";
+                        ListBoxVideoCards_PC.ItemsSource = cards.Select(c => string.Format("{0}, {1} ({2}), {3}", c.CardName, c.DriverVersion, c.DriverDate,
+                            c.IsLoaded ? c.DisplayMemory : (c.CardMemory / 1048576) + " MB")).ToList();
+                        if (directX != null)
+                        {
+                            ListBoxDirectXComponents_PC.ItemsSource = new[] { directX.DirectXVersion }
+                                .Concat(directX.System32Files.Concat(directX.SysWOW64Files).Select(f => f.FilePath + "  " + (f.IsNotFound ? "-" : f.Version))).ToList();
+                        }
+                        ShowPowerScheme();
+                    }));
+                }
+                catch (Exception ex)
+                {
+                    Logging.AddLogToFile(string.Format("{0} - Ошибка при получении данных о ПК: {1}" + Environment.NewLine, DateTime.Now.ToString(), ex.Message + "|" + ex.StackTrace));
+                }
+            });
+        }
+
+        /// <summary>
+        /// Отмечает кнопку активной схемы электропитания (ни одну, если активна другая схема) и пишет ее имя
+        /// </summary>
+        private void ShowPowerScheme()
+        {
+            var guid = PowerManager.PowScheme?.Guid;
+            TextBoxPowerPlan_PC.Text = PowerManager.PowScheme?.Name;
+            RadioButtonPowerPlan_High.IsChecked = guid == PowerManager.HighPerformance;
+            RadioButtonPowerPlan_Middle.IsChecked = guid == PowerManager.Balanced;
+            RadioButtonPowerPlan_Low.IsChecked = guid == PowerManager.PowerSaver;
+        }
+
+        /// <summary>
+        /// Делает активной схему нажатой кнопки: высокая производительность, сбалансированная, экономия энергии
+        /// </summary>
+        private void radioButtonPowerScheme_Click(object sender, RoutedEventArgs e)
+        {
+            TalnoNorConfig.PowerSchemeChecked = true;
+            PowerManager.SetActiveScheme(sender == RadioButtonPowerPlan_High ? PowerManager.HighPerformance : sender == RadioButtonPowerPlan_Middle ? PowerManager.Balanced : PowerManager.PowerSaver);
+            ShowPowerScheme();
         }
 
         /// <summary>
@@ -638,6 +904,376 @@ namespace TalnoNor
             }
         }
 
+        private ClientInfo GetClientOfTab(object sender)
+        {
+            return (FindName("ListBoxClientInfo_" + GetPrefixByControlName(((FrameworkElement)sender).Name)) as ListBox)?.SelectedItem as ClientInfo;
+        }
+
+        /// <summary>
+        /// Проверка клиента или диагностика сети выбранного клиента вкладки (у вкладки PC клиента нет)
+        /// </summary>
+        private void Button_Click_11(object sender, RoutedEventArgs e)
+        {
+            ClientInfo client = GetClientOfTab(sender);
+            if (client == null)
+                return;
+
+            if (GetPrefixByControlName(((FrameworkElement)sender).Name) != "NET")
+                QueueProcesses.AddAndRunProcess(client, CheckingState.InQueueClientCheck);
+            else if (client.SelectedServer == null)
+                client.ClientCheckingState = CheckingState.ServerDidntSelected;
+            else
+                QueueProcesses.AddAndRunProcess(client, CheckingState.InQueueNetworkCheck);
+        }
+
+        private void ButtonStart_Click(object sender, RoutedEventArgs e)
+        {
+            Button_Click_11(sender, e);
+        }
+
+        private void TextBoxCheckRestart_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            Button_Click_11(sender, e);
+            e.Handled = true;
+        }
+
+        private void ButtonPause_Click(object sender, RoutedEventArgs e)
+        {
+            QueueProcesses.CancelProcess(GetClientOfTab(sender));
+        }
+
+        private void ButtonRepairInfoBlock_Click(object sender, RoutedEventArgs e)
+        {
+            QueueProcesses.AddAndRunProcess(GetClientOfTab(sender), CheckingState.InQueueClientRepair);
+        }
+
+        private void ReportViewButton_Click(object sender, RoutedEventArgs e)
+        {
+            ClientInfo client = GetClientOfTab(sender);
+            if (client != null)
+                OpenReportFromFile(client.LastCreatedReportPath);
+        }
+
+        private void TextBoxViewReport_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            ReportViewButton_Click(sender, e);
+            e.Handled = true;
+        }
+
+        /// <summary>
+        /// Выбор файла отчета (.wgc, .gch), начиная с папки сетевых отчетов клиента вкладки
+        /// </summary>
+        private void TextBoxOpenReport_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            e.Handled = true;
+            try
+            {
+                Microsoft.Win32.OpenFileDialog openFileDialog = new Microsoft.Win32.OpenFileDialog()
+                {
+                    Filter = "Report files|" + string.Join(";", AppSettings.Properties.ReportExtentions.Select(x => "*" + x)),
+                    RestoreDirectory = true,
+                    InitialDirectory = GetClientOfTab(sender)?.NetReportsDirectoryPath
+                };
+
+                if (openFileDialog.ShowDialog() == true)
+                    OpenReportFromFile(openFileDialog.FileName);
+            }
+            catch (Exception ex)
+            {
+                Logging.AddLogToFile(string.Format("{0} - Ошибка при открытии файла отчета: {1}" + Environment.NewLine, DateTime.Now.ToString(), ex.Message.ToString() + "|" + ex.StackTrace));
+            }
+        }
+
+        private void RunBlocAdditional_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            ClientInfo client = ((FrameworkContentElement)sender).DataContext as ClientInfo;
+            if (client != null)
+                OpenClientLogDirectory(client.LastCreatedReportPath);
+            e.Handled = true;
+        }
+
+        /// <summary>
+        /// Закрывает список клиентов после выбора (Preview приходит раньше выбора)
+        /// </summary>
+        private void ListBoxClientInfo_All_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            ListBox listBox = (ListBox)sender;
+            if (ItemsControl.ContainerFromElement(listBox, (DependencyObject)e.OriginalSource) is ListBoxItem)
+            {
+                ToggleButton toggleButton = (ToggleButton)FindName("TogleButtonClientInfo_" + GetPrefixByControlName(listBox.Name));
+                Dispatcher.BeginInvoke(new Action(() => toggleButton.IsChecked = false));
+            }
+        }
+
+        private void ListBoxClientInfo_All_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            ((ToggleButton)FindName("TogleButtonClientInfo_" + GetPrefixByControlName(((FrameworkElement)sender).Name))).IsChecked = false;
+        }
+
+        private void ListBoxClientInfoWOWS_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            ListBoxClientInfo_All_SelectionChanged(sender, e);
+        }
+
+        private void ListBoxClientInfo_WOTL_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            ClientInfo client = ListBoxClientInfo_WOTL.SelectedItem as ClientInfo;
+            if (client != null)
+                ComboBoxEnableDumps_WOTL.SelectedItem = client.SettingsForClientCheck.IsDumpEnabled ? ComboBoxItemDumpEnable_WOTL : ComboBoxItemDumpDisable_WOTL;
+            ListBoxClientInfo_All_SelectionChanged(sender, e);
+        }
+
+        private void CheckBoxEnableDumps_WOTL_Click(object sender, RoutedEventArgs e)
+        {
+            ClientInfo client = GetClientOfTab(sender);
+            if (client != null)
+                client.SettingsForClientCheck.IsDumpEnabled = ((CheckBox)sender).IsChecked == true;
+        }
+
+        private void CheckBoxEnableDumpsWOWS_Click(object sender, RoutedEventArgs e)
+        {
+            CheckBoxEnableDumps_WOTL_Click(sender, e);
+        }
+
+        /// <summary>
+        /// Выбор режима дампов; "отключено" снимает IsDumpEnabled (по привязке гаснет и сам список)
+        /// </summary>
+        private void ComboBoxEnableDumps_WOTL_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            ComboBoxEnableDumps_WOTL.SelectedItem = sender;
+            ComboBoxEnableDumps_WOTL.IsDropDownOpen = false;
+            ClientInfo client = ListBoxClientInfo_WOTL.SelectedItem as ClientInfo;
+            if (client != null)
+                client.SettingsForClientCheck.IsDumpEnabled = sender != ComboBoxItemDumpDisable_WOTL;
+        }
+
+        private void ComboBoxItemDX_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            ComboBoxGraphicApi_WOWSL.SelectedItem = sender;
+        }
+
+        /// <summary>
+        /// Пересчитывает разделители очереди (селектор стилей срабатывает только при создании элементов)
+        /// </summary>
+        private void ListBoxQoueue_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            StyleSelector styleSelector = ListBoxQoueue.ItemContainerStyleSelector;
+            ListBoxQoueue.ItemContainerStyleSelector = null;
+            ListBoxQoueue.ItemContainerStyleSelector = styleSelector;
+        }
+
+        /// <summary>
+        /// Щелчок по элементу очереди (не по его кнопкам) открывает вкладку его клиента
+        /// </summary>
+        private void ListBoxQoueue_PreviewMouseDown(object sender, MouseButtonEventArgs e)
+        {
+            ListBoxItem item = ItemsControl.ContainerFromElement(ListBoxQoueue, (DependencyObject)e.OriginalSource) as ListBoxItem;
+            if (item == null || Selectors.VisualTreeFinder.FindParent<Button>(e.OriginalSource as FrameworkElement) != null)
+                return;
+
+            foreach (string prefix in new[] { "WOTL", "WOWSL", "WOTBlitzL", "NET" })
+            {
+                ListBox listBox = (ListBox)FindName("ListBoxClientInfo_" + prefix);
+                if (listBox.Items.Contains(item.Content))
+                {
+                    listBox.SelectedItem = item.Content;
+                    ((TabItem)FindName("TabItem_" + prefix)).IsSelected = true;
+                    tabControlLeftMenu.SelectedIndex = -1;
+                    return;
+                }
+            }
+        }
+
+        private void ButtonQueueCancel_Click(object sender, RoutedEventArgs e)
+        {
+            QueueProcesses.CancelProcess(((FrameworkElement)sender).DataContext as ClientInfo);
+        }
+
+        private void ButtonQueueRemove_Click(object sender, RoutedEventArgs e)
+        {
+            QueueProcesses.RemoveProcess(((FrameworkElement)sender).DataContext as ClientInfo);
+        }
+
+        private void GridForWindowMove_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            if (e.LeftButton == MouseButtonState.Pressed)
+                DragMove();
+        }
+
+        private void GridForMinimize_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            WindowState = WindowState.Minimized;
+        }
+
+        private void GridForCloseApp_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            Close();
+        }
+
+        /// <summary>
+        /// Окно без рамки: размер меняется за уголок, пока нажата кнопка мыши
+        /// </summary>
+        private void WindowResize(object sender, MouseButtonEventArgs e)
+        {
+            Point start = e.GetPosition(this);
+            double width = ActualWidth - start.X;
+            double height = ActualHeight - start.Y;
+            MouseEventHandler move = null;
+            move = (s, a) =>
+            {
+                if (a.LeftButton == MouseButtonState.Pressed)
+                {
+                    Point point = a.GetPosition(this);
+                    Width = Math.Max(400, point.X + width);
+                    Height = Math.Max(300, point.Y + height);
+                }
+                else
+                {
+                    resizeGrip.MouseMove -= move;
+                    resizeGrip.ReleaseMouseCapture();
+                }
+            };
+            resizeGrip.MouseMove += move;
+            resizeGrip.CaptureMouse();
+            e.Handled = true;
+        }
+
+        /// <summary>
+        /// Щелчок вне открытого выпадающего блока (кнопка + Expander/Popup) закрывает его
+        /// </summary>
+        private void Window_PreviewMouseDown(object sender, MouseButtonEventArgs e)
+        {
+            try
+            {
+                List<DependencyObject> clicked = new List<DependencyObject>();
+                for (DependencyObject d = e.OriginalSource as DependencyObject; d != null; d = LogicalTreeHelper.GetParent(d) ?? (d is Visual ? VisualTreeHelper.GetParent(d) : null))
+                {
+                    clicked.Add(d);
+                }
+
+                foreach (string prefix in new[] { "PC", "WOTL", "WOWSL", "WOTBlitzL", "NET", "REP" })
+                {
+                    foreach (string[] names in new[] { new[] { "ClientInfo", "ClientInfo" }, new[] { "Settings", "Settings" }, new[] { "Links", "Links" }, new[] { "PowerPlan", "PowerPlan" }, new[] { "CheckStart", "StartToolTip" }, new[] { "SendReport", "SendReportToolTip" } })
+                    {
+                        if (FindName($"TogleButton{names[0]}_{prefix}") is ToggleButton toggleButton && toggleButton.IsChecked == true
+                            && !clicked.Contains(toggleButton) && !clicked.Contains(FindName($"Expander{names[1]}_{prefix}") as DependencyObject))
+                            toggleButton.IsChecked = false;
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                Logging.AddLogToFile(string.Format("{0} - Ошибка при закрытии выпадающих блоков: {1}" + Environment.NewLine, DateTime.Now.ToString(), ex.Message.ToString() + "|" + ex.StackTrace));
+            }
+        }
+
+        private void tbControlLeftMenu_Loaded(object sender, RoutedEventArgs e)
+        {
+            tabControlLeftMenu.SelectedIndex = -1;
+            BlockGrid.Visibility = Visibility.Collapsed;
+        }
+
+        /// <summary>
+        /// Сюда же всплывают SelectionChanged очереди и выбора языка - их пропускаем
+        /// </summary>
+        private void tabControlLeftMenu_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (e.OriginalSource != tabControlLeftMenu)
+                return;
+
+            BlockGrid.Visibility = tabControlLeftMenu.SelectedIndex < 0 ? Visibility.Collapsed : Visibility.Visible;
+            if (TabItemNotifications.IsSelected && QueueProcesses != null)
+                QueueProcesses.AlarmNotification = false;
+        }
+
+        private void TabItem_PreviewMouseLeftButtonDown_LeftMenuAnimation(object sender, MouseButtonEventArgs e)
+        {
+            if (((TabItem)sender).IsSelected)
+            {
+                tabControlLeftMenu.SelectedIndex = -1;
+                e.Handled = true;
+            }
+        }
+
+        private void BlockGrid_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            tabControlLeftMenu.SelectedIndex = -1;
+        }
+
+        private void TextBoxAbout_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            TextBlockVersionInfo.Text = TextBoxVersion.Text;
+            BlockGridForAbout.Visibility = Visibility.Visible;
+            AboutGrid.Visibility = Visibility.Visible;
+            e.Handled = true;
+        }
+
+        private void GridForCloseAbout_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            BlockGridForAbout.Visibility = Visibility.Collapsed;
+            AboutGrid.Visibility = Visibility.Collapsed;
+        }
+
+        private void ExpanderGeneral_Expanded(object sender, RoutedEventArgs e)
+        {
+            foreach (Expander expander in new[] { ExpanderGeneral, ExpanderUpdates, ExpanderConnections })
+            {
+                if (expander != sender)
+                    expander.IsExpanded = false;
+            }
+        }
+
+        /// <summary>
+        /// Список внутри панели, который еще может прокручиваться в эту сторону, оставляет колесо себе; иначе колесо уходит дальше
+        /// </summary>
+        private void StackPanel_PreviewMouseWheel(object sender, MouseWheelEventArgs e)
+        {
+            for (DependencyObject d = e.OriginalSource as DependencyObject; d != null && d != sender; d = d is Visual ? VisualTreeHelper.GetParent(d) : LogicalTreeHelper.GetParent(d))
+            {
+                if (d is ScrollViewer scrollViewer)
+                {
+                    if (e.Delta > 0 ? scrollViewer.VerticalOffset <= 0 : scrollViewer.VerticalOffset >= scrollViewer.ScrollableHeight)
+                        StackPanel_MouseWheel(sender, e);
+                    return;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Передает колесо родителю панели (внешнему ScrollViewer)
+        /// </summary>
+        private void StackPanel_MouseWheel(object sender, MouseWheelEventArgs e)
+        {
+            e.Handled = true;
+            (VisualTreeHelper.GetParent((DependencyObject)sender) as UIElement)?.RaiseEvent(new MouseWheelEventArgs(e.MouseDevice, e.Timestamp, e.Delta) { RoutedEvent = UIElement.MouseWheelEvent, Source = sender });
+        }
+
+        private void TextBoxOpenLink_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            e.Handled = true;
+            try
+            {
+                Link link = ((FrameworkElement)sender).DataContext as Link;
+                if (link != null && Uri.TryCreate(link.Adress, UriKind.Absolute, out Uri uri) && (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps || uri.Scheme == Uri.UriSchemeMailto))
+                    Process.Start(uri.ToString());
+            }
+            catch (Exception ex)
+            {
+                Logging.AddLogToFile(string.Format("{0} - Ошибка при открытии ссылки: {1}" + Environment.NewLine, DateTime.Now.ToString(), ex.Message.ToString() + "|" + ex.StackTrace));
+            }
+        }
+
+        private void comboBoxLangChange_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            string name = ComboBoxLangChange.SelectedItem == ComboBoxItemEnglishLang ? "en-GB" : ComboBoxLangChange.SelectedItem == ComboBoxItemZhCnLang ? "zh-CN" : "ru-RU";
+            if (TalnoNorConfig == null || LocalizationManager.Language.Name == name)
+                return;
+
+            LocalizationManager.Language = new CultureInfo(name);
+            TalnoNorConfig.Lang = name;
+            Serialize.SerializeXMLToFile(TalnoNorConfig, ConfigFilePath);
+        }
+
         private void CheckVersionAndUpdate()
         {
             GameCheckManager gameCheckManager = new GameCheckManager();
@@ -684,6 +1320,8 @@ namespace TalnoNor
 
         private void TextBlockRouteListName_NET_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
+            // Заголовок «Датчики» вкладки ПК (TextBlockSensors_PC): показывает и скрывает дерево датчиков
+            listTreeViewSens_PC.Visibility = listTreeViewSens_PC.Visibility == Visibility.Visible ? Visibility.Collapsed : Visibility.Visible;
         }
 
         private void Test()

@@ -54,14 +54,13 @@ namespace TalnoNor.Controls
             {
                 if (obj.IsLoaded)
                 {
-                    // Passes the new value of whichever property changed, so a Max change redraws
-                    // using the Max itself as the value, i.e. a full arc.
-                    obj.OnValueChanged((double?)e.NewValue);
+                    // Redraws the current Value, so a Max change rescales the arc.
+                    obj.OnValueChanged(obj.Value);
                 }
             }
         }
         public static readonly DependencyProperty StrokeThicknessProperty =
-            DependencyProperty.Register("StrokeThickness", typeof(double), typeof(RadialProgressBar), new PropertyMetadata(15.0));
+            DependencyProperty.Register("StrokeThickness", typeof(double), typeof(RadialProgressBar), new PropertyMetadata(15.0, OnStrokeThicknessChanged));
         public double StrokeThickness
         {
             get { return (double)GetValue(StrokeThicknessProperty); }

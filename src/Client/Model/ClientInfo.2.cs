@@ -376,6 +376,7 @@ namespace TalnoNor.Client.Model
             // margin keeps entries whose timestamps are slightly in the future.
             SystemDiagnostic.GetEventLog(this, LogFile, DateTime.Now.AddDays(-7), DateTime.Now.AddHours(5), cancelToken);
             SystemDiagnostic.GetSystemInfo(this, LogFile, cancelToken);
+            GetDataAboutPC(cancelToken);
 
             NetworkDiagnostic networkDiagnostic = new NetworkDiagnostic();
             string[] ipConfig = networkDiagnostic.CreateIpConfigReport(this, cancelToken);

@@ -984,6 +984,7 @@ namespace TalnoNor.Client.Model
             // folder are included in the comparison.
             CheckNetworkReportsInFolder(NetReportsDirectoryPath, cancelToken); // СРАВНЕНИЕ ОТЧЁТОВ СЕТИ
             SystemDiagnostic.GetSystemInfo(this, LogFile, cancelToken); // ИНФОРМАЦИЯ О СИСТЕМЕ
+            GetDataAboutPC(cancelToken); // СХЕМА ЭЛЕКТРОПИТАНИЯ
             Logging.LogAction(LogFile, LocalizationManager.GetLocalizedString("Message_Time_Report"), false);
             LogFile.TalnoNorLog += SystemDiagnostic.GetDateTimeInfo(cancelToken);
             if (!cancelToken.IsCancellationRequested)

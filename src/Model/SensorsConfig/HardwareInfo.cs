@@ -416,11 +416,12 @@ namespace TalnoNor.Model.SensorsConfig
 		}
 
 		/// <summary>
-		/// Routes a device to its view collection by type and skips any whose identifier is already
-		/// listed. Other hardware types are ignored.
+		/// Adds the device's node to the sensor tree, then routes it to its view collection by type
+		/// and skips any whose identifier is already listed. Other hardware types get no view.
 		/// </summary>
 		private void ComputerInfo_HardwareAdded(IHardware hardware)
 		{
+			InicializeHardwareNodes(hardware);
 			try
 			{
 				switch (hardware.HardwareType)

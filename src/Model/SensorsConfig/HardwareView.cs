@@ -141,9 +141,13 @@ namespace TalnoNor.Model.SensorsConfig
         private void Hardware_SensorAdded(ISensor sensor)
         {
             SensorView sensorView = null;
+            // Inicialize passes null when no sensor matches a rule; nothing is added then.
+            if (sensor == null)
+            {
+                return;
+            }
             // Any failure here is logged and swallowed, so the event source and the constructor
-            // loop never see an exception. This includes the case where Inicialize passes a sensor
-            // that FirstOrDefault did not find.
+            // loop never see an exception.
             try
             {
                 sensorView = new SensorView(sensor, null);
@@ -359,7 +363,7 @@ namespace TalnoNor.Model.SensorsConfig
                             else if (sensorview.SensorType == SensorType.Clock && (sensorview.Name.ToLower().Contains("cpu core") ||
                                 sensorview.Name.ToLower().Contains("core")))
                             {
-                                AddSensorView(sensorview, "Message_Sensors_CPU_Core_Clock", 100);
+                                AddSensorView(sensorview, "Message_Sensors_CPU_Core_Clock", 5000);
                             }                           
                             break;
                         case HardwareType.GpuNvidia:
@@ -414,8 +418,7 @@ namespace TalnoNor.Model.SensorsConfig
         /// <summary>
         /// Pushes the first sensor matching each key rule through Hardware_SensorAdded before the
         /// general loop. It looks only at this hardware's own sensors. When no sensor matches a
-        /// rule, a null is passed on, and any resulting exception is caught and logged inside
-        /// Hardware_SensorAdded.
+        /// rule, a null is passed on, and Hardware_SensorAdded skips it.
         /// </summary>
         private void Inicialize()
         {
