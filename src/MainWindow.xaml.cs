@@ -217,6 +217,8 @@ namespace TalnoNor
             if (logFile == null || client == null)
                 return;
 
+            if (!client.ReportsList.Contains(reportPath))
+                client.ReportsList.Add(reportPath);
             client.SelectedLogFile = logFile;
             client.SelectedReportPath = reportPath;
             ListBoxClientInfo_REP.SelectedItem = client;
