@@ -113,11 +113,11 @@ namespace TalnoNor
             try
             {
                 var registryManager = new RegistryManager();
-                foreach (var parameters in Enum.GetValues(typeof(ClientType)).Cast<ClientType>().Select(t => t.GetParameters()).Where(p => !string.IsNullOrEmpty(p?.RegistryName)))
+                foreach (var parameters in Enum.GetValues(typeof(ClientType)).Cast<ClientType>().Where(t => t != ClientType.Error).Select(t => t.GetParameters()).Where(p => !string.IsNullOrEmpty(p?.RegistryName)))
                 {
                     var uninstallKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall");
                     var found = (uninstallKey != null ? registryManager.RegFindList(uninstallKey, parameters.RegistryName) : new List<RegFindValue>())
-                        .Concat(registryManager.RegFindListForAllUsers(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall", parameters.RegistryName));
+                        .Concat(registryManager.RegFindListForAllUsers(@"\SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall", parameters.RegistryName));
                     foreach (var regFindValue in found)
                     {
                         var exePath = Microsoft.Win32.Registry.GetValue(regFindValue.KeyName, "DisplayIcon", string.Empty)?.ToString().Split(',')[0].Trim('"');
@@ -213,7 +213,9 @@ namespace TalnoNor
         {
             var logFile = FileManager.GetDataFromGzipLog(reportPath, true);
             var clients = ListBoxClientInfo_REP.ItemsSource as IEnumerable<ClientInfo> ?? Enumerable.Empty<ClientInfo>();
-            var client = clients.FirstOrDefault(c => c.ReportsList.Contains(reportPath)) ?? ListBoxClientInfo_REP.SelectedItem as ClientInfo;
+            var client = clients.FirstOrDefault(c => c.ReportsList.Contains(reportPath))
+                ?? clients.FirstOrDefault(c => reportPath.StartsWith(c.ClientDirectoryPath + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase))
+                ?? ListBoxClientInfo_REP.SelectedItem as ClientInfo;
             if (logFile == null || client == null)
                 return;
 

@@ -32,11 +32,11 @@ namespace TalnoNor.Controls
             MessageTextBlock.Text = message;
             try
             {
-                // One file per line: third-party files relative to the client folder, mod files as
-                // full paths (Path.Combine keeps a full path as it is).
+                // One file per line: third-party files relative to the client folder (else the report's
+                // folder), mod files as full paths (Path.Combine keeps a full path as it is).
                 foreach (string line in (log.FoundThirdPartyFile + Environment.NewLine + log.FoundModificationFile).Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries))
                 {
-                    string path = Path.Combine(log.ClientPath, line);
+                    string path = Path.Combine(string.IsNullOrEmpty(log.ClientPath) ? Path.GetDirectoryName(reportPath) : log.ClientPath, line);
                     if (File.Exists(path) && !_files.Contains(path, StringComparer.OrdinalIgnoreCase))
                     {
                         _files.Add(path);

@@ -30,6 +30,8 @@ namespace TalnoNor.Manager
         public ClientInfo GetClientInfo(string clientDirectoryPath)
         {
             ClientInfo clientInfo = new ClientInfo();
+            clientInfo.ViewClientCheckInfo = new ViewParam();
+            clientInfo.SettingsForClientCheck = new CheckSettings();
             clientInfo.ClientDirectoryPath = clientDirectoryPath;
             clientInfo.ClientType = GetClientType(clientDirectoryPath);
             var parameters = clientInfo.ClientType.GetParameters();
@@ -42,6 +44,8 @@ namespace TalnoNor.Manager
                 clientInfo.LauncherExePath = clientInfo.ClientFilePath;
             }
             clientInfo.LastCreatedReportPath = Path.Combine(clientDirectoryPath, (parameters.ReportName ?? "GameCheck_" + parameters.Prefix) + AppSettings.Properties.CurrentReportExtention);
+            if (File.Exists(clientInfo.LastCreatedReportPath))
+                clientInfo.SelectedReportPath = clientInfo.LastCreatedReportPath;
             clientInfo.NetReportsDirectoryPath = Path.Combine(clientDirectoryPath, "NetReports");
             clientInfo.ClientVersionFromVerXml = Serialize.GetNodeValueFromXmlFile(Path.Combine(clientDirectoryPath, "version.xml"), "//version");
 
