@@ -50,6 +50,8 @@ namespace TalnoNor
         public MainWindow()
         {
             InitializeComponent();
+            // Кнопки «Таблица»/«График» вкладки NET переключают вид хопов (TogleGraph контрола)
+            listViewMtrChart_NET.TogleGraph.SetBinding(ToggleButton.IsCheckedProperty, new System.Windows.Data.Binding("IsChecked") { Source = TogleGraphChart1_NET });
         }
 
         public TalnoNorConfig TalnoNorConfig { get; set; }
@@ -93,8 +95,9 @@ namespace TalnoNor
         private void Window_ContentRendered(object sender, EventArgs e)
         {
             FindGameClients();
-            HardwareInfoPC = new Model.SensorsConfig.HardwareInfo();
-            HardwareInfoPC.Open(Dispatcher);
+            var hardwareInfo = new Model.SensorsConfig.HardwareInfo();
+            hardwareInfo.Open(Dispatcher);
+            HardwareInfoPC = hardwareInfo;
             FillPCInformation();
             CheckVersionAndUpdate();
         }
@@ -392,6 +395,7 @@ namespace TalnoNor
             ["TreeViewItemServersLog"] = l => NetworkReports(l.KirplotterLog),
             ["TreeViewItemTracertLog"] = l => l.PathPingLog,
             ["TreeViewItemIPConfigLog"] = l => l.IpconfigLog,
+            ["TreeViewItemConnectionsLog"] = l => l.ConnectionsLog,
             ["TreeViewItemPingMTULog"] = l => ReportBlocks.Split(l.PingMTULog),
         };
 
@@ -536,6 +540,8 @@ namespace TalnoNor
             {
                 try
                 {
+                    PowerManager.ReadActiveScheme();
+                    Dispatcher.Invoke(new Action(ShowPowerScheme));
                     var os = Diagnostics.WMIManager.GetOperatingSystem();
                     var cpu = Diagnostics.WMIManager.GetProcessor();
                     var ram = Diagnostics.WMIManager.GetMemoryInfo();
@@ -544,7 +550,6 @@ namespace TalnoNor
                     Diagnostics.DxDiagManager.RewriteDisplayMemoryFormDisplayDeviceList(displayDevices, cards);
                     Diagnostics.DxDiagManager.CheckVideoCardDeviceKey(displayDevices, cards);
                     var directX = Diagnostics.DxDiagManager.GetDirectXComponents();
-                    PowerManager.ReadActiveScheme();
                     Dispatcher.Invoke(new Action(() =>
                     {
                         TextBlockOSName_PC.Text = os == null ? string.Empty : os.Caption + " " + os.Version;
@@ -559,7 +564,6 @@ namespace TalnoNor
                             ListBoxDirectXComponents_PC.ItemsSource = new[] { directX.DirectXVersion }
                                 .Concat(directX.System32Files.Concat(directX.SysWOW64Files).Select(f => f.FilePath + "  " + (f.IsNotFound ? "-" : f.Version))).ToList();
                         }
-                        ShowPowerScheme();
                     }));
                 }
                 catch (Exception ex)
@@ -1324,8 +1328,6 @@ namespace TalnoNor
 
         private void TextBlockRouteListName_NET_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            // Заголовок «Датчики» вкладки ПК (TextBlockSensors_PC): показывает и скрывает дерево датчиков
-            listTreeViewSens_PC.Visibility = listTreeViewSens_PC.Visibility == Visibility.Visible ? Visibility.Collapsed : Visibility.Visible;
         }
 
         private void Test()

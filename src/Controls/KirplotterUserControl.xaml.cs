@@ -17,11 +17,13 @@ namespace TalnoNor.Controls
         }
 
         /// <summary>
-        /// Shows the nodes in the table and the chart. The live view shows the last 100 s of the
-        /// chart; a saved report passes false to show its whole range.
+        /// Shows the nodes in the table and, all visible, in the chart. The live view shows the last
+        /// 100 s of the chart; a saved report passes false to show its whole range.
         /// </summary>
         public void InizializeAllNodes(ObservableCollection<NetworkNode> nodes, bool isSize100ScaleView = true)
         {
+            foreach (NetworkNode node in nodes ?? Enumerable.Empty<NetworkNode>())
+                node.IsChartVisible = true;
             ListViewNodes.ItemsSource = nodes;
             ChartNodes.InizializeAllNodes(nodes, isSize100ScaleView);
         }

@@ -883,6 +883,8 @@ namespace TalnoNor.Client.Model
             taskTraceert = Task.Factory.StartNew(r => netDiag.CreateTracertReport(this, cancelToken), cancelToken);
             taskIpconfig = Task.Factory.StartNew(r => netDiag.CreateIpConfigReport(this, cancelToken), cancelToken);
             taskPingMtu = Task.Factory.StartNew(r => netDiag.CreatePingMtuReport(this, cancelToken), cancelToken);
+            // The connections report runs beside them when the network box is on.
+            Task<string[]> taskConnections = SettingsForClientCheck.IsCheckNetwork ? Task.Factory.StartNew(r => netDiag.CreateConnectionReport(this, cancelToken), cancelToken) : null;
             // The integrity check must come first, because CreateLogs and ClientIsDamaged read
             // what it records in LogFile.
             ClientIntegrityCheck(cancelToken); // СНАЧАЛА ПРОВОДИТСЯ ПРОВЕРКА КЛИЕНТА
@@ -973,6 +975,23 @@ namespace TalnoNor.Client.Model
                     {
                         LogFile.TalnoNorLog += res[0];
                         LogFile.PingMTULog = res[1];
+                    }
+                }
+                catch (Exception)
+                {
+                }
+            }
+
+            if (taskConnections != null)
+            {
+                try
+                {
+                    taskConnections.Wait(cancelToken);
+                    var res = taskConnections.Result;
+                    if (res != null && res.Length >= 2)
+                    {
+                        LogFile.TalnoNorLog += res[0];
+                        LogFile.ConnectionsLog = res[1];
                     }
                 }
                 catch (Exception)

@@ -56,15 +56,8 @@ namespace TalnoNor.Model.SensorsConfig
             }
         }
 
-        public float? Min
-        {
-            get { return Sensor?.Min; }
-        }
-
-        public float? Max
-        {
-            get { return Sensor?.Max; }
-        }
+        public float Min { get; private set; }
+        public float Max { get; private set; }
 
         /// <summary>
         /// With a null sensor, only IsLoaded and the view name are set. Identity fields keep their

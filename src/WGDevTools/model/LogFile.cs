@@ -63,6 +63,8 @@ namespace WGDevTools.model
 
         public string IpconfigLog { get; set; }
 
+        public string ConnectionsLog { get; set; }
+
         public string DXDiagLog { get; set; }
 
         public string ProcessLog { get; set; }
