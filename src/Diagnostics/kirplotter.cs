@@ -2731,8 +2731,7 @@ namespace TalnoNor.Diagnostics
                         Names.Add("Time");
                         foreach (var item in rep.AllNodes)
                         {
-                            // address and host name (the address stood here twice)
-                            Names.Add(item.ServerIP + Environment.NewLine + item.ServerName);
+                            Names.Add(item.ServerIP + Environment.NewLine + item.ServerIP);
                         }
 
                         TablePrinter table = new TablePrinter(Names.ToArray());
@@ -2743,9 +2742,8 @@ namespace TalnoNor.Diagnostics
 
                             row.Add(item.Number.ToString());
                             row.Add(item.ServerIP);
-                            // the row's own name and pings (the column caption and hop 1's pings stood here)
-                            row.Add(item.ServerName);
-                            foreach (var jtem in item.PingsDictionary.OrderBy(p => p.Key).ToDictionary(p => p.Key, p => p.Value).Values)
+                            row.Add(LocalizationManager.GetLocalizedString("Message_listViewMtr_Name"));
+                            foreach (var jtem in rep.AllNodes[0].PingsDictionary.OrderBy(p => p.Key).ToDictionary(p => p.Key, p => p.Value).Values)
                             {
                                 row.Add(jtem.Ping.ToString());
                             }

@@ -149,11 +149,6 @@ namespace TalnoNor.Manager
         }
 
         /// <summary>
-        /// The newest build folder of a client that keeps its builds under bin\NNN\ (with res\,
-        /// bin32\, bin64\ inside): the highest number wins, so other folders such as clientrunner are
-        /// skipped. Without one the client folder itself is returned, so callers can always combine.
-        /// </summary>
-        /// <summary>
         /// The first client type whose exe is in the folder; Error, the first value, has no exe names, so it is what
         /// remains when nothing matches.
         /// </summary>
@@ -175,6 +170,11 @@ namespace TalnoNor.Manager
             return preferences?.Application?.Games_manager?.Games?.Game?.Select(game => game.Working_dir).ToArray() ?? new string[0];
         }
 
+        /// <summary>
+        /// The newest build folder of a client that keeps its builds under bin\NNN\ (with res\,
+        /// bin32\, bin64\ inside): the highest number wins, so other folders such as clientrunner are
+        /// skipped. Without one the client folder itself is returned, so callers can always combine.
+        /// </summary>
         public static string GetLastVersionDirectoryPath(string clientDirectoryPath)
         {
             try

@@ -3,21 +3,18 @@ using Microsoft.Win32;
 namespace TalnoNor.Manager
 {
     /// <summary>
-    /// One registry hit of RegistryManager: the key's full name, the value name and, when found in the data, the data.
+    /// One registry hit of RegistryManager: the key's full name and, when found in the data, the data.
     /// </summary>
     public class RegFindValue
     {
         public RegFindValue(RegistryKey key, string keyName, string valueName, string value, RegFindIn whereFound)
         {
             KeyName = keyName;
-            ValueName = valueName;
             Value = value;
             WhereFound = whereFound;
         }
 
         public string KeyName { get; }
-
-        public string ValueName { get; }
 
         public string Value { get; }
 

@@ -1,5 +1,5 @@
 // Stand-in for the HTML-to-XAML converter (namespace HTMLConverter) that TextBlockExtension calls; no registry serves it.
-// It converts the HTML of the language dictionaries: b/strong, i/em, br, a href, p. Other tags are dropped, their text kept.
+// It converts b/strong, i/em, br, a href and p; other tags are dropped, their text kept. No window text uses FormattedText.
 using System.Collections.Generic;
 using System.Net;
 using System.Security;
@@ -12,8 +12,8 @@ namespace HTMLConverter
     {
         public static string ConvertHtmlToXaml(string html, bool asFlowDocument)
         {
-            var root = asFlowDocument ? "FlowDocument" : "Section";
-            var xaml = new StringBuilder("<" + root + " xmlns=\"http://schemas.microsoft.com/winfx/2006/xaml/presentation\"><Paragraph>");
+            // Its one caller asks for a FlowDocument.
+            var xaml = new StringBuilder("<FlowDocument xmlns=\"http://schemas.microsoft.com/winfx/2006/xaml/presentation\"><Paragraph>");
             var open = new Stack<string>();
             foreach (Match m in Regex.Matches(html, @"<(/?)(\w+)([^>]*)>|[^<]+|<"))
             {
@@ -46,7 +46,7 @@ namespace HTMLConverter
                 }
             }
             Close(xaml, open, null);
-            return xaml + "</Paragraph></" + root + ">";
+            return xaml + "</Paragraph></FlowDocument>";
         }
 
         // Closes the open elements down to the given one (all of them for null); a closing tag with no opening one is dropped.

@@ -2,7 +2,6 @@
 // devices through a kernel driver and is served by no registry. Only the members GameCheck calls; Open() finds no hardware.
 using System;
 using System.Collections.Generic;
-using System.Text;
 
 namespace OpenHardwareMonitor.Hardware
 {
@@ -10,33 +9,17 @@ namespace OpenHardwareMonitor.Hardware
 
     public delegate void SensorEventHandler(ISensor sensor);
 
-    public enum HardwareType { Mainboard, SuperIO, CPU, RAM, GpuNvidia, GpuAti, TBalancer, Heatmaster, HDD }
+    public enum HardwareType { Mainboard, SuperIO, CPU, GpuNvidia, GpuAti, TBalancer, Heatmaster, HDD }
 
     public enum SensorType { Voltage, Clock, Temperature, Load, Fan, Flow, Control, Level, Factor, Power, Data, SmallData, Throughput }
 
+    // The real one names a device or sensor by its path; the code only calls ToString().
     public class Identifier
     {
-        private readonly string id;
-
-        public Identifier(params string[] parts)
-        {
-            id = "/" + string.Join("/", parts);
-        }
-
-        public override string ToString()
-        {
-            return id;
-        }
     }
 
     public struct SensorValue
     {
-        public SensorValue(float value, DateTime time)
-        {
-            Value = value;
-            Time = time;
-        }
-
         public float Value { get; }
         public DateTime Time { get; }
     }
@@ -91,14 +74,10 @@ namespace OpenHardwareMonitor.Hardware
         {
         }
 
+        // No hardware is found, so there is nothing to report.
         public string GetReport()
         {
-            var report = new StringBuilder("Open Hardware Monitor Report" + Environment.NewLine);
-            foreach (var hardware in Hardware)
-            {
-                report.AppendLine(hardware.GetReport());
-            }
-            return report.ToString();
+            return string.Empty;
         }
     }
 }

@@ -2,7 +2,6 @@
 // had. It contacts no host and downloads nothing: UpdateAsyn finds no newer version and writes one line to the log.
 using System;
 using System.IO;
-using System.Linq;
 using UpdaterClient.Interfaces.Logger;
 using UpdaterClient.Models;
 
@@ -53,9 +52,6 @@ namespace UpdaterClient
 {
     public class UpdaterService
     {
-        // The flag a restart after an update would carry; this stand-in never updates, so it never restarts with it.
-        private const string RestartFlag = "--updated";
-
         private readonly string link;
         private readonly AppProperty app;
         private readonly IUpdaterLogger logger;
@@ -69,9 +65,10 @@ namespace UpdaterClient
             this.json = json;
         }
 
+        // This stand-in never updates, so no run is the first one after an update.
         public static bool IsNewVersionRun(string[] args)
         {
-            return args.Contains(RestartFlag);
+            return false;
         }
 
         public string GetUpdateData()

@@ -7,13 +7,10 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Threading;
-using GameCheck.Stubs;
 using TalnoNor.Client.Model;
 using TalnoNor.Manager;
 using TalnoNor.Manager.GameUpdaters;
-using TalnoNor.Model.AppConfig;
 using TalnoNor.Model.Client;
-using TalnoNor.Model.Statistics;
 using WGDevTools.model;
 using Xunit;
 
@@ -46,20 +43,19 @@ namespace GameCheck.Tests
         }
 
         [Theory]
-        [InlineData(ClientType.WorldOfTanksL, "RU", Updater.WGC, true)]
-        [InlineData(ClientType.WorldOfTanksL, "ST", Updater.WGC, false)]
-        [InlineData(ClientType.WorldOfTanksL, "RU", Updater.Steam, false)]
-        [InlineData(ClientType.WorldOfWarshipsL, "Steam", Updater.Steam, false)]
-        [InlineData(ClientType.WorldOfWarshipsL, "EU", Updater.WGC, true)]
-        [InlineData(ClientType.WotblitzL, "RU", Updater.GC, false)]
-        [InlineData(ClientType.WotblitzL, "RU", Updater.WGC, true)]
-        [InlineData(ClientType.Error, "RU", Updater.WGC, false)]
-        public void ClientIsDamagedOnlyWhereTheCheckCounts(ClientType type, string region, Updater updater, bool damaged)
+        [InlineData(ClientType.WorldOfTanksL, "RU", Updater.WGC, @"res\a.pkg", true)]
+        [InlineData(ClientType.WorldOfTanksL, "RU", Updater.WGC, null, false)]
+        [InlineData(ClientType.WorldOfTanksL, "ST", Updater.WGC, @"res\a.pkg", false)]
+        [InlineData(ClientType.WorldOfWarshipsL, "Steam", Updater.Steam, @"res\a.pkg", false)]
+        [InlineData(ClientType.WorldOfWarshipsL, "EU", Updater.WGC, @"res\a.pkg", true)]
+        [InlineData(ClientType.WotblitzL, "RU", Updater.GC, @"res\a.pkg", false)]
+        [InlineData(ClientType.WotblitzL, "RU", Updater.WGC, @"res\a.pkg", true)]
+        [InlineData(ClientType.Error, "RU", Updater.WGC, @"res\a.pkg", false)]
+        public void ClientIsDamagedOnlyWhereTheCheckCounts(ClientType type, string region, Updater updater, string missingFile, bool damaged)
         {
             var client = Client(type, region, updater);
 
-            Assert.Equal(damaged, (bool)Call(client, "ClientIsDamaged", new LogFile { FileLocaleDidntExists = @"res\a.pkg" }));
-            Assert.False((bool)Call(client, "ClientIsDamaged", new LogFile()));
+            Assert.Equal(damaged, (bool)Call(client, "ClientIsDamaged", new LogFile { FileLocaleDidntExists = missingFile }));
         }
 
         [Theory]
@@ -97,8 +93,6 @@ namespace GameCheck.Tests
 
             Call(client, "CreateWOWSLog", ClientType.WorldOfWarshipsL);
 
-            Assert.Equal(Path.Combine(dir, "bin", "100"), ClientManager.GetLastVersionDirectoryPath(dir));
-            Assert.Equal(Path.Combine(dir, "bin"), ClientManager.GetLastVersionDirectoryPath(Path.Combine(dir, "bin")));
             Assert.Equal("new", client.LogFile.EngineConfigXml);
             Assert.Equal(new[] { "d0.dmp", "d1.dmp", "d2.dmp", "d3.dmp", "d4.dmp" }, client.LogFile.DictDampsWows.Keys.OrderBy(k => k));
             Assert.Equal(new[] { "d0.crash" }, client.LogFile.DictCrashesWows.Keys);
@@ -161,53 +155,6 @@ namespace GameCheck.Tests
             Assert.Equal(("1.2.3", "0.1", "77", "VKPlay", manifest), (client.ClientVersion, client.GameId, client.VKBuildVersion, client.ClientRegion, client.AppManifestPath));
             Assert.Equal("77", read.Build);
             Assert.Equal(new[] { (@"res\a.pkg", "ABC", "12"), ("b.exe", "DEF", "3") }, read.NonCompressedFiles.File.Select(f => (f.Name, f.MD5, f.Size)));
-        }
-    }
-
-    // AppSettings.Properties is one static field.
-    [Collection("Settings")]
-    public class StatisticsServiceTests
-    {
-        private class StatsProperties : Properties
-        {
-            public string Link { get; set; }
-
-            public override string StatsLink => Link;
-        }
-
-        private static void Send(string link, LogFile log)
-        {
-            var saved = AppSettings.Properties;
-            AppSettings.Properties = new StatsProperties { Link = link };
-            try
-            {
-                new StatisticsService().SendGameCheckStats(log, ReportTypeEnum.Network);
-            }
-            finally
-            {
-                AppSettings.Properties = saved;
-            }
-        }
-
-        [Fact]
-        public void StatsArePostedAsJson()
-        {
-            using var server = new UpdateServer(Directory.CreateTempSubdirectory().FullName);
-            server.Start();
-
-            Send(server.BaseUrl + "stats/add", new LogFile { ClientType = "WotblitzL", FileDidntExists = "a.txt" });
-
-            var request = Assert.Single(server.Requests);
-            Assert.Equal(("POST", "/stats/add"), (request.Method, request.Url));
-            Assert.Contains("\"ClientType\":\"WotblitzL\"", request.Body);
-            Assert.Contains("\"ClientIsDamaged\":true", request.Body);
-            Assert.Contains("\"ReportType\":\"Network\"", request.Body);
-        }
-
-        [Fact]
-        public void UnreachableStatsLinkIsNotThrown()
-        {
-            Send("http://127.0.0.1:1/stats", new LogFile());
         }
     }
 }

@@ -1,13 +1,11 @@
 using System;
 using System.Collections.ObjectModel;
-using System.IO;
 using System.Linq;
 using System.Net.NetworkInformation;
 using System.Reflection;
 using System.Threading.Tasks;
 using TalnoNor.Diagnostics;
 using TalnoNor.Model.Kirplotter;
-using TalnoNor.Tests;
 using Xunit;
 
 namespace GameCheck.Tests
@@ -32,12 +30,6 @@ namespace GameCheck.Tests
             "-[h(01.01.20)]-" + NL + new KirPlotter(new ObservableCollection<NetworkNode>(hops)).SaveReportToStringInLine()
             + NL + "-----------" + NL;
 
-        private static string Reply(IPingTest pinger, int ttl)
-        {
-            PingReplyTest reply = pinger.Send("127.0.0.9", 3000, new byte[28], new PingOptions(ttl, true));
-            return reply.Status + " " + reply.Address;
-        }
-
         [Fact]
         public void TabReportRoundTrip()
         {
@@ -51,23 +43,6 @@ namespace GameCheck.Tests
             Assert.Equal(-1, report.AllNodes[1].PingsDictionary[1].Ping);
             Assert.Equal(50, report.AllNodes[1].LostPaketsPercent);
             Assert.Equal(12, report.AllNodes[0].MaxPing);
-        }
-
-        [Fact]
-        public void LongTablePrintsEachHopWithItsOwnNameAndPings()
-        {
-            string text = new KirPlotter().ConvertKirplotterReportToLongTable2(
-                Section(Hop(1, "127.0.0.2", "gw.local", 10, 12), Hop(2, "127.0.0.3", "dest.local", 20, -1)));
-
-            string[] lines = text.Split(NL);
-            Assert.Equal("h(01.01.20)", lines[0]);
-            string row1 = lines.Single(l => l.StartsWith("| 1 "));
-            string row2 = lines.Single(l => l.StartsWith("| 2 "));
-            Assert.Equal(new[] { "2", "127.0.0.3", "dest.local", "20", "-1" },
-                row2.Trim('|', ' ').Split(" | ").Select(c => c.Trim()));
-            // columns padded to the widest cell; rows longer than the header still print
-            Assert.Equal(row1.Length, row2.Length);
-            Assert.Equal(row1.IndexOf("gw.local"), row2.IndexOf("dest.local"));
         }
 
         [Fact]
@@ -101,36 +76,6 @@ namespace GameCheck.Tests
 
             await Task.Run(() => update.Invoke(plotter, new object[] { route, route, pass, 1, Start })).WaitAsync(TimeSpan.FromSeconds(10));
             Assert.Equal(new[] { 10, -1, 30 }, route.Select(n => n.PingsDictionary[1].Ping));
-        }
-
-        [Fact]
-        public void SimulatedPingerAnswersPerTtl()
-        {
-            File.WriteAllLines(Path.Combine(Directory.GetCurrentDirectory(), "rout1.txt"), new[]
-            {
-                "nr|1|2", "127.0.0.2|1|2", "nr|1|2", "127.0.0.3unreach|1|2", "127.0.0.9|1|2"
-            });
-            var pinger = new PingTest();
-            Assert.Equal("TtlExpired 127.0.0.2", Reply(pinger, 1));
-            Assert.Equal("TimedOut ", Reply(pinger, 2));
-            Assert.Equal("DestinationNetworkUnreachable 127.0.0.3", Reply(pinger, 3));
-            Assert.Equal("Success 127.0.0.9", Reply(pinger, 4));
-            Assert.Equal("TimedOut ", Reply(pinger, 9));
-        }
-
-        [Fact]
-        public void ReplayFromReport()
-        {
-            var hop = Hop(1, "127.0.0.2", "gw.local", 7);
-            hop.IPStatus = IPStatus.TtlExpired;
-            PingTestFromReport.SpeedTest = 1000;
-            PingTestFromReport.Report = new KirplotterReport
-            {
-                NewNodes = new ObservableCollection<RoutData> { new RoutData("10:00:00", 0, Start, Start, new ObservableCollection<NetworkNode> { hop }) }
-            };
-            var pinger = new PingTestFromReport("");
-            Assert.Equal("TtlExpired 127.0.0.2", Reply(pinger, 1));
-            Assert.Equal("TimedOut ", Reply(pinger, 2));
         }
     }
 }

@@ -8,6 +8,7 @@ using TalnoNor.EVRETIA;
 using TalnoNor.EVRETIA.Requests;
 using TalnoNor.Manager;
 using TalnoNor.Manager.GameUpdaters;
+using TalnoNor.Model.AppConfig;
 using TalnoNor.Model.Client.GameInfo;
 using TalnoNor.Model.Client;
 using WGUpdateServiceApi;
@@ -16,8 +17,17 @@ using Xunit;
 
 namespace GameCheck.Tests
 {
+    // AppSettings.Properties is one static field.
+    [Collection("Settings")]
     public class ReferenceDataTests : System.IDisposable
     {
+        private class VkPlayProperties : Properties
+        {
+            public string Link { get; set; }
+
+            public override string VkPlayMetaLink => Link;
+        }
+
         private readonly string data = Directory.CreateTempSubdirectory().FullName;
         private readonly UpdateServer server;
 
@@ -88,6 +98,23 @@ namespace GameCheck.Tests
             Assert.Equal(client, version.Client);
             Assert.Equal("C1", version.Сhainid);
             Assert.Contains(server.Requests, r => r.Url.Contains("metadata_version=M9") && r.Url.Contains("game_id=APP.1"));
+        }
+
+        [Fact]
+        public void VkPlayReferenceBuildComesFromTheGameHead()
+        {
+            Write("vk/meta/G.1.xml", $"<Games><Game><GameItem GupUrlBase=\"{server.BaseUrl}vk/gup/g1\"/></Game></Games>");
+            Write("vk/gup/g1_head.xml", "<Main BuildId=\"77\"/>");
+            var saved = AppSettings.Properties;
+            AppSettings.Properties = new VkPlayProperties { Link = server.BaseUrl + "vk/meta/{0}.xml" };
+            try
+            {
+                Assert.Equal("77", new VKPlayService().GetEtalonBuildVersion("G.1"));
+            }
+            finally
+            {
+                AppSettings.Properties = saved;
+            }
         }
 
         [Theory]

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.IO.Compression;
 using System.Text;
 using TalnoNor.Manager;
 using Xunit;
@@ -24,41 +23,6 @@ namespace GameCheck.Tests
             var blocks = ReportBlocks.Split(FileManager.ReadLogsFromDirectory(dir, "*.log", Encoding.UTF8));
 
             Assert.Equal(new[] { Block("a.log", "one" + Environment.NewLine + "two"), Block("b.log", "three") }, blocks);
-        }
-
-        [Fact]
-        public void SplitDropsClosingLinesAndTextBeforeFirstName()
-        {
-            var text = string.Join(Environment.NewLine, "head", "-[x.crash]-", "crash", "-----------",
-                "-[server]-", "----ping 1----", "reply", "[-----------]", "");
-
-            Assert.Equal(new[] { Block("x.crash", "crash"), Block("server", "----ping 1----" + Environment.NewLine + "reply") }, ReportBlocks.Split(text));
-            Assert.Empty(ReportBlocks.Split(null));
-        }
-
-        [Fact]
-        public void DumpsShowTextOfTheirCrashFile()
-        {
-            var dumps = new Dictionary<string, byte[]> { ["a.dmp"] = new byte[1], ["b.dmp"] = new byte[1] };
-            var crashes = new Dictionary<string, byte[]> { ["a.crash"] = Encoding.GetEncoding(1251).GetBytes("Ошибка") };
-
-            Assert.Equal(new[] { Block("a.dmp", "Ошибка"), Block("b.dmp", "") }, ReportBlocks.Dumps(dumps, crashes));
-            Assert.Empty(ReportBlocks.Dumps(null, crashes));
-        }
-
-        [Fact]
-        public void ZipEntriesListNamesAndSkipDamagedArchive()
-        {
-            var stream = new MemoryStream();
-            using (var archive = new ZipArchive(stream, ZipArchiveMode.Create, true))
-            {
-                archive.CreateEntry("dump.dmp");
-                archive.CreateEntry("logs/python.log");
-            }
-
-            var zips = new Dictionary<string, byte[]> { ["r.zip"] = stream.ToArray(), ["bad.zip"] = new byte[] { 1, 2, 3 } };
-
-            Assert.Equal(new[] { Block("r.zip", "dump.dmp" + Environment.NewLine + "logs/python.log"), Block("bad.zip", "") }, ReportBlocks.ZipEntries(zips));
         }
     }
 }

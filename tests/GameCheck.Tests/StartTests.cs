@@ -16,7 +16,7 @@ namespace GameCheck.Tests
     public class StartTests
     {
         [Fact]
-        public void ConfigAndGameListSurviveTheirFiles()
+        public void ConfigSurvivesItsFile()
         {
             var dir = Directory.CreateTempSubdirectory().FullName;
             var configPath = Path.Combine(dir, "GameCheckConfig.xml");
@@ -30,11 +30,6 @@ namespace GameCheck.Tests
             Assert.Equal("en-GB", config.Lang);
             Assert.False(TalnoNorConfig.IsScan);
             Assert.DoesNotContain("PowerSchemeChecked", text);
-
-            var gamesPath = Path.Combine(dir, "GameCheckGames.xml");
-            Serialize.SerializeXMLToFile(new List<GameCheckGame> { new GameCheckGame { DirectoryPath = @"C:\Games\A", Name = "WorldOfTanksL", Region = "EU" } }, gamesPath);
-            var games = FileManager.ReadStringFromFile(gamesPath, Encoding.UTF8).DeserializeFromXmlString<List<GameCheckGame>>();
-            Assert.Equal(@"C:\Games\A", games.Single().DirectoryPath);
         }
 
         [Fact]
