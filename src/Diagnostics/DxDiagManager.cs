@@ -814,7 +814,7 @@ namespace TalnoNor.Diagnostics
                     StandardOutputEncoding = Encoding.GetEncoding(866),
                     StandardErrorEncoding = Encoding.GetEncoding(866)
                 };
-                Process p1 = new Process
+                using Process p1 = new Process
                 {
                     StartInfo = startinfo
                 };
@@ -850,7 +850,7 @@ namespace TalnoNor.Diagnostics
                     StandardOutputEncoding = Encoding.GetEncoding(866),
                     StandardErrorEncoding = Encoding.GetEncoding(866)
                 };
-                Process p1 = new Process
+                using Process p1 = new Process
                 {
                     StartInfo = startinfo
                 };
@@ -885,7 +885,7 @@ namespace TalnoNor.Diagnostics
                     StandardOutputEncoding = Encoding.GetEncoding(866),
                     StandardErrorEncoding = Encoding.GetEncoding(866)
                 };
-                Process p1 = new Process
+                using Process p1 = new Process
                 {
                     StartInfo = startinfo
                 };

@@ -355,10 +355,10 @@ namespace TalnoNor.Diagnostics
                     // classes, so each physical disk lists only the drive letters on its own
                     // partitions. These searchers use the default scope, not the explicit CIMV2
                     // path.
-                    ManagementObjectSearcher searcher1 = new ManagementObjectSearcher("associators of {" + diskq.Path.RelativePath + "} where AssocClass = Win32_DiskDriveToDiskPartition");
+                    using ManagementObjectSearcher searcher1 = new ManagementObjectSearcher("associators of {" + diskq.Path.RelativePath + "} where AssocClass = Win32_DiskDriveToDiskPartition");
                     foreach (ManagementObject partition in searcher1.Get())
                     {
-                        ManagementObjectSearcher searcher2 = new ManagementObjectSearcher("associators of {" + partition.Path.RelativePath + "} where AssocClass = Win32_LogicalDiskToPartition");
+                        using ManagementObjectSearcher searcher2 = new ManagementObjectSearcher("associators of {" + partition.Path.RelativePath + "} where AssocClass = Win32_LogicalDiskToPartition");
                         foreach (ManagementObject diskinfo in searcher2.Get())
                         {
                             LogicalDiskInfo diskInfo = new LogicalDiskInfo();

@@ -567,6 +567,7 @@ namespace TalnoNor.Model.SensorsConfig
 		{
 			try
 			{
+				UpdateTimer.Change(Timeout.Infinite, 1000);
 				if (ComputerInfo != null)
 					ComputerInfo.Close();
 			}

@@ -363,7 +363,7 @@ namespace TalnoNor.Model.SensorsConfig
                             else if (sensorview.SensorType == SensorType.Clock && (sensorview.Name.ToLower().Contains("cpu core") ||
                                 sensorview.Name.ToLower().Contains("core")))
                             {
-                                AddSensorView(sensorview, "Message_Sensors_CPU_Core_Clock", 100);
+                                AddSensorView(sensorview, "Message_Sensors_CPU_Core_Clock", 5000);
                             }                           
                             break;
                         case HardwareType.GpuNvidia:

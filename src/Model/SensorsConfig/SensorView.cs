@@ -48,7 +48,7 @@ namespace TalnoNor.Model.SensorsConfig
                 catch (Exception)
                 {
                 }
-                return Sensor.Value;
+                return Sensor?.Value;
             }
             private set
             {

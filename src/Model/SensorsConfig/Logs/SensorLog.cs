@@ -90,10 +90,11 @@ namespace TalnoNor.Model.SensorsConfig.Logs
                     // Tries the three exact formats with the current culture, including the
                     // single-digit-hour variant. Then it falls back to Convert.ToDateTime. If that
                     // also throws, the previously held time is kept.
-                    if (!DateTime.TryParseExact(value, formatString, null, DateTimeStyles.None, out time))
+                    if (!DateTime.TryParseExact(value, formatString, null, DateTimeStyles.None, out DateTime parsed))
                     {
-                        time = Convert.ToDateTime(value);
+                        parsed = Convert.ToDateTime(value);
                     }
+                    time = parsed;
                 }
                 catch (Exception)
                 {
