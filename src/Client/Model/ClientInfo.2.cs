@@ -302,7 +302,13 @@ namespace TalnoNor.Client.Model
 
             if (!ReportsList.Contains(LastCreatedReportPath))
             {
-                ReportsList.Add(LastCreatedReportPath);
+                // ReportsList is bound to the UI, so it is changed on the dispatcher thread. The
+                // dispatcher is reached inside a delegate, so CreateReports runs without WPF until it adds.
+                Action addOnDispatcher = () => Application.Current.Dispatcher.Invoke((Action)(() =>
+                {
+                    ReportsList.Add(LastCreatedReportPath);
+                }));
+                addOnDispatcher();
             }
         }
 
