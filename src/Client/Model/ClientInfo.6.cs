@@ -250,9 +250,11 @@ namespace TalnoNor.Client.Model
                                     try
                                     {
                                         //Download sandbox file list
-                                        XmlReader xs = XmlReader.Create(string.Format(AppSettings.Properties.SandboxFilesLinkFormatString,  this.ClientType));
-                                        XmlSerializer serializer = new XmlSerializer(typeof(List<String>));
-                                        _sandboxFiles = ((List<String>)serializer.Deserialize(xs));
+                                        using (XmlReader xs = XmlReader.Create(string.Format(AppSettings.Properties.SandboxFilesLinkFormatString,  this.ClientType)))
+                                        {
+                                            XmlSerializer serializer = new XmlSerializer(typeof(List<String>));
+                                            _sandboxFiles = ((List<String>)serializer.Deserialize(xs));
+                                        }
                                     }
                                     catch (Exception)
                                     {
@@ -268,18 +270,20 @@ namespace TalnoNor.Client.Model
                         #region 
 
                         
-                        XmlReader xmlreader = XmlReader.Create(string.Format(AppSettings.Properties.LocaleEtalonLinkFormatString, 
+                        using (XmlReader xmlreader = XmlReader.Create(string.Format(AppSettings.Properties.LocaleEtalonLinkFormatString, 
                                                                              this.ClientType,
                                                                              this.ClientRegion,
                                                                              this.ClientLang,
                                                                              _etalonLocalizationInfo.VersionTo,
-                                                                             this.ClientLang + ".xml"));
-                        XmlSerializer localeSerializer = new XmlSerializer(typeof(List<ClientFileInfo>));
-                        // Exclusion is by substring, ignoring case: a path is dropped when it
-                        // contains any restrict entry anywhere. For example "res\logs\a.txt"
-                        // contains "\logs\", and ".log" also drops "x.log.old". The locale list is
-                        // filtered before the client list, which relies on it.
-                        _etalonLocalesFileInfos = ((List<ClientFileInfo>)(localeSerializer.Deserialize(xmlreader))).Where(item => _restrictFiles.FirstOrDefault(locItem => item.FilePath.ToLower().Contains(locItem.ToLower())) == null).ToList();
+                                                                             this.ClientLang + ".xml")))
+                        {
+                            XmlSerializer localeSerializer = new XmlSerializer(typeof(List<ClientFileInfo>));
+                            // Exclusion is by substring, ignoring case: a path is dropped when it
+                            // contains any restrict entry anywhere. For example "res\logs\a.txt"
+                            // contains "\logs\", and ".log" also drops "x.log.old". The locale list is
+                            // filtered before the client list, which relies on it.
+                            _etalonLocalesFileInfos = ((List<ClientFileInfo>)(localeSerializer.Deserialize(xmlreader))).Where(item => _restrictFiles.FirstOrDefault(locItem => item.FilePath.ToLower().Contains(locItem.ToLower())) == null).ToList();
+                        }
                             
                         Logging.LogAction(LogFile,
                                           string.Format(LocalizationManager.GetLocalizedString("Message_Etalon_Locale_Files_Loaded"), _etalonLocalesFileInfos.Count, ClientLang), false);
@@ -298,14 +302,16 @@ namespace TalnoNor.Client.Model
                         //Download etalon client info
                         #region 
 
-                        xmlreader = XmlReader.Create(String.Format(AppSettings.Properties.ClientEtalonLinkFormatString, 
+                        using (XmlReader xmlreader = XmlReader.Create(String.Format(AppSettings.Properties.ClientEtalonLinkFormatString, 
                                                                    this.ClientType,
                                                                    this.ClientRegion,
                                                                    _etalonClientInfo.VersionTo,
-                                                                   "CheckList.xml"));
-                        XmlSerializer clientSerializer = new XmlSerializer(typeof(List<ClientFileInfo>));
-                        // The unfiltered list is kept alongside the filtered one.
-                        _etalonFileInfosWithoutFilter = ((List<ClientFileInfo>)clientSerializer.Deserialize(xmlreader));
+                                                                   "CheckList.xml")))
+                        {
+                            XmlSerializer clientSerializer = new XmlSerializer(typeof(List<ClientFileInfo>));
+                            // The unfiltered list is kept alongside the filtered one.
+                            _etalonFileInfosWithoutFilter = ((List<ClientFileInfo>)clientSerializer.Deserialize(xmlreader));
+                        }
                         if (AppType != null && AppType.Equals("sd"))
                         {
                             // "sd" install: a client entry is kept only if it is not in the locale
@@ -414,9 +420,11 @@ namespace TalnoNor.Client.Model
                                     try
                                     {
                                         //Download sandbox file list
-                                        XmlReader xs = XmlReader.Create(string.Format(AppSettings.Properties.SandboxFilesLinkFormatString,  this.ClientType));
-                                        XmlSerializer serializer = new XmlSerializer(typeof(List<String>));
-                                        _sandboxFiles = ((List<String>)serializer.Deserialize(xs));
+                                        using (XmlReader xs = XmlReader.Create(string.Format(AppSettings.Properties.SandboxFilesLinkFormatString,  this.ClientType)))
+                                        {
+                                            XmlSerializer serializer = new XmlSerializer(typeof(List<String>));
+                                            _sandboxFiles = ((List<String>)serializer.Deserialize(xs));
+                                        }
                                     }
                                     catch (Exception)
                                     {
@@ -431,14 +439,16 @@ namespace TalnoNor.Client.Model
                         #region 
                         
 
-                        XmlReader xmlreader = XmlReader.Create(String.Format(AppSettings.Properties.LocaleEtalonLinkFormatString, 
+                        using (XmlReader xmlreader = XmlReader.Create(String.Format(AppSettings.Properties.LocaleEtalonLinkFormatString, 
                                                                              this.ClientType,
                                                                              this.ClientRegion,
                                                                              this.ClientLang,
                                                                              _etalonLocalizationInfo.VersionTo,
-                                                                             this.ClientLang + ".xml"));
-                        XmlSerializer localeSerializer = new XmlSerializer(typeof(List<ClientFileInfo>));
-                        _etalonLocalesFileInfos = ((List<ClientFileInfo>)(localeSerializer.Deserialize(xmlreader))).Where(item => _restrictFiles.FirstOrDefault(locItem => item.FilePath.ToLower().Contains(locItem.ToLower())) == null).ToList();
+                                                                             this.ClientLang + ".xml")))
+                        {
+                            XmlSerializer localeSerializer = new XmlSerializer(typeof(List<ClientFileInfo>));
+                            _etalonLocalesFileInfos = ((List<ClientFileInfo>)(localeSerializer.Deserialize(xmlreader))).Where(item => _restrictFiles.FirstOrDefault(locItem => item.FilePath.ToLower().Contains(locItem.ToLower())) == null).ToList();
+                        }
                             
                         Logging.LogAction(LogFile,
                                           string.Format(LocalizationManager.GetLocalizedString("Message_Etalon_Locale_Files_Loaded"), _etalonLocalesFileInfos.Count, ClientLang), false);
@@ -448,15 +458,17 @@ namespace TalnoNor.Client.Model
                         //Download etalon launcher files
                         #region 
                      
-                        xmlreader = XmlReader.Create(String.Format(AppSettings.Properties.LauncherEtalonLinkFormatString, 
+                        using (XmlReader xmlreader = XmlReader.Create(String.Format(AppSettings.Properties.LauncherEtalonLinkFormatString, 
                                                                    this.ClientType,
                                                                    this.ClientRegion,
                                                                    _etalonLauncherInfo.VersionTo,
-                                                                   "CheckList.xml"));
-                        XmlSerializer launcherSerializer = new XmlSerializer(typeof(List<ClientFileInfo>));
-                        // Launcher entries go through the same substring exclusion as the locale
-                        // list, before the client list is filtered against them.
-                        _etalonLauncherFileInfos = ((List<ClientFileInfo>)(launcherSerializer.Deserialize(xmlreader))).Where(item => _restrictFiles.FirstOrDefault(locItem => item.FilePath.ToLower().Contains(locItem.ToLower())) == null).ToList();
+                                                                   "CheckList.xml")))
+                        {
+                            XmlSerializer launcherSerializer = new XmlSerializer(typeof(List<ClientFileInfo>));
+                            // Launcher entries go through the same substring exclusion as the locale
+                            // list, before the client list is filtered against them.
+                            _etalonLauncherFileInfos = ((List<ClientFileInfo>)(launcherSerializer.Deserialize(xmlreader))).Where(item => _restrictFiles.FirstOrDefault(locItem => item.FilePath.ToLower().Contains(locItem.ToLower())) == null).ToList();
+                        }
                             
                         Logging.LogAction(LogFile,
                                           string.Format(LocalizationManager.GetLocalizedString("Message_Etalon_Launcher_Files_Loaded"), _etalonLauncherFileInfos.Count), false);
@@ -464,13 +476,15 @@ namespace TalnoNor.Client.Model
                         //Download etalon client info
                         #region 
 
-                        xmlreader = XmlReader.Create(String.Format(AppSettings.Properties.ClientEtalonLinkFormatString, 
+                        using (XmlReader xmlreader = XmlReader.Create(String.Format(AppSettings.Properties.ClientEtalonLinkFormatString, 
                                                                    this.ClientType,
                                                                    this.ClientRegion,
                                                                    _etalonClientInfo.VersionTo,
-                                                                   "CheckList.xml"));
-                        XmlSerializer clientSerializer = new XmlSerializer(typeof(List<ClientFileInfo>));
-                        _etalonFileInfosWithoutFilter = ((List<ClientFileInfo>)clientSerializer.Deserialize(xmlreader));
+                                                                   "CheckList.xml")))
+                        {
+                            XmlSerializer clientSerializer = new XmlSerializer(typeof(List<ClientFileInfo>));
+                            _etalonFileInfosWithoutFilter = ((List<ClientFileInfo>)clientSerializer.Deserialize(xmlreader));
+                        }
                         if (AppType != null && AppType.Equals("sd"))
                         {
                             // Client entries that also appear in the locale or launcher list are

@@ -49,9 +49,11 @@ namespace TalnoNor.Client.Model
                         // The format arguments are client type, region, target version and list
                         // file name, in that order. The format string's placeholders must match
                         // this order.
-                        var reader = XmlReader.Create(String.Format(AppSettings.Properties.ClientEtalonLinkFormatString, ClientType, ClientRegion, _etalonClientInfo.VersionTo, "CheckList.xml"));
-                        var serializer = new XmlSerializer(typeof(List<ClientFileInfo>));
-                        _etalonFileInfosWithoutFilter = (List<ClientFileInfo>)serializer.Deserialize(reader);
+                        using (var reader = XmlReader.Create(String.Format(AppSettings.Properties.ClientEtalonLinkFormatString, ClientType, ClientRegion, _etalonClientInfo.VersionTo, "CheckList.xml")))
+                        {
+                            var serializer = new XmlSerializer(typeof(List<ClientFileInfo>));
+                            _etalonFileInfosWithoutFilter = (List<ClientFileInfo>)serializer.Deserialize(reader);
+                        }
 
                         if (AppType != null && AppType.Equals("sd"))
                         {
@@ -124,9 +126,11 @@ namespace TalnoNor.Client.Model
 
                         // This format also inserts AppType between region and version, so each
                         // edition gets its own list.
-                        var reader = XmlReader.Create(String.Format(AppSettings.Properties.ClientEtalonLinkMSStoreFormatString, ClientType, ClientRegion, AppType, _etalonClientInfo.VersionTo, "CheckList.xml"));
-                        var serializer = new XmlSerializer(typeof(List<ClientFileInfo>));
-                        _etalonFileInfosWithoutFilter = (List<ClientFileInfo>)serializer.Deserialize(reader);
+                        using (var reader = XmlReader.Create(String.Format(AppSettings.Properties.ClientEtalonLinkMSStoreFormatString, ClientType, ClientRegion, AppType, _etalonClientInfo.VersionTo, "CheckList.xml")))
+                        {
+                            var serializer = new XmlSerializer(typeof(List<ClientFileInfo>));
+                            _etalonFileInfosWithoutFilter = (List<ClientFileInfo>)serializer.Deserialize(reader);
+                        }
 
                         _etalonFileInfos = _etalonFileInfosWithoutFilter.Where(item =>
                             _etalonLocalesFileInfos.FirstOrDefault(locItem => locItem.FilePath.ToLower().Equals(item.FilePath.ToLower())) == null &&
@@ -166,9 +170,11 @@ namespace TalnoNor.Client.Model
                         _etalonLocalesFileInfos = new List<ClientFileInfo>();
                         _etalonLauncherFileInfos = new List<ClientFileInfo>();
 
-                        var reader = XmlReader.Create(String.Format(AppSettings.Properties.ClientEtalonLinkFormatString, ClientType, ClientRegion, _etalonClientInfo.VersionTo, "CheckList.xml"));
-                        var serializer = new XmlSerializer(typeof(List<ClientFileInfo>));
-                        _etalonFileInfosWithoutFilter = (List<ClientFileInfo>)serializer.Deserialize(reader);
+                        using (var reader = XmlReader.Create(String.Format(AppSettings.Properties.ClientEtalonLinkFormatString, ClientType, ClientRegion, _etalonClientInfo.VersionTo, "CheckList.xml")))
+                        {
+                            var serializer = new XmlSerializer(typeof(List<ClientFileInfo>));
+                            _etalonFileInfosWithoutFilter = (List<ClientFileInfo>)serializer.Deserialize(reader);
+                        }
 
                         _etalonFileInfos = _etalonFileInfosWithoutFilter.Where(item =>
                                 _etalonLocalesFileInfos.FirstOrDefault(locItem => locItem.FilePath.ToLower().Equals(item.FilePath.ToLower())) == null &&
@@ -255,9 +261,11 @@ namespace TalnoNor.Client.Model
         {
             try
             {
-                var reader = XmlReader.Create(String.Format(AppSettings.Properties.RestrictFilesLinkFormatString, ClientType));
-                var serializer = new XmlSerializer(typeof(List<string>));
-                _restrictFiles = (List<string>)serializer.Deserialize(reader);
+                using (var reader = XmlReader.Create(String.Format(AppSettings.Properties.RestrictFilesLinkFormatString, ClientType)))
+                {
+                    var serializer = new XmlSerializer(typeof(List<string>));
+                    _restrictFiles = (List<string>)serializer.Deserialize(reader);
+                }
                 // Entries are lowercased here because HashLocalClientData lowercases only the
                 // local path before comparing.
                 _restrictFiles = _restrictFiles?.Select(f => f.ToLower()).ToList();

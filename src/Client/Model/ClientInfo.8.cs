@@ -421,7 +421,7 @@ namespace TalnoNor.Client.Model
             {
                 // The mods index URL is built from the client type and region. Each SupportedMod
                 // entry then points to its own reference file list.
-                XmlReader modsXml = XmlReader.Create(string.Format(AppSettings.Properties.ModsLinkFormatString, this.ClientType, ClientRegion));
+                using XmlReader modsXml = XmlReader.Create(string.Format(AppSettings.Properties.ModsLinkFormatString, this.ClientType, ClientRegion));
                 XmlSerializer modsInfo = new XmlSerializer(typeof(List<SupportedMod>));
 
                 foreach (SupportedMod supportedMod in (List<SupportedMod>)modsInfo.Deserialize(modsXml))
@@ -431,7 +431,7 @@ namespace TalnoNor.Client.Model
                         return false;
                     }
 
-                    XmlReader clientFileInfoXmlReader = XmlReader.Create(supportedMod.ModsLink);
+                    using XmlReader clientFileInfoXmlReader = XmlReader.Create(supportedMod.ModsLink);
                     XmlSerializer clientFileInfoXml = new XmlSerializer(typeof(List<ClientFileInfo>));
                     // Reference entries whose path contains any restricted string, compared
                     // case-insensitively, are dropped before comparison. _etalonModsFileInfos
