@@ -495,7 +495,7 @@ namespace TalnoNor.Client.Model
                     {
                         if (cancelToken.IsCancellationRequested)
                         {
-                            return false;
+                            break;
                         }
 
                         if (fileInfo.Exists && !cancelToken.IsCancellationRequested)
@@ -512,7 +512,7 @@ namespace TalnoNor.Client.Model
                     {
                         if (cancelToken.IsCancellationRequested)
                         {
-                            return false;
+                            break;
                         }
 
                         if (fileInfo.Exists && !cancelToken.IsCancellationRequested)
@@ -531,7 +531,7 @@ namespace TalnoNor.Client.Model
                     {
                         if (cancelToken.IsCancellationRequested)
                         {
-                            return false;
+                            break;
                         }
 
                         if (fileInfo.Exists && !cancelToken.IsCancellationRequested)
@@ -588,6 +588,7 @@ namespace TalnoNor.Client.Model
                     {
                         File.Delete(archivePath);
                     }
+                    return false;
                 }
                 else
                 {
