@@ -491,11 +491,12 @@ namespace TalnoNor.Client.Model
 
                         foreach (var hotfixFile in hotfixFiles)
                         {
-                            // The match is a case-insensitive substring test, and only the first
-                            // match is updated. A short hotfix path can therefore hit the wrong
-                            // file, and any later files that contain the same path keep their old
-                            // hash.
+                            // An entry with the same path, ignoring case, is taken first. Only
+                            // without one is the first entry whose path contains the hotfix path
+                            // updated, so any later such entries keep their old hash.
                             ClientFileInfo currentFile =
+                                _etalonFileInfos.FirstOrDefault(
+                                    locItem => locItem.FilePath.ToLower().Equals(hotfixFile.FilePath.ToLower())) ??
                                 _etalonFileInfos.FirstOrDefault(
                                     locItem => locItem.FilePath.ToLower().Contains(hotfixFile.FilePath.ToLower()));
                             if (currentFile != null)
