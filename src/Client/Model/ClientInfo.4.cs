@@ -262,7 +262,7 @@ namespace TalnoNor.Client.Model
                 {
                     return true;
                 }
-                if (HdContentVersion.Equals(HdContentEtalonVersion))
+                if (HdContentVersion != null && HdContentVersion.Equals(HdContentEtalonVersion))
                 {
                     Logging.LogAction(LogFile, String.Format(LocalizationManager.GetLocalizedString("Message_HDClient_Matches"), clientDirectoryPath));
                     return true;
