@@ -276,11 +276,9 @@ namespace TalnoNor.Client.Model
                     {
                         // The link is built by formatting the setting with the client type and
                         // region, in that order.
-                        using (XmlReader xml_reader = XmlReader.Create(string.Format(AppSettings.Properties.SupertestVerLinkFormatString, ClientType, ClientRegion)))
-                        {
-                            XmlSerializer serializer = new XmlSerializer(typeof(SupertestVersion));
-                            supertest_object = (SupertestVersion)serializer.Deserialize(xml_reader);
-                        }
+                        using XmlReader xml_reader = XmlReader.Create(string.Format(AppSettings.Properties.SupertestVerLinkFormatString, ClientType, ClientRegion));
+                        XmlSerializer serializer = new XmlSerializer(typeof(SupertestVersion));
+                        supertest_object = (SupertestVersion)serializer.Deserialize(xml_reader);
                     }
                     catch (Exception ex)
                     {
@@ -399,11 +397,9 @@ namespace TalnoNor.Client.Model
 
                         try
                         {
-                            using (XmlReader xml_reader = XmlReader.Create(string.Format(AppSettings.Properties.SupertestVerLinkFormatString, ClientType, ClientRegion)))
-                            {
-                                XmlSerializer serializer = new XmlSerializer(typeof(SteamVersion));
-                                supertest_object = (SteamVersion)serializer.Deserialize(xml_reader);
-                            }
+                            using XmlReader xml_reader = XmlReader.Create(string.Format(AppSettings.Properties.SupertestVerLinkFormatString, ClientType, ClientRegion));
+                            XmlSerializer serializer = new XmlSerializer(typeof(SteamVersion));
+                            supertest_object = (SteamVersion)serializer.Deserialize(xml_reader);
                         }
                         catch (Exception ex)
                         {
@@ -551,11 +547,9 @@ namespace TalnoNor.Client.Model
 
                     try
                     {
-                        using (XmlReader xml_reader = XmlReader.Create(string.Format(AppSettings.Properties.SupertestVerLinkFormatString, ClientType, ClientRegion)))
-                        {
-                            XmlSerializer serializer = new XmlSerializer(typeof(SteamVersion));
-                            supertest_object = (SteamVersion)serializer.Deserialize(xml_reader);
-                        }
+                        using XmlReader xml_reader = XmlReader.Create(string.Format(AppSettings.Properties.SupertestVerLinkFormatString, ClientType, ClientRegion));
+                        XmlSerializer serializer = new XmlSerializer(typeof(SteamVersion));
+                        supertest_object = (SteamVersion)serializer.Deserialize(xml_reader);
                     }
                     catch (Exception ex)
                     {
@@ -640,11 +634,9 @@ namespace TalnoNor.Client.Model
                         // rethrows, rather than being skipped.
                         SteamVersion supertest_object = null;
 
-                        using (XmlReader xml_reader = XmlReader.Create(string.Format(AppSettings.Properties.SupertestVerLinkFormatString, ClientType, ClientRegion)))
-                        {
-                            XmlSerializer serializer = new XmlSerializer(typeof(SteamVersion));
-                            supertest_object = (SteamVersion)serializer.Deserialize(xml_reader);
-                        }
+                        using XmlReader xml_reader = XmlReader.Create(string.Format(AppSettings.Properties.SupertestVerLinkFormatString, ClientType, ClientRegion));
+                        XmlSerializer serializer = new XmlSerializer(typeof(SteamVersion));
+                        supertest_object = (SteamVersion)serializer.Deserialize(xml_reader);
 
                         // Only client and locale versions are taken for Steam builds here. HD
                         // content, UD sound and launcher etalons keep whatever values they already
@@ -675,11 +667,9 @@ namespace TalnoNor.Client.Model
                 {
                     SteamVersion supertest_object = null;
 
-                    using (XmlReader xml_reader = XmlReader.Create(string.Format(AppSettings.Properties.SupertestVerLinkFormatString, ClientType, ClientRegion)))
-                    {
-                        XmlSerializer serializer = new XmlSerializer(typeof(SteamVersion));
-                        supertest_object = (SteamVersion)serializer.Deserialize(xml_reader);
-                    }
+                    using XmlReader xml_reader = XmlReader.Create(string.Format(AppSettings.Properties.SupertestVerLinkFormatString, ClientType, ClientRegion));
+                    XmlSerializer serializer = new XmlSerializer(typeof(SteamVersion));
+                    supertest_object = (SteamVersion)serializer.Deserialize(xml_reader);
 
                     if (supertest_object != null)
                     {

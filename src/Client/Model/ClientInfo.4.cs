@@ -50,11 +50,9 @@ namespace TalnoNor.Client.Model
 
                     // The format fills three slots (type, region, app type); the EpicStore link
                     // gets only two, so the two format strings differ in their placeholders.
-                    using (XmlReader xmlFile = XmlReader.Create(String.Format(AppSettings.Properties.MSStoretVerLinkFormatString, ClientType, ClientRegion, AppType)))
-                    {
-                        XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(typeof(SteamVersion));
-                        steamVersion = (SteamVersion)serializer.Deserialize(xmlFile);
-                    }
+                    using XmlReader xmlFile = XmlReader.Create(String.Format(AppSettings.Properties.MSStoretVerLinkFormatString, ClientType, ClientRegion, AppType));
+                    XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(typeof(SteamVersion));
+                    steamVersion = (SteamVersion)serializer.Deserialize(xmlFile);
 
                     if (steamVersion != null)
                     {
@@ -130,11 +128,9 @@ namespace TalnoNor.Client.Model
                     // an exception to the caller.
                     try
                     {
-                        using (XmlReader xmlFile = XmlReader.Create(String.Format(AppSettings.Properties.SupertestVerLinkFormatString, ClientType, ClientRegion)))
-                        {
-                            XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(typeof(SteamVersion));
-                            steamVersion = (SteamVersion)serializer.Deserialize(xmlFile);
-                        }
+                        using XmlReader xmlFile = XmlReader.Create(String.Format(AppSettings.Properties.SupertestVerLinkFormatString, ClientType, ClientRegion));
+                        XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(typeof(SteamVersion));
+                        steamVersion = (SteamVersion)serializer.Deserialize(xmlFile);
                     }
                     catch (Exception exp)
                     {

@@ -393,15 +393,13 @@ namespace TalnoNor.Client.Model
                     // The launcher reference list is fetched as an XML CheckList for the launcher
                     // version being targeted. Network or XML errors here fall through to the outer
                     // catch and fail the whole method.
-                    using (XmlReader xmlReader =
+                    using XmlReader xmlReader =
                         XmlReader.Create(string.Format(AppSettings.Properties.LauncherEtalonLinkFormatString,
-                            ClientType, ClientRegion, _etalonLauncherInfo.VersionTo, "CheckList.xml")))
-                    {
-                        XmlSerializer xmlSerializer = new XmlSerializer(typeof(List<ClientFileInfo>));
-                        _etalonLauncherFileInfos =
-                            ((List<ClientFileInfo>)xmlSerializer.Deserialize(xmlReader)).Where(item =>
-                                (from locItem in _restrictFiles where item.FilePath.ToLower().Contains(locItem.ToLower()) select item).FirstOrDefault() == null).ToList();
-                    }
+                            ClientType, ClientRegion, _etalonLauncherInfo.VersionTo, "CheckList.xml"));
+                    XmlSerializer xmlSerializer = new XmlSerializer(typeof(List<ClientFileInfo>));
+                    _etalonLauncherFileInfos =
+                        ((List<ClientFileInfo>)xmlSerializer.Deserialize(xmlReader)).Where(item =>
+                            (from locItem in _restrictFiles where item.FilePath.ToLower().Contains(locItem.ToLower()) select item).FirstOrDefault() == null).ToList();
                     Logging.LogAction(LogFile,
                         string.Format(LocalizationManager.GetLocalizedString("Message_Etalon_Launcher_Files_Loaded"),
                             _etalonLauncherFileInfos.Count));

@@ -250,11 +250,9 @@ namespace TalnoNor.Client.Model
                                     try
                                     {
                                         //Download sandbox file list
-                                        using (XmlReader xs = XmlReader.Create(string.Format(AppSettings.Properties.SandboxFilesLinkFormatString,  this.ClientType)))
-                                        {
-                                            XmlSerializer serializer = new XmlSerializer(typeof(List<String>));
-                                            _sandboxFiles = ((List<String>)serializer.Deserialize(xs));
-                                        }
+                                        using XmlReader xs = XmlReader.Create(string.Format(AppSettings.Properties.SandboxFilesLinkFormatString,  this.ClientType));
+                                        XmlSerializer serializer = new XmlSerializer(typeof(List<String>));
+                                        _sandboxFiles = ((List<String>)serializer.Deserialize(xs));
                                     }
                                     catch (Exception)
                                     {
@@ -420,11 +418,9 @@ namespace TalnoNor.Client.Model
                                     try
                                     {
                                         //Download sandbox file list
-                                        using (XmlReader xs = XmlReader.Create(string.Format(AppSettings.Properties.SandboxFilesLinkFormatString,  this.ClientType)))
-                                        {
-                                            XmlSerializer serializer = new XmlSerializer(typeof(List<String>));
-                                            _sandboxFiles = ((List<String>)serializer.Deserialize(xs));
-                                        }
+                                        using XmlReader xs = XmlReader.Create(string.Format(AppSettings.Properties.SandboxFilesLinkFormatString,  this.ClientType));
+                                        XmlSerializer serializer = new XmlSerializer(typeof(List<String>));
+                                        _sandboxFiles = ((List<String>)serializer.Deserialize(xs));
                                     }
                                     catch (Exception)
                                     {

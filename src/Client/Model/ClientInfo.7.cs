@@ -261,11 +261,9 @@ namespace TalnoNor.Client.Model
         {
             try
             {
-                using (var reader = XmlReader.Create(String.Format(AppSettings.Properties.RestrictFilesLinkFormatString, ClientType)))
-                {
-                    var serializer = new XmlSerializer(typeof(List<string>));
-                    _restrictFiles = (List<string>)serializer.Deserialize(reader);
-                }
+                using var reader = XmlReader.Create(String.Format(AppSettings.Properties.RestrictFilesLinkFormatString, ClientType));
+                var serializer = new XmlSerializer(typeof(List<string>));
+                _restrictFiles = (List<string>)serializer.Deserialize(reader);
                 // Entries are lowercased here because HashLocalClientData lowercases only the
                 // local path before comparing.
                 _restrictFiles = _restrictFiles?.Select(f => f.ToLower()).ToList();
