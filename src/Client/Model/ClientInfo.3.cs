@@ -276,7 +276,7 @@ namespace TalnoNor.Client.Model
                     {
                         // The link is built by formatting the setting with the client type and
                         // region, in that order.
-                        XmlReader xml_reader = XmlReader.Create(string.Format(AppSettings.Properties.SupertestVerLinkFormatString, ClientType, ClientRegion));
+                        using XmlReader xml_reader = XmlReader.Create(string.Format(AppSettings.Properties.SupertestVerLinkFormatString, ClientType, ClientRegion));
                         XmlSerializer serializer = new XmlSerializer(typeof(SupertestVersion));
                         supertest_object = (SupertestVersion)serializer.Deserialize(xml_reader);
                     }
@@ -397,7 +397,7 @@ namespace TalnoNor.Client.Model
 
                         try
                         {
-                            XmlReader xml_reader = XmlReader.Create(string.Format(AppSettings.Properties.SupertestVerLinkFormatString, ClientType, ClientRegion));
+                            using XmlReader xml_reader = XmlReader.Create(string.Format(AppSettings.Properties.SupertestVerLinkFormatString, ClientType, ClientRegion));
                             XmlSerializer serializer = new XmlSerializer(typeof(SteamVersion));
                             supertest_object = (SteamVersion)serializer.Deserialize(xml_reader);
                         }
@@ -547,7 +547,7 @@ namespace TalnoNor.Client.Model
 
                     try
                     {
-                        XmlReader xml_reader = XmlReader.Create(string.Format(AppSettings.Properties.SupertestVerLinkFormatString, ClientType, ClientRegion));
+                        using XmlReader xml_reader = XmlReader.Create(string.Format(AppSettings.Properties.SupertestVerLinkFormatString, ClientType, ClientRegion));
                         XmlSerializer serializer = new XmlSerializer(typeof(SteamVersion));
                         supertest_object = (SteamVersion)serializer.Deserialize(xml_reader);
                     }
@@ -634,7 +634,7 @@ namespace TalnoNor.Client.Model
                         // rethrows, rather than being skipped.
                         SteamVersion supertest_object = null;
 
-                        XmlReader xml_reader = XmlReader.Create(string.Format(AppSettings.Properties.SupertestVerLinkFormatString, ClientType, ClientRegion));
+                        using XmlReader xml_reader = XmlReader.Create(string.Format(AppSettings.Properties.SupertestVerLinkFormatString, ClientType, ClientRegion));
                         XmlSerializer serializer = new XmlSerializer(typeof(SteamVersion));
                         supertest_object = (SteamVersion)serializer.Deserialize(xml_reader);
 
@@ -667,7 +667,7 @@ namespace TalnoNor.Client.Model
                 {
                     SteamVersion supertest_object = null;
 
-                    XmlReader xml_reader = XmlReader.Create(string.Format(AppSettings.Properties.SupertestVerLinkFormatString, ClientType, ClientRegion));
+                    using XmlReader xml_reader = XmlReader.Create(string.Format(AppSettings.Properties.SupertestVerLinkFormatString, ClientType, ClientRegion));
                     XmlSerializer serializer = new XmlSerializer(typeof(SteamVersion));
                     supertest_object = (SteamVersion)serializer.Deserialize(xml_reader);
 

@@ -50,7 +50,7 @@ namespace TalnoNor.Client.Model
 
                     // The format fills three slots (type, region, app type); the EpicStore link
                     // gets only two, so the two format strings differ in their placeholders.
-                    XmlReader xmlFile = XmlReader.Create(String.Format(AppSettings.Properties.MSStoretVerLinkFormatString, ClientType, ClientRegion, AppType));
+                    using XmlReader xmlFile = XmlReader.Create(String.Format(AppSettings.Properties.MSStoretVerLinkFormatString, ClientType, ClientRegion, AppType));
                     XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(typeof(SteamVersion));
                     steamVersion = (SteamVersion)serializer.Deserialize(xmlFile);
 
@@ -128,7 +128,7 @@ namespace TalnoNor.Client.Model
                     // an exception to the caller.
                     try
                     {
-                        XmlReader xmlFile = XmlReader.Create(String.Format(AppSettings.Properties.SupertestVerLinkFormatString, ClientType, ClientRegion));
+                        using XmlReader xmlFile = XmlReader.Create(String.Format(AppSettings.Properties.SupertestVerLinkFormatString, ClientType, ClientRegion));
                         XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(typeof(SteamVersion));
                         steamVersion = (SteamVersion)serializer.Deserialize(xmlFile);
                     }
@@ -258,7 +258,7 @@ namespace TalnoNor.Client.Model
                 {
                     return true;
                 }
-                if (HdContentVersion.Equals(HdContentEtalonVersion))
+                if (HdContentVersion != null && HdContentVersion.Equals(HdContentEtalonVersion))
                 {
                     Logging.LogAction(LogFile, String.Format(LocalizationManager.GetLocalizedString("Message_HDClient_Matches"), clientDirectoryPath));
                     return true;

@@ -393,7 +393,7 @@ namespace TalnoNor.Client.Model
                     // The launcher reference list is fetched as an XML CheckList for the launcher
                     // version being targeted. Network or XML errors here fall through to the outer
                     // catch and fail the whole method.
-                    XmlReader xmlReader =
+                    using XmlReader xmlReader =
                         XmlReader.Create(string.Format(AppSettings.Properties.LauncherEtalonLinkFormatString,
                             ClientType, ClientRegion, _etalonLauncherInfo.VersionTo, "CheckList.xml"));
                     XmlSerializer xmlSerializer = new XmlSerializer(typeof(List<ClientFileInfo>));
@@ -489,11 +489,12 @@ namespace TalnoNor.Client.Model
 
                         foreach (var hotfixFile in hotfixFiles)
                         {
-                            // The match is a case-insensitive substring test, and only the first
-                            // match is updated. A short hotfix path can therefore hit the wrong
-                            // file, and any later files that contain the same path keep their old
-                            // hash.
+                            // An entry with the same path, ignoring case, is taken first. Only
+                            // without one is the first entry whose path contains the hotfix path
+                            // updated, so any later such entries keep their old hash.
                             ClientFileInfo currentFile =
+                                _etalonFileInfos.FirstOrDefault(
+                                    locItem => locItem.FilePath.ToLower().Equals(hotfixFile.FilePath.ToLower())) ??
                                 _etalonFileInfos.FirstOrDefault(
                                     locItem => locItem.FilePath.ToLower().Contains(hotfixFile.FilePath.ToLower()));
                             if (currentFile != null)
