@@ -37,10 +37,12 @@ namespace TalnoNor.Controls
         /// <summary>
         /// Blocks the caller until OK, Cancel or the close area is clicked, while still pumping the
         /// dispatcher so the UI keeps responding. It returns true only for OK. If the dispatcher
-        /// shuts down first, it returns whatever result was stored last.
+        /// shuts down or the wait fails before OK is clicked, it returns false.
         /// </summary>
         public bool ShowDialog(string message, InfoBlockIcon infoBlockIcon, ModalDialogButtons dialogButtons)
         {
+            // A result left by an earlier dialog does not count for this one.
+            _result = false;
             try
             {
                 Message = message;

@@ -14,7 +14,7 @@ namespace TalnoNor.Controls
     public class RadialProgressBar : Control
     {
         public static readonly DependencyProperty MinProperty =
-            DependencyProperty.Register("Min", typeof(double), typeof(RadialProgressBar), new PropertyMetadata(0.0));
+            DependencyProperty.Register("Min", typeof(double), typeof(RadialProgressBar), new PropertyMetadata(0.0, OnMinOrMaxOrValueChanged));
         public double Min
         {
             get { return (double)GetValue(MinProperty); }

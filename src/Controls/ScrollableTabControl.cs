@@ -128,8 +128,9 @@ namespace TalnoNor.Controls
 				UpdateScrollButtonsAvailability();
 			};
 			// Keeps the newly selected tab in view, including after selection changes made in
-			// code.
-			this.SelectionChanged += (s, e) => { ScrollToSelectedItem(); };
+			// code. Removed first, so a template applied again does not add it twice.
+			this.SelectionChanged -= ScrollableTabControl_SelectionChanged;
+			this.SelectionChanged += ScrollableTabControl_SelectionChanged;
 		}
 
 		/// <summary>
@@ -296,6 +297,10 @@ namespace TalnoNor.Controls
 				ScrollToItem(item);
 			}
 		}
+		private void ScrollableTabControl_SelectionChanged(object sender, SelectionChangedEventArgs e)
+		{
+			ScrollToSelectedItem();
+		}
 
 		#endregion
 
@@ -343,10 +348,12 @@ namespace TalnoNor.Controls
 				return;
 
 			// A container that is not yet measured has no width to scroll by, so scrolling is
-			// retried once it has loaded. Each such call adds another Loaded handler.
+			// retried once it has loaded. The Loaded handler removes itself when it runs.
 			if (tabItem.ActualWidth == 0 && !tabItem.IsLoaded)
 			{
-				tabItem.Loaded += (s, e) => ScrollToSelectedItem();
+				RoutedEventHandler onLoaded = null;
+				onLoaded = (s, e) => { tabItem.Loaded -= onLoaded; ScrollToSelectedItem(); };
+				tabItem.Loaded += onLoaded;
 			}
 			else
 			{

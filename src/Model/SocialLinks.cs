@@ -34,11 +34,10 @@ namespace TalnoNor.Model
         DependencyProperty.Register("LinkText", typeof(string), typeof(LinkDependencyObject), new UIPropertyMetadata(null));
 
         /// <summary>
-        /// The default metadata value null cannot be cast to the Visibility enum type, so Register
-        /// rejects it.
+        /// The default is Visible: Register rejects a null default for the Visibility enum type.
         /// </summary>
         public static readonly DependencyProperty VisibilityProperty =
-        DependencyProperty.Register("Visibility", typeof(Visibility), typeof(LinkDependencyObject), new UIPropertyMetadata(null));
+        DependencyProperty.Register("Visibility", typeof(Visibility), typeof(LinkDependencyObject), new UIPropertyMetadata(Visibility.Visible));
     }
 
     /// <summary>

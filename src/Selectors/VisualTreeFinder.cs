@@ -20,9 +20,9 @@ namespace TalnoNor.Selectors
             int numVisuals = VisualTreeHelper.GetChildrenCount(parent);
             for (int i = 0; i < numVisuals; i++)
             {
-                // The cast throws for a child that is not a FrameworkElement, such as a plain
-                // Visual, and that exception reaches the caller.
-                FrameworkElement v = (FrameworkElement)VisualTreeHelper.GetChild(parent, i);
+                // A child that is not a FrameworkElement, such as a plain Visual, is skipped
+                // with its subtree.
+                FrameworkElement v = VisualTreeHelper.GetChild(parent, i) as FrameworkElement;
                 child = v as T;
                 if (child == null)
                 {
@@ -133,9 +133,8 @@ namespace TalnoNor.Selectors
                     {
                         foundChild = FindChildByName<T>(child, name);
                     }
-                    // When a T does not match by name, the loop goes on and the variable is
-                    // overwritten by later children; after the last child it may still hold a T
-                    // with a different name.
+                    // A T whose name differs is dropped and not searched below, and the loop goes
+                    // on with the next child; null is returned when no T has the name.
                     if (foundChild != null)
                     {
                         FrameworkElement childElement = foundChild as FrameworkElement;
@@ -144,6 +143,7 @@ namespace TalnoNor.Selectors
                         {
                             break;
                         }
+                        foundChild = null;
                     }
                 }
             }
