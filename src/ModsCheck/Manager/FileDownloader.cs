@@ -147,6 +147,9 @@ namespace ModsCheck.Manager
                     // Если запрошена отмена работы - возвращаем неуспешное окончание
                     if (cancelToken.IsCancellationRequested)
                     {
+                        // Останавливаем загрузку, чтобы она не продолжалась после выхода
+                        wc.CancelAsync();
+
                         // Error is not set on cancellation. Any value it has at this point came
                         // from the completion handler.
                         return false;
@@ -245,8 +248,8 @@ namespace ModsCheck.Manager
                 // Останавливает работу клиента
                 if (wb != null)
                 {
-                    // Cancellation reaches the client only here and in DownloadFile's wait loop.
-                    // The transfer stops at the first progress report after the token is set.
+                    // Cancellation reaches the client here and after DownloadFile's wait loop,
+                    // whichever sees the token first.
                     wb.CancelAsync();
                 }
             }
@@ -353,7 +356,7 @@ namespace ModsCheck.Manager
                 System.Net.HttpWebRequest req = (System.Net.HttpWebRequest)System.Net.HttpWebRequest.Create(url);
 
                 // если уже есть локальный файл, установим его кол-во байт для докачки, в противном случае 0
-                req.AddRange((int)fromByteCount);
+                req.AddRange(fromByteCount);
 
                 // Получаем ответ
                 using (System.Net.HttpWebResponse res = (System.Net.HttpWebResponse)req.GetResponse())                
@@ -388,7 +391,7 @@ namespace ModsCheck.Manager
                                     writer.Write(buffer, 0, chunkSize);
 
                                     // вычисляем в процентах сколько грузим
-                                    double PercentProgress = writer.Length * 100 / (fileSize);
+                                    double PercentProgress = res.ContentLength < 0 ? 0 : writer.Length * 100 / (fileSize);
 
                                     // Присваиваем новое значение прогресса
                                     progressBar.Dispatcher.Invoke(new Action(() =>
@@ -403,6 +406,12 @@ namespace ModsCheck.Manager
                                         progressBar.Value = PercentProgress;
                                     }));
                                 }                                
+                            }
+
+                            // Без ContentLength (-1) размер файла известен только по окончании потока
+                            if (res.ContentLength < 0)
+                            {
+                                fileSize = writer.Length;
                             }
                         }                                
                     }
@@ -421,8 +430,9 @@ namespace ModsCheck.Manager
                 {
                     System.IO.FileInfo file = new System.IO.FileInfo(filePath);
                     // The whole file on disk must equal the size already on disk at the start plus
-                    // ContentLength. If the stream ended early, the file is shorter and goes to
-                    // the mismatch branch, and its bytes are kept for a later resume.
+                    // ContentLength (with no ContentLength, the stream's end sets the size). If the
+                    // stream ended early, the file is shorter and goes to the mismatch branch, and
+                    // its bytes are kept for a later resume.
                     if (file.Length == fileSize)
                     {
                         //файл успешно загружен , проверки успешно выполнены
@@ -530,7 +540,7 @@ namespace ModsCheck.Manager
                 System.Net.HttpWebRequest req = (System.Net.HttpWebRequest)System.Net.HttpWebRequest.Create(url);
 
                 // если уже есть локальный файл, установим его кол-во байт для докачки, в противном случае 0
-                req.AddRange((int)fromByteCount);
+                req.AddRange(fromByteCount);
 
                 // Получаем ответ
                 using (System.Net.HttpWebResponse res = (System.Net.HttpWebResponse)req.GetResponse())
@@ -565,11 +575,17 @@ namespace ModsCheck.Manager
                                     writer.Write(buffer, 0, chunkSize);
 
                                     // вычисляем в процентах сколько грузим
-                                    double PercentProgress = writer.Length * 100 / (fileSize);
+                                    double PercentProgress = res.ContentLength < 0 ? 0 : writer.Length * 100 / (fileSize);
 
                                     // Присваиваем новое значение прогресса
                                     view.ProgressValue = PercentProgress;                                    
                                 }
+                            }
+
+                            // Без ContentLength (-1) размер файла известен только по окончании потока
+                            if (res.ContentLength < 0)
+                            {
+                                fileSize = writer.Length;
                             }
                         }
                     }
@@ -588,7 +604,7 @@ namespace ModsCheck.Manager
                 {
                     System.IO.FileInfo file = new System.IO.FileInfo(filePath);
                     // This compares the total file length to the bytes on disk at the start plus
-                    // ContentLength.
+                    // ContentLength, or to the bytes written when there is no ContentLength.
                     if (file.Length == fileSize)
                     {
                         //файл успешно загружен, проверки успешно выполнены
