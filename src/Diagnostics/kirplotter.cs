@@ -2437,12 +2437,12 @@ namespace TalnoNor.Diagnostics
                         TimeMax = StartTime.AddSeconds(reqCount);
 
                         IcmpPing IPdMin = new IcmpPing();
-                        if (AllNodes[0].PingsDictionary.TryGetValue(0, out IPdMin))
+                        if (AllNodes.Count > 0 && AllNodes[0].PingsDictionary.TryGetValue(0, out IPdMin))
                         {
                             TimeMin = IPdMin.RequestTime;
                         }
                         IcmpPing IPdMax = new IcmpPing();
-                        if (AllNodes[0].PingsDictionary.TryGetValue(AllNodes[0].PingsDictionary.Count - 1, out IPdMax))
+                        if (AllNodes.Count > 0 && AllNodes[0].PingsDictionary.TryGetValue(AllNodes[0].PingsDictionary.Count - 1, out IPdMax))
                         {
                             TimeMax = IPdMax.RequestTime;
                         }
@@ -2742,8 +2742,8 @@ namespace TalnoNor.Diagnostics
 
                             row.Add(item.Number.ToString());
                             row.Add(item.ServerIP);
-                            row.Add(LocalizationManager.GetLocalizedString("Message_listViewMtr_Name"));
-                            foreach (var jtem in rep.AllNodes[0].PingsDictionary.OrderBy(p => p.Key).ToDictionary(p => p.Key, p => p.Value).Values)
+                            row.Add(item.ServerName);
+                            foreach (var jtem in item.PingsDictionary.OrderBy(p => p.Key).ToDictionary(p => p.Key, p => p.Value).Values)
                             {
                                 row.Add(jtem.Ping.ToString());
                             }

@@ -33,8 +33,8 @@ namespace GameCheck.Tests
         [Fact]
         public void TabReportRoundTrip()
         {
-            var reports = new KirPlotter().GetKirplotterReport(
-                Section(Hop(1, "127.0.0.2", "gw.local", 10, 12), Hop(2, "127.0.0.3", "dest.local", 20, -1)));
+            string section = Section(Hop(1, "127.0.0.2", "gw.local", 10, 12), Hop(2, "127.0.0.3", "dest.local", 20, -1));
+            var reports = new KirPlotter().GetKirplotterReport(section);
 
             var report = Assert.Single(reports);
             Assert.Equal("h(01.01.20)", report.Name);
@@ -43,6 +43,14 @@ namespace GameCheck.Tests
             Assert.Equal(-1, report.AllNodes[1].PingsDictionary[1].Ping);
             Assert.Equal(50, report.AllNodes[1].LostPaketsPercent);
             Assert.Equal(12, report.AllNodes[0].MaxPing);
+
+            // a section without node lines (an empty route) keeps the reports after it
+            var withEmpty = new KirPlotter().GetKirplotterReport("-[e]-" + NL + "serverIP:\tserverName:\t" + NL + "-----------" + NL + section);
+            Assert.Equal(new[] { 0, 2 }, withEmpty.Select(r => r.AllNodes.Count));
+
+            // the long table shows each hop's own pings
+            string row = new KirPlotter().ConvertKirplotterReportToLongTable2(section).Split(NL).Single(l => l.Contains("dest.local"));
+            Assert.Equal(new[] { "2", "127.0.0.3", "dest.local", "20", "-1" }, row.Split('|').Select(c => c.Trim()).Where(c => c != ""));
         }
 
         [Fact]
