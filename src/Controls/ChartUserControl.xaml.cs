@@ -116,7 +116,7 @@ namespace TalnoNor.Controls
                 //clear Previous Nodes
                 if (allNodes != null && allNodes.Count > 0)
                 {
-                    if (AllNodes != null && AllNodes.Count > 0)
+                    if (AllNodes != null)
                     {
                         AllNodes.CollectionChanged -= AllNodes_CollectionChanged;
                         ClearAreas();
@@ -297,7 +297,7 @@ namespace TalnoNor.Controls
                 TalnoNor.Model.Kirplotter.IcmpPing ping = new TalnoNor.Model.Kirplotter.IcmpPing();
                 // A node whose dictionary has no entry at key 0 keeps DateTime.Now as the start,
                 // then the earliest request time among all nodes replaces it when lower.
-                if (allNodes[0].PingsDictionary.TryGetValue(0, out ping))
+                if (allNodes[0].PingsDictionary != null && allNodes[0].PingsDictionary.TryGetValue(0, out ping))
                 {
                     startTime = ping.RequestTime;
                 }

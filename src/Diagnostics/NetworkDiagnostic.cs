@@ -67,8 +67,7 @@ namespace TalnoNor.Diagnostics
                     progressBarAnimationThread.Start();
                     // WaitAll throws OperationCanceledException on cancellation and
                     // AggregateException if a task faulted. Both are swallowed here. A faulted
-                    // task then rethrows when its Result is read below, which lands in the outer
-                    // catch.
+                    // task's error goes to the log below, and the other servers' reports are kept.
                     try
                     {
                         Task.WaitAll(allTasks, cancelToken);
@@ -80,6 +79,11 @@ namespace TalnoNor.Diagnostics
                     {
                         for (int i = 0; i < allTasks.Length; i++)
                         {
+                            if (allTasks[i].IsFaulted)
+                            {
+                                values[0] += DateTime.Now.ToUniversalTime().ToString() + ": " + LocalizationManager.GetLocalizedString("Message_Error_Ocurred_While_Extended_Network_Diagnostics") + allTasks[i].Exception.InnerException.Message + Environment.NewLine;
+                                continue;
+                            }
                             values[0] += allTasks[i].Result.MessageForLogs;
                             values[1] += String.Format("-[{0}({1})]-", allTasks[i].Result.HostNameOrAdress, DateTime.Now.ToString("dd.MM.yy")) + Environment.NewLine;
                             values[1] += allTasks[i].Result.SaveReportToStringInLineWithRoute(allTasks[i].Result.HostNameOrAdress) + Environment.NewLine;
@@ -346,7 +350,7 @@ namespace TalnoNor.Diagnostics
             // Code page 65001 is requested before the command runs. Its own output is hidden by
             // >nul, and its echo is filtered out below.
             string chcp = "chcp 65001 >nul";
-            Process process = new Process();
+            using Process process = new Process();
             process.StartInfo = processStartInfo;
             process.OutputDataReceived += (object s, DataReceivedEventArgs e) =>
             {

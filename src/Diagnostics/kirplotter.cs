@@ -191,6 +191,10 @@ namespace TalnoNor.Diagnostics
                 IsError = true;
                 MessageForLogs = MessageForLogs +
                     string.Format(LocalizationManager.GetLocalizedString("Message_Error"), e.Message) + Environment.NewLine;
+                if (client != null && client.SelectedServer != null)
+                {
+                    client.SelectedServer.KirplotterDiagnosticIsRunning = false;
+                }
             }
 
             return this;

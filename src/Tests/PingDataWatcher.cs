@@ -13,9 +13,8 @@ namespace TalnoNor.Tests
         {
             if (PingDataList == null)
             {
-                // The relative name is resolved against the current directory, which may differ
-                // from the base directory the watcher observes.
-                GetDataList("rout1.txt");
+                // The file is read from the base directory, the one the watcher observes.
+                GetDataList(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "rout1.txt"));
                 Run();
             }
         }

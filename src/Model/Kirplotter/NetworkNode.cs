@@ -880,8 +880,8 @@ namespace TalnoNor.Model.Kirplotter
         }
         /// <summary>
         /// Same decision as AddPing(int, DateTime, IcmpPing) about what gets stored. However, the
-        /// statistics, chart point and axis update after the try block run on every call, whether
-        /// or not the entry was changed.
+        /// statistics, chart point and axis update after the try block run on every call that
+        /// did not find a final result already stored.
         /// </summary>
         public void AddPing1(int requestNum, DateTime time, IcmpPing icmp)
         {
@@ -906,6 +906,10 @@ namespace TalnoNor.Model.Kirplotter
                             Ping = pingv,
                             RequestTime = time
                         };
+                    }
+                    else
+                    {
+                        return;
                     }
                 }
                 else
@@ -1099,7 +1103,7 @@ namespace TalnoNor.Model.Kirplotter
                 rd.NextBytes(buffer);
                 // This is the real ICMP pinger, unlike the IPingTest variants used in the _test
                 // methods.
-                System.Net.NetworkInformation.Ping ping = new System.Net.NetworkInformation.Ping();
+                using System.Net.NetworkInformation.Ping ping = new System.Net.NetworkInformation.Ping();
                 PingOptions options = new PingOptions();
                 options.Ttl = Ttl;
                 options.DontFragment = dontFragment;
@@ -1269,7 +1273,7 @@ namespace TalnoNor.Model.Kirplotter
 
                 Byte[] buffer = new Byte[buferSize];
                 rd.NextBytes(buffer);
-                System.Net.NetworkInformation.Ping ping = new System.Net.NetworkInformation.Ping();
+                using System.Net.NetworkInformation.Ping ping = new System.Net.NetworkInformation.Ping();
                 PingOptions options = new PingOptions();
                 options.Ttl = ttl;
                 options.DontFragment = dontFragment;
@@ -1496,10 +1500,9 @@ namespace TalnoNor.Model.Kirplotter
                             // and 22 give 21, and 20 and 21 give 20 because Convert.ToInt32 rounds
                             // halves to even.
                             AveragePing = Convert.ToInt32(firstPings.Average(c => c.Ping));
-                            // LastOrDefault follows the dictionary's enumeration order. A
-                            // ConcurrentDictionary does not guarantee this is the highest request
-                            // number.
-                            var lastItem = PingsDictionary.Values.LastOrDefault(item => item.Ping >= 0);
+                            // The latest answered request by request number; a
+                            // ConcurrentDictionary's own enumeration order does not follow it.
+                            var lastItem = PingsDictionary.OrderBy(p => p.Key).Select(p => p.Value).LastOrDefault(item => item.Ping >= 0);
                             if (lastItem != null)
                             {
                                 LastPing = lastItem.Ping;

@@ -29,8 +29,8 @@ namespace TalnoNor.Model.Kirplotter
                     if (!DateTime.TryParseExact(value, patterns, null, System.Globalization.DateTimeStyles.None, out RequestTimeStart))
                     {
                         RequestTimeStart = Convert.ToDateTime(value);
-                        RaisePropertyChanged(nameof(StringRequestTimeStart));
                     }
+                    RaisePropertyChanged(nameof(StringRequestTimeStart));
                 }
                 catch (Exception) { }
             }
@@ -48,8 +48,8 @@ namespace TalnoNor.Model.Kirplotter
                     if (!DateTime.TryParseExact(value, patterns, null, System.Globalization.DateTimeStyles.None, out RequestTimeFinish))
                     {
                         RequestTimeFinish = Convert.ToDateTime(value);
-                        RaisePropertyChanged(nameof(StringRequestTimeFinish));
                     }
+                    RaisePropertyChanged(nameof(StringRequestTimeFinish));
                 }
                 catch (Exception) { }
             }
