@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
+using System.Runtime.Serialization;
 using System.Security.Cryptography;
 using System.Text;
 using TalnoNor.Extensions;
@@ -42,6 +43,8 @@ namespace GameCheck.Tests
             Assert.Equal(new byte[] { 1, 2 }, read.DictScreens["s.png"]);
             // Reports written before the merge name other assemblies.
             Assert.Equal(typeof(LogFile), binder.BindToType("WGDevTools", "WGDevTools.model.LogFile"));
+            // A type no report holds is refused rather than left to the formatter.
+            Assert.Throws<SerializationException>(() => binder.BindToType("mscorlib", "System.Version"));
         }
 
         [Fact]
