@@ -673,6 +673,7 @@ namespace TalnoNor.Manager
                                 Stream zipStream = new MemoryStream();
                                 if (ZipStorer.ExtractFile(entry, zipStream))
                                 {
+                                    zipStream.Position = 0;
                                     return zipStream;
                                 }
                             }
@@ -761,7 +762,7 @@ namespace TalnoNor.Manager
                     }
                 }
             }
-            catch (Exception) { }
+            catch (Exception) { return String.Empty; }
 
             return xml;
         }

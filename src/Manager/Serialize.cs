@@ -152,7 +152,7 @@ namespace TalnoNor.Manager
                 if (File.Exists(xmlFilePath) == true)
                 {
                     XmlDocument xmlDocument = new XmlDocument();
-                    XmlTextReader xmlTextReader = new XmlTextReader(xmlFilePath);
+                    using XmlTextReader xmlTextReader = new XmlTextReader(xmlFilePath);
                     // With Namespaces off, prefixed names stay literal text. An XPath such as
                     // "//Manifest" then matches elements even when they declare a namespace.
                     xmlTextReader.Namespaces = false; //отключает проверку пространств имен
@@ -197,7 +197,7 @@ namespace TalnoNor.Manager
         {
             try
             {
-                XmlReader xmlReader = XmlReader.Create(xmlUri);
+                using XmlReader xmlReader = XmlReader.Create(xmlUri);
 
                 XmlDocument xmlDocument = new XmlDocument();
                 xmlDocument.Load(xmlReader);
@@ -344,13 +344,14 @@ namespace TalnoNor.Manager
         /// <summary>
         /// Returns the text strictly between the first starttext at or after position and the next
         /// finishtext. For example, ("a[xy]b", "[", "]", 0) gives "xy". If either marker is
-        /// missing, an index goes negative, Substring throws, and the result is an empty string.
+        /// missing, the result is an empty string.
         /// </summary>
         public static string SearchText(string str, string starttext, string finishtext, int position)
         {
             try
             {
                 int begin = str.IndexOf(starttext, position);
+                if (begin < 0) return string.Empty;
                 int end = str.IndexOf(finishtext, begin + starttext.Length);
 
                 return str.Substring(begin + starttext.Length, end - begin - starttext.Length);

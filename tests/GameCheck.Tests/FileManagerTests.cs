@@ -96,6 +96,8 @@ namespace GameCheck.Tests
             // The mail filter of ClientInfo.11.cs:83 gets "" when the log is missing.
             Assert.Equal("a@b", "a@b".ReplaceByRegexPattern("([a-z", "x"));
             Assert.Equal("", ((string)null).ReplaceByRegexPattern("a", "x"));
+            // Preferences that do not parse cannot be cleaned of the login, so nothing is given.
+            Assert.Equal("", FileManager.DeleteMailFromPref("<root><scriptsPreferences><net_credentials><login>me@mail.ru</login>"));
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using TalnoNor.Components.Clientdecrypt;
 using TalnoNor.Manager;
 using TalnoNor.Model;
 using Xunit;
@@ -30,6 +31,24 @@ namespace GameCheck.Tests
             Assert.Equal("1.2", Serialize.GetAtributeValueFromXmlFile(path, "//Manifest", "VersionNum"));
             Assert.Null(Serialize.GetAtributeValueFromXmlFile(path, "//Manifest", "Build"));
             Assert.Null(Serialize.GetAtributeValueFromXmlFile(TempFile(), "//Manifest", "VersionNum"));
+        }
+
+        [Fact]
+        public void SearchTextNeedsBothMarkers()
+        {
+            Assert.Equal("xy", Serialize.SearchText("a[xy]b", "[", "]", 0));
+            Assert.Equal("", Serialize.SearchText("axy]b", "[", "]", 0));
+        }
+
+        [Fact]
+        public void PrimitivesFileIsReadAndLetGo()
+        {
+            var path = TempFile();
+            // Header, one index entry (size 8, name "a") and the index length.
+            File.WriteAllBytes(path, new byte[] { 0x65, 0x4E, 0xA1, 0x42, 8, 0, 0, 0, 1, 0, 0, 0, (byte)'a', 9, 0, 0, 0 });
+
+            Assert.Contains("<primitive id=\"a\">", new ClientFileDecryptor().DecryptFile(path));
+            File.Open(path, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
         }
     }
 }

@@ -34,9 +34,9 @@ namespace TalnoNor.Components.Clientdecrypt
             if (PackedFileName != null)
                 PackedFileName = PackedFileName.ToLower();
 
-            var fs = new FileStream(file, FileMode.Open, FileAccess.Read);
+            using var fs = new FileStream(file, FileMode.Open, FileAccess.Read);
            
-            var filereader = new BinaryReader(fs);
+            using var filereader = new BinaryReader(fs);
 
             // The first four bytes are read as little-endian Int32 and pick the format. Anything
             // unrecognised is returned as plain text.
@@ -49,7 +49,7 @@ namespace TalnoNor.Components.Clientdecrypt
             else if (fileStart == BinaryHeader)
             {
                 // Opens the file a second time by path. The reader here stays open until the
-                // method returns.
+                // method returns; ReadPrimitiveFile closes its own.
                 ReadPrimitiveFile(file);
             }
             else
@@ -130,7 +130,7 @@ namespace TalnoNor.Components.Clientdecrypt
         public void ReadPrimitiveFile(string file)
         {
             //Create a new filestream and a binary reader
-            var @in = new BinaryReader(new FileStream(file, FileMode.Open, FileAccess.Read));
+            using var @in = new BinaryReader(new FileStream(file, FileMode.Open, FileAccess.Read));
 
             //Create a new element for us to use
             var rootXmlNode = XDoc.CreateNode(XmlNodeType.Element, "primitives","");
