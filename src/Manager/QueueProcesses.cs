@@ -14,6 +14,7 @@ namespace TalnoNor.Manager
     /// Keeps every client that has asked for a check, repair or network diagnostic, and allows at
     /// most one of them to be in an InProgress check, repair or network state at a time. All state
     /// changes go through ClientCheckingState, and queue order is the order clients were added.
+    /// Adding, removing and starting the next job take the queue's lock, as state changes come from pool threads.
     /// </summary>
     public class QueueProcesses : ViewModelNotify
     {
@@ -49,6 +50,7 @@ namespace TalnoNor.Manager
         /// </summary>
         public void AddAndRunProcess(ClientInfo client, CheckingState checkingState)
         {
+            lock (this.ClientInfoList_Queue)
             try
             {
                 // A client that is already queued is not added again, but the run-or-queue logic
@@ -247,6 +249,7 @@ namespace TalnoNor.Manager
         /// </summary>
         private void RunFirstProcessFromQueue()
         {
+            lock (this.ClientInfoList_Queue)
             try
             {
                 if (!this.ProcessIsRunning())
@@ -340,6 +343,7 @@ namespace TalnoNor.Manager
         /// </summary>
         public void RemoveProcess(ClientInfo client)
         {
+            lock (this.ClientInfoList_Queue)
             try
             {
                 if (this.ClientInfoList_Queue.Contains(client))

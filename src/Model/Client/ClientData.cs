@@ -539,7 +539,7 @@ namespace TalnoNor.Model.Client
         {
             try
             {
-                XmlReader xReader = XmlReader.Create(url);
+                using XmlReader xReader = XmlReader.Create(url);
                 XmlSerializer serializer = new XmlSerializer(typeof(List<ClientFileInfo>));
                 return (List<ClientFileInfo>)serializer.Deserialize(xReader);
             }
@@ -618,7 +618,13 @@ namespace TalnoNor.Model.Client
             if (File.Exists(localClientConfig))
             {
                 XmlDocument tempXmlDoc = new XmlDocument();
-                tempXmlDoc.Load(localClientConfig);
+                try
+                {
+                    tempXmlDoc.Load(localClientConfig);
+                }
+                catch (Exception)
+                {
+                }
 
                 if (tempXmlDoc.DocumentElement != null)
                 {
@@ -867,7 +873,13 @@ namespace TalnoNor.Model.Client
             if (File.Exists(ClientPath + "\\app_type.xml"))
             {
                 XmlDocument appXMLDoc = new XmlDocument();
-                appXMLDoc.Load(ClientPath + "\\app_type.xml");
+                try
+                {
+                    appXMLDoc.Load(ClientPath + "\\app_type.xml");
+                }
+                catch (Exception)
+                {
+                }
 
                 if (appXMLDoc.DocumentElement != null)
                 {
@@ -923,9 +935,9 @@ namespace TalnoNor.Model.Client
                     if (_patchResponce != null)
                     {
                         etalonClientInfo = _patchResponce;
-                        // VersionTo can be null if the response had no version_to node. In that
-                        // case the reference version becomes null rather than "unknown".
-                        ClientEtalonVersion = _patchResponce.VersionTo;
+                        // VersionTo is null if the response had no version_to node. In that
+                        // case the reference version stays "unknown".
+                        ClientEtalonVersion = _patchResponce.VersionTo ?? "unknown";
                     }
                     else
                         ClientEtalonVersion = "error";
@@ -934,7 +946,7 @@ namespace TalnoNor.Model.Client
                     if (_patchResponce != null)
                     {
                         etalonLocaleInfo = _patchResponce;
-                        LocaleEtalonVersion = etalonLocaleInfo.VersionTo;
+                        LocaleEtalonVersion = etalonLocaleInfo.VersionTo ?? "unknown";
                     }
                     else
                         LocaleEtalonVersion = "error";
@@ -1002,7 +1014,7 @@ namespace TalnoNor.Model.Client
                     if (_patchResponce != null)
                     {
                         etalonLocaleInfo = _patchResponce;
-                        LocaleEtalonVersion = etalonLocaleInfo.VersionTo;
+                        LocaleEtalonVersion = etalonLocaleInfo.VersionTo ?? "unknown";
                     }
                     else
                         LocaleEtalonVersion = "error";
