@@ -113,9 +113,8 @@ namespace TalnoNor.Manager
                     stringBuilder = stringBuilder.AppendLine((actionString.Contains("[") ? actionString : $"{DateTime.Now.ToUniversalTime().ToString()}: {actionString}").Replace(Environment.NewLine, " ").Replace("\n", " "));
                     logFile.TalnoNorLog += stringBuilder?.ToString();
                 }
-                // The first and last characters are dropped, assuming the message starts and ends
-                // with a bracket; a bracket anywhere else still triggers this.
-                if (actionString.Contains("[") && actionString.Contains("]"))
+                // The brackets around a message are dropped.
+                if (actionString.StartsWith("[") && actionString.EndsWith("]"))
                 {
                     actionString = actionString.Remove(0, 1);
                     actionString = actionString.Remove(actionString.Length - 1, 1);

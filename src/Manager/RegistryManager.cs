@@ -61,7 +61,8 @@ namespace TalnoNor.Manager
                         // that vanished opens as null and adds nothing.
                         try
                         {
-                            res.AddRange(this.RegFindList(key.OpenSubKey(subKeyName, RegistryKeyPermissionCheck.ReadSubTree), find));
+                            using RegistryKey subKey = key.OpenSubKey(subKeyName, RegistryKeyPermissionCheck.ReadSubTree);
+                            res.AddRange(this.RegFindList(subKey, find));
                         }
                         catch (Exception)
                         {
@@ -90,7 +91,7 @@ namespace TalnoNor.Manager
 
                 foreach (string item in subKeyNames)
                 {
-                    RegistryKey key = Registry.Users.OpenSubKey(item + subKeyName);
+                    using RegistryKey key = Registry.Users.OpenSubKey(item + subKeyName);
 
                     if (key != null)
                     {

@@ -41,7 +41,7 @@ namespace TalnoNor.Manager
         public void Read(string path)
         {
             index = 0;
-            using (var fileStream = new FileStream(path, FileMode.Open))
+            using (var fileStream = new FileStream(path, FileMode.Open, FileAccess.Read))
             {
                 buffer = new byte[fileStream.Length];
                 fileStream.Read(buffer, 0, buffer.Length);

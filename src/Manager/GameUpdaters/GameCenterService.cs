@@ -533,7 +533,7 @@ namespace TalnoNor.Manager.GameUpdaters
             {
                 List<RegFindValue> regFindValues = new List<RegFindValue>();
                 RegistryManager rm = new RegistryManager();
-                RegistryKey registryKey = Registry.CurrentUser
+                using RegistryKey registryKey = Registry.CurrentUser
                     .OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Uninstall");
                 if (registryKey != null)
                 {

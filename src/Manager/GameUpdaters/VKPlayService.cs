@@ -143,13 +143,13 @@ namespace TalnoNor.Manager.GameUpdaters
 		/// </summary>
 		public string GetEtalonBuildVersion(string GameId)
 		{
-			XmlReader xmlReader = XmlReader.Create(string.Format(AppSettings.Properties.VkPlayMetaLink, GameId));
+			using XmlReader xmlReader = XmlReader.Create(string.Format(AppSettings.Properties.VkPlayMetaLink, GameId));
 			XmlDocument xmlDocument = new XmlDocument();
 			xmlDocument.Load(xmlReader);
 
-			xmlReader = XmlReader.Create(Serialize.GetAtributeValueFromXmlDocument(xmlDocument, "//Game//GameItem", "GupUrlBase") + "_head.xml");
+			using XmlReader xmlReader1 = XmlReader.Create(Serialize.GetAtributeValueFromXmlDocument(xmlDocument, "//Game//GameItem", "GupUrlBase") + "_head.xml");
 			XmlDocument xmlDocument1 = new XmlDocument();
-			xmlDocument1.Load(xmlReader);
+			xmlDocument1.Load(xmlReader1);
 
 			return Serialize.GetAtributeValueFromXmlDocument(xmlDocument1, "//Main ", "BuildId");
 		}
