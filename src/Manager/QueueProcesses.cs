@@ -14,7 +14,8 @@ namespace TalnoNor.Manager
     /// Keeps every client that has asked for a check, repair or network diagnostic, and allows at
     /// most one of them to be in an InProgress check, repair or network state at a time. All state
     /// changes go through ClientCheckingState, and queue order is the order clients were added.
-    /// Adding, removing and starting the next job take the queue's lock, as state changes come from pool threads.
+    /// Adding, removing and starting the next job take the queue's lock, as state changes come
+    /// from pool threads.
     /// </summary>
     public class QueueProcesses : ViewModelNotify
     {
