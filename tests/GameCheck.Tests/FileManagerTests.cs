@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
+using System.Runtime.Serialization;
 using System.Security.Cryptography;
 using System.Text;
 using TalnoNor.Extensions;
@@ -42,6 +43,8 @@ namespace GameCheck.Tests
             Assert.Equal(new byte[] { 1, 2 }, read.DictScreens["s.png"]);
             // Reports written before the merge name other assemblies.
             Assert.Equal(typeof(LogFile), binder.BindToType("WGDevTools", "WGDevTools.model.LogFile"));
+            // A type no report holds is refused rather than left to the formatter.
+            Assert.Throws<SerializationException>(() => binder.BindToType("mscorlib", "System.Version"));
         }
 
         [Fact]
@@ -93,6 +96,8 @@ namespace GameCheck.Tests
             // The mail filter of ClientInfo.11.cs:83 gets "" when the log is missing.
             Assert.Equal("a@b", "a@b".ReplaceByRegexPattern("([a-z", "x"));
             Assert.Equal("", ((string)null).ReplaceByRegexPattern("a", "x"));
+            // Preferences that do not parse cannot be cleaned of the login, so nothing is given.
+            Assert.Equal("", FileManager.DeleteMailFromPref("<root><scriptsPreferences><net_credentials><login>me@mail.ru</login>"));
         }
     }
 }
