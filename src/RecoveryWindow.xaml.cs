@@ -73,7 +73,7 @@ namespace TalnoNor
             client.ViewClientCheckInfo.Message = "Message_CheckingState_InProgressClientRepair";
             try
             {
-                // The six lists are what ClientInfo.8.cs wrote: relative paths, each followed by
+                // The six lists are what ClientInfo.EtalonFilesCheck.cs wrote: relative paths, each followed by
                 // Environment.NewLine. Each pair is matched in its own reference list. Without a
                 // check on this instance there are no reference lists and nothing to match.
                 string[] damagedLists = EtalonFileInfos == null ? new string[6] : new string[] { LogFile.FileModified, LogFile.FileDidntExists, LogFile.FileLocaleModified, LogFile.FileLocaleDidntExists, LogFile.FileLauncherModified, LogFile.FileLauncherDidntExists };

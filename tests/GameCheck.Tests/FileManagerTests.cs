@@ -93,7 +93,7 @@ namespace GameCheck.Tests
             Assert.False(FileManager.PackReportsToGzip(new LogFile(), Path.Combine(dir, "no", "r.gch")));
             Assert.Equal("", FileManager.ReadStringFromFile(Path.Combine(dir, "none.log"), Encoding.UTF8));
             Assert.Equal("", FileManager.ReadLogsFromDirectory(Path.Combine(dir, "no"), "*.log", Encoding.UTF8));
-            // The mail filter of ClientInfo.11.cs:83 gets "" when the log is missing.
+            // The mail filter of ClientInfo.StoreLogsAndReportFiles.cs:83 gets "" when the log is missing.
             Assert.Equal("a@b", "a@b".ReplaceByRegexPattern("([a-z", "x"));
             Assert.Equal("", ((string)null).ReplaceByRegexPattern("a", "x"));
             // Preferences that do not parse cannot be cleaned of the login, so nothing is given.

@@ -17,7 +17,7 @@ namespace GameCheck.Tests
             var path = TempFile();
 
             Assert.Null(Serialize.DeserializeGzipXMLFile<UsefulLinks>(path));
-            // Unlike the other readers this one throws; its caller (ClientInfo.7.cs:207) catches.
+            // Unlike the other readers this one throws; its caller (ClientInfo.StoreEtalonDataAndHashing.cs:207) catches.
             File.WriteAllText(path, "<UsefulLinks/>");
             Assert.ThrowsAny<InvalidDataException>(() => Serialize.DeserializeGzipXMLFile<UsefulLinks>(path));
         }
