@@ -38,8 +38,6 @@ namespace TalnoNor.Client.Model
 
             try
             {
-                ClientManager client_manager = new ClientManager();
-
                 if (ClientType == ClientType.WorldOfTanksL)
                 {
                     // Every current-version field is "0" and the chain id is "unknown", so the
@@ -620,7 +618,6 @@ namespace TalnoNor.Client.Model
                 // _gameVers is cleared so that an older update-service result does not outlive a
                 // Steam check.
                 _gameVers = null;
-                ClientManager client_manager = new ClientManager();
 
                 // Only WorldOfWarshipsL in the "Steam" region and WotblitzL in the "Steam" region
                 // are handled. Any other combination sets nothing but still returns true and

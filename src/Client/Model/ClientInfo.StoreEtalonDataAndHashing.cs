@@ -218,9 +218,8 @@ namespace TalnoNor.Client.Model
                 if (manifest == null || !VKEtalonBuildVersion.Equals(manifest.Build))
                 {
                     var exception = $"{String.Format(LocalizationManager.GetLocalizedString("Message_Client_Versions_Didnt_Match"), clientDirectoryPath)}";
-                    CheckingState interr = CheckingState.VersionsDidntMatch;
                     this.ClientCheckingState = CheckingState.VersionsDidntMatch;
-                    SetThreadInterrupted(exception, interr, InfoBlockIcon.WarningOrange);
+                    SetThreadInterrupted(exception, CheckingState.VersionsDidntMatch, InfoBlockIcon.WarningOrange);
                     return false;
                 }
 

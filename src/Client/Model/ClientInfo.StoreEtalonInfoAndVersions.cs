@@ -42,8 +42,6 @@ namespace TalnoNor.Client.Model
                 // an earlier check.
                 _gameVers = null;
 
-                ClientManager clientSource = new ClientManager();
-
                 if (ClientRegion.Equals("MSStore"))
                 {
                     SteamVersion steamVersion = null;
@@ -116,8 +114,6 @@ namespace TalnoNor.Client.Model
             try
             {
                 _gameVers = null;
-
-                ClientManager clientSource = new ClientManager();
 
                 if (ClientType == ClientType.WorldOfWarshipsL && ClientRegion.Equals("EpicStore"))
                 {

@@ -339,8 +339,7 @@ namespace TalnoNor.Client.Model
                         .SelectMany(e => Directory.GetFiles(path, "*" + e, SearchOption.AllDirectories)).ToArray();
                     if (array.Length != 0)
                     {
-                        var array2 = array;
-                        foreach (var filename in array2)
+                        foreach (var filename in array)
                         {
                             if (cancelToken.IsCancellationRequested)
                             {

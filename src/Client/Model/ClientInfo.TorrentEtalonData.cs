@@ -52,7 +52,6 @@ namespace TalnoNor.Client.Model
 
                 EVRETIAUpdateService updateService = new EVRETIAUpdateService();
                 ClientData clientData = new ClientData();
-                ClientManager client = new ClientManager();
 
                 // The version lookup runs only when no version is cached yet. A version from an
                 // earlier call is reused, together with the UpdateHost that was set at that time.
