@@ -289,9 +289,9 @@ namespace TalnoNor.Client.Model
             // keep it directly under profile.
             LogFile.ClientrunnerLog = UpdaterType == Updater.Steam ? FileManager.ReadStringFromFile(Path.Combine(ClientDirectoryPath, "bin", "clientrunner", "profile", "clientrunner.log"), Encoding.GetEncoding(1251))
                                                                    : FileManager.ReadStringFromFile(Path.Combine(ClientDirectoryPath, "profile", "clientrunner.log"), Encoding.GetEncoding(1251));
-            LogFile.CrashesWows = GetCrashesAndDamps(clientType, ClientDirectoryPath);
-            LogFile.CrashesWows32 = GetCrashesAndDamps(clientType, Path.Combine(clientBinPath, "bin32"));
-            LogFile.CrashesWows64 = GetCrashesAndDamps(clientType, Path.Combine(clientBinPath, "bin64"));
+            LogFile.CrashesWows = GetCrashesAndDumps(clientType, ClientDirectoryPath);
+            LogFile.CrashesWows32 = GetCrashesAndDumps(clientType, Path.Combine(clientBinPath, "bin32"));
+            LogFile.CrashesWows64 = GetCrashesAndDumps(clientType, Path.Combine(clientBinPath, "bin64"));
             // Each dump dictionary is built first because the matching crash lookup takes it as
             // input; these pairs must stay in this order.
             LogFile.DictDampsWows = GetMiniDumps(clientType, Path.Combine(ClientDirectoryPath, "crashes"), false);

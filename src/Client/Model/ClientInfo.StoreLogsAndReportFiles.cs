@@ -105,13 +105,13 @@ namespace TalnoNor.Client.Model
 
         /// <summary>
         /// Only a WorldOfWarshipsL client has its crashes folder read. Any other type, or a missing
-        /// folder, returns an empty string and leaves _crashFiles and _damps as they were. As a
+        /// folder, returns an empty string and leaves _crashFiles and _dumps as they were. As a
         /// side effect both lists are filled newest first, and CleanupCrashes deletes those files
         /// later.
         /// </summary>
-        private string GetCrashesAndDamps(ClientType clientType, string clientPath)
+        private string GetCrashesAndDumps(ClientType clientType, string clientPath)
         {
-            var str = string.Empty;
+            var crashesText = string.Empty;
             if (clientType == ClientType.WorldOfWarshipsL)
             {
                 var path = Path.Combine(clientPath, "crashes");
@@ -119,20 +119,20 @@ namespace TalnoNor.Client.Model
                 {
                     var directoryInfo = new DirectoryInfo(path);
                     _crashFiles = directoryInfo.GetFiles("*.crash").OrderByDescending(file => file.CreationTime).ToList();
-                    foreach (var file2 in _crashFiles)
+                    foreach (var crashFile in _crashFiles)
                     {
                         // Each crash file becomes a block: a "-[name]-" header line, the file text
                         // decoded with code page 1251, then a dashed separator line.
-                        str = str + $"-[{file2.Name}]-{Environment.NewLine}";
-                        str = str + FileManager.ReadStringFromFile(file2.FullName, Encoding.GetEncoding(1251)) + Environment.NewLine;
-                        str = str + "-----------" + Environment.NewLine;
+                        crashesText = crashesText + $"-[{crashFile.Name}]-{Environment.NewLine}";
+                        crashesText = crashesText + FileManager.ReadStringFromFile(crashFile.FullName, Encoding.GetEncoding(1251)) + Environment.NewLine;
+                        crashesText = crashesText + "-----------" + Environment.NewLine;
                     }
 
-                    _damps = directoryInfo.GetFiles("*.dmp").OrderByDescending(file => file.CreationTime).ToList();
+                    _dumps = directoryInfo.GetFiles("*.dmp").OrderByDescending(file => file.CreationTime).ToList();
                 }
             }
 
-            return str;
+            return crashesText;
         }
 
         /// <summary>
@@ -265,14 +265,14 @@ namespace TalnoNor.Client.Model
                 if (Directory.Exists(directoryPath))
                 {
                     var directoryInfo = new DirectoryInfo(directoryPath);
-                    var array1 = directoryInfo.GetFiles("*.dmp");
-                    var array2 = directoryInfo.GetFiles("*.crash");
-                    foreach (var fileInfo in array1)
+                    var dumpFiles = directoryInfo.GetFiles("*.dmp");
+                    var crashFiles = directoryInfo.GetFiles("*.crash");
+                    foreach (var fileInfo in dumpFiles)
                     {
                         fileInfo.Delete();
                     }
 
-                    foreach (var fileInfo in array2)
+                    foreach (var fileInfo in crashFiles)
                     {
                         fileInfo.Delete();
                     }
@@ -619,7 +619,7 @@ namespace TalnoNor.Client.Model
         }
 
         /// <summary>
-        /// Deletes the files recorded by GetCrashesAndDamps. If those lists were never filled, the
+        /// Deletes the files recorded by GetCrashesAndDumps. If those lists were never filled, the
         /// null reference is caught. The first failed delete stops the rest, and the method always
         /// returns true.
         /// </summary>
@@ -627,9 +627,9 @@ namespace TalnoNor.Client.Model
         {
             try
             {
-                foreach (var damp in _damps)
+                foreach (var dump in _dumps)
                 {
-                    damp.Delete();
+                    dump.Delete();
                 }
 
                 foreach (var crash in _crashFiles)

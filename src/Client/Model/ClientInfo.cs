@@ -628,7 +628,7 @@ namespace TalnoNor.Client.Model
         private List<FileInfo> _screenshotsSelected = new List<FileInfo>();
         private List<FileInfo> _replaysSelected = new List<FileInfo>();
 
-        private List<FileInfo> _damps = new List<FileInfo>();
+        private List<FileInfo> _dumps = new List<FileInfo>();
         private List<FileInfo> _crashFiles = new List<FileInfo>();
 
         private bool _checkClientIsEnable = true;
