@@ -362,7 +362,7 @@ namespace TalnoNor.Client.Model
                     // "0.001" is both the first version asked for and the marker that nothing was
                     // found. If it is still unchanged after the loop, no launcher version was
                     // returned.
-                    string element_name_to_check = "0.001";
+                    string versionToCheck = "0.001";
 
                     // The loop walks the launcher patch chain. Each answer's VersionTo becomes the
                     // next version asked for, and the walk stops at the first null response or
@@ -370,19 +370,19 @@ namespace TalnoNor.Client.Model
                     // 0.001 → 2.1, 2.1 → 2.4, 2.4 → none, so the etalon launcher version is 2.4.
                     do
                     {
-                        patch_response = client_manager.GetLauncherInfo(updateHost, clientLang, element_name_to_check, false);
+                        patch_response = client_manager.GetLauncherInfo(updateHost, clientLang, versionToCheck, false);
 
                         if (patch_response != null && patch_response.VersionTo != null)
                         {
                             _etalonLauncherInfo = patch_response;
-                            element_name_to_check = patch_response.VersionTo;
+                            versionToCheck = patch_response.VersionTo;
                         }
                         // Requests are spaced by 20 ms, so a chain of n steps takes at least n ×
                         // 20 ms on top of network time.
                         Thread.Sleep(20);
                     }
                     while (patch_response != null && patch_response.VersionTo != null);
-                    if (element_name_to_check == "0.001")
+                    if (versionToCheck == "0.001")
                         throw new Exception(LocalizationManager.GetLocalizedString("Message_Error_While_Download_From_UpdateServer_Launcher"));
                 }
                 else if (ClientType == ClientType.WorldOfWarshipsL)
@@ -391,44 +391,44 @@ namespace TalnoNor.Client.Model
                     // If it cannot be loaded, the branch ends without setting any etalon values.
                     if (ClientRegion.Equals("Steam"))
                     {
-                        SteamVersion supertest_object = null;
+                        SteamVersion steamVersion = null;
 
                         try
                         {
                             using XmlReader xml_reader = XmlReader.Create(string.Format(AppSettings.Properties.SupertestVerLinkFormatString, ClientType, ClientRegion));
                             XmlSerializer serializer = new XmlSerializer(typeof(SteamVersion));
-                            supertest_object = (SteamVersion)serializer.Deserialize(xml_reader);
+                            steamVersion = (SteamVersion)serializer.Deserialize(xml_reader);
                         }
                         catch (Exception ex)
                         {
                             Manager.Logging.LogAction(LogFile, string.Format(LocalizationManager.GetLocalizedString("Message_Error_Occured_SupertestVersion_Loaded"), ClientType.GetParameters().ClientName) + ex.Message);
                         }
 
-                        if (supertest_object != null)
+                        if (steamVersion != null)
                         {
                             // The Steam file for this game must provide client, locale and HD
                             // content. The launcher is not read, and the first empty value throws.
-                            if (!string.IsNullOrEmpty(supertest_object.Client))
+                            if (!string.IsNullOrEmpty(steamVersion.Client))
                             {
                                 _etalonClientInfo = new PatchResponse();
-                                _etalonClientInfo.VersionTo = supertest_object.Client;
+                                _etalonClientInfo.VersionTo = steamVersion.Client;
 
                                 Manager.Logging.LogAction(LogFile, string.Format(LocalizationManager.GetLocalizedString("Message_Etalon_Client_Version_Info"), _etalonClientInfo.VersionTo));
                             }
                             else
                                 throw new Exception(LocalizationManager.GetLocalizedString("Message_Error_Ocurred_While_DownloadEtalonInfoForClient"));
 
-                            if (!string.IsNullOrEmpty(supertest_object.Locale))
+                            if (!string.IsNullOrEmpty(steamVersion.Locale))
                             {
                                 _etalonLocalizationInfo = new PatchResponse();
-                                _etalonLocalizationInfo.VersionTo = supertest_object.Locale;
+                                _etalonLocalizationInfo.VersionTo = steamVersion.Locale;
                             }
                             else
                                 throw new Exception(LocalizationManager.GetLocalizedString("Message_Error_While_Download_From_UpdateServer_Content"));
 
-                            if (!string.IsNullOrEmpty(supertest_object.Hdcontent))
+                            if (!string.IsNullOrEmpty(steamVersion.Hdcontent))
                             {
-                                HdContentEtalonVersion = supertest_object.Hdcontent;
+                                HdContentEtalonVersion = steamVersion.Hdcontent;
                                 Manager.Logging.LogAction(LogFile, string.Format(LocalizationManager.GetLocalizedString("Message_Etalon_Client_HDVersion_Info"), HdContentEtalonVersion));
                             }
                             else
@@ -440,16 +440,16 @@ namespace TalnoNor.Client.Model
                         // The client chain is walked the same way as the launcher chain. Starting
                         // from "0.001", each VersionTo is queried in turn until the service stops
                         // answering, and the last answer is the etalon client.
-                        string element_name_to_check = "0.001";
+                        string versionToCheck = "0.001";
 
                         do
                         {
-                            patch_response = client_manager.GetClientPatchResponse(updateHost, element_name_to_check, false);
+                            patch_response = client_manager.GetClientPatchResponse(updateHost, versionToCheck, false);
 
                             if (patch_response != null && patch_response.VersionTo != null)
                             {
                                 _etalonClientInfo = patch_response;
-                                element_name_to_check = patch_response.VersionTo;
+                                versionToCheck = patch_response.VersionTo;
                             }
                             Thread.Sleep(20);
                         }
@@ -457,7 +457,7 @@ namespace TalnoNor.Client.Model
 
                         // Comparing with the start value tells whether at least one step
                         // succeeded. If not, no client version exists and the method fails.
-                        if (element_name_to_check != "0.001")
+                        if (versionToCheck != "0.001")
                             Manager.Logging.LogAction(LogFile, string.Format(LocalizationManager.GetLocalizedString("Message_Etalon_Client_Version_Info"), _etalonClientInfo.VersionTo));
                         else
                             throw new Exception(LocalizationManager.GetLocalizedString("Message_Error_While_Download_From_UpdateServer_Client"));
@@ -467,18 +467,18 @@ namespace TalnoNor.Client.Model
                         // it.
                         if (!string.IsNullOrEmpty(appType) && appType.Equals("ultra"))
                         {
-                            element_name_to_check = "0.001";
+                            versionToCheck = "0.001";
 
                             do
                             {
                                 // Each UD sound answer overwrites UdSoundEtalonVersion, so after
                                 // the loop it holds the last version in the chain.
-                                patch_response = client_manager.GetUdSoundInfo(updateHost, element_name_to_check, false);
+                                patch_response = client_manager.GetUdSoundInfo(updateHost, versionToCheck, false);
 
                                 if (patch_response != null && patch_response.VersionTo != null)
                                 {
                                     UdSoundEtalonVersion = patch_response.VersionTo;
-                                    element_name_to_check = patch_response.VersionTo;
+                                    versionToCheck = patch_response.VersionTo;
                                 }
 
                                 Thread.Sleep(20);
@@ -489,7 +489,7 @@ namespace TalnoNor.Client.Model
                             // unless the update host contains one of the three staging host
                             // markers. For those hosts the missing value is tolerated and the
                             // check goes on.
-                            if (element_name_to_check != "0.001")
+                            if (versionToCheck != "0.001")
                                 Manager.Logging.LogAction(LogFile, string.Format(LocalizationManager.GetLocalizedString("Message_Etalon_Client_UDVersion_Info"), UdSoundEtalonVersion));
                             else if (string.IsNullOrEmpty(UpdateHost) || !UpdateHost.Contains("staging-alpha.example"))
                             {
@@ -515,23 +515,23 @@ namespace TalnoNor.Client.Model
 
                         // The launcher walk again starts from "0.001", independent of the values
                         // left by the client and UD sound walks.
-                        element_name_to_check = "0.001";
+                        versionToCheck = "0.001";
 
                         do
                         {
                             // The launcher chain is queried with the client language. When it
                             // yields nothing, the method throws even though the locale was found.
-                            patch_response = client_manager.GetLauncherInfo(updateHost, clientLang, element_name_to_check, false);
+                            patch_response = client_manager.GetLauncherInfo(updateHost, clientLang, versionToCheck, false);
 
                             if (patch_response != null && patch_response.VersionTo != null)
                             {
                                 _etalonLauncherInfo = patch_response;
-                                element_name_to_check = patch_response.VersionTo;
+                                versionToCheck = patch_response.VersionTo;
                             }
                             Thread.Sleep(20);
                         }
                         while (patch_response != null && patch_response.VersionTo != null);
-                        if (element_name_to_check == "0.001")
+                        if (versionToCheck == "0.001")
                         {
                             throw new Exception(LocalizationManager.GetLocalizedString("Message_Error_While_Download_From_UpdateServer_Launcher"));
                         }
@@ -541,13 +541,13 @@ namespace TalnoNor.Client.Model
                 {
                     // Blitz is handled here only for the Steam region. Any other Blitz region
                     // falls through with no etalon values set and still returns true.
-                    SteamVersion supertest_object = null;
+                    SteamVersion steamVersion = null;
 
                     try
                     {
                         using XmlReader xml_reader = XmlReader.Create(string.Format(AppSettings.Properties.SupertestVerLinkFormatString, ClientType, ClientRegion));
                         XmlSerializer serializer = new XmlSerializer(typeof(SteamVersion));
-                        supertest_object = (SteamVersion)serializer.Deserialize(xml_reader);
+                        steamVersion = (SteamVersion)serializer.Deserialize(xml_reader);
                     }
                     catch (Exception ex)
                     {
@@ -556,29 +556,29 @@ namespace TalnoNor.Client.Model
 
                     // For Blitz on Steam the client, locale and HD content versions are all
                     // required, and each missing one throws. The launcher version is not read.
-                    if (supertest_object != null)
+                    if (steamVersion != null)
                     {
-                        if (!string.IsNullOrEmpty(supertest_object.Client))
+                        if (!string.IsNullOrEmpty(steamVersion.Client))
                         {
                             _etalonClientInfo = new PatchResponse();
-                            _etalonClientInfo.VersionTo = supertest_object.Client;
+                            _etalonClientInfo.VersionTo = steamVersion.Client;
 
                             Manager.Logging.LogAction(LogFile, string.Format(LocalizationManager.GetLocalizedString("Message_Etalon_Client_Version_Info"), _etalonClientInfo.VersionTo));
                         }
                         else
                             throw new Exception(LocalizationManager.GetLocalizedString("Message_Error_Ocurred_While_DownloadEtalonInfoForClient"));
 
-                        if (!string.IsNullOrEmpty(supertest_object.Locale))
+                        if (!string.IsNullOrEmpty(steamVersion.Locale))
                         {
                             _etalonLocalizationInfo = new PatchResponse();
-                            _etalonLocalizationInfo.VersionTo = supertest_object.Locale;
+                            _etalonLocalizationInfo.VersionTo = steamVersion.Locale;
                         }
                         else
                             throw new Exception(LocalizationManager.GetLocalizedString("Message_Error_While_Download_From_UpdateServer_Content"));
 
-                        if (!string.IsNullOrEmpty(supertest_object.Hdcontent))
+                        if (!string.IsNullOrEmpty(steamVersion.Hdcontent))
                         {
-                            HdContentEtalonVersion = supertest_object.Hdcontent;
+                            HdContentEtalonVersion = steamVersion.Hdcontent;
                             Manager.Logging.LogAction(LogFile, string.Format(LocalizationManager.GetLocalizedString("Message_Etalon_Client_HDVersion_Info"), HdContentEtalonVersion));
                         }
                         else
@@ -629,31 +629,31 @@ namespace TalnoNor.Client.Model
                         // In this Steam-only path, the version file is read without a local catch.
                         // A network or XML failure goes to the outer handler, which logs it and
                         // rethrows, rather than being skipped.
-                        SteamVersion supertest_object = null;
+                        SteamVersion steamVersion = null;
 
                         using XmlReader xml_reader = XmlReader.Create(string.Format(AppSettings.Properties.SupertestVerLinkFormatString, ClientType, ClientRegion));
                         XmlSerializer serializer = new XmlSerializer(typeof(SteamVersion));
-                        supertest_object = (SteamVersion)serializer.Deserialize(xml_reader);
+                        steamVersion = (SteamVersion)serializer.Deserialize(xml_reader);
 
                         // Only client and locale versions are taken for Steam builds here. HD
                         // content, UD sound and launcher etalons keep whatever values they already
                         // had.
-                        if (supertest_object != null)
+                        if (steamVersion != null)
                         {
-                            if (!string.IsNullOrEmpty(supertest_object.Client))
+                            if (!string.IsNullOrEmpty(steamVersion.Client))
                             {
                                 _etalonClientInfo = new PatchResponse();
-                                _etalonClientInfo.VersionTo = supertest_object.Client;
+                                _etalonClientInfo.VersionTo = steamVersion.Client;
 
                                 Manager.Logging.LogAction(LogFile, string.Format(LocalizationManager.GetLocalizedString("Message_Etalon_Client_Version_Info"), _etalonClientInfo.VersionTo));
                             }
                             else
                                 throw new Exception(LocalizationManager.GetLocalizedString("Message_Error_Ocurred_While_DownloadEtalonInfoForClient"));
 
-                            if (!string.IsNullOrEmpty(supertest_object.Locale))
+                            if (!string.IsNullOrEmpty(steamVersion.Locale))
                             {
                                 _etalonLocalizationInfo = new PatchResponse();
-                                _etalonLocalizationInfo.VersionTo = supertest_object.Locale;
+                                _etalonLocalizationInfo.VersionTo = steamVersion.Locale;
                             }
                             else
                                 throw new Exception(LocalizationManager.GetLocalizedString("Message_Error_While_Download_From_UpdateServer_Content"));
@@ -662,28 +662,28 @@ namespace TalnoNor.Client.Model
                 }
                 else if (ClientType == ClientType.WotblitzL && ClientRegion.Equals("Steam"))
                 {
-                    SteamVersion supertest_object = null;
+                    SteamVersion steamVersion = null;
 
                     using XmlReader xml_reader = XmlReader.Create(string.Format(AppSettings.Properties.SupertestVerLinkFormatString, ClientType, ClientRegion));
                     XmlSerializer serializer = new XmlSerializer(typeof(SteamVersion));
-                    supertest_object = (SteamVersion)serializer.Deserialize(xml_reader);
+                    steamVersion = (SteamVersion)serializer.Deserialize(xml_reader);
 
-                    if (supertest_object != null)
+                    if (steamVersion != null)
                     {
-                        if (!string.IsNullOrEmpty(supertest_object.Client))
+                        if (!string.IsNullOrEmpty(steamVersion.Client))
                         {
                             _etalonClientInfo = new PatchResponse();
-                            _etalonClientInfo.VersionTo = supertest_object.Client;
+                            _etalonClientInfo.VersionTo = steamVersion.Client;
 
                             Manager.Logging.LogAction(LogFile, string.Format(LocalizationManager.GetLocalizedString("Message_Etalon_Client_Version_Info"), _etalonClientInfo.VersionTo));
                         }
                         else
                             throw new Exception(LocalizationManager.GetLocalizedString("Message_Error_Ocurred_While_DownloadEtalonInfoForClient"));
 
-                        if (!string.IsNullOrEmpty(supertest_object.Locale))
+                        if (!string.IsNullOrEmpty(steamVersion.Locale))
                         {
                             _etalonLocalizationInfo = new PatchResponse();
-                            _etalonLocalizationInfo.VersionTo = supertest_object.Locale;
+                            _etalonLocalizationInfo.VersionTo = steamVersion.Locale;
                         }
                         else
                             throw new Exception(LocalizationManager.GetLocalizedString("Message_Error_While_Download_From_UpdateServer_Content"));
