@@ -325,7 +325,7 @@ namespace TalnoNor.Client.Model
                 {
                     // Running client processes whose names contain the client's process name are
                     // killed before the report is opened.
-                    CloseRuningProcesses(ClientType);
+                    CloseRunningProcesses(ClientType);
                     // Запуск просмотра отчета по игре
                     if (!string.IsNullOrEmpty(LastCreatedReportPath) && File.Exists(LastCreatedReportPath))
                     {
@@ -481,8 +481,8 @@ namespace TalnoNor.Client.Model
         {
             try
             {
-                Thread thr = new Thread(() => _statisticsService.SendGameCheckStats(log, reportType));
-                thr.Start();
+                Thread thread = new Thread(() => _statisticsService.SendGameCheckStats(log, reportType));
+                thread.Start();
             }
             catch (Exception)
             {
@@ -514,13 +514,13 @@ namespace TalnoNor.Client.Model
             }
         }
 
-        public bool IsProcessAllreadyStarted(string name)
+        public bool IsProcessAlreadyStarted(string name)
         {
             // Matches by substring, so any process whose name contains the given name counts.
             return Process.GetProcesses().Any(clsProcess => clsProcess.ProcessName.Contains(name));
         }
 
-        private bool CloseRuningProcesses(ClientType clientType)
+        private bool CloseRunningProcesses(ClientType clientType)
         {
             try
             {
@@ -530,9 +530,9 @@ namespace TalnoNor.Client.Model
                 // matches. The first failing Kill stops the loop and returns false.
                 if (Process.GetProcesses().Any(clsProcess => clsProcess.ProcessName.Contains(utilityName)))
                 {
-                    foreach (var v in Process.GetProcesses().Where(clsProcess => clsProcess.ProcessName.Contains(utilityName)))
+                    foreach (var process in Process.GetProcesses().Where(clsProcess => clsProcess.ProcessName.Contains(utilityName)))
                     {
-                        v.Kill();
+                        process.Kill();
                     }
                 }
             }
@@ -560,8 +560,8 @@ namespace TalnoNor.Client.Model
 
             try
             {
-                ClientManager cm = new ClientManager();
-                ClientInfo clientInfo = cm.GetClientInfo(ClientDirectoryPath);
+                ClientManager clientManager = new ClientManager();
+                ClientInfo clientInfo = clientManager.GetClientInfo(ClientDirectoryPath);
 
                 ClientFilePath = clientInfo.ClientFilePath;
                 ClientVersionFromVerXml = clientInfo.ClientVersionFromVerXml;

@@ -335,11 +335,11 @@ namespace TalnoNor.Client.Model
                     string.Format(LocalizationManager.GetLocalizedString("Message_Searching_Net_Diag_In_Folder"), path));
                 if (Directory.Exists(path))
                 {
-                    var array = TalnoNor.Model.AppConfig.AppSettings.Properties.ReportExtentions
+                    var reportFiles = TalnoNor.Model.AppConfig.AppSettings.Properties.ReportExtentions
                         .SelectMany(e => Directory.GetFiles(path, "*" + e, SearchOption.AllDirectories)).ToArray();
-                    if (array.Length != 0)
+                    if (reportFiles.Length != 0)
                     {
-                        foreach (var filename in array)
+                        foreach (var filename in reportFiles)
                         {
                             if (cancelToken.IsCancellationRequested)
                             {
@@ -652,7 +652,7 @@ namespace TalnoNor.Client.Model
             ViewClientCheckInfo.Message = message;
         }
 
-        private void GenerateExepton(string message)
+        private void GenerateException(string message)
         {
             throw new Exception(message);
         }

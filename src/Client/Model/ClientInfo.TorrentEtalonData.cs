@@ -253,7 +253,7 @@ namespace TalnoNor.Client.Model
                 {
                     // Each response overwrites the part lists rather than appending to them. When
                     // several responses carry the same part, the last one wins.
-                    foreach (var intigrityCheck in etalonTorrentFiles)
+                    foreach (var integrityCheck in etalonTorrentFiles)
                     {
                         #region
 
@@ -261,7 +261,7 @@ namespace TalnoNor.Client.Model
                         // ordinal text to get numeric order. For example, "9" < "10" < "11", while
                         // plain text order would put "9" last. LastOrDefault then picks the
                         // highest version.
-                        var torrent = ((from item in intigrityCheck.Torrents.Torrent
+                        var torrent = ((from item in integrityCheck.Torrents.Torrent
                             where item.Part.Equals("client")
                             orderby item.Version.Length, item.Version
                             select item).LastOrDefault());
@@ -273,7 +273,7 @@ namespace TalnoNor.Client.Model
                             clientFiles = clientData.GetFilesInfoFromTorrent(filePath);
                         }
 
-                        torrent = ((from item in intigrityCheck.Torrents.Torrent
+                        torrent = ((from item in integrityCheck.Torrents.Torrent
                             where item.Part.Equals("sdcontent")
                             orderby item.Version.Length, item.Version
                             select item).LastOrDefault());
@@ -283,7 +283,7 @@ namespace TalnoNor.Client.Model
                             sdFiles = clientData.GetFilesInfoFromTorrent(filePath);
                         }
 
-                        torrent = ((from item in intigrityCheck.Torrents.Torrent
+                        torrent = ((from item in integrityCheck.Torrents.Torrent
                             where item.Part.Equals("hdcontent")
                             orderby item.Version.Length, item.Version
                             select item).LastOrDefault());
@@ -293,7 +293,7 @@ namespace TalnoNor.Client.Model
                             hdFiles = clientData.GetFilesInfoFromTorrent(filePath);
                         }
 
-                        torrent = ((from item in intigrityCheck.Torrents.Torrent
+                        torrent = ((from item in integrityCheck.Torrents.Torrent
                             where item.Part.Equals("udsound")
                             orderby item.Version.Length, item.Version
                             select item).LastOrDefault());
@@ -303,7 +303,7 @@ namespace TalnoNor.Client.Model
                             udSoundFiles = clientData.GetFilesInfoFromTorrent(filePath);
                         }
 
-                        torrent = ((from item in intigrityCheck.Torrents.Torrent
+                        torrent = ((from item in integrityCheck.Torrents.Torrent
                             where item.Part.Equals("tm")
                             orderby item.Version.Length, item.Version
                             select item).LastOrDefault());
@@ -316,7 +316,7 @@ namespace TalnoNor.Client.Model
                         }
 
 
-                        torrent = ((from item in intigrityCheck.Torrents.Torrent
+                        torrent = ((from item in integrityCheck.Torrents.Torrent
                             where item.Part.Equals("wwlocale")
                             orderby item.Version.Length, item.Version
                             select item).LastOrDefault());
@@ -328,7 +328,7 @@ namespace TalnoNor.Client.Model
                             clientData.GetFilesInfoFromTorrent(filePath);
                         }
 
-                        torrent = ((from item in intigrityCheck.Torrents.Torrent
+                        torrent = ((from item in integrityCheck.Torrents.Torrent
                             where item.Part.Equals("hotfix")
                             orderby item.Version.Length, item.Version
                             select item).LastOrDefault());
@@ -338,7 +338,7 @@ namespace TalnoNor.Client.Model
                             hotfixFiles = clientData.GetFilesInfoFromTorrent(filePath);
                         }
 
-                        torrent = ((from item in intigrityCheck.Torrents.Torrent
+                        torrent = ((from item in integrityCheck.Torrents.Torrent
                             where item.Part.Equals("locale")
                             orderby item.Version.Length, item.Version
                             select item).LastOrDefault());
@@ -348,7 +348,7 @@ namespace TalnoNor.Client.Model
                             wwlocaleFiles = clientData.GetFilesInfoFromTorrent(filePath);
                         }
 
-                        torrent = ((from item in intigrityCheck.Torrents.Torrent
+                        torrent = ((from item in integrityCheck.Torrents.Torrent
                             where item.Part.Equals("content")
                             orderby item.Version.Length, item.Version
                             select item).LastOrDefault());

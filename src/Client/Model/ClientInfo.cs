@@ -132,13 +132,13 @@ namespace TalnoNor.Client.Model
             }
         }
 
-        public string WwlocaleVersionVersion
+        public string WwlocaleVersion
         {
             get { return wwlocaleVersion; }
             set
             {
                 wwlocaleVersion = value;
-                RaisePropertyChanged("WwlocaleVersionVersion");
+                RaisePropertyChanged("WwlocaleVersion");
             }
         }
 
@@ -835,7 +835,7 @@ namespace TalnoNor.Client.Model
             // game process is running.
             if (!AppSettings.CommandLineOptions.CommandLine.Contains("--talnonorreport")
                 && !AppSettings.CommandLineOptions.CommandLine.Contains("--gamecheckreport")
-                && IsProcessAllreadyStarted(clientProcessName))
+                && IsProcessAlreadyStarted(clientProcessName))
             {
                 Logging.ShowDialog(LocalizationManager.GetLocalizedString("Message_Client_Is_Running"),
                     InfoBlockIcon.Info, ModalDialogButtons.OK);
@@ -874,13 +874,13 @@ namespace TalnoNor.Client.Model
             var netDiag = new NetworkDiagnostic();
             // The four network reports start before the integrity check so that they run alongside
             // it and the system diagnostics below.
-            Task<string[]> taskKirPlotter = null, taskTraceert = null, taskIpconfig = null, taskPingMtu = null;
+            Task<string[]> taskKirPlotter = null, taskTracert = null, taskIpconfig = null, taskPingMtu = null;
             // This StartNew overload takes cancelToken as the task's state object, the unused r,
             // not as its cancellation token. Cancellation reaches the work only through the token
             // the lambdas capture.
             taskKirPlotter = Task.Factory.StartNew(r => netDiag.CreateKirPlotterReport(this,
                 _networkDiagnosticsTime, cancelToken), cancelToken);
-            taskTraceert = Task.Factory.StartNew(r => netDiag.CreateTracertReport(this, cancelToken), cancelToken);
+            taskTracert = Task.Factory.StartNew(r => netDiag.CreateTracertReport(this, cancelToken), cancelToken);
             taskIpconfig = Task.Factory.StartNew(r => netDiag.CreateIpConfigReport(this, cancelToken), cancelToken);
             taskPingMtu = Task.Factory.StartNew(r => netDiag.CreatePingMtuReport(this, cancelToken), cancelToken);
             // The connections report runs beside them when the network box is on.
@@ -908,7 +908,7 @@ namespace TalnoNor.Client.Model
             // The tasks are awaited in a fixed order: traceroute, KirPlotter, ipconfig, then
             // ping/MTU. That order sets the order in which their summaries are appended to
             // TalnoNorLog.
-            if (taskTraceert != null)
+            if (taskTracert != null)
             {
                 try
                 {
@@ -916,8 +916,8 @@ namespace TalnoNor.Client.Model
                     // catch absorbs it. Each later Wait then throws at once too, so no further
                     // results are merged. A task's own exception surfaces here as well and is
                     // dropped in the same way.
-                    taskTraceert.Wait(cancelToken);
-                    var res = taskTraceert.Result;
+                    taskTracert.Wait(cancelToken);
+                    var res = taskTracert.Result;
                     // Each task is expected to return a summary line at index 0 and a full log at
                     // index 1. A null result or one with fewer than two entries leaves the log
                     // untouched.
