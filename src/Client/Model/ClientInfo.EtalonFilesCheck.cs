@@ -50,7 +50,7 @@ namespace TalnoNor.Client.Model
             ViewClientCheckInfo.Message = "Message_Client_Content_Check";
             try
             {
-                var changedLoc = 0;
+                var changedFiles = 0;
                 var changedPkg = 0;
 
                 foreach (var etalonFile in _etalonFileInfos)
@@ -73,7 +73,7 @@ namespace TalnoNor.Client.Model
                             changedPkg++;
                         }
 
-                        changedLoc++;
+                        changedFiles++;
                     }
                     else if (!clientFile.FileHash.Equals(etalonFile.FileHash))
                     {
@@ -84,7 +84,7 @@ namespace TalnoNor.Client.Model
                             changedPkg++;
                         }
 
-                        changedLoc++;
+                        changedFiles++;
                     }
 
                     // The "CheckClientEtalonFiles" share is split evenly across main and locale
@@ -95,7 +95,7 @@ namespace TalnoNor.Client.Model
                 }
 
                 // логгируем о сравнении файлов
-                if (changedLoc == 0)
+                if (changedFiles == 0)
                 {
                     Logging.LogAction(LogFile, LocalizationManager.GetLocalizedString("Message_Client_Full_Match"), false);
                 }
@@ -107,7 +107,7 @@ namespace TalnoNor.Client.Model
                 }
 
                 // сбрасываем счетчик изменений и обрабатываем файлы языковых пакетов
-                changedLoc = 0;
+                changedFiles = 0;
                 Logging.LogAction(LogFile, LocalizationManager.GetLocalizedString("Message_Client_Locale_Check"), false, ViewClientCheckInfo);
                 ViewClientCheckInfo.Message = "Message_Client_Locale_Check";
                 foreach (var etalonLocaleFile in _etalonLocalesFileInfos)
@@ -127,7 +127,7 @@ namespace TalnoNor.Client.Model
                         if (clientFile == null)
                         {
                             LogFile.FileLocaleDidntExists += etalonLocaleFile.FilePath + Environment.NewLine;
-                            changedLoc++;
+                            changedFiles++;
                         }
                         else if (!clientFile.FileHash.Equals(etalonLocaleFile.FileHash))
                         {
@@ -138,12 +138,12 @@ namespace TalnoNor.Client.Model
                             if (etalonFileWithoutFilter == null)
                             {
                                 LogFile.FileLocaleModified += etalonLocaleFile.FilePath + Environment.NewLine;
-                                changedLoc++;
+                                changedFiles++;
                             }
                             else if (!etalonFileWithoutFilter.FileHash.Equals(clientFile.FileHash))
                             {
                                 LogFile.FileLocaleModified += etalonLocaleFile.FilePath + Environment.NewLine;
-                                changedLoc++;
+                                changedFiles++;
                             }
                         }
                     }
@@ -153,19 +153,19 @@ namespace TalnoNor.Client.Model
                         if (clientFile == null)
                         {
                             LogFile.FileLocaleDidntExists += etalonLocaleFile.FilePath + Environment.NewLine;
-                            changedLoc++;
+                            changedFiles++;
                         }
                         else if (!clientFile.FileHash.Equals(etalonLocaleFile.FileHash))
                         {
                             LogFile.FileLocaleModified += etalonLocaleFile.FilePath + Environment.NewLine;
-                            changedLoc++;
+                            changedFiles++;
                         }
                     }
 
                     ViewClientCheckInfo.ProgressValue += (Logging.SelectedProcessPercent.ContainsKey("CheckClientEtalonFiles") ? Logging.SelectedProcessPercent["CheckClientEtalonFiles"] : 0) / (_etalonFileInfos.Count + _etalonLocalesFileInfos.Count);
                 }
 
-                if (changedLoc == 0)
+                if (changedFiles == 0)
                 {
                     Logging.LogAction(LogFile, LocalizationManager.GetLocalizedString("Message_Client_Locale_Full_Match"), false);
                 }
@@ -209,7 +209,7 @@ namespace TalnoNor.Client.Model
             ViewClientCheckInfo.Message = "Message_Client_Content_Check";
             try
             {
-                var changedLoc = 0;
+                var changedFiles = 0;
                 var changedPkg = 0;
 
                 foreach (var etalonFile in _etalonFileInfos)
@@ -232,7 +232,7 @@ namespace TalnoNor.Client.Model
                             changedPkg++;
                         }
 
-                        changedLoc++;
+                        changedFiles++;
                     }
                     else if (!clientFile.FileHash.Equals(etalonFile.FileHash))
                     {
@@ -243,14 +243,14 @@ namespace TalnoNor.Client.Model
                             changedPkg++;
                         }
 
-                        changedLoc++;
+                        changedFiles++;
                     }
 
                     ViewClientCheckInfo.ProgressValue += (Logging.SelectedProcessPercent.ContainsKey("CheckClientEtalonFiles") ? Logging.SelectedProcessPercent["CheckClientEtalonFiles"] : 0) / (_etalonFileInfos.Count + _etalonLocalesFileInfos.Count);
                 }
 
                 // логгируем о сравнении файлов
-                if (changedLoc == 0)
+                if (changedFiles == 0)
                 {
                     Logging.LogAction(LogFile, LocalizationManager.GetLocalizedString("Message_Client_Full_Match"), false);
                 }
@@ -260,7 +260,7 @@ namespace TalnoNor.Client.Model
                 }
 
                 // сбрасываем счетчик изменений и обрабатываем файлы языковых пакетов
-                changedLoc = 0;
+                changedFiles = 0;
                 // Only the header and status message depend on this check. An empty locale list
                 // still runs the loop below with no iterations and then logs a full match.
                 if (_etalonLocalesFileInfos != null && _etalonLocalesFileInfos.Any())
@@ -286,7 +286,7 @@ namespace TalnoNor.Client.Model
                         if (clientFile == null)
                         {
                             LogFile.FileLocaleDidntExists += etalonLocaleFile.FilePath + Environment.NewLine;
-                            changedLoc++;
+                            changedFiles++;
                         }
                         else if (!clientFile.FileHash.Equals(etalonLocaleFile.FileHash))
                         {
@@ -297,12 +297,12 @@ namespace TalnoNor.Client.Model
                             if (etalonFileWithoutFilter == null)
                             {
                                 LogFile.FileLocaleModified += etalonLocaleFile.FilePath + Environment.NewLine;
-                                changedLoc++;
+                                changedFiles++;
                             }
                             else if (!etalonFileWithoutFilter.FileHash.Equals(clientFile.FileHash))
                             {
                                 LogFile.FileLocaleModified += etalonLocaleFile.FilePath + Environment.NewLine;
-                                changedLoc++;
+                                changedFiles++;
                             }
                         }
                     }
@@ -312,12 +312,12 @@ namespace TalnoNor.Client.Model
                         if (clientFile == null)
                         {
                             LogFile.FileLocaleDidntExists += etalonLocaleFile.FilePath + Environment.NewLine;
-                            changedLoc++;
+                            changedFiles++;
                         }
                         else if (!clientFile.FileHash.Equals(etalonLocaleFile.FileHash))
                         {
                             LogFile.FileLocaleModified += etalonLocaleFile.FilePath + Environment.NewLine;
-                            changedLoc++;
+                            changedFiles++;
                         }
                     }
 
@@ -326,7 +326,7 @@ namespace TalnoNor.Client.Model
                     ViewClientCheckInfo.ProgressValue += (Logging.SelectedProcessPercent.ContainsKey("CheckClientEtalonFiles") ? Logging.SelectedProcessPercent["CheckClientEtalonFiles"] : 0) / (_etalonFileInfos.Count + _etalonLocalesFileInfos.Count);
                 }
 
-                if (changedLoc == 0)
+                if (changedFiles == 0)
                 {
                     Logging.LogAction(LogFile, LocalizationManager.GetLocalizedString("Message_Client_Locale_Full_Match"), false);
                 }
@@ -336,7 +336,7 @@ namespace TalnoNor.Client.Model
                 }
 
                 // сбрасываем счетчик изменений и обрабатываем файлы лаунчера
-                changedLoc = 0;
+                changedFiles = 0;
                 // An empty launcher list skips the header but still logs a launcher full match
                 // below.
                 if (_etalonLauncherFileInfos != null && _etalonLauncherFileInfos.Any())
@@ -357,16 +357,16 @@ namespace TalnoNor.Client.Model
                     if (clientFile == null)
                     {
                         LogFile.FileLauncherDidntExists += etalonLauncherFile.FilePath + Environment.NewLine;
-                        changedLoc++;
+                        changedFiles++;
                     }
                     else if (!clientFile.FileHash.Equals(etalonLauncherFile.FileHash))
                     {
                         LogFile.FileLauncherModified += etalonLauncherFile.FilePath + Environment.NewLine;
-                        changedLoc++;
+                        changedFiles++;
                     }
                 }
 
-                if (changedLoc == 0)
+                if (changedFiles == 0)
                 {
                     Logging.LogAction(LogFile, LocalizationManager.GetLocalizedString("Message_Client_Launcher_Full_Match"), false);
                 }
@@ -422,9 +422,9 @@ namespace TalnoNor.Client.Model
                 // The mods index URL is built from the client type and region. Each SupportedMod
                 // entry then points to its own reference file list.
                 using XmlReader modsXml = XmlReader.Create(string.Format(AppSettings.Properties.ModsLinkFormatString, this.ClientType, ClientRegion));
-                XmlSerializer modsInfo = new XmlSerializer(typeof(List<SupportedMod>));
+                XmlSerializer modsSerializer = new XmlSerializer(typeof(List<SupportedMod>));
 
-                foreach (SupportedMod supportedMod in (List<SupportedMod>)modsInfo.Deserialize(modsXml))
+                foreach (SupportedMod supportedMod in (List<SupportedMod>)modsSerializer.Deserialize(modsXml))
                 {
                     if (cancelToken.IsCancellationRequested)
                     {
@@ -432,12 +432,12 @@ namespace TalnoNor.Client.Model
                     }
 
                     using XmlReader clientFileInfoXmlReader = XmlReader.Create(supportedMod.ModsLink);
-                    XmlSerializer clientFileInfoXml = new XmlSerializer(typeof(List<ClientFileInfo>));
+                    XmlSerializer modFilesSerializer = new XmlSerializer(typeof(List<ClientFileInfo>));
                     // Reference entries whose path contains any restricted string, compared
                     // case-insensitively, are dropped before comparison. _etalonModsFileInfos
                     // holds only the current mod, while _allEtalonModsFileInfos accumulates every
                     // mod.
-                    _etalonModsFileInfos = ((List<ClientFileInfo>)clientFileInfoXml.Deserialize(clientFileInfoXmlReader)).Where(item => _restrictFiles.FirstOrDefault(locItem => item.FilePath.ToLower().Contains(locItem.ToLower())) == null).ToList();
+                    _etalonModsFileInfos = ((List<ClientFileInfo>)modFilesSerializer.Deserialize(clientFileInfoXmlReader)).Where(item => _restrictFiles.FirstOrDefault(locItem => item.FilePath.ToLower().Contains(locItem.ToLower())) == null).ToList();
 
                     if (_etalonModsFileInfos != null)
                     {
@@ -461,16 +461,16 @@ namespace TalnoNor.Client.Model
                         int changedMods = 0;
                         // Files ending in ".url" and any path containing "main_sound_modes.xml"
                         // are never checked for presence or hash.
-                        foreach (var etalonModsFileInfos in _etalonModsFileInfos.Where(item => !item.FilePath.ToLower().EndsWith(".url") && !item.FilePath.ToLower().Contains("main_sound_modes.xml")))
+                        foreach (var etalonModFile in _etalonModsFileInfos.Where(item => !item.FilePath.ToLower().EndsWith(".url") && !item.FilePath.ToLower().Contains("main_sound_modes.xml")))
                         {
-                            var modFile = modFiles.FirstOrDefault(item => etalonModsFileInfos.FilePath.ToLower().Equals(item.FilePath.ToLower()));
+                            var modFile = modFiles.FirstOrDefault(item => etalonModFile.FilePath.ToLower().Equals(item.FilePath.ToLower()));
 
                             if (modFile == null)
                             {
-                                Logging.LogAction(LogFile, string.Format(LocalizationManager.GetLocalizedString("Message_File_Mods_Didnt_Exists"), supportedMod.ModsName, etalonModsFileInfos.FilePath), false);
+                                Logging.LogAction(LogFile, string.Format(LocalizationManager.GetLocalizedString("Message_File_Mods_Didnt_Exists"), supportedMod.ModsName, etalonModFile.FilePath), false);
                                 changedMods++;
                             }
-                            else if (!modFile.FileHash.ToLower().Equals(etalonModsFileInfos.FileHash.ToLower()))
+                            else if (!modFile.FileHash.ToLower().Equals(etalonModFile.FileHash.ToLower()))
                             {
                                 // A changed mod file is tolerated when its path contains the path
                                 // of any hotfix-restricted file. Mod hashes are compared
@@ -478,7 +478,7 @@ namespace TalnoNor.Client.Model
                                 bool isUpdated = _restrictFilesFromHotfix.Any(locItem => modFile.FilePath.ToLower().Contains(locItem.FilePath.ToLower()));
                                 if (!isUpdated)
                                 {
-                                    Logging.LogAction(LogFile, string.Format(LocalizationManager.GetLocalizedString("Message_File_Mods_Modified"), supportedMod.ModsName, etalonModsFileInfos.FilePath), false);
+                                    Logging.LogAction(LogFile, string.Format(LocalizationManager.GetLocalizedString("Message_File_Mods_Modified"), supportedMod.ModsName, etalonModFile.FilePath), false);
                                     changedMods++;
                                 }
                             }

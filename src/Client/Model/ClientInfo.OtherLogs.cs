@@ -210,15 +210,15 @@ namespace TalnoNor.Client.Model
                             LogFile.WOTLauncherLogBak = FileManager.ReadStringFromFile(Path.Combine(ClientDirectoryPath, "WoTLauncher.log.bak"), Encoding.GetEncoding(1251));
                             LogFile.WOTLauncherCfg = FileManager.ReadStringFromFile(Path.Combine(ClientDirectoryPath, "WoTLauncher.cfg"), Encoding.GetEncoding(1251));
                             LogFile.AppTypeXml = FileManager.ReadStringFromFile(Path.Combine(ClientDirectoryPath, "app_type.xml"), Encoding.GetEncoding(1251));
-                            var piton = FileManager.ReadStringFromFile(Path.Combine(ClientDirectoryPath, "python.log"), Encoding.GetEncoding(1251));
-                            var piton32 = FileManager.ReadStringFromFile(Path.Combine(ClientDirectoryPath, "win32", "python.log"), Encoding.GetEncoding(1251));
-                            var piton64 = FileManager.ReadStringFromFile(Path.Combine(ClientDirectoryPath, "win64", "python.log"), Encoding.GetEncoding(1251));
+                            var pythonLog = FileManager.ReadStringFromFile(Path.Combine(ClientDirectoryPath, "python.log"), Encoding.GetEncoding(1251));
+                            var pythonLog32 = FileManager.ReadStringFromFile(Path.Combine(ClientDirectoryPath, "win32", "python.log"), Encoding.GetEncoding(1251));
+                            var pythonLog64 = FileManager.ReadStringFromFile(Path.Combine(ClientDirectoryPath, "win64", "python.log"), Encoding.GetEncoding(1251));
                             // Each python log is passed through CutLargeStringFromStart with a
                             // 16,000,000 limit and the dashed separator line; LogFile is passed
                             // along as well. The other variants store python.log uncut.
-                            LogFile.PythonLog = FileManager.CutLargeStringFromStart(piton, 16000000, "/-----------------------------------------", LogFile);
-                            LogFile.PythonLog32 = FileManager.CutLargeStringFromStart(piton32, 16000000, "/-----------------------------------------", LogFile);
-                            LogFile.PythonLog64 = FileManager.CutLargeStringFromStart(piton64, 16000000, "/-----------------------------------------", LogFile);
+                            LogFile.PythonLog = FileManager.CutLargeStringFromStart(pythonLog, 16000000, "/-----------------------------------------", LogFile);
+                            LogFile.PythonLog32 = FileManager.CutLargeStringFromStart(pythonLog32, 16000000, "/-----------------------------------------", LogFile);
+                            LogFile.PythonLog64 = FileManager.CutLargeStringFromStart(pythonLog64, 16000000, "/-----------------------------------------", LogFile);
                             LogFile.Preferences = FileManager.GetPreferences(this.ClientType, ClientRegion, ClientDirectoryPath);
                             LogFile.ZipFiles = GetMiniDumps(ClientType, Path.Combine(ClientDirectoryPath, "Reports"), false);
                             LogFile.DictReplays = GetAdditionalFiles(SettingsForClientCheck.ReplayFiles);

@@ -217,9 +217,9 @@ namespace TalnoNor.Client.Model
                 // like a cancellation.
                 if (manifest == null || !VKEtalonBuildVersion.Equals(manifest.Build))
                 {
-                    var exception = $"{String.Format(LocalizationManager.GetLocalizedString("Message_Client_Versions_Didnt_Match"), clientDirectoryPath)}";
+                    var message = $"{String.Format(LocalizationManager.GetLocalizedString("Message_Client_Versions_Didnt_Match"), clientDirectoryPath)}";
                     this.ClientCheckingState = CheckingState.VersionsDidntMatch;
-                    SetThreadInterrupted(exception, CheckingState.VersionsDidntMatch, InfoBlockIcon.WarningOrange);
+                    SetThreadInterrupted(message, CheckingState.VersionsDidntMatch, InfoBlockIcon.WarningOrange);
                     return false;
                 }
 
@@ -336,9 +336,9 @@ namespace TalnoNor.Client.Model
                     // Turns the full path into a path relative to the client folder, so it can be
                     // matched against the reference FilePath values. Example: "C:\Game\res\a.pkg"
                     // with root "C:\Game" gives "res\a.pkg".
-                    string tempName = file.Replace(clientDirectoryPath, "");
-                    if (tempName.StartsWith("\\"))
-                        tempName = tempName.TrimStart('\\');
+                    string relativePath = file.Replace(clientDirectoryPath, "");
+                    if (relativePath.StartsWith("\\"))
+                        relativePath = relativePath.TrimStart('\\');
 
                     try
                     {
@@ -355,11 +355,11 @@ namespace TalnoNor.Client.Model
                             // in _restrictFilesFromHotfix are still hashed with MD5. Only the
                             // remaining files get SHA1.
                             case HashMetod.SHA1:
-                                if(_etalonLauncherFileInfos != null && _etalonLauncherFileInfos.FirstOrDefault(item => tempName.ToLower().Contains(item.FilePath.ToLower())) != null)
+                                if(_etalonLauncherFileInfos != null && _etalonLauncherFileInfos.FirstOrDefault(item => relativePath.ToLower().Contains(item.FilePath.ToLower())) != null)
                                 {
                                     hash = MD5.GetFilesMd5Hash(file);
                                 } 
-                                else if(tempName.ToLower().Contains("res_mods") && !_restrictFilesFromHotfix.Any(item => tempName.ToLower().Contains(item.FilePath.ToLower())))
+                                else if(relativePath.ToLower().Contains("res_mods") && !_restrictFilesFromHotfix.Any(item => relativePath.ToLower().Contains(item.FilePath.ToLower())))
                                 {
                                     hash = MD5.GetFilesMd5Hash(file);
                                 }
@@ -373,7 +373,7 @@ namespace TalnoNor.Client.Model
                                 break;
                         }
                         
-                        _clientFileInfos.Add(new ClientFileInfo() { FilePath = tempName, FileHash = hash });
+                        _clientFileInfos.Add(new ClientFileInfo() { FilePath = relativePath, FileHash = hash });
 
                     }
                     catch (Exception ex)
