@@ -204,8 +204,8 @@ namespace TalnoNor.Client.Model
             {
                 switch (this.ClientType)
                 {
-                    case TalnoNor.Client.Model.ClientType.WorldOfTanksL:
-                    case TalnoNor.Client.Model.ClientType.WorldOfWarshipsL:
+                    case ClientType.WorldOfTanksL:
+                    case ClientType.WorldOfWarshipsL:
                         // The restrict list must be ready before any reference list is filtered
                         // against it.
                         GetRestrictFiles();
@@ -213,7 +213,7 @@ namespace TalnoNor.Client.Model
                         // A warships sandbox install keeps the list as it was left earlier.
                         if (AppType != null && AppType.Equals("sandbox"))
                         {
-                            if (this.ClientType == TalnoNor.Client.Model.ClientType.WorldOfTanksL)
+                            if (this.ClientType == ClientType.WorldOfTanksL)
                             {
                                 _sandboxFiles.Clear();
                                 try
@@ -234,7 +234,7 @@ namespace TalnoNor.Client.Model
                                                 // "/" into "\", so "res/packages/a.pkg" becomes
                                                 // "res\packages\a.pkg" and can match the backslash
                                                 // paths in the reference list.
-                                                _sandboxFiles.Add(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(lineInfo[0]), System.IO.Path.GetFileName(lineInfo[0])));
+                                                _sandboxFiles.Add(Path.Combine(Path.GetDirectoryName(lineInfo[0]), Path.GetFileName(lineInfo[0])));
                                             }
                                         }
                                     }
@@ -378,8 +378,8 @@ namespace TalnoNor.Client.Model
             {
                 switch (this.ClientType)
                 {
-                    case TalnoNor.Client.Model.ClientType.WorldOfTanksL:
-                    case TalnoNor.Client.Model.ClientType.WorldOfWarshipsL:
+                    case ClientType.WorldOfTanksL:
+                    case ClientType.WorldOfWarshipsL:
                         // The restrict list must exist before the locale, launcher and client
                         // lists are filtered below.
                         GetRestrictFiles();
@@ -387,7 +387,7 @@ namespace TalnoNor.Client.Model
                         {
                             // The sandbox package list is built only for tanks. Other clients in
                             // sandbox install use whatever _sandboxFiles already holds.
-                            if (this.ClientType == TalnoNor.Client.Model.ClientType.WorldOfTanksL)
+                            if (this.ClientType == ClientType.WorldOfTanksL)
                             {
                                 _sandboxFiles.Clear();
                                 try
@@ -403,7 +403,7 @@ namespace TalnoNor.Client.Model
                                                 // Directory and file name are rejoined so that
                                                 // forward slashes in the downloaded list become
                                                 // backslashes, matching the reference paths.
-                                                _sandboxFiles.Add(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(lineInfo[0]), System.IO.Path.GetFileName(lineInfo[0])));
+                                                _sandboxFiles.Add(Path.Combine(Path.GetDirectoryName(lineInfo[0]), Path.GetFileName(lineInfo[0])));
                                             }
                                         }
                                     }

@@ -49,7 +49,7 @@ namespace TalnoNor.Client.Model
                     // The format fills three slots (type, region, app type); the EpicStore link
                     // gets only two, so the two format strings differ in their placeholders.
                     using XmlReader xmlFile = XmlReader.Create(String.Format(AppSettings.Properties.MSStoretVerLinkFormatString, ClientType, ClientRegion, AppType));
-                    XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(typeof(SteamVersion));
+                    XmlSerializer serializer = new XmlSerializer(typeof(SteamVersion));
                     steamVersion = (SteamVersion)serializer.Deserialize(xmlFile);
 
                     if (steamVersion != null)
@@ -125,7 +125,7 @@ namespace TalnoNor.Client.Model
                     try
                     {
                         using XmlReader xmlFile = XmlReader.Create(String.Format(AppSettings.Properties.SupertestVerLinkFormatString, ClientType, ClientRegion));
-                        XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(typeof(SteamVersion));
+                        XmlSerializer serializer = new XmlSerializer(typeof(SteamVersion));
                         steamVersion = (SteamVersion)serializer.Deserialize(xmlFile);
                     }
                     catch (Exception exp)
