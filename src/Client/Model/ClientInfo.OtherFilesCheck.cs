@@ -83,12 +83,12 @@ namespace TalnoNor.Client.Model
                     }
                     if (File.Exists(pathXml))
                     {
-                        XmlDocument xmlDocLoc = new XmlDocument();
+                        XmlDocument pathsXmlDocument = new XmlDocument();
                         // A missing or malformed paths.xml is swallowed by the catch below. The
                         // folder versions then stay empty and are derived from ClientLocaleVersion
                         // instead.
-                        xmlDocLoc.Load(pathXml);
-                        XmlNodeList paths = xmlDocLoc.SelectNodes("//root/Paths//Path");
+                        pathsXmlDocument.Load(pathXml);
+                        XmlNodeList paths = pathsXmlDocument.SelectNodes("//root/Paths//Path");
                         if (paths != null && paths.Count > 0)
                         {
                             foreach (XmlNode node in paths)

@@ -325,10 +325,10 @@ namespace TalnoNor.Client.Model
 
         public ObservableCollection<PartVersion> PartVersions
         {
-            get { return partVersion; }
+            get { return partVersions; }
             set
             {
-                partVersion = value;
+                partVersions = value;
                 RaisePropertyChanged("PartVersions");
             }
         }
@@ -691,7 +691,7 @@ namespace TalnoNor.Client.Model
 
         // Инфо
         private ObservableCollection<PreinstallPatch> preinstallPatches;
-        private ObservableCollection<PartVersion> partVersion;
+        private ObservableCollection<PartVersion> partVersions;
 
         // Остальные параметры
 
