@@ -142,7 +142,7 @@ namespace TalnoNor.Controls
 
                     for (int i = 0; i < AllNodes.Count; i++)
                     {
-                        AllNodes[i].InicializeSeries(this, startTime);
+                        AllNodes[i].InitializeSeries(this, startTime);
                     }
 
                     //Restore scale view
@@ -186,7 +186,7 @@ namespace TalnoNor.Controls
 
                         foreach (TalnoNor.Model.Kirplotter.NetworkNode node in e.NewItems)
                         {
-                            node.InicializeSeries(this, startTime);
+                            node.InitializeSeries(this, startTime);
                             // New nodes start visible so they take part in the next refresh.
                             node.IsChartVisible = true;
                         }
@@ -1198,8 +1198,8 @@ namespace TalnoNor.Controls
                                     node.ChartArea = chart1.ChartAreas[j - 1];
                                     if (node.ChartArea != null)
                                     {
-                                        node.ChartArea.AxisY.Maximum = node.AxysYChartMax;
-                                        node.ChartArea.AxisY.Interval = node.AxysYChartMax / 2;
+                                        node.ChartArea.AxisY.Maximum = node.AxisYChartMax;
+                                        node.ChartArea.AxisY.Interval = node.AxisYChartMax / 2;
 
                                         // The area name must match the "ChartArea{i}" names given
                                         // in InitializeChart.

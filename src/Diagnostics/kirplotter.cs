@@ -2367,7 +2367,7 @@ namespace TalnoNor.Diagnostics
                                         }
                                     }
                                 }
-                                network.UbdateData();
+                                network.UpdateData();
                                 networks.Add(network);
                             }
                         }
@@ -2549,7 +2549,7 @@ namespace TalnoNor.Diagnostics
             {
                 foreach (var node in nodes)
                 {
-                    node.UbdateData();
+                    node.UpdateData();
                 }
             }
             catch (Exception)
@@ -2829,7 +2829,7 @@ namespace TalnoNor.Diagnostics
                     graf.Series[indNode].XValueType = System.Windows.Forms.DataVisualization.Charting.ChartValueType.DateTime;
 
                     //значения для статистики
-                    AllNodes[indNode].UbdateData();
+                    AllNodes[indNode].UpdateData();
                     minPing = AllNodes[indNode].MinPing;
                     maxPing = AllNodes[indNode].MaxPing;
                     maxGraphicValue = maxPing;//Установка максимального ограничения графика.
@@ -2972,7 +2972,7 @@ namespace TalnoNor.Diagnostics
                     graf.Series[indNode].XValueType = System.Windows.Forms.DataVisualization.Charting.ChartValueType.DateTime;
 
                     //значения для статистики
-                    AllNodes[indNode].UbdateData();
+                    AllNodes[indNode].UpdateData();
                     minPing = AllNodes[indNode].MinPing;
                     maxPing = AllNodes[indNode].MaxPing;
                     maxGraphicValue = maxPing;//Установка максимального ограничения графика.

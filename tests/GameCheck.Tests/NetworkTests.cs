@@ -71,7 +71,7 @@ namespace GameCheck.Tests
             Assert.Equal(40, node.LostPaketsPercent);
             Assert.Equal((10, 30, 20, 20), (node.MinPing, node.MaxPing, node.AveragePing, node.LastPing));
 
-            Assert.Equal(new[] { 20, 50, 120, 300 }, new[] { 19, 20, 120, 300 }.Select(max => { node.MaxPing = max; return node.AxysYChartMax; }));
+            Assert.Equal(new[] { 20, 50, 120, 300 }, new[] { 19, 20, 120, 300 }.Select(max => { node.MaxPing = max; return node.AxisYChartMax; }));
         }
 
         [Fact]

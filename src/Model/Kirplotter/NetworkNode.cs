@@ -571,7 +571,7 @@ namespace TalnoNor.Model.Kirplotter
         /// <summary>
         /// максимальное отображаемое знаыение шкалы оси Y на графике
         /// </summary>
-        public int AxysYChartMax
+        public int AxisYChartMax
         {
             get
             {
@@ -631,7 +631,7 @@ namespace TalnoNor.Model.Kirplotter
         /// <summary>
         /// Автоматизированное свойство: первый хоп (IP), в которой мы посылаем запросы
         /// </summary>
-        private string FirsHopIp { get; set; }
+        private string FirstHopIp { get; set; }
 
         /// <summary>
         /// Sets the "noresponse" and "------" placeholders that the rest of the class checks for.
@@ -667,7 +667,7 @@ namespace TalnoNor.Model.Kirplotter
             RequestNumber = requestNumber;
             RequestTime = requestTime;
             AllNodes = allNodes;
-            FirsHopIp = firstHopIp;
+            FirstHopIp = firstHopIp;
             Identifier = String.Format(@"{0}_{1}", RequestNumber, Ttl);
         }
 
@@ -749,8 +749,8 @@ namespace TalnoNor.Model.Kirplotter
 
                    // The order is fixed. Statistics are recalculated first, then the point is
                    // plotted, then the axes are moved. RefreshChartArea reads MaxPing through
-                   // AxysYChartMax, so it must run after UbdateData.
-                   UbdateData();
+                   // AxisYChartMax, so it must run after UpdateData.
+                   UpdateData();
                    AddPointToSeries(requestNum, PingsDictionary[requestNum]);
                    RefreshChartArea(requestNum);
                }
@@ -790,7 +790,7 @@ namespace TalnoNor.Model.Kirplotter
                             Ping = pingv,
                             RequestTime = time
                         };
-                        UbdateData();
+                        UpdateData();
                         AddPointToSeries(requestNum, PingsDictionary[requestNum]);
                         RefreshChartArea(requestNum);
                     }
@@ -805,7 +805,7 @@ namespace TalnoNor.Model.Kirplotter
                         Ping = pingv,
                         RequestTime = time
                     });
-                    UbdateData();
+                    UpdateData();
                     AddPointToSeries(requestNum, PingsDictionary[requestNum]);
                     RefreshChartArea(requestNum);
                 }
@@ -869,7 +869,7 @@ namespace TalnoNor.Model.Kirplotter
                         };
                     }
 
-                    UbdateData();
+                    UpdateData();
                     AddPointToSeries(requestNum, PingsDictionary[requestNum]);
                     RefreshChartArea(requestNum);
                 }
@@ -924,7 +924,7 @@ namespace TalnoNor.Model.Kirplotter
             catch (Exception e)
             {
             }
-            UbdateData();
+            UpdateData();
             AddPointToSeries(requestNum, PingsDictionary[requestNum]);
             RefreshChartArea(requestNum);
         }
@@ -939,7 +939,7 @@ namespace TalnoNor.Model.Kirplotter
             try
             {
                 // A -3 placeholder reserves the request slot without counting it as sent.
-                // UbdateData excludes -3 from SentPackets, so an unfinished request does not show
+                // UpdateData excludes -3 from SentPackets, so an unfinished request does not show
                 // up as loss. GetOrAdd never overwrites an entry that is already there.
                 PingsDictionary.GetOrAdd(requestNum, new IcmpPing()
                 {
@@ -963,9 +963,9 @@ namespace TalnoNor.Model.Kirplotter
         /// <param name="ttl"></param>
         /// <param name="allNodes"></param>
         /// <param name="dontFragment"></param>
-        /// <param name="buferSize"></param>
+        /// <param name="bufferSize"></param>
         /// <param name="timeOut"></param>
-        public void PingToServer_testroute(int num, DateTime dTime, string ip, int ttl, ObservableCollection<NetworkNode> allNodes, bool dontFragment = true, int buferSize = 28, int timeOut = 3000)
+        public void PingToServer_testroute(int num, DateTime dTime, string ip, int ttl, ObservableCollection<NetworkNode> allNodes, bool dontFragment = true, int bufferSize = 28, int timeOut = 3000)
         {
             // This variant sends through the IPingTest implementations instead of the real ICMP
             // pinger. The host name "login" selects PingTest, and any other host uses
@@ -979,7 +979,7 @@ namespace TalnoNor.Model.Kirplotter
                 RequestTime = dTime;
                 AllNodes = allNodes;
                 // The identifier combines request number and TTL, for example request 5 at TTL 3
-                // gives "5_3". The same value becomes the chart series name in InicializeSeries.
+                // gives "5_3". The same value becomes the chart series name in InitializeSeries.
                 Identifier = String.Format(@"{0}_{1}", RequestNumber, ttl);
 
                 //Чтоб знать что в этот момент расчитываются пинги для отсечения лишних линий пингов при обновлении пингов, добавляем  в словарь флаг = -2
@@ -990,9 +990,9 @@ namespace TalnoNor.Model.Kirplotter
                     RequestTime = dTime
                 });
 
-                // The payload is filled with random bytes. Its size comes from buferSize, which
+                // The payload is filled with random bytes. Its size comes from bufferSize, which
                 // defaults to 28.
-                Byte[] buffer = new Byte[buferSize];
+                Byte[] buffer = new Byte[bufferSize];
                 rd.NextBytes(buffer);
                 //Пингер локального хоста эмулирует запросы для тестовых графиков пинга.
                 IPingTest ping;
@@ -1074,7 +1074,7 @@ namespace TalnoNor.Model.Kirplotter
 
             // These three calls sit outside the try block, so they run after both success and
             // failure. PingsDictionary[num] is always set by this point.
-            UbdateData();
+            UpdateData();
             AddPointToSeries(num, PingsDictionary[num]);
             RefreshChartArea(num);
         }
@@ -1085,7 +1085,7 @@ namespace TalnoNor.Model.Kirplotter
         /// (То есть значения в полях класса, обновляется только ежескундно, но не по результату запросов)
         /// однако данные по статистике или диаграмме обновляются сразу.
         /// </summary>
-        public void PingToServer(bool dontFragment = true, int buferSize = 28, int timeOut = 3000)
+        public void PingToServer(bool dontFragment = true, int bufferSize = 28, int timeOut = 3000)
         {
             // Pings using the request number, time, host and TTL already stored on the node,
             // either by the constructor or by an earlier call to the parameterised overload.
@@ -1099,7 +1099,7 @@ namespace TalnoNor.Model.Kirplotter
                     RequestTime = RequestTime
                 });
 
-                Byte[] buffer = new Byte[buferSize];
+                Byte[] buffer = new Byte[bufferSize];
                 rd.NextBytes(buffer);
                 // This is the real ICMP pinger, unlike the IPingTest variants used in the _test
                 // methods.
@@ -1114,11 +1114,11 @@ namespace TalnoNor.Model.Kirplotter
                 // For the first hop, when a first-hop address is known, that address is pinged
                 // directly with default options and no TTL limit. The reply then comes from the
                 // router itself rather than as a TTL-expired message.
-                if (ttl == 1 && FirsHopIp != null)
+                if (ttl == 1 && FirstHopIp != null)
                 {
                     //Первый хоп после моего маршрутизатора лучше всегда пинговать загрузочным пингером
                     //что бы получить правильный ответ от очень усердного в своих обязанностях провайдера.
-                    result = ping.Send(FirsHopIp, timeOut, buffer, new PingOptions() { DontFragment = true });
+                    result = ping.Send(FirstHopIp, timeOut, buffer, new PingOptions() { DontFragment = true });
                 }
                 else
                 {
@@ -1155,7 +1155,7 @@ namespace TalnoNor.Model.Kirplotter
                     Ping = -1,
                     RequestTime = RequestTime
                 };
-                UbdateData();
+                UpdateData();
                 AddPointToSeries(RequestNumber, PingsDictionary[RequestNumber]);
                 RefreshChartArea(RequestNumber);
             }
@@ -1166,7 +1166,7 @@ namespace TalnoNor.Model.Kirplotter
         /// (То есть значения в полях класса, обновляется только ежескундно, но не по результату запросов)
         /// однако данные по статистике или диаграмме обновляются сразу.
         /// </summary>
-        public void PingToServer_test(bool dontFragment = true, int buferSize = 28, int timeOut = 3000)
+        public void PingToServer_test(bool dontFragment = true, int bufferSize = 28, int timeOut = 3000)
         {
             // Mirrors PingToServer() but sends through IPingTest. The host name "login" selects
             // PingTest, and any other host uses PingTestFromReport.
@@ -1180,7 +1180,7 @@ namespace TalnoNor.Model.Kirplotter
                     RequestTime = RequestTime
                 });
 
-                Byte[] buffer = new Byte[buferSize];
+                Byte[] buffer = new Byte[bufferSize];
                 rd.NextBytes(buffer);
                 //Пингер локального хоста эмулирует запросы для тестовых графиков пинга.
                 IPingTest ping;
@@ -1196,7 +1196,7 @@ namespace TalnoNor.Model.Kirplotter
                 PingReplyTest result;
                 // Both branches send to HostIp with the same options. The first-hop special case
                 // that the real pinger uses has no effect here.
-                if (ttl == 1 && FirsHopIp != null)
+                if (ttl == 1 && FirstHopIp != null)
                 {
                     result = ping.Send(HostIp, timeOut, buffer, options, RequestNumber);
                 }
@@ -1231,7 +1231,7 @@ namespace TalnoNor.Model.Kirplotter
                     Ping = -1,
                     RequestTime = RequestTime
                 };
-                UbdateData();
+                UpdateData();
                 AddPointToSeries(RequestNumber, PingsDictionary[RequestNumber]);
                 RefreshChartArea(RequestNumber);
             }
@@ -1247,9 +1247,9 @@ namespace TalnoNor.Model.Kirplotter
         /// <param name="ttl"></param>
         /// <param name="allNodes"></param>
         /// <param name="dontFragment"></param>
-        /// <param name="buferSize"></param>
+        /// <param name="bufferSize"></param>
         /// <param name="timeOut"></param>
-        public void PingToServer(int num, DateTime dTime, string ip, int ttl, ObservableCollection<NetworkNode> allNodes, bool dontFragment = true, int buferSize = 28, int timeOut = 3000)
+        public void PingToServer(int num, DateTime dTime, string ip, int ttl, ObservableCollection<NetworkNode> allNodes, bool dontFragment = true, int bufferSize = 28, int timeOut = 3000)
         {
             // Sets all request parameters on the node first, then pings once. Unlike
             // PingToServer(), the result is written straight into PingsDictionary with no
@@ -1271,7 +1271,7 @@ namespace TalnoNor.Model.Kirplotter
                     RequestTime = dTime
                 });
 
-                Byte[] buffer = new Byte[buferSize];
+                Byte[] buffer = new Byte[bufferSize];
                 rd.NextBytes(buffer);
                 using System.Net.NetworkInformation.Ping ping = new System.Net.NetworkInformation.Ping();
                 PingOptions options = new PingOptions();
@@ -1347,7 +1347,7 @@ namespace TalnoNor.Model.Kirplotter
                 };
             }
 
-            UbdateData();
+            UpdateData();
             AddPointToSeries(num, PingsDictionary[num]);
             // The axes are refreshed with RequestNumber. Earlier in this method it was set to num,
             // so this is the same request as the point just added.
@@ -1467,7 +1467,7 @@ namespace TalnoNor.Model.Kirplotter
         /// <summary>
         /// Обновляет данные на форме согласно данным из словаря
         /// </summary>
-        public void UbdateData()
+        public void UpdateData()
         {
             try
             {
@@ -1526,13 +1526,13 @@ namespace TalnoNor.Model.Kirplotter
         /// Иницилизирует построение графика пингов, на который нанесены запросыы с таймаутом в случае потери пинга
         /// И выполняет визуализацию построенвия графика. Добавляет точки пингов.
         /// </summary>
-        public void InicializeSeries(ChartUserControl chartUserControl, DateTime startTime)
+        public void InitializeSeries(ChartUserControl chartUserControl, DateTime startTime)
         {
             try
             {
                 // The statistics are refreshed first so that any axis calculation made after this
                 // call sees current values.
-                UbdateData();
+                UpdateData();
 
                 // StartTime is trimmed to a whole second. Point X values are StartTime plus the
                 // request number in seconds, so request 0 sits exactly on a second boundary.
@@ -1595,14 +1595,14 @@ namespace TalnoNor.Model.Kirplotter
             try
             {
                 
-                // Nothing is plotted until InicializeSeries has created the series. Pings stored
-                // before that point are added later by the InicializeSeries loop.
+                // Nothing is plotted until InitializeSeries has created the series. Pings stored
+                // before that point are added later by the InitializeSeries loop.
                 if (this.Series != null)
                 {
                     //В случае пустого таймаута, ставим точку таймаут на графике
                     if (icmp.Ping == -1)
                     {
-                        // A lost ping is drawn at the fixed height 1111. AxysYChartMax never goes
+                        // A lost ping is drawn at the fixed height 1111. AxisYChartMax never goes
                         // above 300, so at the default zoom these points sit above the visible
                         // range.
                         point = new DataPointWithKey(StartTime.AddSeconds(requestNum).ToOADate(), 1111);
@@ -1686,7 +1686,7 @@ namespace TalnoNor.Model.Kirplotter
                 {
 
                     // A linear scan over all points. The cost grows with the number of requests
-                    // plotted, and the scan runs once for every ping during InicializeSeries.
+                    // plotted, and the scan runs once for every ping during InitializeSeries.
                     for (int i = 0; i < Series.Points.Count; i++)
                     {
                         if (Series.Points[i] is DataPointWithKey && ((DataPointWithKey)Series.Points[i]).PointKey == requestNum)
@@ -1744,12 +1744,12 @@ namespace TalnoNor.Model.Kirplotter
                                 ChartArea.AxisX.ScaleView.Position = (AxisXScale.Position = ChartArea.AxisX.Maximum - ChartArea.AxisX.ScaleView.Size);
                             }
 
-                            // The Y range comes from MaxPing, which is why UbdateData must run
+                            // The Y range comes from MaxPing, which is why UpdateData must run
                             // before this method.
-                            ChartArea.AxisY.Maximum = AxysYChartMax;
+                            ChartArea.AxisY.Maximum = AxisYChartMax;
                             // Integer division gives two gridline steps. For example, a maximum of
                             // 75 gives an interval of 37, and 50 gives 25.
-                            ChartArea.AxisY.Interval = AxysYChartMax/2;
+                            ChartArea.AxisY.Interval = AxisYChartMax/2;
 
                             if (Title != null)
                                 Title.Text = LegendString;
