@@ -2607,9 +2607,9 @@ namespace TalnoNor.Diagnostics
                                 item.Number,
                                 item.ServerIP,
                                 item.ServerName,
-                                item.LostPaketsPercent,
+                                item.LostPacketsPercent,
                                 item.SentPackets,
-                                item.ReceivedPakets,
+                                item.ReceivedPackets,
                                 item.MinPing,
                                 item.MaxPing,
                                 item.AveragePing,
@@ -2882,16 +2882,16 @@ namespace TalnoNor.Diagnostics
                     graf.Titles[indNode].DockedToChartArea = indNode.ToString();
                     graf.Titles[indNode].Alignment = System.Drawing.ContentAlignment.TopLeft;
 
-                    if (AllNodes[indNode].LostPaketsPercent < 100)
+                    if (AllNodes[indNode].LostPacketsPercent < 100)
                     {
                         // "------" marks an unresolved name, so only the IP is shown.
                         if (AllNodes[indNode].ServerName != "------")
                         {
-                            graf.Titles[indNode].Text = string.Format("{0}({1}) - Min: {2}; Max: {3}; Avr: {4}; PL: {5}%", AllNodes[indNode].ServerName, AllNodes[indNode].ServerIP, minPing, maxPing, AllNodes[indNode].AveragePing, AllNodes[indNode].LostPaketsPercent.ToString("0.##"));
+                            graf.Titles[indNode].Text = string.Format("{0}({1}) - Min: {2}; Max: {3}; Avr: {4}; PL: {5}%", AllNodes[indNode].ServerName, AllNodes[indNode].ServerIP, minPing, maxPing, AllNodes[indNode].AveragePing, AllNodes[indNode].LostPacketsPercent.ToString("0.##"));
                         }
                         else
                         {
-                            graf.Titles[indNode].Text = string.Format("{0} - Min: {1}; Max: {2}; Avr: {3}; PL: {4}%", AllNodes[indNode].ServerIP, minPing, maxPing, AllNodes[indNode].AveragePing, AllNodes[indNode].LostPaketsPercent.ToString("0.##"));
+                            graf.Titles[indNode].Text = string.Format("{0} - Min: {1}; Max: {2}; Avr: {3}; PL: {4}%", AllNodes[indNode].ServerIP, minPing, maxPing, AllNodes[indNode].AveragePing, AllNodes[indNode].LostPacketsPercent.ToString("0.##"));
                         }
                     }
                     else if (AllNodes[indNode].ServerIP == "noresponse")
@@ -3027,7 +3027,7 @@ namespace TalnoNor.Diagnostics
                     graf.Titles[indNode].DockedToChartArea = indNode.ToString();
                     graf.Titles[indNode].Alignment = System.Drawing.ContentAlignment.TopLeft;
 
-                    lostPercent = AllNodes[indNode].LostPaketsPercent;
+                    lostPercent = AllNodes[indNode].LostPacketsPercent;
                     averPing = (AllNodes[indNode].AveragePing);
                     if (lostPercent < 100)
                     {

@@ -41,7 +41,7 @@ namespace GameCheck.Tests
             Assert.Equal(new[] { "127.0.0.2", "127.0.0.3" }, report.AllNodes.Select(n => n.ServerIP));
             Assert.Equal("dest.local", report.AllNodes[1].ServerName);
             Assert.Equal(-1, report.AllNodes[1].PingsDictionary[1].Ping);
-            Assert.Equal(50, report.AllNodes[1].LostPaketsPercent);
+            Assert.Equal(50, report.AllNodes[1].LostPacketsPercent);
             Assert.Equal(12, report.AllNodes[0].MaxPing);
 
             // a section without node lines (an empty route) keeps the reports after it
@@ -67,8 +67,8 @@ namespace GameCheck.Tests
 
             Assert.Equal(new[] { 10, 30, -1, -1, -3, 20 }, Enumerable.Range(0, 6).Select(i => node.PingsDictionary[i].Ping));
             Assert.Equal(5, node.SentPackets);
-            Assert.Equal(2, node.LostPakets);
-            Assert.Equal(40, node.LostPaketsPercent);
+            Assert.Equal(2, node.LostPackets);
+            Assert.Equal(40, node.LostPacketsPercent);
             Assert.Equal((10, 30, 20, 20), (node.MinPing, node.MaxPing, node.AveragePing, node.LastPing));
 
             Assert.Equal(new[] { 20, 50, 120, 300 }, new[] { 19, 20, 120, 300 }.Select(max => { node.MaxPing = max; return node.AxisYChartMax; }));

@@ -99,58 +99,58 @@ namespace TalnoNor.Model.Kirplotter
             }
         }
 
-        private int lostPakets;
+        private int lostPackets;
         /// <summary>
         /// Потеряно пакетов
         /// </summary>
-        public int LostPakets
+        public int LostPackets
         {
-            get { return lostPakets; }
+            get { return lostPackets; }
             set
             {
-                if (value != lostPakets)
+                if (value != lostPackets)
                 {
-                    lostPakets = value;
-                    NotifyPropertyChanged("LostPakets");
+                    lostPackets = value;
+                    NotifyPropertyChanged("LostPackets");
                 }
             }
         }
 
 
-        private double lostPaketsPercent;
+        private double lostPacketsPercent;
         /// <summary>
         /// Процент потерянных пакетов
         /// </summary>
-        public double LostPaketsPercent
+        public double LostPacketsPercent
         {
-            get { return lostPaketsPercent; }
+            get { return lostPacketsPercent; }
             set
             {
-                if (value != lostPaketsPercent)
+                if (value != lostPacketsPercent)
                 {
-                    lostPaketsPercent = value;
-                    NotifyPropertyChanged("LostPaketsPercent");
+                    lostPacketsPercent = value;
+                    NotifyPropertyChanged("LostPacketsPercent");
                     // The colour properties have no setters of their own. Each one is recalculated
                     // from its value, so a change notification for the colour is raised here, next
                     // to the value that drives it.
-                    NotifyPropertyChanged("LostPaketsColor");
+                    NotifyPropertyChanged("LostPacketsColor");
                 }
             }
         }
 
-        private int receivedPakets;
+        private int receivedPackets;
         /// <summary>
         /// Принято пакетов
         /// </summary>
-        public int ReceivedPakets
+        public int ReceivedPackets
         {
-            get { return receivedPakets; }
+            get { return receivedPackets; }
             set
             {
-                if (value != receivedPakets)
+                if (value != receivedPackets)
                 {
-                    receivedPakets = value;
-                    NotifyPropertyChanged("ReceivedPakets");
+                    receivedPackets = value;
+                    NotifyPropertyChanged("ReceivedPackets");
                 }
             }
         }
@@ -457,17 +457,17 @@ namespace TalnoNor.Model.Kirplotter
         /// <summary>
         /// Brush для закраски ячейки потерянных пакетов
         /// </summary>
-        public Brush LostPaketsColor
+        public Brush LostPacketsColor
         {
             get
             {
                 // Both bounds are exclusive at 1%, so exactly 1% loss is still dark green. From
                 // 10% upward the cell is orange-red.
-                if (LostPaketsPercent > 1 && LostPaketsPercent < 10)
+                if (LostPacketsPercent > 1 && LostPacketsPercent < 10)
                 {
                     return new SolidColorBrush((Color)ColorConverter.ConvertFromString("#FFD800"));
                 }
-                if (LostPaketsPercent >= 10)
+                if (LostPacketsPercent >= 10)
                 {
                     return new SolidColorBrush((Color)ColorConverter.ConvertFromString("#FF6A00"));
                 }
@@ -523,21 +523,21 @@ namespace TalnoNor.Model.Kirplotter
             {
                 try
                 {
-                    if (LostPaketsPercent < 100)
+                    if (LostPacketsPercent < 100)
                     {
                         if (ServerName != "------")
                         {
                             // The Chinese labels are used only when the culture name is exactly
                             // "zh-CN". Every other language gets the English labels.
                             if (LocalizationManager.Language.Name == "zh-CN")
-                                return "hop " + Number + "   " + ServerName + "(" + ServerIP + ") - 最小: " + MinPing + "; 最大: " + MaxPing + "; 平均: " + AveragePing + "; 损耗: " + LostPaketsPercent.ToString("0.##") + "%";
-                            return "hop " + Number + "   " + ServerName + "(" + ServerIP + ") - Min: " + MinPing + "; Max: " + MaxPing + "; Avr: " + AveragePing + "; PL: " + LostPaketsPercent.ToString("0.##") + "%";
+                                return "hop " + Number + "   " + ServerName + "(" + ServerIP + ") - 最小: " + MinPing + "; 最大: " + MaxPing + "; 平均: " + AveragePing + "; 损耗: " + LostPacketsPercent.ToString("0.##") + "%";
+                            return "hop " + Number + "   " + ServerName + "(" + ServerIP + ") - Min: " + MinPing + "; Max: " + MaxPing + "; Avr: " + AveragePing + "; PL: " + LostPacketsPercent.ToString("0.##") + "%";
                         }
                         else
                         {
                             if (LocalizationManager.Language.Name == "zh-CN")
-                                return "hop " + Number + "   " + ServerIP + " - 最小: " + MinPing + "; 最大: " + MaxPing + "; 平均: " + AveragePing + "; 损耗: " + LostPaketsPercent.ToString("0.##") + "%";
-                            return "hop " + Number + "   " + ServerIP + " - Min: " + MinPing + "; Max: " + MaxPing + "; Avr: " + AveragePing + "; PL: " + LostPaketsPercent.ToString("0.##") + "%";
+                                return "hop " + Number + "   " + ServerIP + " - 最小: " + MinPing + "; 最大: " + MaxPing + "; 平均: " + AveragePing + "; 损耗: " + LostPacketsPercent.ToString("0.##") + "%";
+                            return "hop " + Number + "   " + ServerIP + " - Min: " + MinPing + "; Max: " + MaxPing + "; Avr: " + AveragePing + "; PL: " + LostPacketsPercent.ToString("0.##") + "%";
                         }
                     }
                     else
@@ -1476,12 +1476,12 @@ namespace TalnoNor.Model.Kirplotter
                     //Считаем сколько пакетов было отправлено в соответствии со статусом
                     SentPackets = PingsDictionary.Values.Count(item => item.Ping != -2 && item.Ping != -3);
                     //Считаеом сколько пакетов получено без ответа по истечению таймуата
-                    LostPakets = PingsDictionary.Values.Count(item => item.Ping == -1);
+                    LostPackets = PingsDictionary.Values.Count(item => item.Ping == -1);
                     //Принято пакетов, вычисляется разностью отправленых и потерянных
-                    ReceivedPakets = SentPackets - LostPakets;
+                    ReceivedPackets = SentPackets - LostPackets;
 
                     //высчитывается процент пакетов потерб из общего кол-ва согласно статусу
-                    LostPaketsPercent = SentPackets > 0 ? Math.Round(((double)LostPakets / (double)SentPackets) * 100, 1) : 0;
+                    LostPacketsPercent = SentPackets > 0 ? Math.Round(((double)LostPackets / (double)SentPackets) * 100, 1) : 0;
 
                     if (PingsDictionary.Count > 0)
                     {
