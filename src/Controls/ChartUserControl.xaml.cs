@@ -102,7 +102,7 @@ namespace TalnoNor.Controls
             }
         }
 
-        public void InizializeAllNodes(ObservableCollection<TalnoNor.Model.Kirplotter.NetworkNode> allNodes, bool isSize100ScaleView = false)
+        public void InitializeAllNodes(ObservableCollection<TalnoNor.Model.Kirplotter.NetworkNode> allNodes, bool isSize100ScaleView = false)
         {
             try
             {
@@ -394,7 +394,7 @@ namespace TalnoNor.Controls
                     area.CursorX.Interval = 0.00001;
 
                     // The initial view is 100 seconds wide, in the same day units as Size100.
-                    area.AxisX.ScaleView.Size = Time.ToOADate() - Time.AddSeconds(-100).ToOADate();
+                    area.AxisX.ScaleView.Size = Size100;
 
                     area.AxisX.Minimum = Time.ToOADate();
                     area.AxisX.Maximum = Time.ToOADate();
@@ -403,15 +403,15 @@ namespace TalnoNor.Controls
                     area.AxisY.Interval = area.AxisY.Maximum / 2;
 
                     //Title
-                    Title area1Title = new Title();
-                    area1Title.Alignment = ContentAlignment.TopLeft;
-                    area1Title.DockedToChartArea = $"ChartArea{i}";
-                    area1Title.DockingOffset = -4;
-                    area1Title.Font = new Font("Microsoft Sans Serif", 8F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(204)));
-                    area1Title.ForeColor = TitleFontColor;
-                    area1Title.Name = $"Title{i}";
-                    area1Title.Text = string.Empty;
-                    chart1.Titles.Add(area1Title);
+                    Title areaTitle = new Title();
+                    areaTitle.Alignment = ContentAlignment.TopLeft;
+                    areaTitle.DockedToChartArea = $"ChartArea{i}";
+                    areaTitle.DockingOffset = -4;
+                    areaTitle.Font = new Font("Microsoft Sans Serif", 8F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(204)));
+                    areaTitle.ForeColor = TitleFontColor;
+                    areaTitle.Name = $"Title{i}";
+                    areaTitle.Text = string.Empty;
+                    chart1.Titles.Add(areaTitle);
                 }
 
                 chart1.EndInit();
@@ -879,13 +879,13 @@ namespace TalnoNor.Controls
                         {
                             foreach (TalnoNor.Model.Kirplotter.NetworkNode item in selectedNodes)
                             {
-                                item.IsChartVisible = (bool)obj.IsChecked;
+                                item.IsChartVisible = obj.IsChecked;
                             }
                             RefreshAreas();
                             // Scale views are re-synchronised after visibility changes because
                             // RefreshAreas moves series between areas, which can leave an area
                             // with a different view.
-                            SinhronizeScaleView();
+                            SynchronizeScaleView();
                         }
                     };
                     if (visible > hidden)
@@ -918,9 +918,9 @@ namespace TalnoNor.Controls
                         var obj = sender1 as MenuItem;
                         if (obj != null)
                         {
-                            node.IsChartVisible = (bool)obj.IsChecked;
+                            node.IsChartVisible = obj.IsChecked;
                             RefreshAreas();
-                            SinhronizeScaleView();
+                            SynchronizeScaleView();
                         }
                     };
                     show.IsChecked = node.IsChartVisible;
@@ -1233,7 +1233,7 @@ namespace TalnoNor.Controls
             RefreshAreas();
         }
 
-        public void SinhronizeScaleView()
+        public void SynchronizeScaleView()
         {
             try
             {

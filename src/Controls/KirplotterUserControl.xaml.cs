@@ -25,7 +25,7 @@ namespace TalnoNor.Controls
             foreach (NetworkNode node in nodes ?? Enumerable.Empty<NetworkNode>())
                 node.IsChartVisible = true;
             ListViewNodes.ItemsSource = nodes;
-            ChartNodes.InizializeAllNodes(nodes, isSize100ScaleView);
+            ChartNodes.InitializeAllNodes(nodes, isSize100ScaleView);
         }
 
         /// <summary>
