@@ -85,8 +85,8 @@ namespace TalnoNor.Diagnostics
                                 continue;
                             }
                             values[0] += allTasks[i].Result.MessageForLogs;
-                            values[1] += String.Format("-[{0}({1})]-", allTasks[i].Result.HostNameOrAdress, DateTime.Now.ToString("dd.MM.yy")) + Environment.NewLine;
-                            values[1] += allTasks[i].Result.SaveReportToStringInLineWithRoute(allTasks[i].Result.HostNameOrAdress) + Environment.NewLine;
+                            values[1] += String.Format("-[{0}({1})]-", allTasks[i].Result.HostNameOrAddress, DateTime.Now.ToString("dd.MM.yy")) + Environment.NewLine;
+                            values[1] += allTasks[i].Result.SaveReportToStringInLineWithRoute(allTasks[i].Result.HostNameOrAddress) + Environment.NewLine;
                             values[1] += "-----------" + Environment.NewLine;
                         }
                     }

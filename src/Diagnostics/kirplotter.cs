@@ -20,7 +20,7 @@ namespace TalnoNor.Diagnostics
         private static object locker2 = new object();
         public bool IsError;
 
-        public string HostNameOrAdress { get; set; }
+        public string HostNameOrAddress { get; set; }
 
         /// <summary>
         /// адресс хоста в формате 0.0.0.0
@@ -43,7 +43,7 @@ namespace TalnoNor.Diagnostics
 
         public string MessageForLogs = string.Empty;
 
-        ManualResetEvent mr = new ManualResetEvent(true);
+        ManualResetEvent probeStartEvent = new ManualResetEvent(true);
 
         int SpeedTest = 1;
 
@@ -53,7 +53,7 @@ namespace TalnoNor.Diagnostics
 
         public KirPlotter(KirplotterReport report)
         {
-            HostNameOrAdress = report.Name;
+            HostNameOrAddress = report.Name;
             AllNodes = report.AllNodes;
             NewNodesList = report.NewNodes;
             RouteList = report.RouteList;
@@ -77,16 +77,16 @@ namespace TalnoNor.Diagnostics
         /// Запуск запросов (new) разбит на постройку маршрута и постройку ГАКов раз в секунду.
         /// Создание массива NetworkNode, PingToServer в каждом маршруте.
         /// </summary>
-        /// <param name="hostNameOrAdress">Сервер для диагностики</param>
+        /// <param name="hostNameOrAddress">Сервер для диагностики</param>
         /// <returns></returns>
-        public KirPlotter RunNetDiagnostic(string hostNameOrAdress, int toDoTime, CancellationToken cancelToken, Controls.KirplotterUserControl listView = null, TalnoNor.Client.Model.ClientInfo client = null, int deltaSleep = 0, bool showErrorMessage = false)
+        public KirPlotter RunNetDiagnostic(string hostNameOrAddress, int toDoTime, CancellationToken cancelToken, Controls.KirplotterUserControl listView = null, TalnoNor.Client.Model.ClientInfo client = null, int deltaSleep = 0, bool showErrorMessage = false)
         {
             try
             {
                 IsError = false;
-                HostNameOrAdress = hostNameOrAdress;
-                MessageForLogs = string.Format(LocalizationManager.GetLocalizedString("Message_Creating_ExtendedNet_Diagnostics_Info"), hostNameOrAdress) + Environment.NewLine;
-                AllNodes = OldNodes = GetRoute(hostNameOrAdress, cancelToken, listView);
+                HostNameOrAddress = hostNameOrAddress;
+                MessageForLogs = string.Format(LocalizationManager.GetLocalizedString("Message_Creating_ExtendedNet_Diagnostics_Info"), hostNameOrAddress) + Environment.NewLine;
+                AllNodes = OldNodes = GetRoute(hostNameOrAddress, cancelToken, listView);
                 var startTime = DateTime.Now;
                 var finishTime = startTime.AddSeconds(toDoTime);
 
@@ -112,7 +112,7 @@ namespace TalnoNor.Diagnostics
                     var ipEndPointServer = HostIP;
                     var countRequests = 0;
 
-                    var maxTimeFProgress = new TimeSpan(0, 0, toDoTime);
+                    var maxProgressTime = new TimeSpan(0, 0, toDoTime);
                     var ttl = 5;
 
                     AppCurrentDispatcherInvoke(new Action(() =>
@@ -149,7 +149,7 @@ namespace TalnoNor.Diagnostics
 
                         if (client != null && client.ViewClientCheckInfo != null)
                         {
-                            TimeSpan leftTime = maxTimeFProgress - passedTime;
+                            TimeSpan leftTime = maxProgressTime - passedTime;
                             if (leftTime >= TimeSpan.Zero)
                             {
                                 client.ViewClientCheckInfo.NetDiagTemer = leftTime.ToString(@"hh\:mm\:ss");
@@ -200,7 +200,7 @@ namespace TalnoNor.Diagnostics
             return this;
         }
 
-        public KirPlotter RunNetDiagnostic_test(string hostNameOrAdress, int toDoTime, CancellationToken cancelToken, Controls.KirplotterUserControl listView = null, TalnoNor.Client.Model.ClientInfo client = null, int deltaSleep = 0, bool showErrorMessage = false)
+        public KirPlotter RunNetDiagnostic_test(string hostNameOrAddress, int toDoTime, CancellationToken cancelToken, Controls.KirplotterUserControl listView = null, TalnoNor.Client.Model.ClientInfo client = null, int deltaSleep = 0, bool showErrorMessage = false)
         {
             try
             {
@@ -218,9 +218,9 @@ namespace TalnoNor.Diagnostics
 
 
                 IsError = false;
-                HostNameOrAdress = hostNameOrAdress;
-                MessageForLogs = string.Format(LocalizationManager.GetLocalizedString("Message_Creating_ExtendedNet_Diagnostics_Info"), hostNameOrAdress) + Environment.NewLine;
-                AllNodes = OldNodes = GetRoute_test(hostNameOrAdress, cancelToken, hostip, listView);
+                HostNameOrAddress = hostNameOrAddress;
+                MessageForLogs = string.Format(LocalizationManager.GetLocalizedString("Message_Creating_ExtendedNet_Diagnostics_Info"), hostNameOrAddress) + Environment.NewLine;
+                AllNodes = OldNodes = GetRoute_test(hostNameOrAddress, cancelToken, hostip, listView);
                 var startTime = DateTime.Now;
                 var finishTime = startTime.AddSeconds(toDoTime);
 
@@ -246,7 +246,7 @@ namespace TalnoNor.Diagnostics
                     var ipEndPointServer = HostIP;
                     var countRequests = 0;
 
-                    var maxTimeFProgress = new TimeSpan(0, 0, toDoTime);
+                    var maxProgressTime = new TimeSpan(0, 0, toDoTime);
                     var ttl = 5;
 
                     AppCurrentDispatcherInvoke(new Action(() =>
@@ -283,7 +283,7 @@ namespace TalnoNor.Diagnostics
 
                         if (client != null && client.ViewClientCheckInfo != null)
                         {
-                            TimeSpan leftTime = maxTimeFProgress - passedTime;
+                            TimeSpan leftTime = maxProgressTime - passedTime;
                             if (leftTime >= TimeSpan.Zero)
                             {
                                 client.ViewClientCheckInfo.NetDiagTemer = leftTime.ToString(@"hh\:mm\:ss");
@@ -617,11 +617,11 @@ namespace TalnoNor.Diagnostics
         /// если маршрут создался сразу, то мы выходим из цикла do-while если нет то пробуем снова
         /// если возможно построить маршрут за более менее адекватное время, то и пробуем снова иначе зачем препятствовать пользовтелю?
         /// </summary>
-        /// <param name="serverNameOrAdress"></param>
+        /// <param name="serverNameOrAddress"></param>
         /// <param name="cancelToken"></param>
         /// <param name="listView"></param>
         /// <returns></returns>
-        private ObservableCollection<NetworkNode> GetRoute_test(string serverNameOrAdress, CancellationToken cancelToken, string hostip, Controls.KirplotterUserControl listView = null)
+        private ObservableCollection<NetworkNode> GetRoute_test(string serverNameOrAddress, CancellationToken cancelToken, string hostip, Controls.KirplotterUserControl listView = null)
         {
             ObservableCollection<NetworkNode> nNodes = new ObservableCollection<NetworkNode>();
 
@@ -636,7 +636,7 @@ namespace TalnoNor.Diagnostics
 
             // In this variant the resolved address is overwritten by the hostip argument, so the
             // trace targets that address whatever the name resolves to.
-            var addressIp = GetHostAdresses(serverNameOrAdress);
+            var addressIp = GetHostAddress(serverNameOrAddress);
 
             if (addressIp != null)
             {
@@ -649,7 +649,7 @@ namespace TalnoNor.Diagnostics
                     NetworkNode.HostNameDictionary = new System.Collections.Concurrent.ConcurrentDictionary<string, string>();
                 }
                 // GetOrAdd keeps the first name registered for this IP and does not replace it.
-                NetworkNode.HostNameDictionary.GetOrAdd(HostIP, serverNameOrAdress);
+                NetworkNode.HostNameDictionary.GetOrAdd(HostIP, serverNameOrAddress);
 
                 int j = 0;
                 do
@@ -821,11 +821,11 @@ namespace TalnoNor.Diagnostics
         /// если маршрут создался сразу, то мы выходим из цикла do-while если нет то пробуем снова
         /// если возможно построить маршрут за более менее адекватное время, то и пробуем снова иначе зачем препятствовать пользовтелю?
         /// </summary>
-        /// <param name="serverNameOrAdress"></param>
+        /// <param name="serverNameOrAddress"></param>
         /// <param name="cancelToken"></param>
         /// <param name="listView"></param>
         /// <returns></returns>
-        private ObservableCollection<NetworkNode> GetRoute(string serverNameOrAdress, CancellationToken cancelToken, Controls.KirplotterUserControl listView = null)
+        private ObservableCollection<NetworkNode> GetRoute(string serverNameOrAddress, CancellationToken cancelToken, Controls.KirplotterUserControl listView = null)
         {
             ObservableCollection<NetworkNode> nNodes = new ObservableCollection<NetworkNode>();
 
@@ -838,7 +838,7 @@ namespace TalnoNor.Diagnostics
 
             pingOpts.DontFragment = true;
 
-            IPAddress ipAddress = GetHostAdresses(serverNameOrAdress);
+            IPAddress ipAddress = GetHostAddress(serverNameOrAddress);
 
             if (ipAddress != null)
             {
@@ -849,7 +849,7 @@ namespace TalnoNor.Diagnostics
                 {
                     NetworkNode.HostNameDictionary = new System.Collections.Concurrent.ConcurrentDictionary<string, string>();
                 }
-                NetworkNode.HostNameDictionary.GetOrAdd(HostIP, serverNameOrAdress);
+                NetworkNode.HostNameDictionary.GetOrAdd(HostIP, serverNameOrAddress);
 
                 int j = 0;
                 do
@@ -1087,10 +1087,10 @@ namespace TalnoNor.Diagnostics
                 foreach (var item in newNodes)
                 {
                     countObject.TryAddCount();
-                    // The probes are registered on mr, which is created signalled and never reset,
+                    // The probes are registered on probeStartEvent, which is created signalled and never reset,
                     // so each callback runs on the pool right away, once (executeOnlyOnce is
                     // true).
-                    ThreadPool.RegisterWaitForSingleObject(mr, (object a, bool c) =>
+                    ThreadPool.RegisterWaitForSingleObject(probeStartEvent, (object a, bool c) =>
                     {
                         item.PingToServer(true, 28, 3000);
                         countObject.Signal();
@@ -1563,13 +1563,13 @@ namespace TalnoNor.Diagnostics
                         // They are swapped in the route and in AllNodes to keep the chart order.
                         if (el1 != null && el2 != null)
                         {
-                            NetworkNode tmpNoode = oldNodes[i];
+                            NetworkNode tmpNode = oldNodes[i];
                             int etalonIndex = oldNodes.IndexOf(el2);
 
                             if (etalonIndex >= 0)
                             {
                                 oldNodes[i] = el2;
-                                oldNodes[etalonIndex] = tmpNoode;
+                                oldNodes[etalonIndex] = tmpNode;
 
                                 NetworkNode allNodeCurr = FindNodeByIp(AllNodes, oldNodes[i].ServerIP, 0);
                                 NetworkNode allNodeChanged = FindNodeByIp(AllNodes, oldNodes[etalonIndex].ServerIP, 0);
@@ -1579,9 +1579,9 @@ namespace TalnoNor.Diagnostics
                                     var currentIndex = AllNodes.IndexOf(allNodeCurr);
                                     var changeIndex = AllNodes.IndexOf(allNodeChanged);
 
-                                    tmpNoode = AllNodes[currentIndex];
+                                    tmpNode = AllNodes[currentIndex];
                                     AllNodes[currentIndex] = AllNodes[changeIndex];
-                                    AllNodes[changeIndex] = tmpNoode;
+                                    AllNodes[changeIndex] = tmpNode;
                                 }
                             }
 
@@ -2077,13 +2077,13 @@ namespace TalnoNor.Diagnostics
         /// Получение IP адреса хоста при запуске диагностики.
         /// </summary>
         /// <returns></returns>
-        private IPAddress GetHostAdresses(string serverNameOrAdress)
+        private IPAddress GetHostAddress(string serverNameOrAddress)
         {
             IPAddress _ipAddress = null;
 
             try
             {
-                IPAddress[] AddressIp = Dns.GetHostAddresses(serverNameOrAdress);
+                IPAddress[] AddressIp = Dns.GetHostAddresses(serverNameOrAddress);
                 if (AddressIp.Length > 0)
                 {
                     _ipAddress = AddressIp[0];
@@ -2328,7 +2328,7 @@ namespace TalnoNor.Diagnostics
             return this;
         }
 
-        public ObservableCollection<NetworkNode> GetNetworkNodetFromString(string networkNodestring)
+        public ObservableCollection<NetworkNode> GetNetworkNodesFromString(string networkNodestring)
         {
             ObservableCollection<NetworkNode> networks = new ObservableCollection<NetworkNode>();
             try
@@ -2387,22 +2387,22 @@ namespace TalnoNor.Diagnostics
         /// <summary>
         /// Get Multi Kirplotter report data
         /// </summary>
-        /// <param name="reportsting"></param>
+        /// <param name="reportString"></param>
         /// <returns></returns>
-        public ObservableCollection<KirplotterReport> GetKirplotterReport(string reportsting)
+        public ObservableCollection<KirplotterReport> GetKirplotterReport(string reportString)
         {
             ObservableCollection<KirplotterReport> retReport = new ObservableCollection<KirplotterReport>();
 
             try
             {
-                if (string.IsNullOrEmpty(reportsting))
+                if (string.IsNullOrEmpty(reportString))
                 {
                     return retReport;
                 }
 
                 // Reports are separated by "-----------", and each report has a "-[name]-" line
                 // followed by its body.
-                var reports = reportsting.Split(new string[] { "-----------" }, StringSplitOptions.RemoveEmptyEntries);
+                var reports = reportString.Split(new string[] { "-----------" }, StringSplitOptions.RemoveEmptyEntries);
 
                 foreach (var report in reports)
                 {
@@ -2411,9 +2411,9 @@ namespace TalnoNor.Diagnostics
                     {
                         KirplotterReport rep = new KirplotterReport();
                         rep.Name = reportItems[0].Replace("-[", string.Empty).TrimStart().TrimEnd();
-                        // GetNetworkNodetFromString also assigns AllNodes on this instance, so the
+                        // GetNetworkNodesFromString also assigns AllNodes on this instance, so the
                         // loops below read this report's nodes through AllNodes.
-                        rep.AllNodes = GetNetworkNodetFromString(reportItems[1]);
+                        rep.AllNodes = GetNetworkNodesFromString(reportItems[1]);
                         rep.RouteList = new ObservableCollection<RoutData>();
                         DateTime StartTime;
                         if (rep.AllNodes.Count > 0)
@@ -2484,20 +2484,20 @@ namespace TalnoNor.Diagnostics
         /// <summary>
         /// Get Muli Kirplotter report data including Route
         /// </summary>
-        /// <param name="reportsting"></param>
+        /// <param name="reportString"></param>
         /// <returns></returns>
-        public ObservableCollection<KirplotterReport> GetKirplotterReportWithRoute(string reportsting)
+        public ObservableCollection<KirplotterReport> GetKirplotterReportWithRoute(string reportString)
         {
             ObservableCollection<KirplotterReport> retReport = new ObservableCollection<KirplotterReport>();
 
             try
             {
-                if (string.IsNullOrEmpty(reportsting))
+                if (string.IsNullOrEmpty(reportString))
                 {
                     return retReport;
                 }
 
-                var reports = reportsting.Split(new string[] { "-----------" }, StringSplitOptions.RemoveEmptyEntries);
+                var reports = reportString.Split(new string[] { "-----------" }, StringSplitOptions.RemoveEmptyEntries);
 
                 foreach (var report in reports)
                 {
@@ -2560,28 +2560,28 @@ namespace TalnoNor.Diagnostics
         /// <summary>
         /// Convert Multi KirplotterReport To Table.
         /// </summary>
-        /// <param name="reportsting"></param>
+        /// <param name="reportString"></param>
         /// <returns></returns>
-        public string ConvertKirplotterReportToTable(string reportsting)
+        public string ConvertKirplotterReportToTable(string reportString)
         {
-            string retRepors = string.Empty;
+            string retReports = string.Empty;
             try
             {
-                if (string.IsNullOrEmpty(reportsting))
+                if (string.IsNullOrEmpty(reportString))
                 {
-                    return retRepors;
+                    return retReports;
                 }
 
                 ObservableCollection<KirplotterReport> Reports = new ObservableCollection<KirplotterReport>();
 
                 // Reports in JSON are told apart from tab text by the presence of "RouteList".
-                if (reportsting.IndexOf("RouteList") > -1)
+                if (reportString.IndexOf("RouteList") > -1)
                 {
-                    Reports = GetKirplotterReportWithRoute(reportsting);
+                    Reports = GetKirplotterReportWithRoute(reportString);
                 }
                 else
                 {
-                    Reports = GetKirplotterReport(reportsting);
+                    Reports = GetKirplotterReport(reportString);
                 }
 
                 for (int i = 0; i < Reports.Count; i++)
@@ -2617,46 +2617,46 @@ namespace TalnoNor.Diagnostics
                                 );
                         }
 
-                        retRepors = retRepors + Reports[i].Name + Environment.NewLine;
-                        retRepors += table.Print();
-                        retRepors = retRepors + Environment.NewLine + Environment.NewLine;
+                        retReports = retReports + Reports[i].Name + Environment.NewLine;
+                        retReports += table.Print();
+                        retReports = retReports + Environment.NewLine + Environment.NewLine;
                     }
                 }
 
-                return retRepors;
+                return retReports;
             }
             catch (Exception e)
             {
                 Logging.ShowDialog(LocalizationManager.GetLocalizedString("Message_FormViewer_Error_Occured_Open_Extended_Network_Diagnostics_Report") + e.Message, InfoBlockIcon.WarningOrange);
 
-                return retRepors;
+                return retReports;
             }
         }
 
         /// <summary>
         /// Преобразует Multi KirplotterReport вертикально
         /// </summary>
-        /// <param name="reportsting"></param>
+        /// <param name="reportString"></param>
         /// <returns></returns>
-        public string ConvertKirplotterReportToLongTable(string reportsting)
+        public string ConvertKirplotterReportToLongTable(string reportString)
         {
-            string retRepors = string.Empty;
+            string retReports = string.Empty;
             try
             {
-                if (string.IsNullOrEmpty(reportsting))
+                if (string.IsNullOrEmpty(reportString))
                 {
-                    return retRepors;
+                    return retReports;
                 }
 
                 ObservableCollection<KirplotterReport> Reports = new ObservableCollection<KirplotterReport>();
 
-                if (reportsting.IndexOf("RouteList") > -1)
+                if (reportString.IndexOf("RouteList") > -1)
                 {
-                    Reports = GetKirplotterReportWithRoute(reportsting);
+                    Reports = GetKirplotterReportWithRoute(reportString);
                 }
                 else
                 {
-                    Reports = GetKirplotterReport(reportsting);
+                    Reports = GetKirplotterReport(reportString);
                 }
 
                 for (int i = 0; i < Reports.Count; i++)
@@ -2692,43 +2692,43 @@ namespace TalnoNor.Diagnostics
 
                             table.AddRow(row.ToArray());
                         }
-                        retRepors = retRepors + Reports[i].Name + Environment.NewLine;
-                        retRepors += table.Print();
-                        retRepors = retRepors + Environment.NewLine + Environment.NewLine;
+                        retReports = retReports + Reports[i].Name + Environment.NewLine;
+                        retReports += table.Print();
+                        retReports = retReports + Environment.NewLine + Environment.NewLine;
                     }
                 }
 
-                return retRepors;
+                return retReports;
             }
             catch (Exception e)
             {
                 Logging.ShowDialog(LocalizationManager.GetLocalizedString("Message_FormViewer_Error_Occured_Open_Extended_Network_Diagnostics_Report") + e.Message, InfoBlockIcon.WarningOrange);
 
-                return retRepors;
+                return retReports;
             }
         }
 
-        public string ConvertKirplotterReportToLongTable2(string reportsting)
+        public string ConvertKirplotterReportToLongTable2(string reportString)
         {
-            string retRepors = string.Empty;
+            string retReports = string.Empty;
             try
             {
-                if (string.IsNullOrEmpty(reportsting))
+                if (string.IsNullOrEmpty(reportString))
                 {
-                    return retRepors;
+                    return retReports;
                 }
 
-                var repors = reportsting.Split(new string[] { "-----------" }, StringSplitOptions.RemoveEmptyEntries);
+                var reports = reportString.Split(new string[] { "-----------" }, StringSplitOptions.RemoveEmptyEntries);
 
-                foreach (var repor in repors)
+                foreach (var report in reports)
                 {
-                    string[] reportItems = repor.Split(new string[] { "]-" + Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
+                    string[] reportItems = report.Split(new string[] { "]-" + Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
                     if (reportItems.Length >= 2)
                     {
 
                         KirplotterReport rep = new KirplotterReport();
                         rep.Name = reportItems[0].Replace("-[", string.Empty).TrimStart().TrimEnd();
-                        rep.AllNodes = GetNetworkNodetFromString(reportItems[1]);
+                        rep.AllNodes = GetNetworkNodesFromString(reportItems[1]);
 
                         List<string> Names = new List<string>();
 
@@ -2754,19 +2754,19 @@ namespace TalnoNor.Diagnostics
                             table.AddRow(row.ToArray());
                         }
 
-                        retRepors = retRepors + rep.Name + Environment.NewLine;
-                        retRepors += table.Print();
-                        retRepors = retRepors + Environment.NewLine + Environment.NewLine;
+                        retReports = retReports + rep.Name + Environment.NewLine;
+                        retReports += table.Print();
+                        retReports = retReports + Environment.NewLine + Environment.NewLine;
                     }
                 }
 
-                return retRepors;
+                return retReports;
             }
             catch (Exception e)
             {
                 Logging.ShowDialog(LocalizationManager.GetLocalizedString("Message_FormViewer_Error_Occured_Open_Extended_Network_Diagnostics_Report") + e.Message, InfoBlockIcon.WarningOrange);
 
-                return retRepors;
+                return retReports;
             }
         }
 

@@ -406,8 +406,8 @@ namespace TalnoNor.Client.Model
 
                 LogFile.TalnoNorLog += LocalizationManager.GetLocalizedString("Message_Creating_Extended_Network_Diagnostics") + Environment.NewLine;
                 LogFile.TalnoNorLog += kirPlotter.MessageForLogs;
-                LogFile.NetworkDiagLog += String.Format("-[{0}({1})]-", kirPlotter.HostNameOrAdress, DateTime.Now.ToString("dd.MM.yy")) + Environment.NewLine; ;
-                LogFile.NetworkDiagLog += kirPlotter.SaveReportToStringInLineWithRoute(kirPlotter.HostNameOrAdress) + Environment.NewLine;
+                LogFile.NetworkDiagLog += String.Format("-[{0}({1})]-", kirPlotter.HostNameOrAddress, DateTime.Now.ToString("dd.MM.yy")) + Environment.NewLine; ;
+                LogFile.NetworkDiagLog += kirPlotter.SaveReportToStringInLineWithRoute(kirPlotter.HostNameOrAddress) + Environment.NewLine;
                 LogFile.NetworkDiagLog += "-----------" + Environment.NewLine;
 
                 // Passes an empty token, so the other logs are gathered even if cancellation is
