@@ -17,7 +17,6 @@ namespace TalnoNor.Diagnostics
     public class KirPlotter
     {
         private static object locker = new object();
-        private static object locker2 = new object();
         public bool IsError;
 
         public string HostNameOrAddress { get; set; }
@@ -109,7 +108,6 @@ namespace TalnoNor.Diagnostics
                         if (item.PingsDictionary.ContainsKey(0))
                             item.PingsDictionary[0].RequestTime = startTime;
                     }
-                    var ipEndPointServer = HostIP;
                     var countRequests = 0;
 
                     var maxProgressTime = new TimeSpan(0, 0, toDoTime);
@@ -243,7 +241,6 @@ namespace TalnoNor.Diagnostics
                         if (item.PingsDictionary.ContainsKey(0))
                             item.PingsDictionary[0].RequestTime = startTime;
                     }
-                    var ipEndPointServer = HostIP;
                     var countRequests = 0;
 
                     var maxProgressTime = new TimeSpan(0, 0, toDoTime);
@@ -625,15 +622,6 @@ namespace TalnoNor.Diagnostics
         {
             ObservableCollection<NetworkNode> nNodes = new ObservableCollection<NetworkNode>();
 
-            Ping ping = new Ping();
-            PingOptions pingOpts = new PingOptions();
-
-            byte[] buffer = new byte[28];
-            Random random = new Random();
-            random.NextBytes(buffer);
-
-            pingOpts.DontFragment = true;
-
             // In this variant the resolved address is overwritten by the hostip argument, so the
             // trace targets that address whatever the name resolves to.
             var addressIp = GetHostAddress(serverNameOrAddress);
@@ -789,7 +777,6 @@ namespace TalnoNor.Diagnostics
                         nNodes.Clear();
                     }));
                 }
-                DateTime nowTime = DateTime.Now;
                 NetworkNode nn = new NetworkNode();
                 nn.Number = 1;
                 nn.ServerName = LocalizationManager.GetLocalizedString("Message_Kirplotter_Host_Not_Found");
@@ -828,15 +815,6 @@ namespace TalnoNor.Diagnostics
         private ObservableCollection<NetworkNode> GetRoute(string serverNameOrAddress, CancellationToken cancelToken, Controls.KirplotterUserControl listView = null)
         {
             ObservableCollection<NetworkNode> nNodes = new ObservableCollection<NetworkNode>();
-
-            Ping ping = new Ping();
-            PingOptions pingOpts = new PingOptions();
-
-            byte[] buffer = new byte[28];
-            Random random = new Random();
-            random.NextBytes(buffer);
-
-            pingOpts.DontFragment = true;
 
             IPAddress ipAddress = GetHostAddress(serverNameOrAddress);
 
@@ -986,7 +964,6 @@ namespace TalnoNor.Diagnostics
                         nNodes.Clear();
                     }));
                 }
-                DateTime nowTime = DateTime.Now;
                 NetworkNode nn = new NetworkNode();
                 nn.Number = 1;
                 nn.ServerName = LocalizationManager.GetLocalizedString("Message_Kirplotter_Host_Not_Found");
@@ -2781,7 +2758,6 @@ namespace TalnoNor.Diagnostics
                 long maxGraphicValue = 0;//Делим все на 2
                 long maxPing = 0;
                 long minPing = 0;
-                long averPing = 0;
 
                 int indNode = 0;
                 int indIcm = 0;
@@ -2910,7 +2886,6 @@ namespace TalnoNor.Diagnostics
                     maxGraphicValue = 0;
                     maxPing = 0;
                     minPing = 0;
-                    averPing = 0;
                 }
             }
             catch (Exception e)

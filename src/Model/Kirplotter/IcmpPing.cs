@@ -20,7 +20,7 @@ namespace TalnoNor.Model.Kirplotter
         public object Clone()
         {
             // A shallow copy is enough because both fields are value types.
-            return (IcmpPing)this.MemberwiseClone();
+            return this.MemberwiseClone();
         }
 
         [DataMember(Name = "RT", Order = 1)]

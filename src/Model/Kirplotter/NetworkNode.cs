@@ -685,7 +685,7 @@ namespace TalnoNor.Model.Kirplotter
             {
                 // The new dictionary starts empty and its keys are unique, so GetOrAdd always adds
                 // the clone here.
-                var cloned = newNode.PingsDictionary.GetOrAdd(pingPair.Key, (IcmpPing)pingPair.Value.Clone());
+                newNode.PingsDictionary.GetOrAdd(pingPair.Key, (IcmpPing)pingPair.Value.Clone());
             }
             return newNode;
         }
