@@ -185,7 +185,7 @@ namespace TalnoNor.Diagnostics
 
                 string url = "http://iam.gcdn.co/info";
                 values[1] += Environment.NewLine + String.Format("--------------------Url: {0}----------------------------------------------", url) + Environment.NewLine;
-                values[1] += NetworkUtils.DownloadString("http://iam.gcdn.co/info") + Environment.NewLine;
+                values[1] += NetworkUtils.DownloadString(url) + Environment.NewLine;
 
                 values[1] += "----------------------------------------------------------------------------------------------------" + Environment.NewLine;
 
