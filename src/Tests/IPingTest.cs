@@ -8,6 +8,6 @@ namespace TalnoNor.Tests
     /// </summary>
     public interface IPingTest
     {
-        PingReplyTest Send(string ip, int timeOut, byte[] bytes, PingOptions dest_opt, int request = 0);
+        PingReplyTest Send(string ip, int timeOut, byte[] bytes, PingOptions options, int request = 0);
     }
 }

@@ -9,7 +9,7 @@ namespace TalnoNor.Tests
     /// </summary>
     public class PingTest : IPingTest
     {
-        private System.Random rd;
+        private System.Random random;
 
         /// <summary>
         /// Shared across instances; the first constructor creates it and later ones reuse it.
@@ -26,49 +26,49 @@ namespace TalnoNor.Tests
             {
                 PingData = new PingDataWatcher();
             }            
-            rd = new Random();
+            random = new Random();
         }
         
-        public PingReplyTest Send(string ip, int timeOut, byte[] bytes, PingOptions dest_opt, int request = 0)
+        public PingReplyTest Send(string ip, int timeOut, byte[] bytes, PingOptions options, int request = 0)
         {
-            PingReplyTest r = new PingReplyTest {Status = IPStatus.TimedOut, Address = null};
+            PingReplyTest reply = new PingReplyTest {Status = IPStatus.TimedOut, Address = null};
             try
             {                
                 // The list is indexed directly by TTL, so entry 0 is never reached by a TTL of 1
                 // and TTLs past the end return a timeout with no delay.
-                if (PingData != null && PingData.PingDataList != null && PingData.PingDataList.Count > dest_opt.Ttl)
+                if (PingData != null && PingData.PingDataList != null && PingData.PingDataList.Count > options.Ttl)
                 {
-                    PingData dd = PingData.PingDataList[dest_opt.Ttl];
+                    PingData hop = PingData.PingDataList[options.Ttl];
                     // Random.Next excludes the upper bound, so the delay falls in [pingStart,
                     // pingFinish); pingStart greater than pingFinish throws and is swallowed.
-                    var delay = rd.Next(dd.pingStart, dd.pingFinish);
+                    var delay = random.Next(hop.pingStart, hop.pingFinish);
                     // "nr" marks a hop that never replies; a delay above timeOut is also reported
                     // as a timeout but still slept.
-                    if (delay > timeOut || dd.Address == "nr")
+                    if (delay > timeOut || hop.Address == "nr")
                     {
-                        r.Address = null;
-                        r.Status = IPStatus.TimedOut;
+                        reply.Address = null;
+                        reply.Status = IPStatus.TimedOut;
                     }
-                    else if (dd.Address.Contains("unreach"))
+                    else if (hop.Address.Contains("unreach"))
                     {
                         // An address tagged "unreach" has the marker stripped and is reported as
                         // network unreachable.
-                        r.Address = dd.Address.Replace("unreach", string.Empty);
-                        r.Status = IPStatus.DestinationNetworkUnreachable;
+                        reply.Address = hop.Address.Replace("unreach", string.Empty);
+                        reply.Status = IPStatus.DestinationNetworkUnreachable;
                     }
                     else
                     {
                         // Only the hop whose address equals the target counts as success; earlier
                         // hops report TtlExpired as in a traceroute.
-                        if (dd.Address == ip)
+                        if (hop.Address == ip)
                         {
-                            r.Status = IPStatus.Success;
+                            reply.Status = IPStatus.Success;
                         }
                         else
                         {
-                            r.Status = IPStatus.TtlExpired;
+                            reply.Status = IPStatus.TtlExpired;
                         }
-                        r.Address = dd.Address;
+                        reply.Address = hop.Address;
                     }
 
                     Thread.Sleep(delay);
@@ -78,7 +78,7 @@ namespace TalnoNor.Tests
             {      
             }
 
-            return r;
+            return reply;
         }
     }
 }

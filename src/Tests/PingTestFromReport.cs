@@ -42,9 +42,9 @@ namespace TalnoNor.Tests
                 lock (locker)
                 {
                     var logFile = FileManager.GetDataFromGzipLog(reportPath, false);
-                    var pl = new KirPlotter();
-                    IList<TalnoNor.Model.Kirplotter.KirplotterReport> rep = null;
-                    // Any logName other than these two leaves rep null, so Report stays unset and
+                    var kirPlotter = new KirPlotter();
+                    IList<TalnoNor.Model.Kirplotter.KirplotterReport> reports = null;
+                    // Any logName other than these two leaves reports null, so Report stays unset and
                     // every Send times out.
                     if (logName == "NetworkDiagLog")
                     {
@@ -52,44 +52,44 @@ namespace TalnoNor.Tests
                         // others use the plain one.
                         if (logFile.NetworkDiagLog.IndexOf("RouteList") > -1)
                         {
-                            rep = pl.GetKirplotterReportWithRoute(logFile.NetworkDiagLog);
+                            reports = kirPlotter.GetKirplotterReportWithRoute(logFile.NetworkDiagLog);
                         }
                         else
                         {
-                            rep = pl.GetKirplotterReport(logFile.NetworkDiagLog);
+                            reports = kirPlotter.GetKirplotterReport(logFile.NetworkDiagLog);
                         }
                     }
                     else if (logName == "KirplotterLog")
                     {
                         if (logFile.KirplotterLog.IndexOf("RouteList") > -1)
                         {
-                            rep = pl.GetKirplotterReportWithRoute(logFile.KirplotterLog);
+                            reports = kirPlotter.GetKirplotterReportWithRoute(logFile.KirplotterLog);
                         }
                         else
                         {
-                            rep = pl.GetKirplotterReport(logFile.KirplotterLog);
+                            reports = kirPlotter.GetKirplotterReport(logFile.KirplotterLog);
                         }
                     }
 
                     // An out-of-range reportIndex is ignored rather than thrown, leaving Report
                     // null.
-                    if (rep != null && rep.Count > reportIndex)
+                    if (reports != null && reports.Count > reportIndex)
                     {
-                        Report = rep[reportIndex];
+                        Report = reports[reportIndex];
                     }
                 }
             }
         }
 
         /// <summary>
-        /// request selects the route in the report and dest_opt.Ttl selects the hop within it; ip
+        /// request selects the route in the report and options.Ttl selects the hop within it; ip
         /// and timeOut are not used.
         /// </summary>
-        public PingReplyTest Send(string ip, int timeOut, byte[] bytes, PingOptions dest_opt, int request = 0)
+        public PingReplyTest Send(string ip, int timeOut, byte[] bytes, PingOptions options, int request = 0)
         {
             // Defaults to a timeout with no address, which is what callers get when the report has
             // no matching route or hop.
-            PingReplyTest r = new PingReplyTest
+            PingReplyTest reply = new PingReplyTest
             {
                 Status = IPStatus.TimedOut, 
                 Address = null
@@ -108,11 +108,11 @@ namespace TalnoNor.Tests
                     if (pingRoute.NetworkNodes != null && pingRoute.NetworkNodes.Count > 0)
                     {
                         TalnoNor.Model.Kirplotter.NetworkNode netNode = 
-                            pingRoute.NetworkNodes.FirstOrDefault(n => n.Ttl == dest_opt.Ttl);
+                            pingRoute.NetworkNodes.FirstOrDefault(n => n.Ttl == options.Ttl);
                         if (netNode != null)
                         {
-                            r.Address = netNode.ServerIP;
-                            r.Status = netNode.IPStatus;
+                            reply.Address = netNode.ServerIP;
+                            reply.Status = netNode.IPStatus;
                             if (netNode.PingsDictionary != null)
                             {
                                 // Only the last recorded ping for the hop is replayed; an empty
@@ -138,7 +138,7 @@ namespace TalnoNor.Tests
             // The sleep runs even when nothing matched or an exception was swallowed, so every
             // call takes time like a real ping.
             Thread.Sleep(pingTime/ SpeedTest);
-            return r;
+            return reply;
         }
     }
 }
