@@ -9,7 +9,7 @@ namespace TalnoNor.Model.Kirplotter
     {
         private string name;
         private ObservableCollection<NetworkNode> allNodes;
-        private ObservableCollection<RoutData> routList;
+        private ObservableCollection<RoutData> routeList;
         private ObservableCollection<RoutData> newNodes;
 
         /// <summary>
@@ -20,7 +20,7 @@ namespace TalnoNor.Model.Kirplotter
         [DataMember(Name = "AllNodes", Order = 2)]
         public ObservableCollection<NetworkNode> AllNodes { get { return allNodes; } set { allNodes = value; RaisePropertyChanged("AllNodes"); } }
         [DataMember(Name = "RouteList", Order = 3)]
-        public ObservableCollection<RoutData> RouteList { get { return routList; } set { routList = value; RaisePropertyChanged("RouteList"); } }
+        public ObservableCollection<RoutData> RouteList { get { return routeList; } set { routeList = value; RaisePropertyChanged("RouteList"); } }
         [DataMember(Name = "NewNodes", Order = 4)]
         public ObservableCollection<RoutData> NewNodes { get { return newNodes; } set { newNodes = value; RaisePropertyChanged("NewNodes"); } }
         [DataMember(Name = "Name", Order = 1)]

@@ -243,7 +243,7 @@ namespace TalnoNor.Model.Kirplotter
             }
         }
 
-        private Random rd;
+        private Random random;
 
         /// <summary>
         /// Идентификатор составлен из номера хопа и номера запроса, по запросам и хопам в этих запросах, запечатляются пинги на графике
@@ -645,7 +645,7 @@ namespace TalnoNor.Model.Kirplotter
             PingsDictionary = new ConcurrentDictionary<int, IcmpPing>();
             AssociatedIdentifierDictionary = new ConcurrentDictionary<int, string>();
             // Each node has its own Random, used only to fill ping payloads.
-            rd = new Random();
+            random = new Random();
 
             if (HostNameDictionary == null)
             {
@@ -993,7 +993,7 @@ namespace TalnoNor.Model.Kirplotter
                 // The payload is filled with random bytes. Its size comes from bufferSize, which
                 // defaults to 28.
                 Byte[] buffer = new Byte[bufferSize];
-                rd.NextBytes(buffer);
+                random.NextBytes(buffer);
                 //Пингер локального хоста эмулирует запросы для тестовых графиков пинга.
                 IPingTest ping;
                 if(ip == "login")
@@ -1100,7 +1100,7 @@ namespace TalnoNor.Model.Kirplotter
                 });
 
                 Byte[] buffer = new Byte[bufferSize];
-                rd.NextBytes(buffer);
+                random.NextBytes(buffer);
                 // This is the real ICMP pinger, unlike the IPingTest variants used in the _test
                 // methods.
                 using System.Net.NetworkInformation.Ping ping = new System.Net.NetworkInformation.Ping();
@@ -1181,7 +1181,7 @@ namespace TalnoNor.Model.Kirplotter
                 });
 
                 Byte[] buffer = new Byte[bufferSize];
-                rd.NextBytes(buffer);
+                random.NextBytes(buffer);
                 //Пингер локального хоста эмулирует запросы для тестовых графиков пинга.
                 IPingTest ping;
                 if (HostIp == "login")
@@ -1272,7 +1272,7 @@ namespace TalnoNor.Model.Kirplotter
                 });
 
                 Byte[] buffer = new Byte[bufferSize];
-                rd.NextBytes(buffer);
+                random.NextBytes(buffer);
                 using System.Net.NetworkInformation.Ping ping = new System.Net.NetworkInformation.Ping();
                 PingOptions options = new PingOptions();
                 options.Ttl = ttl;
@@ -1491,15 +1491,15 @@ namespace TalnoNor.Model.Kirplotter
                         if (PingsDictionary.Values.FirstOrDefault(item => item.Ping >= 0) != null)
                         {
                             //задаем переменную пингов с временем запроса более 0 (т.е. которые прошли)
-                            var firstPings = PingsDictionary.Values.Where(item => item.Ping >= 0);
+                            var answeredPings = PingsDictionary.Values.Where(item => item.Ping >= 0);
 
                             //Записывем вычисленные пинги хопа, данными из вычисленой переменной
-                            MinPing = firstPings.Min(c => c.Ping);
-                            MaxPing = firstPings.Max(c => c.Ping);
+                            MinPing = answeredPings.Min(c => c.Ping);
+                            MaxPing = answeredPings.Max(c => c.Ping);
                             // The average is rounded to an integer. For example, pings of 20, 21
                             // and 22 give 21, and 20 and 21 give 20 because Convert.ToInt32 rounds
                             // halves to even.
-                            AveragePing = Convert.ToInt32(firstPings.Average(c => c.Ping));
+                            AveragePing = Convert.ToInt32(answeredPings.Average(c => c.Ping));
                             // The latest answered request by request number; a
                             // ConcurrentDictionary's own enumeration order does not follow it.
                             var lastItem = PingsDictionary.OrderBy(p => p.Key).Select(p => p.Value).LastOrDefault(item => item.Ping >= 0);
