@@ -808,44 +808,44 @@ namespace TalnoNor.Controls
                 contextMenu.Style =
                     (System.Windows.Style)this.TryFindResource("ContextMenuStyle");
 
-                MenuItem copy1 = new MenuItem();
-                copy1.Style =
+                MenuItem copyLegendItem = new MenuItem();
+                copyLegendItem.Style =
                     (System.Windows.Style)this.TryFindResource("MenuItemStyle");
 
-                copy1.Header = TalnoNor.Localization.LocalizationManager.GetLocalizedString("Message_FormViewer_copyToolStripMenuItem");
-                copy1.Click += (sender1, e1) =>
+                copyLegendItem.Header = TalnoNor.Localization.LocalizationManager.GetLocalizedString("Message_FormViewer_copyToolStripMenuItem");
+                copyLegendItem.Click += (sender1, e1) =>
                 {
                     System.Windows.Forms.Clipboard.SetText(node.LegendString);
                 };
-                contextMenu.Items.Add(copy1);
+                contextMenu.Items.Add(copyLegendItem);
 
-                MenuItem copy2 = new MenuItem();
+                MenuItem copyIpItem = new MenuItem();
 
-                copy2.Style =
+                copyIpItem.Style =
                     (System.Windows.Style)this.TryFindResource("MenuItemStyle");
 
-                copy2.Header = TalnoNor.Localization.LocalizationManager.GetLocalizedString("Message_FormViewer_copyToolStripMenuItem") + " " + node.ServerIP;
-                copy2.Click += (sender1, e1) =>
+                copyIpItem.Header = TalnoNor.Localization.LocalizationManager.GetLocalizedString("Message_FormViewer_copyToolStripMenuItem") + " " + node.ServerIP;
+                copyIpItem.Click += (sender1, e1) =>
                 {
                     System.Windows.Forms.Clipboard.SetText(node.ServerIP);
                 };
-                contextMenu.Items.Add(copy2);
+                contextMenu.Items.Add(copyIpItem);
 
                 // "------" marks a node with no resolved server name, so its copy entry is left
                 // out.
                 if (node.ServerName != "------")
                 {
-                    MenuItem copy3 = new MenuItem();
+                    MenuItem copyNameItem = new MenuItem();
 
-                    copy3.Style =
+                    copyNameItem.Style =
                         (System.Windows.Style)this.TryFindResource("MenuItemStyle");
 
-                    copy3.Header = TalnoNor.Localization.LocalizationManager.GetLocalizedString("Message_FormViewer_copyToolStripMenuItem") + " " + node.ServerName;
-                    copy3.Click += (sender1, e1) =>
+                    copyNameItem.Header = TalnoNor.Localization.LocalizationManager.GetLocalizedString("Message_FormViewer_copyToolStripMenuItem") + " " + node.ServerName;
+                    copyNameItem.Click += (sender1, e1) =>
                     {
                         System.Windows.Forms.Clipboard.SetText(node.ServerName);
                     };
-                    contextMenu.Items.Add(copy3);
+                    contextMenu.Items.Add(copyNameItem);
                 }
 
                 // With a multi-selection the checkbox reflects the majority; a tie shows it
@@ -874,12 +874,12 @@ namespace TalnoNor.Controls
                     show.IsCheckable = true;
                     show.Click += (sender1, e1) =>
                     {
-                        var obj = sender1 as MenuItem;
-                        if (obj != null)
+                        var menuItem = sender1 as MenuItem;
+                        if (menuItem != null)
                         {
                             foreach (TalnoNor.Model.Kirplotter.NetworkNode item in selectedNodes)
                             {
-                                item.IsChartVisible = obj.IsChecked;
+                                item.IsChartVisible = menuItem.IsChecked;
                             }
                             RefreshAreas();
                             // Scale views are re-synchronised after visibility changes because
@@ -897,11 +897,11 @@ namespace TalnoNor.Controls
                         show.IsChecked = false;
                     }
 
-                    Separator separator5 = new Separator();
+                    Separator separator = new Separator();
 
-                    separator5.Style =
+                    separator.Style =
                         (System.Windows.Style)this.TryFindResource("MenuSeparatorStyle");
-                    contextMenu.Items.Add(separator5);
+                    contextMenu.Items.Add(separator);
                     contextMenu.Items.Add(show);
                 }
                 else
@@ -915,21 +915,21 @@ namespace TalnoNor.Controls
                     show.IsCheckable = true;
                     show.Click += (sender1, e1) =>
                     {
-                        var obj = sender1 as MenuItem;
-                        if (obj != null)
+                        var menuItem = sender1 as MenuItem;
+                        if (menuItem != null)
                         {
-                            node.IsChartVisible = obj.IsChecked;
+                            node.IsChartVisible = menuItem.IsChecked;
                             RefreshAreas();
                             SynchronizeScaleView();
                         }
                     };
                     show.IsChecked = node.IsChartVisible;
 
-                    Separator separator5 = new Separator();
+                    Separator separator = new Separator();
 
-                    separator5.Style =
+                    separator.Style =
                         (System.Windows.Style)this.TryFindResource("MenuSeparatorStyle");
-                    contextMenu.Items.Add(separator5);
+                    contextMenu.Items.Add(separator);
                     contextMenu.Items.Add(show);
                 }
 
