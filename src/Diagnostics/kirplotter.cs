@@ -2417,15 +2417,15 @@ namespace TalnoNor.Diagnostics
                         // node's time.
                         TimeMax = StartTime.AddSeconds(reqCount);
 
-                        IcmpPing IPdMin = new IcmpPing();
-                        if (AllNodes.Count > 0 && AllNodes[0].PingsDictionary.TryGetValue(0, out IPdMin))
+                        IcmpPing firstPing = new IcmpPing();
+                        if (AllNodes.Count > 0 && AllNodes[0].PingsDictionary.TryGetValue(0, out firstPing))
                         {
-                            TimeMin = IPdMin.RequestTime;
+                            TimeMin = firstPing.RequestTime;
                         }
-                        IcmpPing IPdMax = new IcmpPing();
-                        if (AllNodes.Count > 0 && AllNodes[0].PingsDictionary.TryGetValue(AllNodes[0].PingsDictionary.Count - 1, out IPdMax))
+                        IcmpPing lastPing = new IcmpPing();
+                        if (AllNodes.Count > 0 && AllNodes[0].PingsDictionary.TryGetValue(AllNodes[0].PingsDictionary.Count - 1, out lastPing))
                         {
-                            TimeMax = IPdMax.RequestTime;
+                            TimeMax = lastPing.RequestTime;
                         }
                         // Продожительность просмотра окна диагностики 
                         for (int i = 0; i < AllNodes.Count; i++)
@@ -2662,9 +2662,9 @@ namespace TalnoNor.Diagnostics
                             row.Add(item.ServerIP);
                             row.Add(item.ServerName);
 
-                            foreach (var jtem in item.PingsDictionary.OrderBy(p => p.Key).ToDictionary(p => p.Key, p => p.Value).Values)
+                            foreach (var ping in item.PingsDictionary.OrderBy(p => p.Key).ToDictionary(p => p.Key, p => p.Value).Values)
                             {
-                                row.Add(jtem.Ping.ToString());
+                                row.Add(ping.Ping.ToString());
                             }
 
                             table.AddRow(row.ToArray());
@@ -2724,9 +2724,9 @@ namespace TalnoNor.Diagnostics
                             row.Add(item.Number.ToString());
                             row.Add(item.ServerIP);
                             row.Add(item.ServerName);
-                            foreach (var jtem in item.PingsDictionary.OrderBy(p => p.Key).ToDictionary(p => p.Key, p => p.Value).Values)
+                            foreach (var ping in item.PingsDictionary.OrderBy(p => p.Key).ToDictionary(p => p.Key, p => p.Value).Values)
                             {
-                                row.Add(jtem.Ping.ToString());
+                                row.Add(ping.Ping.ToString());
                             }
                             table.AddRow(row.ToArray());
                         }
