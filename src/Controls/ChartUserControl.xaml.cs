@@ -102,7 +102,7 @@ namespace TalnoNor.Controls
             }
         }
 
-        public void InizializeAllNodes(ObservableCollection<TalnoNor.Model.Kirplotter.NetworkNode> allNodes, bool isSize100ScaleView = false)
+        public void InitializeAllNodes(ObservableCollection<TalnoNor.Model.Kirplotter.NetworkNode> allNodes, bool isSize100ScaleView = false)
         {
             try
             {
@@ -142,7 +142,7 @@ namespace TalnoNor.Controls
 
                     for (int i = 0; i < AllNodes.Count; i++)
                     {
-                        AllNodes[i].InicializeSeries(this, startTime);
+                        AllNodes[i].InitializeSeries(this, startTime);
                     }
 
                     //Restore scale view
@@ -186,7 +186,7 @@ namespace TalnoNor.Controls
 
                         foreach (TalnoNor.Model.Kirplotter.NetworkNode node in e.NewItems)
                         {
-                            node.InicializeSeries(this, startTime);
+                            node.InitializeSeries(this, startTime);
                             // New nodes start visible so they take part in the next refresh.
                             node.IsChartVisible = true;
                         }
@@ -394,7 +394,7 @@ namespace TalnoNor.Controls
                     area.CursorX.Interval = 0.00001;
 
                     // The initial view is 100 seconds wide, in the same day units as Size100.
-                    area.AxisX.ScaleView.Size = Time.ToOADate() - Time.AddSeconds(-100).ToOADate();
+                    area.AxisX.ScaleView.Size = Size100;
 
                     area.AxisX.Minimum = Time.ToOADate();
                     area.AxisX.Maximum = Time.ToOADate();
@@ -403,15 +403,15 @@ namespace TalnoNor.Controls
                     area.AxisY.Interval = area.AxisY.Maximum / 2;
 
                     //Title
-                    Title area1Title = new Title();
-                    area1Title.Alignment = ContentAlignment.TopLeft;
-                    area1Title.DockedToChartArea = $"ChartArea{i}";
-                    area1Title.DockingOffset = -4;
-                    area1Title.Font = new Font("Microsoft Sans Serif", 8F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(204)));
-                    area1Title.ForeColor = TitleFontColor;
-                    area1Title.Name = $"Title{i}";
-                    area1Title.Text = string.Empty;
-                    chart1.Titles.Add(area1Title);
+                    Title areaTitle = new Title();
+                    areaTitle.Alignment = ContentAlignment.TopLeft;
+                    areaTitle.DockedToChartArea = $"ChartArea{i}";
+                    areaTitle.DockingOffset = -4;
+                    areaTitle.Font = new Font("Microsoft Sans Serif", 8F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(204)));
+                    areaTitle.ForeColor = TitleFontColor;
+                    areaTitle.Name = $"Title{i}";
+                    areaTitle.Text = string.Empty;
+                    chart1.Titles.Add(areaTitle);
                 }
 
                 chart1.EndInit();
@@ -808,44 +808,44 @@ namespace TalnoNor.Controls
                 contextMenu.Style =
                     (System.Windows.Style)this.TryFindResource("ContextMenuStyle");
 
-                MenuItem copy1 = new MenuItem();
-                copy1.Style =
+                MenuItem copyLegendItem = new MenuItem();
+                copyLegendItem.Style =
                     (System.Windows.Style)this.TryFindResource("MenuItemStyle");
 
-                copy1.Header = TalnoNor.Localization.LocalizationManager.GetLocalizedString("Message_FormViewer_copyToolStripMenuItem");
-                copy1.Click += (sender1, e1) =>
+                copyLegendItem.Header = TalnoNor.Localization.LocalizationManager.GetLocalizedString("Message_FormViewer_copyToolStripMenuItem");
+                copyLegendItem.Click += (sender1, e1) =>
                 {
                     System.Windows.Forms.Clipboard.SetText(node.LegendString);
                 };
-                contextMenu.Items.Add(copy1);
+                contextMenu.Items.Add(copyLegendItem);
 
-                MenuItem copy2 = new MenuItem();
+                MenuItem copyIpItem = new MenuItem();
 
-                copy2.Style =
+                copyIpItem.Style =
                     (System.Windows.Style)this.TryFindResource("MenuItemStyle");
 
-                copy2.Header = TalnoNor.Localization.LocalizationManager.GetLocalizedString("Message_FormViewer_copyToolStripMenuItem") + " " + node.ServerIP;
-                copy2.Click += (sender1, e1) =>
+                copyIpItem.Header = TalnoNor.Localization.LocalizationManager.GetLocalizedString("Message_FormViewer_copyToolStripMenuItem") + " " + node.ServerIP;
+                copyIpItem.Click += (sender1, e1) =>
                 {
                     System.Windows.Forms.Clipboard.SetText(node.ServerIP);
                 };
-                contextMenu.Items.Add(copy2);
+                contextMenu.Items.Add(copyIpItem);
 
                 // "------" marks a node with no resolved server name, so its copy entry is left
                 // out.
                 if (node.ServerName != "------")
                 {
-                    MenuItem copy3 = new MenuItem();
+                    MenuItem copyNameItem = new MenuItem();
 
-                    copy3.Style =
+                    copyNameItem.Style =
                         (System.Windows.Style)this.TryFindResource("MenuItemStyle");
 
-                    copy3.Header = TalnoNor.Localization.LocalizationManager.GetLocalizedString("Message_FormViewer_copyToolStripMenuItem") + " " + node.ServerName;
-                    copy3.Click += (sender1, e1) =>
+                    copyNameItem.Header = TalnoNor.Localization.LocalizationManager.GetLocalizedString("Message_FormViewer_copyToolStripMenuItem") + " " + node.ServerName;
+                    copyNameItem.Click += (sender1, e1) =>
                     {
                         System.Windows.Forms.Clipboard.SetText(node.ServerName);
                     };
-                    contextMenu.Items.Add(copy3);
+                    contextMenu.Items.Add(copyNameItem);
                 }
 
                 // With a multi-selection the checkbox reflects the majority; a tie shows it
@@ -874,18 +874,18 @@ namespace TalnoNor.Controls
                     show.IsCheckable = true;
                     show.Click += (sender1, e1) =>
                     {
-                        var obj = sender1 as MenuItem;
-                        if (obj != null)
+                        var menuItem = sender1 as MenuItem;
+                        if (menuItem != null)
                         {
                             foreach (TalnoNor.Model.Kirplotter.NetworkNode item in selectedNodes)
                             {
-                                item.IsChartVisible = (bool)obj.IsChecked;
+                                item.IsChartVisible = menuItem.IsChecked;
                             }
                             RefreshAreas();
                             // Scale views are re-synchronised after visibility changes because
                             // RefreshAreas moves series between areas, which can leave an area
                             // with a different view.
-                            SinhronizeScaleView();
+                            SynchronizeScaleView();
                         }
                     };
                     if (visible > hidden)
@@ -897,11 +897,11 @@ namespace TalnoNor.Controls
                         show.IsChecked = false;
                     }
 
-                    Separator separator5 = new Separator();
+                    Separator separator = new Separator();
 
-                    separator5.Style =
+                    separator.Style =
                         (System.Windows.Style)this.TryFindResource("MenuSeparatorStyle");
-                    contextMenu.Items.Add(separator5);
+                    contextMenu.Items.Add(separator);
                     contextMenu.Items.Add(show);
                 }
                 else
@@ -915,21 +915,21 @@ namespace TalnoNor.Controls
                     show.IsCheckable = true;
                     show.Click += (sender1, e1) =>
                     {
-                        var obj = sender1 as MenuItem;
-                        if (obj != null)
+                        var menuItem = sender1 as MenuItem;
+                        if (menuItem != null)
                         {
-                            node.IsChartVisible = (bool)obj.IsChecked;
+                            node.IsChartVisible = menuItem.IsChecked;
                             RefreshAreas();
-                            SinhronizeScaleView();
+                            SynchronizeScaleView();
                         }
                     };
                     show.IsChecked = node.IsChartVisible;
 
-                    Separator separator5 = new Separator();
+                    Separator separator = new Separator();
 
-                    separator5.Style =
+                    separator.Style =
                         (System.Windows.Style)this.TryFindResource("MenuSeparatorStyle");
-                    contextMenu.Items.Add(separator5);
+                    contextMenu.Items.Add(separator);
                     contextMenu.Items.Add(show);
                 }
 
@@ -1198,8 +1198,8 @@ namespace TalnoNor.Controls
                                     node.ChartArea = chart1.ChartAreas[j - 1];
                                     if (node.ChartArea != null)
                                     {
-                                        node.ChartArea.AxisY.Maximum = node.AxysYChartMax;
-                                        node.ChartArea.AxisY.Interval = node.AxysYChartMax / 2;
+                                        node.ChartArea.AxisY.Maximum = node.AxisYChartMax;
+                                        node.ChartArea.AxisY.Interval = node.AxisYChartMax / 2;
 
                                         // The area name must match the "ChartArea{i}" names given
                                         // in InitializeChart.
@@ -1233,7 +1233,7 @@ namespace TalnoNor.Controls
             RefreshAreas();
         }
 
-        public void SinhronizeScaleView()
+        public void SynchronizeScaleView()
         {
             try
             {

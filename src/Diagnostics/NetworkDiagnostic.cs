@@ -85,8 +85,8 @@ namespace TalnoNor.Diagnostics
                                 continue;
                             }
                             values[0] += allTasks[i].Result.MessageForLogs;
-                            values[1] += String.Format("-[{0}({1})]-", allTasks[i].Result.HostNameOrAdress, DateTime.Now.ToString("dd.MM.yy")) + Environment.NewLine;
-                            values[1] += allTasks[i].Result.SaveReportToStringInLineWithRoute(allTasks[i].Result.HostNameOrAdress) + Environment.NewLine;
+                            values[1] += String.Format("-[{0}({1})]-", allTasks[i].Result.HostNameOrAddress, DateTime.Now.ToString("dd.MM.yy")) + Environment.NewLine;
+                            values[1] += allTasks[i].Result.SaveReportToStringInLineWithRoute(allTasks[i].Result.HostNameOrAddress) + Environment.NewLine;
                             values[1] += "-----------" + Environment.NewLine;
                         }
                     }
@@ -185,7 +185,7 @@ namespace TalnoNor.Diagnostics
 
                 string url = "http://iam.gcdn.co/info";
                 values[1] += Environment.NewLine + String.Format("--------------------Url: {0}----------------------------------------------", url) + Environment.NewLine;
-                values[1] += NetworkUtils.DownloadString("http://iam.gcdn.co/info") + Environment.NewLine;
+                values[1] += NetworkUtils.DownloadString(url) + Environment.NewLine;
 
                 values[1] += "----------------------------------------------------------------------------------------------------" + Environment.NewLine;
 

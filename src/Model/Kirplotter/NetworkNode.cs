@@ -99,58 +99,58 @@ namespace TalnoNor.Model.Kirplotter
             }
         }
 
-        private int lostPakets;
+        private int lostPackets;
         /// <summary>
         /// Потеряно пакетов
         /// </summary>
-        public int LostPakets
+        public int LostPackets
         {
-            get { return lostPakets; }
+            get { return lostPackets; }
             set
             {
-                if (value != lostPakets)
+                if (value != lostPackets)
                 {
-                    lostPakets = value;
-                    NotifyPropertyChanged("LostPakets");
+                    lostPackets = value;
+                    NotifyPropertyChanged("LostPackets");
                 }
             }
         }
 
 
-        private double lostPaketsPercent;
+        private double lostPacketsPercent;
         /// <summary>
         /// Процент потерянных пакетов
         /// </summary>
-        public double LostPaketsPercent
+        public double LostPacketsPercent
         {
-            get { return lostPaketsPercent; }
+            get { return lostPacketsPercent; }
             set
             {
-                if (value != lostPaketsPercent)
+                if (value != lostPacketsPercent)
                 {
-                    lostPaketsPercent = value;
-                    NotifyPropertyChanged("LostPaketsPercent");
+                    lostPacketsPercent = value;
+                    NotifyPropertyChanged("LostPacketsPercent");
                     // The colour properties have no setters of their own. Each one is recalculated
                     // from its value, so a change notification for the colour is raised here, next
                     // to the value that drives it.
-                    NotifyPropertyChanged("LostPaketsColor");
+                    NotifyPropertyChanged("LostPacketsColor");
                 }
             }
         }
 
-        private int receivedPakets;
+        private int receivedPackets;
         /// <summary>
         /// Принято пакетов
         /// </summary>
-        public int ReceivedPakets
+        public int ReceivedPackets
         {
-            get { return receivedPakets; }
+            get { return receivedPackets; }
             set
             {
-                if (value != receivedPakets)
+                if (value != receivedPackets)
                 {
-                    receivedPakets = value;
-                    NotifyPropertyChanged("ReceivedPakets");
+                    receivedPackets = value;
+                    NotifyPropertyChanged("ReceivedPackets");
                 }
             }
         }
@@ -243,7 +243,7 @@ namespace TalnoNor.Model.Kirplotter
             }
         }
 
-        private Random rd;
+        private Random random;
 
         /// <summary>
         /// Идентификатор составлен из номера хопа и номера запроса, по запросам и хопам в этих запросах, запечатляются пинги на графике
@@ -457,17 +457,17 @@ namespace TalnoNor.Model.Kirplotter
         /// <summary>
         /// Brush для закраски ячейки потерянных пакетов
         /// </summary>
-        public Brush LostPaketsColor
+        public Brush LostPacketsColor
         {
             get
             {
                 // Both bounds are exclusive at 1%, so exactly 1% loss is still dark green. From
                 // 10% upward the cell is orange-red.
-                if (LostPaketsPercent > 1 && LostPaketsPercent < 10)
+                if (LostPacketsPercent > 1 && LostPacketsPercent < 10)
                 {
                     return new SolidColorBrush((Color)ColorConverter.ConvertFromString("#FFD800"));
                 }
-                if (LostPaketsPercent >= 10)
+                if (LostPacketsPercent >= 10)
                 {
                     return new SolidColorBrush((Color)ColorConverter.ConvertFromString("#FF6A00"));
                 }
@@ -523,21 +523,21 @@ namespace TalnoNor.Model.Kirplotter
             {
                 try
                 {
-                    if (LostPaketsPercent < 100)
+                    if (LostPacketsPercent < 100)
                     {
                         if (ServerName != "------")
                         {
                             // The Chinese labels are used only when the culture name is exactly
                             // "zh-CN". Every other language gets the English labels.
                             if (LocalizationManager.Language.Name == "zh-CN")
-                                return "hop " + Number + "   " + ServerName + "(" + ServerIP + ") - 最小: " + MinPing + "; 最大: " + MaxPing + "; 平均: " + AveragePing + "; 损耗: " + LostPaketsPercent.ToString("0.##") + "%";
-                            return "hop " + Number + "   " + ServerName + "(" + ServerIP + ") - Min: " + MinPing + "; Max: " + MaxPing + "; Avr: " + AveragePing + "; PL: " + LostPaketsPercent.ToString("0.##") + "%";
+                                return "hop " + Number + "   " + ServerName + "(" + ServerIP + ") - 最小: " + MinPing + "; 最大: " + MaxPing + "; 平均: " + AveragePing + "; 损耗: " + LostPacketsPercent.ToString("0.##") + "%";
+                            return "hop " + Number + "   " + ServerName + "(" + ServerIP + ") - Min: " + MinPing + "; Max: " + MaxPing + "; Avr: " + AveragePing + "; PL: " + LostPacketsPercent.ToString("0.##") + "%";
                         }
                         else
                         {
                             if (LocalizationManager.Language.Name == "zh-CN")
-                                return "hop " + Number + "   " + ServerIP + " - 最小: " + MinPing + "; 最大: " + MaxPing + "; 平均: " + AveragePing + "; 损耗: " + LostPaketsPercent.ToString("0.##") + "%";
-                            return "hop " + Number + "   " + ServerIP + " - Min: " + MinPing + "; Max: " + MaxPing + "; Avr: " + AveragePing + "; PL: " + LostPaketsPercent.ToString("0.##") + "%";
+                                return "hop " + Number + "   " + ServerIP + " - 最小: " + MinPing + "; 最大: " + MaxPing + "; 平均: " + AveragePing + "; 损耗: " + LostPacketsPercent.ToString("0.##") + "%";
+                            return "hop " + Number + "   " + ServerIP + " - Min: " + MinPing + "; Max: " + MaxPing + "; Avr: " + AveragePing + "; PL: " + LostPacketsPercent.ToString("0.##") + "%";
                         }
                     }
                     else
@@ -571,7 +571,7 @@ namespace TalnoNor.Model.Kirplotter
         /// <summary>
         /// максимальное отображаемое знаыение шкалы оси Y на графике
         /// </summary>
-        public int AxysYChartMax
+        public int AxisYChartMax
         {
             get
             {
@@ -631,7 +631,7 @@ namespace TalnoNor.Model.Kirplotter
         /// <summary>
         /// Автоматизированное свойство: первый хоп (IP), в которой мы посылаем запросы
         /// </summary>
-        private string FirsHopIp { get; set; }
+        private string FirstHopIp { get; set; }
 
         /// <summary>
         /// Sets the "noresponse" and "------" placeholders that the rest of the class checks for.
@@ -645,7 +645,7 @@ namespace TalnoNor.Model.Kirplotter
             PingsDictionary = new ConcurrentDictionary<int, IcmpPing>();
             AssociatedIdentifierDictionary = new ConcurrentDictionary<int, string>();
             // Each node has its own Random, used only to fill ping payloads.
-            rd = new Random();
+            random = new Random();
 
             if (HostNameDictionary == null)
             {
@@ -667,7 +667,7 @@ namespace TalnoNor.Model.Kirplotter
             RequestNumber = requestNumber;
             RequestTime = requestTime;
             AllNodes = allNodes;
-            FirsHopIp = firstHopIp;
+            FirstHopIp = firstHopIp;
             Identifier = String.Format(@"{0}_{1}", RequestNumber, Ttl);
         }
 
@@ -685,7 +685,7 @@ namespace TalnoNor.Model.Kirplotter
             {
                 // The new dictionary starts empty and its keys are unique, so GetOrAdd always adds
                 // the clone here.
-                var cloned = newNode.PingsDictionary.GetOrAdd(pingPair.Key, (IcmpPing)pingPair.Value.Clone());
+                newNode.PingsDictionary.GetOrAdd(pingPair.Key, (IcmpPing)pingPair.Value.Clone());
             }
             return newNode;
         }
@@ -749,8 +749,8 @@ namespace TalnoNor.Model.Kirplotter
 
                    // The order is fixed. Statistics are recalculated first, then the point is
                    // plotted, then the axes are moved. RefreshChartArea reads MaxPing through
-                   // AxysYChartMax, so it must run after UbdateData.
-                   UbdateData();
+                   // AxisYChartMax, so it must run after UpdateData.
+                   UpdateData();
                    AddPointToSeries(requestNum, PingsDictionary[requestNum]);
                    RefreshChartArea(requestNum);
                }
@@ -790,7 +790,7 @@ namespace TalnoNor.Model.Kirplotter
                             Ping = pingv,
                             RequestTime = time
                         };
-                        UbdateData();
+                        UpdateData();
                         AddPointToSeries(requestNum, PingsDictionary[requestNum]);
                         RefreshChartArea(requestNum);
                     }
@@ -805,7 +805,7 @@ namespace TalnoNor.Model.Kirplotter
                         Ping = pingv,
                         RequestTime = time
                     });
-                    UbdateData();
+                    UpdateData();
                     AddPointToSeries(requestNum, PingsDictionary[requestNum]);
                     RefreshChartArea(requestNum);
                 }
@@ -869,7 +869,7 @@ namespace TalnoNor.Model.Kirplotter
                         };
                     }
 
-                    UbdateData();
+                    UpdateData();
                     AddPointToSeries(requestNum, PingsDictionary[requestNum]);
                     RefreshChartArea(requestNum);
                 }
@@ -924,7 +924,7 @@ namespace TalnoNor.Model.Kirplotter
             catch (Exception e)
             {
             }
-            UbdateData();
+            UpdateData();
             AddPointToSeries(requestNum, PingsDictionary[requestNum]);
             RefreshChartArea(requestNum);
         }
@@ -939,7 +939,7 @@ namespace TalnoNor.Model.Kirplotter
             try
             {
                 // A -3 placeholder reserves the request slot without counting it as sent.
-                // UbdateData excludes -3 from SentPackets, so an unfinished request does not show
+                // UpdateData excludes -3 from SentPackets, so an unfinished request does not show
                 // up as loss. GetOrAdd never overwrites an entry that is already there.
                 PingsDictionary.GetOrAdd(requestNum, new IcmpPing()
                 {
@@ -963,9 +963,9 @@ namespace TalnoNor.Model.Kirplotter
         /// <param name="ttl"></param>
         /// <param name="allNodes"></param>
         /// <param name="dontFragment"></param>
-        /// <param name="buferSize"></param>
+        /// <param name="bufferSize"></param>
         /// <param name="timeOut"></param>
-        public void PingToServer_testroute(int num, DateTime dTime, string ip, int ttl, ObservableCollection<NetworkNode> allNodes, bool dontFragment = true, int buferSize = 28, int timeOut = 3000)
+        public void PingToServer_testroute(int num, DateTime dTime, string ip, int ttl, ObservableCollection<NetworkNode> allNodes, bool dontFragment = true, int bufferSize = 28, int timeOut = 3000)
         {
             // This variant sends through the IPingTest implementations instead of the real ICMP
             // pinger. The host name "login" selects PingTest, and any other host uses
@@ -979,7 +979,7 @@ namespace TalnoNor.Model.Kirplotter
                 RequestTime = dTime;
                 AllNodes = allNodes;
                 // The identifier combines request number and TTL, for example request 5 at TTL 3
-                // gives "5_3". The same value becomes the chart series name in InicializeSeries.
+                // gives "5_3". The same value becomes the chart series name in InitializeSeries.
                 Identifier = String.Format(@"{0}_{1}", RequestNumber, ttl);
 
                 //Чтоб знать что в этот момент расчитываются пинги для отсечения лишних линий пингов при обновлении пингов, добавляем  в словарь флаг = -2
@@ -990,10 +990,10 @@ namespace TalnoNor.Model.Kirplotter
                     RequestTime = dTime
                 });
 
-                // The payload is filled with random bytes. Its size comes from buferSize, which
+                // The payload is filled with random bytes. Its size comes from bufferSize, which
                 // defaults to 28.
-                Byte[] buffer = new Byte[buferSize];
-                rd.NextBytes(buffer);
+                Byte[] buffer = new Byte[bufferSize];
+                random.NextBytes(buffer);
                 //Пингер локального хоста эмулирует запросы для тестовых графиков пинга.
                 IPingTest ping;
                 if(ip == "login")
@@ -1074,7 +1074,7 @@ namespace TalnoNor.Model.Kirplotter
 
             // These three calls sit outside the try block, so they run after both success and
             // failure. PingsDictionary[num] is always set by this point.
-            UbdateData();
+            UpdateData();
             AddPointToSeries(num, PingsDictionary[num]);
             RefreshChartArea(num);
         }
@@ -1085,7 +1085,7 @@ namespace TalnoNor.Model.Kirplotter
         /// (То есть значения в полях класса, обновляется только ежескундно, но не по результату запросов)
         /// однако данные по статистике или диаграмме обновляются сразу.
         /// </summary>
-        public void PingToServer(bool dontFragment = true, int buferSize = 28, int timeOut = 3000)
+        public void PingToServer(bool dontFragment = true, int bufferSize = 28, int timeOut = 3000)
         {
             // Pings using the request number, time, host and TTL already stored on the node,
             // either by the constructor or by an earlier call to the parameterised overload.
@@ -1099,8 +1099,8 @@ namespace TalnoNor.Model.Kirplotter
                     RequestTime = RequestTime
                 });
 
-                Byte[] buffer = new Byte[buferSize];
-                rd.NextBytes(buffer);
+                Byte[] buffer = new Byte[bufferSize];
+                random.NextBytes(buffer);
                 // This is the real ICMP pinger, unlike the IPingTest variants used in the _test
                 // methods.
                 using System.Net.NetworkInformation.Ping ping = new System.Net.NetworkInformation.Ping();
@@ -1114,11 +1114,11 @@ namespace TalnoNor.Model.Kirplotter
                 // For the first hop, when a first-hop address is known, that address is pinged
                 // directly with default options and no TTL limit. The reply then comes from the
                 // router itself rather than as a TTL-expired message.
-                if (ttl == 1 && FirsHopIp != null)
+                if (ttl == 1 && FirstHopIp != null)
                 {
                     //Первый хоп после моего маршрутизатора лучше всегда пинговать загрузочным пингером
                     //что бы получить правильный ответ от очень усердного в своих обязанностях провайдера.
-                    result = ping.Send(FirsHopIp, timeOut, buffer, new PingOptions() { DontFragment = true });
+                    result = ping.Send(FirstHopIp, timeOut, buffer, new PingOptions() { DontFragment = true });
                 }
                 else
                 {
@@ -1155,7 +1155,7 @@ namespace TalnoNor.Model.Kirplotter
                     Ping = -1,
                     RequestTime = RequestTime
                 };
-                UbdateData();
+                UpdateData();
                 AddPointToSeries(RequestNumber, PingsDictionary[RequestNumber]);
                 RefreshChartArea(RequestNumber);
             }
@@ -1166,7 +1166,7 @@ namespace TalnoNor.Model.Kirplotter
         /// (То есть значения в полях класса, обновляется только ежескундно, но не по результату запросов)
         /// однако данные по статистике или диаграмме обновляются сразу.
         /// </summary>
-        public void PingToServer_test(bool dontFragment = true, int buferSize = 28, int timeOut = 3000)
+        public void PingToServer_test(bool dontFragment = true, int bufferSize = 28, int timeOut = 3000)
         {
             // Mirrors PingToServer() but sends through IPingTest. The host name "login" selects
             // PingTest, and any other host uses PingTestFromReport.
@@ -1180,8 +1180,8 @@ namespace TalnoNor.Model.Kirplotter
                     RequestTime = RequestTime
                 });
 
-                Byte[] buffer = new Byte[buferSize];
-                rd.NextBytes(buffer);
+                Byte[] buffer = new Byte[bufferSize];
+                random.NextBytes(buffer);
                 //Пингер локального хоста эмулирует запросы для тестовых графиков пинга.
                 IPingTest ping;
                 if (HostIp == "login")
@@ -1196,7 +1196,7 @@ namespace TalnoNor.Model.Kirplotter
                 PingReplyTest result;
                 // Both branches send to HostIp with the same options. The first-hop special case
                 // that the real pinger uses has no effect here.
-                if (ttl == 1 && FirsHopIp != null)
+                if (ttl == 1 && FirstHopIp != null)
                 {
                     result = ping.Send(HostIp, timeOut, buffer, options, RequestNumber);
                 }
@@ -1231,7 +1231,7 @@ namespace TalnoNor.Model.Kirplotter
                     Ping = -1,
                     RequestTime = RequestTime
                 };
-                UbdateData();
+                UpdateData();
                 AddPointToSeries(RequestNumber, PingsDictionary[RequestNumber]);
                 RefreshChartArea(RequestNumber);
             }
@@ -1247,9 +1247,9 @@ namespace TalnoNor.Model.Kirplotter
         /// <param name="ttl"></param>
         /// <param name="allNodes"></param>
         /// <param name="dontFragment"></param>
-        /// <param name="buferSize"></param>
+        /// <param name="bufferSize"></param>
         /// <param name="timeOut"></param>
-        public void PingToServer(int num, DateTime dTime, string ip, int ttl, ObservableCollection<NetworkNode> allNodes, bool dontFragment = true, int buferSize = 28, int timeOut = 3000)
+        public void PingToServer(int num, DateTime dTime, string ip, int ttl, ObservableCollection<NetworkNode> allNodes, bool dontFragment = true, int bufferSize = 28, int timeOut = 3000)
         {
             // Sets all request parameters on the node first, then pings once. Unlike
             // PingToServer(), the result is written straight into PingsDictionary with no
@@ -1271,8 +1271,8 @@ namespace TalnoNor.Model.Kirplotter
                     RequestTime = dTime
                 });
 
-                Byte[] buffer = new Byte[buferSize];
-                rd.NextBytes(buffer);
+                Byte[] buffer = new Byte[bufferSize];
+                random.NextBytes(buffer);
                 using System.Net.NetworkInformation.Ping ping = new System.Net.NetworkInformation.Ping();
                 PingOptions options = new PingOptions();
                 options.Ttl = ttl;
@@ -1347,7 +1347,7 @@ namespace TalnoNor.Model.Kirplotter
                 };
             }
 
-            UbdateData();
+            UpdateData();
             AddPointToSeries(num, PingsDictionary[num]);
             // The axes are refreshed with RequestNumber. Earlier in this method it was set to num,
             // so this is the same request as the point just added.
@@ -1467,7 +1467,7 @@ namespace TalnoNor.Model.Kirplotter
         /// <summary>
         /// Обновляет данные на форме согласно данным из словаря
         /// </summary>
-        public void UbdateData()
+        public void UpdateData()
         {
             try
             {
@@ -1476,12 +1476,12 @@ namespace TalnoNor.Model.Kirplotter
                     //Считаем сколько пакетов было отправлено в соответствии со статусом
                     SentPackets = PingsDictionary.Values.Count(item => item.Ping != -2 && item.Ping != -3);
                     //Считаеом сколько пакетов получено без ответа по истечению таймуата
-                    LostPakets = PingsDictionary.Values.Count(item => item.Ping == -1);
+                    LostPackets = PingsDictionary.Values.Count(item => item.Ping == -1);
                     //Принято пакетов, вычисляется разностью отправленых и потерянных
-                    ReceivedPakets = SentPackets - LostPakets;
+                    ReceivedPackets = SentPackets - LostPackets;
 
                     //высчитывается процент пакетов потерб из общего кол-ва согласно статусу
-                    LostPaketsPercent = SentPackets > 0 ? Math.Round(((double)LostPakets / (double)SentPackets) * 100, 1) : 0;
+                    LostPacketsPercent = SentPackets > 0 ? Math.Round(((double)LostPackets / (double)SentPackets) * 100, 1) : 0;
 
                     if (PingsDictionary.Count > 0)
                     {
@@ -1491,15 +1491,15 @@ namespace TalnoNor.Model.Kirplotter
                         if (PingsDictionary.Values.FirstOrDefault(item => item.Ping >= 0) != null)
                         {
                             //задаем переменную пингов с временем запроса более 0 (т.е. которые прошли)
-                            var firstPings = PingsDictionary.Values.Where(item => item.Ping >= 0);
+                            var answeredPings = PingsDictionary.Values.Where(item => item.Ping >= 0);
 
                             //Записывем вычисленные пинги хопа, данными из вычисленой переменной
-                            MinPing = firstPings.Min(c => c.Ping);
-                            MaxPing = firstPings.Max(c => c.Ping);
+                            MinPing = answeredPings.Min(c => c.Ping);
+                            MaxPing = answeredPings.Max(c => c.Ping);
                             // The average is rounded to an integer. For example, pings of 20, 21
                             // and 22 give 21, and 20 and 21 give 20 because Convert.ToInt32 rounds
                             // halves to even.
-                            AveragePing = Convert.ToInt32(firstPings.Average(c => c.Ping));
+                            AveragePing = Convert.ToInt32(answeredPings.Average(c => c.Ping));
                             // The latest answered request by request number; a
                             // ConcurrentDictionary's own enumeration order does not follow it.
                             var lastItem = PingsDictionary.OrderBy(p => p.Key).Select(p => p.Value).LastOrDefault(item => item.Ping >= 0);
@@ -1526,13 +1526,13 @@ namespace TalnoNor.Model.Kirplotter
         /// Иницилизирует построение графика пингов, на который нанесены запросыы с таймаутом в случае потери пинга
         /// И выполняет визуализацию построенвия графика. Добавляет точки пингов.
         /// </summary>
-        public void InicializeSeries(ChartUserControl chartUserControl, DateTime startTime)
+        public void InitializeSeries(ChartUserControl chartUserControl, DateTime startTime)
         {
             try
             {
                 // The statistics are refreshed first so that any axis calculation made after this
                 // call sees current values.
-                UbdateData();
+                UpdateData();
 
                 // StartTime is trimmed to a whole second. Point X values are StartTime plus the
                 // request number in seconds, so request 0 sits exactly on a second boundary.
@@ -1595,14 +1595,14 @@ namespace TalnoNor.Model.Kirplotter
             try
             {
                 
-                // Nothing is plotted until InicializeSeries has created the series. Pings stored
-                // before that point are added later by the InicializeSeries loop.
+                // Nothing is plotted until InitializeSeries has created the series. Pings stored
+                // before that point are added later by the InitializeSeries loop.
                 if (this.Series != null)
                 {
                     //В случае пустого таймаута, ставим точку таймаут на графике
                     if (icmp.Ping == -1)
                     {
-                        // A lost ping is drawn at the fixed height 1111. AxysYChartMax never goes
+                        // A lost ping is drawn at the fixed height 1111. AxisYChartMax never goes
                         // above 300, so at the default zoom these points sit above the visible
                         // range.
                         point = new DataPointWithKey(StartTime.AddSeconds(requestNum).ToOADate(), 1111);
@@ -1686,7 +1686,7 @@ namespace TalnoNor.Model.Kirplotter
                 {
 
                     // A linear scan over all points. The cost grows with the number of requests
-                    // plotted, and the scan runs once for every ping during InicializeSeries.
+                    // plotted, and the scan runs once for every ping during InitializeSeries.
                     for (int i = 0; i < Series.Points.Count; i++)
                     {
                         if (Series.Points[i] is DataPointWithKey && ((DataPointWithKey)Series.Points[i]).PointKey == requestNum)
@@ -1744,12 +1744,12 @@ namespace TalnoNor.Model.Kirplotter
                                 ChartArea.AxisX.ScaleView.Position = (AxisXScale.Position = ChartArea.AxisX.Maximum - ChartArea.AxisX.ScaleView.Size);
                             }
 
-                            // The Y range comes from MaxPing, which is why UbdateData must run
+                            // The Y range comes from MaxPing, which is why UpdateData must run
                             // before this method.
-                            ChartArea.AxisY.Maximum = AxysYChartMax;
+                            ChartArea.AxisY.Maximum = AxisYChartMax;
                             // Integer division gives two gridline steps. For example, a maximum of
                             // 75 gives an interval of 37, and 50 gives 25.
-                            ChartArea.AxisY.Interval = AxysYChartMax/2;
+                            ChartArea.AxisY.Interval = AxisYChartMax/2;
 
                             if (Title != null)
                                 Title.Text = LegendString;
