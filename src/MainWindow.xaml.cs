@@ -547,7 +547,7 @@ namespace TalnoNor
                     var ram = Diagnostics.WMIManager.GetMemoryInfo();
                     var cards = Diagnostics.WMIManager.GetVideoController();
                     var displayDevices = Diagnostics.DxDiagManager.GetDisplayDevices();
-                    Diagnostics.DxDiagManager.RewriteDisplayMemoryFormDisplayDeviceList(displayDevices, cards);
+                    Diagnostics.DxDiagManager.RewriteDisplayMemoryFromDisplayDeviceList(displayDevices, cards);
                     Diagnostics.DxDiagManager.CheckVideoCardDeviceKey(displayDevices, cards);
                     var directX = Diagnostics.DxDiagManager.GetDirectXComponents();
                     Dispatcher.Invoke(new Action(() =>

@@ -25,11 +25,11 @@ namespace TalnoNor.Diagnostics
     public class DxDiagManager
     {
         /// <summary>
-        /// Set once the report run fails, and never cleared here. Callers can show ExeptionMessage
+        /// Set once the report run fails, and never cleared here. Callers can show ExceptionMessage
         /// to explain why the device lists are empty.
         /// </summary>
-        public static bool IsExeption;
-        public static string ExeptionMessage;
+        public static bool IsException;
+        public static string ExceptionMessage;
         private static string dxDiagData;
         /// <summary>
         /// Lists the display adapters from the cached dxdiag report. It returns an empty collection
@@ -45,9 +45,9 @@ namespace TalnoNor.Diagnostics
                 // fetched.
                 doc.XmlResolver = null;
                 // The report is produced at most once per process and then cached in dxDiagData,
-                // shared by all the Get* readers. Once IsExeption is set, dxdiag is not run again,
+                // shared by all the Get* readers. Once IsException is set, dxdiag is not run again,
                 // and dxDiagData stays empty.
-                if (string.IsNullOrEmpty(dxDiagData) && !IsExeption)
+                if (string.IsNullOrEmpty(dxDiagData) && !IsException)
                 {
                     dxDiagData = GetDxdiagXml();
                 }
@@ -227,7 +227,7 @@ namespace TalnoNor.Diagnostics
             {
                 XmlDocument doc = new XmlDocument();
                 doc.XmlResolver = null;
-                if (string.IsNullOrEmpty(dxDiagData) && !IsExeption)
+                if (string.IsNullOrEmpty(dxDiagData) && !IsException)
                 {
                     dxDiagData = GetDxdiagXml();
                 }
@@ -352,7 +352,7 @@ namespace TalnoNor.Diagnostics
             {
                 XmlDocument doc = new XmlDocument();
                 doc.XmlResolver = null;
-                if (string.IsNullOrEmpty(dxDiagData) && !IsExeption)
+                if (string.IsNullOrEmpty(dxDiagData) && !IsException)
                 {
                     dxDiagData = GetDxdiagXml();
                 }
@@ -427,7 +427,7 @@ namespace TalnoNor.Diagnostics
         /// <summary>
         /// Runs dxdiag, which writes its XML report to a file under CommonApplicationData. The
         /// method reads that file back as UTF-8, deletes it, and returns the text. On any failure
-        /// it sets IsExeption and ExeptionMessage, logs the localized message, and returns an empty
+        /// it sets IsException and ExceptionMessage, logs the localized message, and returns an empty
         /// string.
         /// </summary>
         public static string GetDxdiagXml()
@@ -479,8 +479,8 @@ namespace TalnoNor.Diagnostics
             }
             catch (Exception ex)
             {
-                DxDiagManager.IsExeption = true;
-                DxDiagManager.ExeptionMessage = LocalizationManager.GetLocalizedString("Message_Error_Ocurred_While_DxDiag") + ex.Message;
+                DxDiagManager.IsException = true;
+                DxDiagManager.ExceptionMessage = LocalizationManager.GetLocalizedString("Message_Error_Ocurred_While_DxDiag") + ex.Message;
                 Logging.AddLogToFile(LocalizationManager.GetLocalizedString("Message_Error_Ocurred_While_DxDiag") + ex.Message);
             }
             return dxDiagData;
@@ -559,8 +559,8 @@ namespace TalnoNor.Diagnostics
             }
             catch (Exception ex)
             {
-                DxDiagManager.IsExeption = true;
-                DxDiagManager.ExeptionMessage = LocalizationManager.GetLocalizedString("Message_Error_Ocurred_While_DxDiag") + ex.Message;
+                DxDiagManager.IsException = true;
+                DxDiagManager.ExceptionMessage = LocalizationManager.GetLocalizedString("Message_Error_Ocurred_While_DxDiag") + ex.Message;
                 Logging.AddLogToFile(LocalizationManager.GetLocalizedString("Message_Error_Ocurred_While_DxDiag") + ex.Message);
             }
             return dxDiagData;
@@ -602,7 +602,7 @@ namespace TalnoNor.Diagnostics
             {
                 XmlDocument doc = new XmlDocument();
                 doc.XmlResolver = null;
-                if (string.IsNullOrEmpty(dxDiagData) && !IsExeption)
+                if (string.IsNullOrEmpty(dxDiagData) && !IsException)
                 {
                     dxDiagData = GetDxdiagXml();
                 }
@@ -722,7 +722,7 @@ namespace TalnoNor.Diagnostics
         /// read and execute. Each step's outcome is appended to the returned text and to DirecX.log
         /// in the working directory.
         /// </summary>
-        private string CopyDirecXFile(string filePathFrom, string filePathTo)
+        private string CopyDirectXFile(string filePathFrom, string filePathTo)
         {
             string resultLog = string.Empty;
             try
@@ -900,7 +900,7 @@ namespace TalnoNor.Diagnostics
             }
         }
         /// <summary>
-        /// Applies the same sequence to a directory as CopyDirecXFile does to a file: take
+        /// Applies the same sequence to a directory as CopyDirectXFile does to a file: take
         /// ownership, grant full control, restore the owner, then grant read and execute. The
         /// directory's contents are left as they are. The step log is built but not written out.
         /// Errors go to the general log.
@@ -949,7 +949,7 @@ namespace TalnoNor.Diagnostics
         /// a non-empty DisplayMemory. The match ignores case. Cards with no match stay untouched
         /// and IsLoaded is left as it was. Any exception stops the loop without being reported.
         /// </summary>
-        public static void RewriteDisplayMemoryFormDisplayDeviceList(ObservableCollection<DisplayDevice> displayDevicelist, ObservableCollection<VideoCardInfo> videoCardInfoList)
+        public static void RewriteDisplayMemoryFromDisplayDeviceList(ObservableCollection<DisplayDevice> displayDevicelist, ObservableCollection<VideoCardInfo> videoCardInfoList)
         {
             try
             {

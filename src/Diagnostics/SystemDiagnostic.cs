@@ -57,7 +57,7 @@ namespace TalnoNor.Diagnostics
                 var directX = DxDiagManager.GetDirectXComponents();
                 if (directX == null)
                 {
-                    logFile.DirectXFilesLog = DxDiagManager.ExeptionMessage;
+                    logFile.DirectXFilesLog = DxDiagManager.ExceptionMessage;
                     return;
                 }
                 string text = string.Format("DirectX: {0}, DxDiag: {1}", directX.DirectXVersion, directX.DxDiagVersion) + Environment.NewLine;
@@ -199,7 +199,7 @@ namespace TalnoNor.Diagnostics
                 if (client.SettingsForClientCheck.IsCheckDxDiag)
                 {
                     var displayDevices = DxDiagManager.GetDisplayDevices();
-                    DxDiagManager.RewriteDisplayMemoryFormDisplayDeviceList(displayDevices, cards);
+                    DxDiagManager.RewriteDisplayMemoryFromDisplayDeviceList(displayDevices, cards);
                     DxDiagManager.CheckVideoCardDeviceKey(displayDevices, cards);
                 }
                 foreach (var card in cards)
