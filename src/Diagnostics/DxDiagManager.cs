@@ -684,7 +684,6 @@ namespace TalnoNor.Diagnostics
             try
             {
                 DirectXFileInfo directXFileInfo = new DirectXFileInfo();
-                var windowsFoler = Environment.GetFolderPath(System.Environment.SpecialFolder.Windows);
                 // Removing the Windows folder prefix turns, for example,
                 // C:\Windows\System32\d3d9.dll into \System32\d3d9.dll.
                 directXFileInfo.FilePath = filePath.Replace(Environment.GetFolderPath(System.Environment.SpecialFolder.Windows), string.Empty);
