@@ -69,18 +69,18 @@ namespace TalnoNor.Model.SensorsConfig
                 // Skips generic numbered temperature sensors.
                 if (sensor.SensorType.ToString().Equals("Temperature") && sensor.Name.Contains("Temperature #"))
                     return;
-                Node sensorTypeNde = Nodes.FirstOrDefault(n => n is SensorTypeNode && ((SensorTypeNode)n).SensorType == sensor.SensorType.ToString());
-                if (sensorTypeNde != null)
+                Node sensorTypeNode = Nodes.FirstOrDefault(n => n is SensorTypeNode && ((SensorTypeNode)n).SensorType == sensor.SensorType.ToString());
+                if (sensorTypeNode != null)
                 {
-                    var node = sensorTypeNde.Nodes.FirstOrDefault(n => n.Identifier == sensor.Identifier.ToString());
+                    var node = sensorTypeNode.Nodes.FirstOrDefault(n => n.Identifier == sensor.Identifier.ToString());
                     if (node == null)
-                        sensorTypeNde.Nodes.Add(new SensorNode(sensor));
+                        sensorTypeNode.Nodes.Add(new SensorNode(sensor));
                 }
                 else
                 {
-                    sensorTypeNde = new SensorTypeNode(sensor.SensorType);
-                    sensorTypeNde.Nodes.Add(new SensorNode(sensor));
-                    Nodes.Add(sensorTypeNde);
+                    sensorTypeNode = new SensorTypeNode(sensor.SensorType);
+                    sensorTypeNode.Nodes.Add(new SensorNode(sensor));
+                    Nodes.Add(sensorTypeNode);
                 }
             }
             catch (Exception) { }

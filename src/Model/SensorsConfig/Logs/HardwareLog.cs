@@ -145,11 +145,11 @@ namespace TalnoNor.Model.SensorsConfig.Logs
             string report = string.Empty;
             try
             {
-                var ObsertACollections = GetHardwares(hwData);
+                var hardwareNodes = GetHardwares(hwData);
 
-                if (ObsertACollections != null && ObsertACollections.Count > 0)
+                if (hardwareNodes != null && hardwareNodes.Count > 0)
                 {
-                    foreach (var model in ObsertACollections)
+                    foreach (var model in hardwareNodes)
                     {
                         report += model.Report();
                     }
@@ -171,11 +171,11 @@ namespace TalnoNor.Model.SensorsConfig.Logs
             {
                 // Errors are written to the log with message and stack trace. The caller always
                 // gets a collection, which is empty on failure, never null.
-                var harware = Serialize.DeserializeJson<List<HardwareLog>>(hwData);
+                var hardwareLogs = Serialize.DeserializeJson<List<HardwareLog>>(hwData);
 
-                if (harware != null)
+                if (hardwareLogs != null)
                 { 
-                    foreach (HardwareLog h in harware)
+                    foreach (HardwareLog h in hardwareLogs)
                     {
                         HardwareLogNode hw = new HardwareLogNode(h);
                         collection.Add(hw);
