@@ -389,7 +389,7 @@ namespace TalnoNor.Model.SensorsConfig
 		/// <summary>
 		/// Initialize hardware sensors views
 		/// </summary>
-		private void InicializeHardwareNodes(IHardware hardware)
+		private void InitializeHardwareNodes(IHardware hardware)
 		{
 			try
 			{
@@ -421,7 +421,7 @@ namespace TalnoNor.Model.SensorsConfig
 		/// </summary>
 		private void ComputerInfo_HardwareAdded(IHardware hardware)
 		{
-			InicializeHardwareNodes(hardware);
+			InitializeHardwareNodes(hardware);
 			try
 			{
 				switch (hardware.HardwareType)

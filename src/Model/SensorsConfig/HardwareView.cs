@@ -86,7 +86,7 @@ namespace TalnoNor.Model.SensorsConfig
                 Identifier = hardware.Identifier.ToString();
                 if (hardware.Sensors != null)
                 {
-                    // All collections must exist before Inicialize and the sensor loop run,
+                    // All collections must exist before Initialize and the sensor loop run,
                     // because AddActiveSensor and AddSensorView read and add to them.
                     ActiveSensors = new ObservableCollection<SensorView>();
 
@@ -99,18 +99,18 @@ namespace TalnoNor.Model.SensorsConfig
                     PowersSensors = new ObservableCollection<SensorView>();
                     DataSensors = new ObservableCollection<SensorView>();
                     ControlsSensors = new ObservableCollection<SensorView>();
-                    // Inicialize runs before the full sensor loop. The first sensor matching each
+                    // Initialize runs before the full sensor loop. The first sensor matching each
                     // rule claims its view name, and AddSensorView then rejects any later sensor
                     // with the same view name. The loop below adds the same sensors again, but the
                     // identifier check in AddActiveSensor skips them.
-                    Inicialize();
+                    Initialize();
                     foreach (ISensor sensor in hardware.Sensors)
                     {
                         Hardware_SensorAdded(sensor);
                     }
 
                     // Sub-hardware sensors are matched against the parent's HardwareType, because
-                    // InicializeSensorView switches on this view's type and not on the
+                    // InitializeSensorView switches on this view's type and not on the
                     // sub-hardware's type. They come after the parent's own sensors, so they can
                     // only fill view names that are still free.
                     if(hardware.SubHardware != null)
@@ -141,7 +141,7 @@ namespace TalnoNor.Model.SensorsConfig
         private void Hardware_SensorAdded(ISensor sensor)
         {
             SensorView sensorView = null;
-            // Inicialize passes null when no sensor matches a rule; nothing is added then.
+            // Initialize passes null when no sensor matches a rule; nothing is added then.
             if (sensor == null)
             {
                 return;
@@ -253,7 +253,7 @@ namespace TalnoNor.Model.SensorsConfig
         /// <summary>
         /// Adds a sensor once, by identifier, to ActiveSensors and to the list for its type.
         /// SmallData, Throughput and any other type go only into ActiveSensors.
-        /// InicializeSensorView runs first, so a key reading can enter ViewSensors before it enters
+        /// InitializeSensorView runs first, so a key reading can enter ViewSensors before it enters
         /// ActiveSensors.
         /// </summary>
         public void AddActiveSensor(SensorView sensorview)
@@ -262,7 +262,7 @@ namespace TalnoNor.Model.SensorsConfig
             {
                 if (ActiveSensors.FirstOrDefault(s => s.Identifier == sensorview.Identifier) == null)
                 {
-                    InicializeSensorView(sensorview);
+                    InitializeSensorView(sensorview);
                     switch (sensorview.SensorType)
                     {
                         case SensorType.Voltage:
@@ -329,7 +329,7 @@ namespace TalnoNor.Model.SensorsConfig
         /// one display limit. For example, CPU load and GPU load use a limit of 100, and
         /// temperatures use 120.
         /// </summary>
-        private void InicializeSensorView(SensorView sensorview)
+        private void InitializeSensorView(SensorView sensorview)
         {
             try
             {
@@ -420,7 +420,7 @@ namespace TalnoNor.Model.SensorsConfig
         /// general loop. It looks only at this hardware's own sensors. When no sensor matches a
         /// rule, a null is passed on, and Hardware_SensorAdded skips it.
         /// </summary>
-        private void Inicialize()
+        private void Initialize()
         {
             try
             {
@@ -440,7 +440,7 @@ namespace TalnoNor.Model.SensorsConfig
                         case HardwareType.HDD:
                             break;
                         case HardwareType.CPU:
-                            // The predicates here repeat those in InicializeSensorView. If one
+                            // The predicates here repeat those in InitializeSensorView. If one
                             // side changes and the other does not, the sensor chosen here may not
                             // be the one that claims the view name.
                             sensor = hardware.Sensors.FirstOrDefault(s => s.SensorType == SensorType.Temperature && (s.Name.ToLower().Equals("cpu package") ||
