@@ -263,14 +263,14 @@ namespace TalnoNor.Diagnostics
 
                 foreach (ManagementObject queryObj in searcher.Get())
                 {
-                    PhysicalMemory phisycalMemory = new PhysicalMemory();
-                    phisycalMemory.BankLabel = GetDataFromQueryobj(queryObj, "BankLabel");
+                    PhysicalMemory physicalMemory = new PhysicalMemory();
+                    physicalMemory.BankLabel = GetDataFromQueryobj(queryObj, "BankLabel");
                     long memory = 0;
                     long.TryParse(GetDataFromQueryobj(queryObj, "Capacity"), out memory);
-                    phisycalMemory.Capacity = memory;
-                    phisycalMemory.Manufacturer = GetDataFromQueryobj(queryObj, "Manufacturer");
-                    phisycalMemory.Speed = GetDataFromQueryobj(queryObj, "Speed");
-                    PhysicalMemoryList.Add(phisycalMemory);
+                    physicalMemory.Capacity = memory;
+                    physicalMemory.Manufacturer = GetDataFromQueryobj(queryObj, "Manufacturer");
+                    physicalMemory.Speed = GetDataFromQueryobj(queryObj, "Speed");
+                    PhysicalMemoryList.Add(physicalMemory);
                 }
             }
             catch (Exception ex)
@@ -355,42 +355,42 @@ namespace TalnoNor.Diagnostics
                     // classes, so each physical disk lists only the drive letters on its own
                     // partitions. These searchers use the default scope, not the explicit CIMV2
                     // path.
-                    using ManagementObjectSearcher searcher1 = new ManagementObjectSearcher("associators of {" + diskq.Path.RelativePath + "} where AssocClass = Win32_DiskDriveToDiskPartition");
-                    foreach (ManagementObject partition in searcher1.Get())
+                    using ManagementObjectSearcher partitionSearcher = new ManagementObjectSearcher("associators of {" + diskq.Path.RelativePath + "} where AssocClass = Win32_DiskDriveToDiskPartition");
+                    foreach (ManagementObject partition in partitionSearcher.Get())
                     {
-                        using ManagementObjectSearcher searcher2 = new ManagementObjectSearcher("associators of {" + partition.Path.RelativePath + "} where AssocClass = Win32_LogicalDiskToPartition");
-                        foreach (ManagementObject diskinfo in searcher2.Get())
+                        using ManagementObjectSearcher logicalDiskSearcher = new ManagementObjectSearcher("associators of {" + partition.Path.RelativePath + "} where AssocClass = Win32_LogicalDiskToPartition");
+                        foreach (ManagementObject logicalDisk in logicalDiskSearcher.Get())
                         {
                             LogicalDiskInfo diskInfo = new LogicalDiskInfo();
 
-                            diskInfo.DriveName = GetDataFromQueryobj(diskinfo, "Name");
+                            diskInfo.DriveName = GetDataFromQueryobj(logicalDisk, "Name");
 
-                            diskInfo.DeviceId = GetDataFromQueryobj(diskinfo, "DeviceId");
+                            diskInfo.DeviceId = GetDataFromQueryobj(logicalDisk, "DeviceId");
 
                             // Read directly rather than through GetDataFromQueryobj, so a null
                             // Compressed value becomes false under Convert.ToBoolean.
-                            diskInfo.DriveCompressed = Convert.ToBoolean(diskinfo.Properties["Compressed"].Value);
+                            diskInfo.DriveCompressed = Convert.ToBoolean(logicalDisk.Properties["Compressed"].Value);
 
-                            diskInfo.FileSystem = GetDataFromQueryobj(diskinfo, "FileSystem");
+                            diskInfo.FileSystem = GetDataFromQueryobj(logicalDisk, "FileSystem");
 
-                            diskInfo.VolumeName = GetDataFromQueryobj(diskinfo, "VolumeName");
+                            diskInfo.VolumeName = GetDataFromQueryobj(logicalDisk, "VolumeName");
 
-                            diskInfo.VolumeSerial = GetDataFromQueryobj(diskinfo, "VolumeSerialNumber");
+                            diskInfo.VolumeSerial = GetDataFromQueryobj(logicalDisk, "VolumeSerialNumber");
 
                             int driveType = -1;
-                            int.TryParse(GetDataFromQueryobj(diskinfo, "DriveType"), out driveType);
+                            int.TryParse(GetDataFromQueryobj(logicalDisk, "DriveType"), out driveType);
                             diskInfo.DriveType = driveType;
 
                             long freeSpace = -1;
-                            long.TryParse(GetDataFromQueryobj(diskinfo, "FreeSpace"), out freeSpace);
+                            long.TryParse(GetDataFromQueryobj(logicalDisk, "FreeSpace"), out freeSpace);
                             diskInfo.FreeSpace = freeSpace;
 
                             long size = -1; 
-                            long.TryParse(GetDataFromQueryobj(diskinfo, "Size"), out size);
+                            long.TryParse(GetDataFromQueryobj(logicalDisk, "Size"), out size);
                             diskInfo.TotalSpace = size;
 
                             int mediaType = -1;
-                            int.TryParse(GetDataFromQueryobj(diskinfo, "MediaType"), out mediaType);
+                            int.TryParse(GetDataFromQueryobj(logicalDisk, "MediaType"), out mediaType);
                             diskInfo.DriveMediaType = mediaType;
 
                             diskDriveInfo.LogicalDiskInfoList.Add(diskInfo);
