@@ -87,7 +87,7 @@ namespace TalnoNor.Model.SensorsConfig
 			IsLoaded = false;
 			// A due time of -1 keeps the timer idle until Open calls Change(0, 1000). After that
 			// the callback runs on a thread-pool thread once a second.
-			UpdateTimer = new Timer(new TimerCallback(UpdateSensors), new object(), -1, 1000);
+			UpdateTimer = new Timer(new TimerCallback(UpdateSensors), new object(), Timeout.Infinite, 1000);
 			CPUHardwares = new ObservableCollection<HardwareView>();
 			GPUHardwares = new ObservableCollection<HardwareView>();
 			MainboardHardwares = new ObservableCollection<HardwareView>();
