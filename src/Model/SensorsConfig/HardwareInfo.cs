@@ -52,24 +52,24 @@ namespace TalnoNor.Model.SensorsConfig
 			}
 		}
 
-		private ObservableCollection<HardwareView> cPUHardwares { get; set; }
+		private ObservableCollection<HardwareView> cpuHardwares { get; set; }
 		public ObservableCollection<HardwareView> CPUHardwares
 		{
-			get { return cPUHardwares; }
+			get { return cpuHardwares; }
 			set
 			{
-				cPUHardwares = value;
+				cpuHardwares = value;
 				RaisePropertyChanged("CPUHardwares");
 			}
 		}
 
-		private ObservableCollection<HardwareView> gPUHardwares { get; set; }
+		private ObservableCollection<HardwareView> gpuHardwares { get; set; }
 		public ObservableCollection<HardwareView> GPUHardwares
 		{
-			get { return gPUHardwares; }
+			get { return gpuHardwares; }
 			set
 			{
-				gPUHardwares = value;
+				gpuHardwares = value;
 				RaisePropertyChanged("GPUHardwares");
 			}
 		}
