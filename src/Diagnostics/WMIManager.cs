@@ -412,7 +412,7 @@ namespace TalnoNor.Diagnostics
         /// A lighter scan without DeviceId, status or partitions, so it issues no association
         /// queries.
         /// </summary>
-        public static ObservableCollection<DiskDriveInfo> GetDiskDrive2()
+        public static ObservableCollection<DiskDriveInfo> GetDiskDriveWithoutPartitions()
         {
             ObservableCollection<DiskDriveInfo> diskDriveList = new ObservableCollection<DiskDriveInfo>();
 
