@@ -82,15 +82,12 @@ namespace TalnoNor.Model.SensorsConfig.Logs
             {
                 try
                 {
-                    string format = "dd.MM.yyyy HH:mm:ss";
-                    string format2 = "dd.MM.yyyy H:mm:ss";
-                    string format3 = "yyyy-MM-dd HH:mm:ss";
-                    string[] formatString = new[] { format, format2, format3};
+                    string[] formats = new[] { "dd.MM.yyyy HH:mm:ss", "dd.MM.yyyy H:mm:ss", "yyyy-MM-dd HH:mm:ss" };
 
                     // Tries the three exact formats with the current culture, including the
                     // single-digit-hour variant. Then it falls back to Convert.ToDateTime. If that
                     // also throws, the previously held time is kept.
-                    if (!DateTime.TryParseExact(value, formatString, null, DateTimeStyles.None, out DateTime parsed))
+                    if (!DateTime.TryParseExact(value, formats, null, DateTimeStyles.None, out DateTime parsed))
                     {
                         parsed = Convert.ToDateTime(value);
                     }
