@@ -52,24 +52,24 @@ namespace TalnoNor.Model.SensorsConfig
 			}
 		}
 
-		private ObservableCollection<HardwareView> cPUHardwares { get; set; }
+		private ObservableCollection<HardwareView> cpuHardwares { get; set; }
 		public ObservableCollection<HardwareView> CPUHardwares
 		{
-			get { return cPUHardwares; }
+			get { return cpuHardwares; }
 			set
 			{
-				cPUHardwares = value;
+				cpuHardwares = value;
 				RaisePropertyChanged("CPUHardwares");
 			}
 		}
 
-		private ObservableCollection<HardwareView> gPUHardwares { get; set; }
+		private ObservableCollection<HardwareView> gpuHardwares { get; set; }
 		public ObservableCollection<HardwareView> GPUHardwares
 		{
-			get { return gPUHardwares; }
+			get { return gpuHardwares; }
 			set
 			{
-				gPUHardwares = value;
+				gpuHardwares = value;
 				RaisePropertyChanged("GPUHardwares");
 			}
 		}
@@ -87,7 +87,7 @@ namespace TalnoNor.Model.SensorsConfig
 			IsLoaded = false;
 			// A due time of -1 keeps the timer idle until Open calls Change(0, 1000). After that
 			// the callback runs on a thread-pool thread once a second.
-			UpdateTimer = new Timer(new TimerCallback(UpdateSensors), new object(), -1, 1000);
+			UpdateTimer = new Timer(new TimerCallback(UpdateSensors), new object(), Timeout.Infinite, 1000);
 			CPUHardwares = new ObservableCollection<HardwareView>();
 			GPUHardwares = new ObservableCollection<HardwareView>();
 			MainboardHardwares = new ObservableCollection<HardwareView>();
@@ -389,7 +389,7 @@ namespace TalnoNor.Model.SensorsConfig
 		/// <summary>
 		/// Initialize hardware sensors views
 		/// </summary>
-		private void InicializeHardwareNodes(IHardware hardware)
+		private void InitializeHardwareNodes(IHardware hardware)
 		{
 			try
 			{
@@ -421,7 +421,7 @@ namespace TalnoNor.Model.SensorsConfig
 		/// </summary>
 		private void ComputerInfo_HardwareAdded(IHardware hardware)
 		{
-			InicializeHardwareNodes(hardware);
+			InitializeHardwareNodes(hardware);
 			try
 			{
 				switch (hardware.HardwareType)
