@@ -281,7 +281,7 @@ namespace TalnoNor {
             this.ButonCheckStart_PC = ((System.Windows.Controls.Button)(target));
             
             #line 1135 "..\..\Controls\GameControlPC.xaml"
-            this.ButonCheckStart_PC.Click += new System.Windows.RoutedEventHandler(this.Button_Click_11);
+            this.ButonCheckStart_PC.Click += new System.Windows.RoutedEventHandler(this.ButtonCheckStart_Click);
             
             #line default
             #line hidden
@@ -690,7 +690,7 @@ namespace TalnoNor {
             this.ButonCheckStart_WOTL = ((System.Windows.Controls.Button)(target));
             
             #line 3124 "..\..\Controls\GameControlWOTL.xaml"
-            this.ButonCheckStart_WOTL.Click += new System.Windows.RoutedEventHandler(this.Button_Click_11);
+            this.ButonCheckStart_WOTL.Click += new System.Windows.RoutedEventHandler(this.ButtonCheckStart_Click);
             
             #line default
             #line hidden
@@ -1085,7 +1085,7 @@ namespace TalnoNor {
             this.ButonCheckStart_WOWSL = ((System.Windows.Controls.Button)(target));
             
             #line 4527 "..\..\Controls\GameControlWOWSL.xaml"
-            this.ButonCheckStart_WOWSL.Click += new System.Windows.RoutedEventHandler(this.Button_Click_11);
+            this.ButonCheckStart_WOWSL.Click += new System.Windows.RoutedEventHandler(this.ButtonCheckStart_Click);
             
             #line default
             #line hidden
@@ -1451,7 +1451,7 @@ namespace TalnoNor {
             this.ButonCheckStart_WOTBlitzL = ((System.Windows.Controls.Button)(target));
             
             #line 5801 "..\..\Controls\GameControlWOTBlitzL.xaml"
-            this.ButonCheckStart_WOTBlitzL.Click += new System.Windows.RoutedEventHandler(this.Button_Click_11);
+            this.ButonCheckStart_WOTBlitzL.Click += new System.Windows.RoutedEventHandler(this.ButtonCheckStart_Click);
             
             #line default
             #line hidden
@@ -1730,7 +1730,7 @@ namespace TalnoNor {
             this.ButonCheckStart_NET = ((System.Windows.Controls.Button)(target));
             
             #line 6930 "..\..\Controls\GameControlNET.xaml"
-            this.ButonCheckStart_NET.Click += new System.Windows.RoutedEventHandler(this.Button_Click_11);
+            this.ButonCheckStart_NET.Click += new System.Windows.RoutedEventHandler(this.ButtonCheckStart_Click);
             
             #line default
             #line hidden

@@ -920,7 +920,7 @@ namespace TalnoNor
         /// <summary>
         /// Проверка клиента или диагностика сети выбранного клиента вкладки (у вкладки PC клиента нет)
         /// </summary>
-        private void Button_Click_11(object sender, RoutedEventArgs e)
+        private void ButtonCheckStart_Click(object sender, RoutedEventArgs e)
         {
             ClientInfo client = GetClientOfTab(sender);
             if (client == null)
@@ -936,12 +936,12 @@ namespace TalnoNor
 
         private void ButtonStart_Click(object sender, RoutedEventArgs e)
         {
-            Button_Click_11(sender, e);
+            ButtonCheckStart_Click(sender, e);
         }
 
         private void TextBoxCheckRestart_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            Button_Click_11(sender, e);
+            ButtonCheckStart_Click(sender, e);
             e.Handled = true;
         }
 
