@@ -1874,10 +1874,10 @@ namespace TalnoNor {
             this.TogleMapChart_NET = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 395:
-            this.TabItemVewReports = ((System.Windows.Controls.TabItem)(target));
+            this.TabItemViewReports = ((System.Windows.Controls.TabItem)(target));
             
             #line 7443 "..\..\Controls\GameControlNET.xaml"
-            this.TabItemVewReports.AddHandler(System.Windows.Controls.Primitives.Selector.SelectedEvent, new System.Windows.RoutedEventHandler(this.OnTabSelected));
+            this.TabItemViewReports.AddHandler(System.Windows.Controls.Primitives.Selector.SelectedEvent, new System.Windows.RoutedEventHandler(this.OnTabSelected));
             
             #line default
             #line hidden
@@ -2627,16 +2627,16 @@ namespace TalnoNor {
             #line hidden
             return;
             case 568:
-            this.ListBoxQoueue = ((System.Windows.Controls.ListBox)(target));
+            this.ListBoxQueue = ((System.Windows.Controls.ListBox)(target));
             
             #line 9753 "..\..\MainWindow.xaml"
-            this.ListBoxQoueue.PreviewMouseDown += new System.Windows.Input.MouseButtonEventHandler(this.ListBoxQoueue_PreviewMouseDown);
+            this.ListBoxQueue.PreviewMouseDown += new System.Windows.Input.MouseButtonEventHandler(this.ListBoxQueue_PreviewMouseDown);
             
             #line default
             #line hidden
             
             #line 9760 "..\..\MainWindow.xaml"
-            this.ListBoxQoueue.SelectionChanged += new System.Windows.Controls.SelectionChangedEventHandler(this.ListBoxQoueue_SelectionChanged);
+            this.ListBoxQueue.SelectionChanged += new System.Windows.Controls.SelectionChangedEventHandler(this.ListBoxQueue_SelectionChanged);
             
             #line default
             #line hidden
@@ -2768,7 +2768,7 @@ namespace TalnoNor {
             this.TextBlockWgDates = ((System.Windows.Controls.TextBlock)(target));
             return;
             case 602:
-            this.GridWithlDialogs = ((System.Windows.Controls.Grid)(target));
+            this.GridWithDialogs = ((System.Windows.Controls.Grid)(target));
             return;
             case 603:
             this.ModalDialog = ((TalnoNor.Controls.ModalDialog)(target));

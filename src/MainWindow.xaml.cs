@@ -82,7 +82,7 @@ namespace TalnoNor
         {
             Logging.OwnerWindow = this;
             Logging.Dialog = ModalDialog;
-            Logging.GridWithDialogs = GridWithlDialogs;
+            Logging.GridWithDialogs = GridWithDialogs;
             Logging.InitializationPercentOfProcess();
             QueueProcesses = new QueueProcesses(ModalDialog);
             TalnoNorConfig = (File.Exists(ConfigFilePath) ? FileManager.ReadStringFromFile(ConfigFilePath, Encoding.UTF8).DeserializeFromXmlString<TalnoNorConfig>() : null) ?? new TalnoNorConfig();
@@ -190,7 +190,7 @@ namespace TalnoNor
             return controlName.Substring(controlName.LastIndexOf('_') + 1);
         }
 
-        public bool CheckThertPartyFiles(ClientInfo client)
+        public bool CheckThirdPartyFiles(ClientInfo client)
         {
             return !string.IsNullOrEmpty(client.SelectedLogFile?.FoundThirdPartyFile);
         }
@@ -227,7 +227,7 @@ namespace TalnoNor
             client.SelectedLogFile = logFile;
             client.SelectedReportPath = reportPath;
             ListBoxClientInfo_REP.SelectedItem = client;
-            TabItemVewReports.IsSelected = true;
+            TabItemViewReports.IsSelected = true;
             ShowReportHeader(client);
             TreeViewItemTalnoNorLog.IsSelected = false;
             TreeViewItemTalnoNorLog.IsSelected = true;
@@ -782,7 +782,7 @@ namespace TalnoNor
             {
                 if (client != null)
                 {
-                    bool foundThirdPartyFile = CheckThertPartyFiles(client);
+                    bool foundThirdPartyFile = CheckThirdPartyFiles(client);
                     bool foundModFile = CheckModsFiles(client);
                     if ((foundThirdPartyFile || foundModFile) && client.UpdaterType != Updater.MSStore && client.UpdaterType != Updater.EpicStore)
                     {
@@ -804,7 +804,7 @@ namespace TalnoNor
                             log = log + LocalizationManager.GetLocalizedString("Message_RecoveryWindow_FoundModificationFile_must_be_deleted") + " " + Environment.NewLine;
                         }
                         log = log + Environment.NewLine + LocalizationManager.GetLocalizedString("Message_RecoveryWindow_Press_button_Delete") + " " + Environment.NewLine;
-                        ClearFilesModalDialog clearFilesModalDialog = new ClearFilesModalDialog(GridWithlDialogs, client.SelectedLogFile, client.SelectedReportPath, log);
+                        ClearFilesModalDialog clearFilesModalDialog = new ClearFilesModalDialog(GridWithDialogs, client.SelectedLogFile, client.SelectedReportPath, log);
                         if (clearFilesModalDialog.IsContainFilesForDelete)
                         {
                             clearFilesModalDialog.Closed += (a, c) => {
@@ -874,7 +874,7 @@ namespace TalnoNor
             TabItem tabItem = sender as TabItem;
             if (tabItem != null)
             {
-                if (tabItem == TabItemVewReports && e.OriginalSource == TabItemVewReports)
+                if (tabItem == TabItemViewReports && e.OriginalSource == TabItemViewReports)
                 {
                     ClientInfo clientInfo = ListBoxClientInfo_REP.SelectedItem as ClientInfo;
                     ClearClientFiles(clientInfo);
@@ -1063,19 +1063,19 @@ namespace TalnoNor
         /// <summary>
         /// Пересчитывает разделители очереди (селектор стилей срабатывает только при создании элементов)
         /// </summary>
-        private void ListBoxQoueue_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        private void ListBoxQueue_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            StyleSelector styleSelector = ListBoxQoueue.ItemContainerStyleSelector;
-            ListBoxQoueue.ItemContainerStyleSelector = null;
-            ListBoxQoueue.ItemContainerStyleSelector = styleSelector;
+            StyleSelector styleSelector = ListBoxQueue.ItemContainerStyleSelector;
+            ListBoxQueue.ItemContainerStyleSelector = null;
+            ListBoxQueue.ItemContainerStyleSelector = styleSelector;
         }
 
         /// <summary>
         /// Щелчок по элементу очереди (не по его кнопкам) открывает вкладку его клиента
         /// </summary>
-        private void ListBoxQoueue_PreviewMouseDown(object sender, MouseButtonEventArgs e)
+        private void ListBoxQueue_PreviewMouseDown(object sender, MouseButtonEventArgs e)
         {
-            ListBoxItem item = ItemsControl.ContainerFromElement(ListBoxQoueue, (DependencyObject)e.OriginalSource) as ListBoxItem;
+            ListBoxItem item = ItemsControl.ContainerFromElement(ListBoxQueue, (DependencyObject)e.OriginalSource) as ListBoxItem;
             if (item == null || Selectors.VisualTreeFinder.FindParent<Button>(e.OriginalSource as FrameworkElement) != null)
                 return;
 
