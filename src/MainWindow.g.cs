@@ -236,7 +236,7 @@ namespace TalnoNor {
             this.ListBoxVideoCards_PC = ((System.Windows.Controls.ListBox)(target));
             return;
             case 45:
-            this.TextBlockDirctXComponents_PC = ((System.Windows.Controls.TextBlock)(target));
+            this.TextBlockDirectXComponents_PC = ((System.Windows.Controls.TextBlock)(target));
             return;
             case 46:
             this.ListBoxDirectXComponents_PC = ((System.Windows.Controls.ListBox)(target));
@@ -278,10 +278,10 @@ namespace TalnoNor {
             this.GridWithButtonCheckStart_PC = ((System.Windows.Controls.Grid)(target));
             return;
             case 57:
-            this.ButonCheckStart_PC = ((System.Windows.Controls.Button)(target));
+            this.ButtonCheckStart_PC = ((System.Windows.Controls.Button)(target));
             
             #line 1135 "..\..\Controls\GameControlPC.xaml"
-            this.ButonCheckStart_PC.Click += new System.Windows.RoutedEventHandler(this.ButtonCheckStart_Click);
+            this.ButtonCheckStart_PC.Click += new System.Windows.RoutedEventHandler(this.ButtonCheckStart_Click);
             
             #line default
             #line hidden
@@ -615,10 +615,10 @@ namespace TalnoNor {
             this.TextBlockGenConformConfig_WOTL = ((System.Windows.Controls.TextBlock)(target));
             return;
             case 125:
-            this.TextBlockClientPahInfo_WOTL = ((System.Windows.Controls.TextBlock)(target));
+            this.TextBlockClientPathInfo_WOTL = ((System.Windows.Controls.TextBlock)(target));
             return;
             case 126:
-            this.TextBlockClientPah_WOTL = ((System.Windows.Controls.TextBlock)(target));
+            this.TextBlockClientPath_WOTL = ((System.Windows.Controls.TextBlock)(target));
             return;
             case 127:
             this.TextBlockClientCheckSettings_WOTL = ((System.Windows.Controls.TextBlock)(target));
@@ -633,7 +633,7 @@ namespace TalnoNor {
             this.CheckBoxCheckPathPing_WOTL = ((System.Windows.Controls.CheckBox)(target));
             return;
             case 131:
-            this.ExpanderServersSlect_WOTL = ((System.Windows.Controls.Expander)(target));
+            this.ExpanderServersSelect_WOTL = ((System.Windows.Controls.Expander)(target));
             return;
             case 132:
             this.ListBoxServersList_WOTL = ((System.Windows.Controls.ListBox)(target));
@@ -645,16 +645,16 @@ namespace TalnoNor {
             this.TextBlockAdditionInfo_WOTL = ((System.Windows.Controls.TextBlock)(target));
             return;
             case 136:
-            this.TextBlockScrinsInfo_WOTL = ((System.Windows.Controls.TextBlock)(target));
+            this.TextBlockScreensInfo_WOTL = ((System.Windows.Controls.TextBlock)(target));
             return;
             case 137:
-            this.TextBlockScrinsCount_WOTL = ((System.Windows.Controls.TextBlock)(target));
+            this.TextBlockScreensCount_WOTL = ((System.Windows.Controls.TextBlock)(target));
             return;
             case 138:
-            this.ButtonSelectScrins_WOTL = ((System.Windows.Controls.Button)(target));
+            this.ButtonSelectScreens_WOTL = ((System.Windows.Controls.Button)(target));
             
             #line 3001 "..\..\Controls\GameControlWOTL.xaml"
-            this.ButtonSelectScrins_WOTL.Click += new System.Windows.RoutedEventHandler(this.ButtonSelectScrins_Click);
+            this.ButtonSelectScreens_WOTL.Click += new System.Windows.RoutedEventHandler(this.ButtonSelectScreens_Click);
             
             #line default
             #line hidden
@@ -687,10 +687,10 @@ namespace TalnoNor {
             this.GridWithButtonCheckStart_WOTL = ((System.Windows.Controls.Grid)(target));
             return;
             case 146:
-            this.ButonCheckStart_WOTL = ((System.Windows.Controls.Button)(target));
+            this.ButtonCheckStart_WOTL = ((System.Windows.Controls.Button)(target));
             
             #line 3124 "..\..\Controls\GameControlWOTL.xaml"
-            this.ButonCheckStart_WOTL.Click += new System.Windows.RoutedEventHandler(this.ButtonCheckStart_Click);
+            this.ButtonCheckStart_WOTL.Click += new System.Windows.RoutedEventHandler(this.ButtonCheckStart_Click);
             
             #line default
             #line hidden
@@ -1010,10 +1010,10 @@ namespace TalnoNor {
             this.TextBlockGenConformConfig_WOWSL = ((System.Windows.Controls.TextBlock)(target));
             return;
             case 208:
-            this.TextBlockClientPahInfo_WOWSL = ((System.Windows.Controls.TextBlock)(target));
+            this.TextBlockClientPathInfo_WOWSL = ((System.Windows.Controls.TextBlock)(target));
             return;
             case 209:
-            this.TextBlockClientPah_WOWSL = ((System.Windows.Controls.TextBlock)(target));
+            this.TextBlockClientPath_WOWSL = ((System.Windows.Controls.TextBlock)(target));
             return;
             case 210:
             this.TextBlockClientCheckSettings_WOWSL = ((System.Windows.Controls.TextBlock)(target));
@@ -1028,7 +1028,7 @@ namespace TalnoNor {
             this.CheckBoxCheckPathPing_WOWSL = ((System.Windows.Controls.CheckBox)(target));
             return;
             case 214:
-            this.ExpanderServersSlect_WOWSL = ((System.Windows.Controls.Expander)(target));
+            this.ExpanderServersSelect_WOWSL = ((System.Windows.Controls.Expander)(target));
             return;
             case 215:
             this.ListBoxServersList_WOWSL = ((System.Windows.Controls.ListBox)(target));
@@ -1040,16 +1040,16 @@ namespace TalnoNor {
             this.TextBlockAdditionInfo_WOWSL = ((System.Windows.Controls.TextBlock)(target));
             return;
             case 219:
-            this.TextBlockScrinsInfo_WOWSL = ((System.Windows.Controls.TextBlock)(target));
+            this.TextBlockScreensInfo_WOWSL = ((System.Windows.Controls.TextBlock)(target));
             return;
             case 220:
-            this.TextBlockScrinsCount_WOWSL = ((System.Windows.Controls.TextBlock)(target));
+            this.TextBlockScreensCount_WOWSL = ((System.Windows.Controls.TextBlock)(target));
             return;
             case 221:
-            this.ButtonSelectScrins_WOWSL = ((System.Windows.Controls.Button)(target));
+            this.ButtonSelectScreens_WOWSL = ((System.Windows.Controls.Button)(target));
             
             #line 4427 "..\..\Controls\GameControlWOWSL.xaml"
-            this.ButtonSelectScrins_WOWSL.Click += new System.Windows.RoutedEventHandler(this.ButtonSelectScrins_Click);
+            this.ButtonSelectScreens_WOWSL.Click += new System.Windows.RoutedEventHandler(this.ButtonSelectScreens_Click);
             
             #line default
             #line hidden
@@ -1082,10 +1082,10 @@ namespace TalnoNor {
             this.GridWithButtonCheckStart_WOWSL = ((System.Windows.Controls.Grid)(target));
             return;
             case 229:
-            this.ButonCheckStart_WOWSL = ((System.Windows.Controls.Button)(target));
+            this.ButtonCheckStart_WOWSL = ((System.Windows.Controls.Button)(target));
             
             #line 4527 "..\..\Controls\GameControlWOWSL.xaml"
-            this.ButonCheckStart_WOWSL.Click += new System.Windows.RoutedEventHandler(this.ButtonCheckStart_Click);
+            this.ButtonCheckStart_WOWSL.Click += new System.Windows.RoutedEventHandler(this.ButtonCheckStart_Click);
             
             #line default
             #line hidden
@@ -1376,10 +1376,10 @@ namespace TalnoNor {
             this.TextBlockGenConformConfig_WOTBlitzL = ((System.Windows.Controls.TextBlock)(target));
             return;
             case 287:
-            this.TextBlockClientPahInfo_WOTBlitzL = ((System.Windows.Controls.TextBlock)(target));
+            this.TextBlockClientPathInfo_WOTBlitzL = ((System.Windows.Controls.TextBlock)(target));
             return;
             case 288:
-            this.TextBlockClientPah_WOTBlitzL = ((System.Windows.Controls.TextBlock)(target));
+            this.TextBlockClientPath_WOTBlitzL = ((System.Windows.Controls.TextBlock)(target));
             return;
             case 289:
             this.TextBlockClientCheckSettings_WOTBlitzL = ((System.Windows.Controls.TextBlock)(target));
@@ -1394,7 +1394,7 @@ namespace TalnoNor {
             this.CheckBoxCheckPathPing_WOTBlitzL = ((System.Windows.Controls.CheckBox)(target));
             return;
             case 293:
-            this.ExpanderServersSlect_WOTBlitzL = ((System.Windows.Controls.Expander)(target));
+            this.ExpanderServersSelect_WOTBlitzL = ((System.Windows.Controls.Expander)(target));
             return;
             case 294:
             this.ListBoxServersList_WOTBlitzL = ((System.Windows.Controls.ListBox)(target));
@@ -1406,16 +1406,16 @@ namespace TalnoNor {
             this.TextBlockAdditionInfo_WOTBlitzL = ((System.Windows.Controls.TextBlock)(target));
             return;
             case 298:
-            this.TextBlockScrinsInfo_WOTBlitzL = ((System.Windows.Controls.TextBlock)(target));
+            this.TextBlockScreensInfo_WOTBlitzL = ((System.Windows.Controls.TextBlock)(target));
             return;
             case 299:
-            this.TextBlockScrinsCount_WOTBlitzL = ((System.Windows.Controls.TextBlock)(target));
+            this.TextBlockScreensCount_WOTBlitzL = ((System.Windows.Controls.TextBlock)(target));
             return;
             case 300:
-            this.ButtonSelectScrins_WOTBlitzL = ((System.Windows.Controls.Button)(target));
+            this.ButtonSelectScreens_WOTBlitzL = ((System.Windows.Controls.Button)(target));
             
             #line 5695 "..\..\Controls\GameControlWOTBlitzL.xaml"
-            this.ButtonSelectScrins_WOTBlitzL.Click += new System.Windows.RoutedEventHandler(this.ButtonSelectScrins_Click);
+            this.ButtonSelectScreens_WOTBlitzL.Click += new System.Windows.RoutedEventHandler(this.ButtonSelectScreens_Click);
             
             #line default
             #line hidden
@@ -1448,10 +1448,10 @@ namespace TalnoNor {
             this.GridWithButtonCheckStart_WOTBlitzL = ((System.Windows.Controls.Grid)(target));
             return;
             case 308:
-            this.ButonCheckStart_WOTBlitzL = ((System.Windows.Controls.Button)(target));
+            this.ButtonCheckStart_WOTBlitzL = ((System.Windows.Controls.Button)(target));
             
             #line 5801 "..\..\Controls\GameControlWOTBlitzL.xaml"
-            this.ButonCheckStart_WOTBlitzL.Click += new System.Windows.RoutedEventHandler(this.ButtonCheckStart_Click);
+            this.ButtonCheckStart_WOTBlitzL.Click += new System.Windows.RoutedEventHandler(this.ButtonCheckStart_Click);
             
             #line default
             #line hidden
@@ -1712,7 +1712,7 @@ namespace TalnoNor {
             this.TextBlockClientPath_NET = ((System.Windows.Controls.TextBlock)(target));
             return;
             case 360:
-            this.TextBlockChartPah_NET = ((System.Windows.Controls.TextBlock)(target));
+            this.TextBlockChartPath_NET = ((System.Windows.Controls.TextBlock)(target));
             return;
             case 361:
             this.listViewMtrChart_NET = ((TalnoNor.Controls.KirplotterUserControl)(target));
@@ -1727,10 +1727,10 @@ namespace TalnoNor {
             this.GridWithButtonCheckStart_NET = ((System.Windows.Controls.Grid)(target));
             return;
             case 365:
-            this.ButonCheckStart_NET = ((System.Windows.Controls.Button)(target));
+            this.ButtonCheckStart_NET = ((System.Windows.Controls.Button)(target));
             
             #line 6930 "..\..\Controls\GameControlNET.xaml"
-            this.ButonCheckStart_NET.Click += new System.Windows.RoutedEventHandler(this.ButtonCheckStart_Click);
+            this.ButtonCheckStart_NET.Click += new System.Windows.RoutedEventHandler(this.ButtonCheckStart_Click);
             
             #line default
             #line hidden
@@ -2037,7 +2037,7 @@ namespace TalnoNor {
             this.TreeViewItemDamageLocalFiles = ((System.Windows.Controls.TreeViewItem)(target));
             return;
             case 425:
-            this.TreeViewItemDamageLoncherFiles = ((System.Windows.Controls.TreeViewItem)(target));
+            this.TreeViewItemDamageLauncherFiles = ((System.Windows.Controls.TreeViewItem)(target));
             return;
             case 426:
             this.TreeViewItemExtraneousFiles = ((System.Windows.Controls.TreeViewItem)(target));
@@ -2139,7 +2139,7 @@ namespace TalnoNor {
             this.TreeViewItemScreenshots = ((System.Windows.Controls.TreeViewItem)(target));
             return;
             case 459:
-            this.TreeViewItemReplayes = ((System.Windows.Controls.TreeViewItem)(target));
+            this.TreeViewItemReplays = ((System.Windows.Controls.TreeViewItem)(target));
             return;
             case 460:
             this.TreeViewItemLauncherReports = ((System.Windows.Controls.TreeViewItem)(target));
@@ -2277,7 +2277,7 @@ namespace TalnoNor {
             #line hidden
             return;
             case 503:
-            this.TextBlockChartPah_REP = ((System.Windows.Controls.TextBlock)(target));
+            this.TextBlockChartPath_REP = ((System.Windows.Controls.TextBlock)(target));
             return;
             case 504:
             this.StackPanelLogList = ((System.Windows.Controls.StackPanel)(target));
@@ -2334,10 +2334,10 @@ namespace TalnoNor {
             this.GridWithButtonSendReport_REP = ((System.Windows.Controls.Grid)(target));
             return;
             case 518:
-            this.ButonSendReport_REP = ((System.Windows.Controls.Button)(target));
+            this.ButtonSendReport_REP = ((System.Windows.Controls.Button)(target));
             
             #line 8542 "..\..\Controls\GameControlRPT.xaml"
-            this.ButonSendReport_REP.Click += new System.Windows.RoutedEventHandler(this.ButonSendReport_REP_Click);
+            this.ButtonSendReport_REP.Click += new System.Windows.RoutedEventHandler(this.ButtonSendReport_REP_Click);
             
             #line default
             #line hidden
@@ -2501,16 +2501,16 @@ namespace TalnoNor {
             #line hidden
             return;
             case 552:
-            this.TabItemAplication = ((System.Windows.Controls.TabItem)(target));
+            this.TabItemApplication = ((System.Windows.Controls.TabItem)(target));
             
             #line 9324 "..\..\MainWindow.xaml"
-            this.TabItemAplication.PreviewMouseLeftButtonDown += new System.Windows.Input.MouseButtonEventHandler(this.TabItem_PreviewMouseLeftButtonDown_LeftMenuAnimation);
+            this.TabItemApplication.PreviewMouseLeftButtonDown += new System.Windows.Input.MouseButtonEventHandler(this.TabItem_PreviewMouseLeftButtonDown_LeftMenuAnimation);
             
             #line default
             #line hidden
             return;
             case 553:
-            this.GridForAplicationIcon = ((System.Windows.Controls.Grid)(target));
+            this.GridForApplicationIcon = ((System.Windows.Controls.Grid)(target));
             return;
             case 554:
             this.TextBoxAbout = ((System.Windows.Controls.TextBox)(target));

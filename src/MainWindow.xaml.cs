@@ -332,7 +332,7 @@ namespace TalnoNor
         {
             ["TreeViewItemDamageClientFiles"] = l => l.FileModified + l.FileDidntExists,
             ["TreeViewItemDamageLocalFiles"] = l => l.FileLocaleModified + l.FileLocaleDidntExists,
-            ["TreeViewItemDamageLoncherFiles"] = l => l.FileLauncherModified + l.FileLauncherDidntExists,
+            ["TreeViewItemDamageLauncherFiles"] = l => l.FileLauncherModified + l.FileLauncherDidntExists,
             ["TreeViewItemExtraneousFiles"] = l => l.FoundThirdPartyFile,
             ["TreeViewItemModsFiles"] = l => l.FoundModificationFile,
             ["TreeViewItemTalnoNorLog"] = l => l.TalnoNorLog,
@@ -364,7 +364,7 @@ namespace TalnoNor
             ["TreeViewItemPreferencesXmlBak"] = l => l.PreferencesBak,
             ["TreeViewItemlocalOptionsYaml"] = l => l.LocalOptionsYaml,
             ["TreeViewItemScreenshots"] = l => l.DictScreens?.Values.Select(ToImage).ToList(),
-            ["TreeViewItemReplayes"] = l => l.DictReplays?.Select(r => $"{r.Key}  {r.Value.Length:N0} B").ToList(),
+            ["TreeViewItemReplays"] = l => l.DictReplays?.Select(r => $"{r.Key}  {r.Value.Length:N0} B").ToList(),
             ["TreeViewItemLauncherCfg"] = l => l.WOTLauncherCfg,
             ["TreeViewItemLauncherLog"] = l => l.WOTLauncherLog,
             ["TreeViewItemLauncherLogBak"] = l => l.WOTLauncherLogBak,
@@ -509,7 +509,7 @@ namespace TalnoNor
         /// <summary>
         /// Протокола отправки нет: файл отчета показывается в папке, чтобы приложить его вручную (как ссылки подсказки кнопки)
         /// </summary>
-        private void ButonSendReport_REP_Click(object sender, RoutedEventArgs e)
+        private void ButtonSendReport_REP_Click(object sender, RoutedEventArgs e)
         {
             OpenClientLogDirectory((ListBoxClientInfo_REP.SelectedItem as ClientInfo)?.SelectedReportPath);
         }
@@ -599,7 +599,7 @@ namespace TalnoNor
         /// Выбор скриншотов из файловой системы сканируемого клиента игры
         /// </summary>
 
-        private void ButtonSelectScrins_Click(object sender, RoutedEventArgs e)
+        private void ButtonSelectScreens_Click(object sender, RoutedEventArgs e)
         {
             try
             {
