@@ -666,8 +666,6 @@ namespace TalnoNor
 
                 if (sender is Button btn)
                 {
-                    string relpay = "Replay files|*.wowsreplay;*.wotreplay;*.wowpreplay;*.wotbreplay";
-
                     string prefix = GetPrefixByControlName(btn.Name);
 
                     ListBox listBoxClientInfo = FindName($"ListBoxClientInfo_{prefix}") as ListBox;
@@ -677,7 +675,7 @@ namespace TalnoNor
                     {
                         Microsoft.Win32.OpenFileDialog openFileDialog = new Microsoft.Win32.OpenFileDialog()
                         {
-                            Filter = relpay,
+                            Filter = "Replay files|*.wowsreplay;*.wotreplay;*.wowpreplay;*.wotbreplay",
                             RestoreDirectory = true
                         };
 
