@@ -77,7 +77,7 @@ namespace TalnoNor.Controls
             {
                 if (obj.IsLoaded)
                 {
-                    obj.CalculateNewDemensions(obj.ActualWidth, obj.ActualHeight);
+                    obj.CalculateNewDimensions(obj.ActualWidth, obj.ActualHeight);
                     obj.OnValueChanged(obj.Value);
                 }
             }
@@ -151,14 +151,14 @@ namespace TalnoNor.Controls
         /// In degrees. WPF does not raise the callback for the default 0.01, so the fields above
         /// keep their initial values until the property is set.
         /// </summary>
-        public static readonly DependencyProperty AngelOffsetProperty =
-            DependencyProperty.Register("AngelOffset", typeof(double), typeof(RadialProgressBar), new PropertyMetadata(0.01, OnAngelOffsetChanged));
-        public double AngelOffset
+        public static readonly DependencyProperty AngleOffsetProperty =
+            DependencyProperty.Register("AngleOffset", typeof(double), typeof(RadialProgressBar), new PropertyMetadata(0.01, OnAngleOffsetChanged));
+        public double AngleOffset
         {
-            get { return (double)GetValue(AngelOffsetProperty); }
-            set { SetValue(AngelOffsetProperty, value); }
+            get { return (double)GetValue(AngleOffsetProperty); }
+            set { SetValue(AngleOffsetProperty, value); }
         }
-        private static void OnAngelOffsetChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        private static void OnAngleOffsetChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var obj = (d as RadialProgressBar);
             // Degrees to radians, e.g. 0.01 becomes 0.000174533.
@@ -168,7 +168,7 @@ namespace TalnoNor.Controls
             {
                 if (obj.IsLoaded)
                 {
-                    obj.CalculateNewDemensions(obj.ActualWidth, obj.ActualHeight);
+                    obj.CalculateNewDimensions(obj.ActualWidth, obj.ActualHeight);
                     obj.OnValueChanged(obj.Value);
                 }
             }
@@ -178,14 +178,14 @@ namespace TalnoNor.Controls
         /// In degrees. The default does not raise the callback, so the rotation stays at 90 degrees
         /// (the top) until the property is set.
         /// </summary>
-        public static readonly DependencyProperty AngelCoordinateProperty =
-            DependencyProperty.Register("AngelCoordinate", typeof(double), typeof(RadialProgressBar), new PropertyMetadata(0.01, OnAngelCoordinateChanged));
-        public double AngelCoordinate
+        public static readonly DependencyProperty AngleCoordinateProperty =
+            DependencyProperty.Register("AngleCoordinate", typeof(double), typeof(RadialProgressBar), new PropertyMetadata(0.01, OnAngleCoordinateChanged));
+        public double AngleCoordinate
         {
-            get { return (double)GetValue(AngelCoordinateProperty); }
-            set { SetValue(AngelCoordinateProperty, value); }
+            get { return (double)GetValue(AngleCoordinateProperty); }
+            set { SetValue(AngleCoordinateProperty, value); }
         }
-        private static void OnAngelCoordinateChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        private static void OnAngleCoordinateChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var obj = (d as RadialProgressBar);
             obj.ANGLE_COORDINATE_ROTATION = (Math.PI / 180) * (double)e.NewValue;
@@ -193,7 +193,7 @@ namespace TalnoNor.Controls
             {
                 if (obj.IsLoaded)
                 {
-                    obj.CalculateNewDemensions(obj.ActualWidth, obj.ActualHeight);
+                    obj.CalculateNewDimensions(obj.ActualWidth, obj.ActualHeight);
                     obj.OnValueChanged(obj.Value);
                 }
             }
@@ -201,7 +201,7 @@ namespace TalnoNor.Controls
 
 
         /// <summary>
-        /// Both set by CalculateNewDemensions; they stay zero until the first layout after Loaded.
+        /// Both set by CalculateNewDimensions; they stay zero until the first layout after Loaded.
         /// </summary>
         private double mRadius;
         private Point mMiddle;
@@ -231,10 +231,10 @@ namespace TalnoNor.Controls
                 var grid = GetTemplateChild("_RootGrid") as Grid;
                 if (grid != null)
                 {
-                    CalculateNewDemensions(grid.ActualWidth, grid.ActualHeight);
+                    CalculateNewDimensions(grid.ActualWidth, grid.ActualHeight);
                     OnValueChanged(Value);
                     // Keeps the arcs matched to the grid's size after each resize.
-                    grid.SizeChanged += (object s, SizeChangedEventArgs e) => CalculateNewDemensions(e.NewSize.Width, e.NewSize.Height);
+                    grid.SizeChanged += (object s, SizeChangedEventArgs e) => CalculateNewDimensions(e.NewSize.Width, e.NewSize.Height);
                 }
             }
             catch (System.Exception)
@@ -253,7 +253,7 @@ namespace TalnoNor.Controls
         /// Example: width 200 gives centre x 100 and radius 100 − 20 = 80, so a fifth of the
         /// half-width is left free. Only the width sets the radius.
         /// </summary>
-        private void CalculateNewDemensions(double width, double height)
+        private void CalculateNewDimensions(double width, double height)
         {
             this.mMiddle = new Point(width / 2, height / 2);
             this.mRadius = mMiddle.X - mMiddle.X / 5.0;
