@@ -162,8 +162,8 @@ namespace TalnoNor.Controls
         {
             var obj = (d as RadialProgressBar);
             // Degrees to radians, e.g. 0.01 becomes 0.000174533.
-            obj.ANGLE_OFFSET = 0.017453292519943295 * (double)e.NewValue;
-            obj.FULL_ANGLE = 6.283185307179586 - 2 * obj.ANGLE_OFFSET;
+            obj.ANGLE_OFFSET = (Math.PI / 180) * (double)e.NewValue;
+            obj.FULL_ANGLE = 2 * Math.PI - 2 * obj.ANGLE_OFFSET;
             if (obj != null)
             {
                 if (obj.IsLoaded)
@@ -289,7 +289,7 @@ namespace TalnoNor.Controls
                 }
                 // Example: Min 0, Max 200, value 50 gives 25. Values below Min give a negative
                 // percentage.
-                var realValue = 100.0d * ((double)newValue.Value - Min) / (Max - Min);
+                var realValue = 100.0d * (newValue.Value - Min) / (Max - Min);
                 UpdateTextBlock(newValue, realValue);
                 // Clamped at 100 so the arc never sweeps past the gap at the start.
                 mValueArc.Point = CalculateEndpoint(realValue > 100 ? 100 : realValue);
@@ -343,10 +343,10 @@ namespace TalnoNor.Controls
                             mValueText.Text = ((int)value.Value).ToString();
                             break;
                         case NumericStyle.AbsoluteValue_1_DecimalPlaces:
-                            mValueText.Text = ((double)value.Value).ToString("0.0");
+                            mValueText.Text = value.Value.ToString("0.0");
                             break;
                         case NumericStyle.AbsoluteValue_2_DecimalPlaces:
-                            mValueText.Text = ((double)value.Value).ToString("0.00");
+                            mValueText.Text = value.Value.ToString("0.00");
                             break;
                         case NumericStyle.Percentage_1_DecimalPlaces:
                             mValueText.Text = percentage.ToString("0.0") + " %";
@@ -358,7 +358,7 @@ namespace TalnoNor.Controls
                             mValueText.Text = ((int)value.Value).ToString() + " RPM";
                             break;
                         case NumericStyle.DegreeCentigrade_1_DecimalPlaces:
-                            mValueText.Text = ((double)value.Value).ToString("0.0") + (" °C");
+                            mValueText.Text = value.Value.ToString("0.0") + (" °C");
                             break;
                         case NumericStyle.MHz_0_DecimalPlaces:
                             mValueText.Text = ((int)value.Value).ToString() + " MHz";
