@@ -361,29 +361,29 @@ namespace TalnoNor.Controls
 			}
 		}
 
-		private void ScrollToItem(TabItem si)
+		private void ScrollToItem(TabItem targetItem)
 		{
 			// Compares the Width property, not ActualWidth. An unset Width is NaN, which is not 0,
 			// so auto-sized tabs pass this check.
-			if (si.Width == 0)
+			if (targetItem.Width == 0)
 				return;
 
-			List<TabItem> takedItems = Items.Cast<object>().Select(item => ItemContainerGenerator.ContainerFromItem(item) as TabItem)
-			.Where(ti => ti != null).TakeWhile(ti => ti != si).ToList();
+			List<TabItem> itemsBefore = Items.Cast<object>().Select(item => ItemContainerGenerator.ContainerFromItem(item) as TabItem)
+			.Where(ti => ti != null).TakeWhile(ti => ti != targetItem).ToList();
 
 			// Left edge of the tab, taken as the sum of the actual widths of all earlier
 			// containers; panel margins are not included.
-			var holdedOffset = takedItems.Sum(ti => ti.ActualWidth);
+			var itemOffset = itemsBefore.Sum(ti => ti.ActualWidth);
 
 			// Tab sticks out past the right edge: scroll so its right edge lines up with the
 			// viewport's right edge, plus margin padding.
-			if (holdedOffset + si.ActualWidth > tabScrollViewer.HorizontalOffset + tabScrollViewer.ViewportWidth)
+			if (itemOffset + targetItem.ActualWidth > tabScrollViewer.HorizontalOffset + tabScrollViewer.ViewportWidth)
 			{
-				var tabOffset = holdedOffset + si.ActualWidth - tabScrollViewer.ViewportWidth;
+				var tabOffset = itemOffset + targetItem.ActualWidth - tabScrollViewer.ViewportWidth;
 
 				// The extra margin is added only when neither an earlier tab nor this one is
 				// selected. This presumably makes up for the width of a selected tab's header.
-				var additionalSpace = !takedItems.Any(ti => ti.IsSelected) && !si.IsSelected
+				var additionalSpace = !itemsBefore.Any(ti => ti.IsSelected) && !targetItem.IsSelected
 					? tabPanelTop.Margin.Left + tabPanelTop.Margin.Right : 0;
 
 				tabOffset = tabOffset + additionalSpace + tabPanelTop.Margin.Left;
@@ -394,10 +394,10 @@ namespace TalnoNor.Controls
 
 			// Tab starts before the left edge: scroll so its left edge is the new offset, minus
 			// the margins when an earlier tab is selected.
-			if (holdedOffset < tabScrollViewer.HorizontalOffset)
+			if (itemOffset < tabScrollViewer.HorizontalOffset)
 			{
-				var tabOffset = holdedOffset;
-				var additionalSpace = takedItems.Any(ti => ti.IsSelected)
+				var tabOffset = itemOffset;
+				var additionalSpace = itemsBefore.Any(ti => ti.IsSelected)
 				? tabPanelTop.Margin.Left + tabPanelTop.Margin.Right : 0;
 				tabOffset -= additionalSpace;
 				tabScrollViewer.ScrollToHorizontalOffset(tabOffset);
