@@ -20,7 +20,7 @@ namespace ModsCheck.Manager
         /// <summary>
         /// Прогресс бар для отображения данных о ходе загрузки
         /// </summary>
-        private ProgressBar Progresbar;
+        private ProgressBar DownloadProgressBar;
         /// <summary>
         /// Токен для отмены задачи
         /// </summary>
@@ -47,7 +47,7 @@ namespace ModsCheck.Manager
         /// <returns>Успешно или не успешно загрузился файл</returns>
         public bool DownloadFile(string url, string filePath, ProgressBar progressBar, CancellationToken cancelToken)
         {
-            // Url, Progresbar, DownLoadCancelToken and DownloadComplete are instance fields shared
+            // Url, DownloadProgressBar, DownLoadCancelToken and DownloadComplete are instance fields shared
             // with the event handlers, so one instance runs one download at a time. The caller
             // blocks here until the transfer ends, and the bar is touched only through its
             // Dispatcher, so this can run on a thread other than the bar's.
@@ -80,7 +80,7 @@ namespace ModsCheck.Manager
                 }));
 
                 // Сохраняем прогресбар
-                Progresbar = progressBar;
+                DownloadProgressBar = progressBar;
 
                 // Обнулеяем флаг состояния того, что загрузка была завершена
                 this.DownloadComplete = false;
@@ -117,18 +117,18 @@ namespace ModsCheck.Manager
                         Thread.Sleep(500);
 
                         // текущее значение прогресса
-                        double currprogres = 0;
+                        double currentProgress = 0;
 
                         // Узнаем текущее значение прогресса
                         progressBar.Dispatcher.Invoke(new Action(() =>
                         {
                             // The value is read back from the bar rather than from the event, so
                             // the stall check sees exactly what HandleDownloadProgress last wrote.
-                            currprogres = progressBar.Value;
+                            currentProgress = progressBar.Value;
                         }));
 
                         // Если текущий прогресс равен предыдущему - зачит возможно возник таймаут
-                        if (previousvalue == currprogres && !this.DownloadComplete)
+                        if (previousvalue == currentProgress && !this.DownloadComplete)
                         {
                             // Any change in the value resets the counter, so only an unbroken run
                             // of 120 equal readings ends the wait.
@@ -137,7 +137,7 @@ namespace ModsCheck.Manager
                         else
                         {
                             // сохраняем аткуальное значение загруженного
-                            previousvalue = currprogres;
+                            previousvalue = currentProgress;
 
                             // обнлуем счетиик перерыва
                             repeatcount = 0;
@@ -255,19 +255,19 @@ namespace ModsCheck.Manager
             }
 
             // Присваиваем новое значение прогресса
-            Progresbar.Dispatcher.Invoke(new System.Windows.Forms.MethodInvoker(() =>
+            DownloadProgressBar.Dispatcher.Invoke(new System.Windows.Forms.MethodInvoker(() =>
             {
                 // Присваиваем значение
-                if (e.ProgressPercentage <= Progresbar.Maximum)
+                if (e.ProgressPercentage <= DownloadProgressBar.Maximum)
                 {
                     // Values above Maximum are clamped, so the bar never goes past the 100 set
                     // when the download began.
-                    Progresbar.Value = e.ProgressPercentage;
+                    DownloadProgressBar.Value = e.ProgressPercentage;
                 }
                 else
                 {
                     // Присваиваем последнее доступное (максимальное значение)
-                    Progresbar.Value = Progresbar.Maximum;
+                    DownloadProgressBar.Value = DownloadProgressBar.Maximum;
                 }
             }));
         }//HandleDownloadProgress()
@@ -338,18 +338,18 @@ namespace ModsCheck.Manager
                 }
 
                 // Метод открытия потока для файла
-                FileMode mod = FileMode.Append;
+                FileMode fileMode = FileMode.Append;
                 // An existing empty file gets the same Create mode as a missing one. The Append
                 // assigned above is always replaced by this choice.
                 if (fromByteCount > 0)
                 {
                     // Продолжаем загрузку в конец файла
-                    mod = FileMode.Append;
+                    fileMode = FileMode.Append;
                 }
                 else
                 {
                     // Создаем новый файл
-                    mod = FileMode.Create;
+                    fileMode = FileMode.Create;
                 }
 
                 // Получаем файл из сети через http запрос
@@ -362,19 +362,19 @@ namespace ModsCheck.Manager
                 using (System.Net.HttpWebResponse res = (System.Net.HttpWebResponse)req.GetResponse())                
                 {
                     // Получаем поток с данными от сервера
-                    using (Stream resSteam = res.GetResponseStream())
+                    using (Stream resStream = res.GetResponseStream())
                     {
                         // Открываем файл для записи информации            
                         // A server that ignores the range sends the whole file (200): write it anew.
                         if (res.StatusCode != System.Net.HttpStatusCode.PartialContent)
                         {
-                            mod = FileMode.Create;
+                            fileMode = FileMode.Create;
                             fromByteCount = 0;
                         }
 
-                        using (FileStream writer = new FileStream(filePath, mod, FileAccess.Write, FileShare.ReadWrite))
+                        using (FileStream writer = new FileStream(filePath, fileMode, FileAccess.Write, FileShare.ReadWrite))
                         {
-                            // заменил на ContentLength вместо resSteam.Length так как последнее делает многие устройства дохнут прост так при использовании загрузок более мб
+                            // заменил на ContentLength вместо resStream.Length так как последнее делает многие устройства дохнут прост так при использовании загрузок более мб
                             fileSize = res.ContentLength + fromByteCount;
 
                             // будем докачивать указанными порциями данных
@@ -384,7 +384,7 @@ namespace ModsCheck.Manager
                             byte[] buffer = new byte[bufferSize];
                             
                             // Пока данные докачиваем
-                            while ((chunkSize = resSteam.Read(buffer, 0, buffer.Length)) > 0 && !cancelToken.IsCancellationRequested)                            
+                            while ((chunkSize = resStream.Read(buffer, 0, buffer.Length)) > 0 && !cancelToken.IsCancellationRequested)                            
                             {
                                 {
                                     // записываємо 
@@ -524,16 +524,16 @@ namespace ModsCheck.Manager
                 }
 
                 // Метод открытия потока для файла
-                FileMode mod = FileMode.Append;
+                FileMode fileMode = FileMode.Append;
                 if (fromByteCount > 0)
                 {
                     // Продолжаем загрузку в конец файла
-                    mod = FileMode.Append;
+                    fileMode = FileMode.Append;
                 }
                 else
                 {
                     // Создаем новый файл
-                    mod = FileMode.Create;
+                    fileMode = FileMode.Create;
                 }
 
                 // Получаем файл из сети через http запрос
@@ -546,19 +546,19 @@ namespace ModsCheck.Manager
                 using (System.Net.HttpWebResponse res = (System.Net.HttpWebResponse)req.GetResponse())
                 {
                     // Получаем поток с данными от сервера
-                    using (Stream resSteam = res.GetResponseStream())
+                    using (Stream resStream = res.GetResponseStream())
                     {
                         // Открываем файл для записи информации            
                         // A server that ignores the range sends the whole file (200): write it anew.
                         if (res.StatusCode != System.Net.HttpStatusCode.PartialContent)
                         {
-                            mod = FileMode.Create;
+                            fileMode = FileMode.Create;
                             fromByteCount = 0;
                         }
 
-                        using (FileStream writer = new FileStream(filePath, mod, FileAccess.Write, FileShare.ReadWrite))
+                        using (FileStream writer = new FileStream(filePath, fileMode, FileAccess.Write, FileShare.ReadWrite))
                         {
-                            // заменил на ContentLength вместо resSteam.Length так как последнее делает многие устройства дохнут прост так при использовании загрузок более мб
+                            // заменил на ContentLength вместо resStream.Length так как последнее делает многие устройства дохнут прост так при использовании загрузок более мб
                             fileSize = res.ContentLength + fromByteCount;
 
                             // будем докачивать указанными порциями данных
@@ -568,7 +568,7 @@ namespace ModsCheck.Manager
                             byte[] buffer = new byte[bufferSize];
 
                             // Пока данные докачиваем
-                            while ((chunkSize = resSteam.Read(buffer, 0, buffer.Length)) > 0 && !cancelToken.IsCancellationRequested)
+                            while ((chunkSize = resStream.Read(buffer, 0, buffer.Length)) > 0 && !cancelToken.IsCancellationRequested)
                             {
                                 {
                                     // записываємо 
