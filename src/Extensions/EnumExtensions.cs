@@ -16,11 +16,11 @@ namespace TalnoNor.Extensions
             try
             {
                 // Member or attribute lookup failing means the field name itself is the message.
-                if (!(typeof(TEnum).GetMember(enumField).FirstOrDefault() is { } value1 && value1.GetCustomAttributes(typeof(NamedEnumAttribute), true) is { } value2))
+                if (!(typeof(TEnum).GetMember(enumField).FirstOrDefault() is { } member && member.GetCustomAttributes(typeof(NamedEnumAttribute), true) is { } attributes))
                     return enumField;
 
                 // A null Message also falls back to the field name.
-                return ((value2.FirstOrDefault() is NamedEnumAttribute attribute) ? attribute.Message : null) ?? enumField;
+                return ((attributes.FirstOrDefault() is NamedEnumAttribute attribute) ? attribute.Message : null) ?? enumField;
             }
             catch (Exception e)
             {
@@ -37,8 +37,8 @@ namespace TalnoNor.Extensions
 
                 // Returns null when the field has no ClientTypeParametersEnumAttribute; the
                 // name-based fallback below is used only when reflection throws.
-                return typeof(TEnum).GetMember(enumField).FirstOrDefault() is { } value1 && value1.GetCustomAttributes(typeof(ClientTypeParametersEnumAttribute), true) is { } value2
-                    ? (value2.FirstOrDefault() is ClientTypeParametersEnumAttribute attribute ? attribute.Parameters : null)
+                return typeof(TEnum).GetMember(enumField).FirstOrDefault() is { } member && member.GetCustomAttributes(typeof(ClientTypeParametersEnumAttribute), true) is { } attributes
+                    ? (attributes.FirstOrDefault() is ClientTypeParametersEnumAttribute attribute ? attribute.Parameters : null)
                     : null;
             }
             catch (Exception e)
