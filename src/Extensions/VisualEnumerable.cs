@@ -39,12 +39,12 @@ namespace TalnoNor.Extensions
         /// Walks the logical tree instead. A freshly loaded Span has no visuals, but its Hyperlinks
         /// are logical children.
         /// </summary>
-        public static IEnumerable<DependencyObject> GetVisuals(DependencyObject root)
+        public static IEnumerable<DependencyObject> GetLogicalTree(DependencyObject root)
         {
             foreach (DependencyObject child in LogicalTreeHelper.GetChildren(root).OfType<DependencyObject>())
             {
                 yield return child;
-                foreach (DependencyObject descendant in GetVisuals(child))
+                foreach (DependencyObject descendant in GetLogicalTree(child))
                     yield return descendant;
             }
         }
@@ -55,7 +55,7 @@ namespace TalnoNor.Extensions
             {
                 // Subscribing again to the same link adds another handler, so a click would start
                 // the process twice.
-                foreach (var h in GetVisuals(element).OfType<Hyperlink>())
+                foreach (var h in GetLogicalTree(element).OfType<Hyperlink>())
                     h.RequestNavigate += HyperLink_RequestNavigate;
             }
             catch
