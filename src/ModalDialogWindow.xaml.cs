@@ -87,7 +87,7 @@ namespace TalnoNor
                 case TalnoNor.Controls.ModalDialogButtons.ContinueCancle:
                     this.OkButton.Visibility = Visibility.Visible;
                     this.CancelButton.Visibility = Visibility.Visible;
-                    this.OkButton.Content = this.OkButton.Content = Localization.LocalizationManager.GetLocalizedString("Message_ModalDialogWindow_ButtonContinue");
+                    this.OkButton.Content = Localization.LocalizationManager.GetLocalizedString("Message_ModalDialogWindow_ButtonContinue");
                     this.CancelButton.Content = Localization.LocalizationManager.GetLocalizedString("Message_ModalDialogWindow_ButtonCancel");
                     break;
                 case TalnoNor.Controls.ModalDialogButtons.OK:
