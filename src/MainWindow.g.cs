@@ -2313,7 +2313,7 @@ namespace TalnoNor {
             this.listTreeViewSens_REP = ((TalnoNor.Controls.TreeListView)(target));
             return;
             case 511:
-            this.listViewMtrChart_REPqq = ((System.Windows.Controls.Grid)(target));
+            this.GridMtrChart_REP = ((System.Windows.Controls.Grid)(target));
             return;
             case 512:
             this.listViewMtr_REP = ((System.Windows.Controls.ListView)(target));
