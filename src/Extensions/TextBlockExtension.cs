@@ -46,17 +46,17 @@ namespace TalnoNor.Extensions
                     return;
 
                 TextBlock tb = (TextBlock)d;
-                string str = e.NewValue as string;
+                string html = e.NewValue as string;
 
                 // Cleared first so a null value leaves the block empty and new text never appends
                 // to old.
                 tb.Inlines.Clear();
 
-                if (str != null)
+                if (html != null)
                 {
                     // Renaming the root to Span lets the XAML load as an inline that fits inside a
                     // TextBlock, which cannot host a FlowDocument.
-                    var output = HtmlToXamlConverter.ConvertHtmlToXaml(str, true).Replace("FlowDocument", "Span");
+                    var output = HtmlToXamlConverter.ConvertHtmlToXaml(html, true).Replace("FlowDocument", "Span");
 
                     //  strip all xml tags from "par", Im sure there is a better way but I couldnt find one yet :(
                     output = Regex.Replace(output, "<Paragraph>", string.Empty);
