@@ -93,7 +93,7 @@ namespace TalnoNor {
             this.GridSettings_PC = ((System.Windows.Controls.Grid)(target));
             return;
             case 12:
-            this.TogleButtonSettings_PC = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleButtonSettings_PC = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 13:
             this.ExpanderSettings_PC = ((System.Windows.Controls.Expander)(target));
@@ -102,7 +102,7 @@ namespace TalnoNor {
             this.GridLinks_PC = ((System.Windows.Controls.Grid)(target));
             return;
             case 15:
-            this.TogleButtonLinks_PC = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleButtonLinks_PC = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 16:
             this.ExpanderLinks_PC = ((System.Windows.Controls.Expander)(target));
@@ -287,7 +287,7 @@ namespace TalnoNor {
             #line hidden
             return;
             case 58:
-            this.TogleButtonCheckStart_PC = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleButtonCheckStart_PC = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 59:
             this.ExpanderStartToolTip_PC = ((System.Windows.Controls.Expander)(target));
@@ -356,7 +356,7 @@ namespace TalnoNor {
             this.GridPower_PC = ((System.Windows.Controls.Grid)(target));
             return;
             case 77:
-            this.TogleButtonPowerPlan_PC = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleButtonPowerPlan_PC = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 78:
             this.ExpanderPowerPlan_PC = ((System.Windows.Controls.Expander)(target));
@@ -392,7 +392,7 @@ namespace TalnoNor {
             #line hidden
             return;
             case 83:
-            this.TogleButtonTempRec_PC = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleButtonTempRec_PC = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 84:
             this.TabItem_WOTL = ((System.Windows.Controls.TabItem)(target));
@@ -410,7 +410,7 @@ namespace TalnoNor {
             this.GridSettings_WOTL = ((System.Windows.Controls.Grid)(target));
             return;
             case 87:
-            this.TogleButtonClientInfo_WOTL = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleButtonClientInfo_WOTL = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 88:
             this.ExpanderClientInfo_WOTL = ((System.Windows.Controls.Expander)(target));
@@ -445,7 +445,7 @@ namespace TalnoNor {
             #line hidden
             return;
             case 91:
-            this.TogleButtonSettings_WOTL = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleButtonSettings_WOTL = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 92:
             this.ExpanderSettings_WOTL = ((System.Windows.Controls.Expander)(target));
@@ -493,7 +493,7 @@ namespace TalnoNor {
             this.GridLinks_WOTL = ((System.Windows.Controls.Grid)(target));
             return;
             case 99:
-            this.TogleButtonLinks_WOTL = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleButtonLinks_WOTL = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 100:
             this.ExpanderLinks_WOTL = ((System.Windows.Controls.Expander)(target));
@@ -696,7 +696,7 @@ namespace TalnoNor {
             #line hidden
             return;
             case 147:
-            this.TogleButtonCheckStart_WOTL = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleButtonCheckStart_WOTL = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 148:
             this.ExpanderStartToolTip_WOTL = ((System.Windows.Controls.Expander)(target));
@@ -814,7 +814,7 @@ namespace TalnoNor {
             this.GridSettings_WOWSL = ((System.Windows.Controls.Grid)(target));
             return;
             case 171:
-            this.TogleButtonClientInfo_WOWSL = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleButtonClientInfo_WOWSL = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 172:
             this.ExpanderClientInfo_WOWSL = ((System.Windows.Controls.Expander)(target));
@@ -849,7 +849,7 @@ namespace TalnoNor {
             #line hidden
             return;
             case 175:
-            this.TogleButtonSettings_WOWSL = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleButtonSettings_WOWSL = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 176:
             this.ExpanderSettings_WOWSL = ((System.Windows.Controls.Expander)(target));
@@ -888,7 +888,7 @@ namespace TalnoNor {
             this.GridLinks_WOWSL = ((System.Windows.Controls.Grid)(target));
             return;
             case 182:
-            this.TogleButtonLinks_WOWSL = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleButtonLinks_WOWSL = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 183:
             this.ExpanderLinks_WOWSL = ((System.Windows.Controls.Expander)(target));
@@ -1091,7 +1091,7 @@ namespace TalnoNor {
             #line hidden
             return;
             case 230:
-            this.TogleButtonCheckStart_WOWSL = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleButtonCheckStart_WOWSL = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 231:
             this.ExpanderStartToolTip_WOWSL = ((System.Windows.Controls.Expander)(target));
@@ -1210,13 +1210,13 @@ namespace TalnoNor {
             this.GridSettings_WOTBlitzL = ((System.Windows.Controls.Grid)(target));
             return;
             case 254:
-            this.TogleButtonSettings_WOTBlitzL = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleButtonSettings_WOTBlitzL = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 255:
             this.ExpanderSettings_WOTBlitzL = ((System.Windows.Controls.Expander)(target));
             return;
             case 256:
-            this.TogleButtonClientInfo_WOTBlitzL = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleButtonClientInfo_WOTBlitzL = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 257:
             this.ExpanderClientInfo_WOTBlitzL = ((System.Windows.Controls.Expander)(target));
@@ -1254,7 +1254,7 @@ namespace TalnoNor {
             this.GridLinks_WOTBlitzL = ((System.Windows.Controls.Grid)(target));
             return;
             case 261:
-            this.TogleButtonLinks_WOTBlitzL = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleButtonLinks_WOTBlitzL = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 262:
             this.ExpanderLinks_WOTBlitzL = ((System.Windows.Controls.Expander)(target));
@@ -1457,7 +1457,7 @@ namespace TalnoNor {
             #line hidden
             return;
             case 309:
-            this.TogleButtonCheckStart_WOTBlitzL = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleButtonCheckStart_WOTBlitzL = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 310:
             this.ExpanderStartToolTip_WOTBlitzL = ((System.Windows.Controls.Expander)(target));
@@ -1570,13 +1570,13 @@ namespace TalnoNor {
             this.GridSettings_NET = ((System.Windows.Controls.Grid)(target));
             return;
             case 333:
-            this.TogleButtonSettings_NET = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleButtonSettings_NET = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 334:
             this.ExpanderSettings_NET = ((System.Windows.Controls.Expander)(target));
             return;
             case 335:
-            this.TogleButtonClientInfo_NET = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleButtonClientInfo_NET = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 336:
             this.ExpanderClientInfo_NET = ((System.Windows.Controls.Expander)(target));
@@ -1611,7 +1611,7 @@ namespace TalnoNor {
             this.GridLinks_NET = ((System.Windows.Controls.Grid)(target));
             return;
             case 341:
-            this.TogleButtonLinks_NET = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleButtonLinks_NET = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 342:
             this.ExpanderLinks_NET = ((System.Windows.Controls.Expander)(target));
@@ -1736,7 +1736,7 @@ namespace TalnoNor {
             #line hidden
             return;
             case 366:
-            this.TogleButtonCheckStart_NET = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleButtonCheckStart_NET = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 367:
             this.ExpanderStartToolTip_NET = ((System.Windows.Controls.Expander)(target));
@@ -1865,13 +1865,13 @@ namespace TalnoNor {
             #line hidden
             return;
             case 392:
-            this.TogleTableChart1_NET = ((System.Windows.Controls.RadioButton)(target));
+            this.ToggleTableChart1_NET = ((System.Windows.Controls.RadioButton)(target));
             return;
             case 393:
-            this.TogleGraphChart1_NET = ((System.Windows.Controls.RadioButton)(target));
+            this.ToggleGraphChart1_NET = ((System.Windows.Controls.RadioButton)(target));
             return;
             case 394:
-            this.TogleMapChart_NET = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleMapChart_NET = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 395:
             this.TabItemViewReports = ((System.Windows.Controls.TabItem)(target));
@@ -1886,13 +1886,13 @@ namespace TalnoNor {
             this.GridSettings_REP = ((System.Windows.Controls.Grid)(target));
             return;
             case 397:
-            this.TogleButtonSettings_REP = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleButtonSettings_REP = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 398:
             this.ExpanderSettings_REP = ((System.Windows.Controls.Expander)(target));
             return;
             case 399:
-            this.TogleButtonClientInfo_REP = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleButtonClientInfo_REP = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 400:
             this.ExpanderClientInfo_REP = ((System.Windows.Controls.Expander)(target));
@@ -1927,7 +1927,7 @@ namespace TalnoNor {
             this.GridLinks_REP = ((System.Windows.Controls.Grid)(target));
             return;
             case 405:
-            this.TogleButtonLinks_REP = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleButtonLinks_REP = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 406:
             this.ExpanderLinks_REP = ((System.Windows.Controls.Expander)(target));
@@ -2343,7 +2343,7 @@ namespace TalnoNor {
             #line hidden
             return;
             case 519:
-            this.TogleButtonSendReport_REP = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleButtonSendReport_REP = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 520:
             this.ExpanderSendReportToolTip_REP = ((System.Windows.Controls.Expander)(target));
@@ -2432,13 +2432,13 @@ namespace TalnoNor {
             this.ButtonPause__REP = ((System.Windows.Controls.Button)(target));
             return;
             case 541:
-            this.TogleTableChart1_REP = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleTableChart1_REP = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 542:
-            this.TogleGraphChart1_REP = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleGraphChart1_REP = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 543:
-            this.TogleMapChart_REP = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleMapChart_REP = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 544:
             this.GridForMinimize = ((System.Windows.Controls.Grid)(target));

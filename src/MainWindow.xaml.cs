@@ -50,8 +50,8 @@ namespace TalnoNor
         public MainWindow()
         {
             InitializeComponent();
-            // Кнопки «Таблица»/«График» вкладки NET переключают вид хопов (TogleGraph контрола)
-            listViewMtrChart_NET.TogleGraph.SetBinding(ToggleButton.IsCheckedProperty, new System.Windows.Data.Binding("IsChecked") { Source = TogleGraphChart1_NET });
+            // Кнопки «Таблица»/«График» вкладки NET переключают вид хопов (ToggleGraph контрола)
+            listViewMtrChart_NET.ToggleGraph.SetBinding(ToggleButton.IsCheckedProperty, new System.Windows.Data.Binding("IsChecked") { Source = ToggleGraphChart1_NET });
         }
 
         public TalnoNorConfig TalnoNorConfig { get; set; }
@@ -1006,14 +1006,14 @@ namespace TalnoNor
             ListBox listBox = (ListBox)sender;
             if (ItemsControl.ContainerFromElement(listBox, (DependencyObject)e.OriginalSource) is ListBoxItem)
             {
-                ToggleButton toggleButton = (ToggleButton)FindName("TogleButtonClientInfo_" + GetPrefixByControlName(listBox.Name));
+                ToggleButton toggleButton = (ToggleButton)FindName("ToggleButtonClientInfo_" + GetPrefixByControlName(listBox.Name));
                 Dispatcher.BeginInvoke(new Action(() => toggleButton.IsChecked = false));
             }
         }
 
         private void ListBoxClientInfo_All_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            ((ToggleButton)FindName("TogleButtonClientInfo_" + GetPrefixByControlName(((FrameworkElement)sender).Name))).IsChecked = false;
+            ((ToggleButton)FindName("ToggleButtonClientInfo_" + GetPrefixByControlName(((FrameworkElement)sender).Name))).IsChecked = false;
         }
 
         private void ListBoxClientInfoWOWS_SelectionChanged(object sender, SelectionChangedEventArgs e)
@@ -1161,7 +1161,7 @@ namespace TalnoNor
                 {
                     foreach (string[] names in new[] { new[] { "ClientInfo", "ClientInfo" }, new[] { "Settings", "Settings" }, new[] { "Links", "Links" }, new[] { "PowerPlan", "PowerPlan" }, new[] { "CheckStart", "StartToolTip" }, new[] { "SendReport", "SendReportToolTip" } })
                     {
-                        if (FindName($"TogleButton{names[0]}_{prefix}") is ToggleButton toggleButton && toggleButton.IsChecked == true
+                        if (FindName($"ToggleButton{names[0]}_{prefix}") is ToggleButton toggleButton && toggleButton.IsChecked == true
                             && !clicked.Contains(toggleButton) && !clicked.Contains(FindName($"Expander{names[1]}_{prefix}") as DependencyObject))
                             toggleButton.IsChecked = false;
                     }

@@ -7,7 +7,7 @@ using TalnoNor.Model.Kirplotter;
 namespace TalnoNor.Controls
 {
     /// <summary>
-    /// Hops of a network diagnostic: a table, and their chart while TogleGraph is checked.
+    /// Hops of a network diagnostic: a table, and their chart while ToggleGraph is checked.
     /// </summary>
     public partial class KirplotterUserControl : UserControl
     {

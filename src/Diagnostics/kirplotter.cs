@@ -127,7 +127,7 @@ namespace TalnoNor.Diagnostics
                         AppCurrentDispatcherInvoke(new Action(() =>
                         {
                             (System.Windows.Application.Current.MainWindow as MainWindow).KirplotterChartControl.InizializeAllNodes(AllNodes);
-                            (System.Windows.Application.Current.MainWindow as MainWindow).KirplotterChartControl.TogleGraph.IsChecked = true;
+                            (System.Windows.Application.Current.MainWindow as MainWindow).KirplotterChartControl.ToggleGraph.IsChecked = true;
                         }));
                     }
                     // нужно для того чтобы понять сколько имено первоначально было запросов маршрута,  понадобится для случая когда новый маршрут оказался полностью длинее первоначального
@@ -260,7 +260,7 @@ namespace TalnoNor.Diagnostics
                         AppCurrentDispatcherInvoke(new Action(() =>
                         {
                             (System.Windows.Application.Current.MainWindow as MainWindow).KirplotterChartControl.InizializeAllNodes(AllNodes);
-                            (System.Windows.Application.Current.MainWindow as MainWindow).KirplotterChartControl.TogleGraph.IsChecked = true;
+                            (System.Windows.Application.Current.MainWindow as MainWindow).KirplotterChartControl.ToggleGraph.IsChecked = true;
                         }));
                         client.SelectedServer.RouteList = RouteList;
                     }
