@@ -445,7 +445,7 @@ namespace TalnoNor
                         listTreeViewSens_REP.ItemsSource = hardwares;
                         break;
                     case KirplotterReport report:
-                        listViewMtrChart_REP.InizializeAllNodes(report.AllNodes, false);
+                        listViewMtrChart_REP.InitializeAllNodes(report.AllNodes, false);
                         break;
                     case List<string> lines:
                         ViewCollectionInListBoxReport(lines, TextWrapping.NoWrap);

@@ -20,7 +20,7 @@ namespace TalnoNor.Controls
         /// Shows the nodes in the table and, all visible, in the chart. The live view shows the last
         /// 100 s of the chart; a saved report passes false to show its whole range.
         /// </summary>
-        public void InizializeAllNodes(ObservableCollection<NetworkNode> nodes, bool isSize100ScaleView = true)
+        public void InitializeAllNodes(ObservableCollection<NetworkNode> nodes, bool isSize100ScaleView = true)
         {
             foreach (NetworkNode node in nodes ?? Enumerable.Empty<NetworkNode>())
                 node.IsChartVisible = true;

@@ -126,7 +126,7 @@ namespace TalnoNor.Diagnostics
                         client.SelectedServer.RouteList = RouteList;
                         AppCurrentDispatcherInvoke(new Action(() =>
                         {
-                            (System.Windows.Application.Current.MainWindow as MainWindow).KirplotterChartControl.InizializeAllNodes(AllNodes);
+                            (System.Windows.Application.Current.MainWindow as MainWindow).KirplotterChartControl.InitializeAllNodes(AllNodes);
                             (System.Windows.Application.Current.MainWindow as MainWindow).KirplotterChartControl.ToggleGraph.IsChecked = true;
                         }));
                     }
@@ -174,7 +174,7 @@ namespace TalnoNor.Diagnostics
                             client.SelectedServer.RouteList = RouteList;
                             AppCurrentDispatcherInvoke(new Action(() =>
                             {
-                                (System.Windows.Application.Current.MainWindow as MainWindow).KirplotterChartControl.InizializeAllNodes(AllNodes);
+                                (System.Windows.Application.Current.MainWindow as MainWindow).KirplotterChartControl.InitializeAllNodes(AllNodes);
                             }));
                         }
                         NewNodesList.Add((RoutData)(new RoutData(startTime.ToString("HH:mm:ss"), 0, startTime, finishTime, new ObservableCollection<NetworkNode>(AllNodes))).Clone());
@@ -259,7 +259,7 @@ namespace TalnoNor.Diagnostics
                     {
                         AppCurrentDispatcherInvoke(new Action(() =>
                         {
-                            (System.Windows.Application.Current.MainWindow as MainWindow).KirplotterChartControl.InizializeAllNodes(AllNodes);
+                            (System.Windows.Application.Current.MainWindow as MainWindow).KirplotterChartControl.InitializeAllNodes(AllNodes);
                             (System.Windows.Application.Current.MainWindow as MainWindow).KirplotterChartControl.ToggleGraph.IsChecked = true;
                         }));
                         client.SelectedServer.RouteList = RouteList;
@@ -307,7 +307,7 @@ namespace TalnoNor.Diagnostics
                         {
                             AppCurrentDispatcherInvoke(new Action(() =>
                             {
-                                (System.Windows.Application.Current.MainWindow as MainWindow).KirplotterChartControl.InizializeAllNodes(AllNodes);
+                                (System.Windows.Application.Current.MainWindow as MainWindow).KirplotterChartControl.InitializeAllNodes(AllNodes);
 
                             }));
                             client.SelectedServer.RouteList = RouteList;
