@@ -49,13 +49,13 @@ namespace TalnoNor.Controls
         /// </summary>
         private static void OnMinOrMaxOrValueChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var obj = (d as RadialProgressBar);
-            if (obj != null)
+            var progressBar = d as RadialProgressBar;
+            if (progressBar != null)
             {
-                if (obj.IsLoaded)
+                if (progressBar.IsLoaded)
                 {
                     // Redraws the current Value, so a Max change rescales the arc.
-                    obj.OnValueChanged(obj.Value);
+                    progressBar.OnValueChanged(progressBar.Value);
                 }
             }
         }
@@ -72,13 +72,13 @@ namespace TalnoNor.Controls
         /// </summary>
         private static void OnStrokeThicknessChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var obj = (d as RadialProgressBar);
-            if (obj != null)
+            var progressBar = d as RadialProgressBar;
+            if (progressBar != null)
             {
-                if (obj.IsLoaded)
+                if (progressBar.IsLoaded)
                 {
-                    obj.CalculateNewDimensions(obj.ActualWidth, obj.ActualHeight);
-                    obj.OnValueChanged(obj.Value);
+                    progressBar.CalculateNewDimensions(progressBar.ActualWidth, progressBar.ActualHeight);
+                    progressBar.OnValueChanged(progressBar.Value);
                 }
             }
         }
@@ -93,12 +93,12 @@ namespace TalnoNor.Controls
         }
         private static void OnDigitStyleValueChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var obj = (d as RadialProgressBar);
-            if (obj != null)
+            var progressBar = d as RadialProgressBar;
+            if (progressBar != null)
             {
-                if (obj.IsLoaded)
+                if (progressBar.IsLoaded)
                 {
-                    obj.OnValueChanged(obj.Value);
+                    progressBar.OnValueChanged(progressBar.Value);
                 }
             }
         }
@@ -160,16 +160,16 @@ namespace TalnoNor.Controls
         }
         private static void OnAngleOffsetChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var obj = (d as RadialProgressBar);
+            var progressBar = d as RadialProgressBar;
             // Degrees to radians, e.g. 0.01 becomes 0.000174533.
-            obj.ANGLE_OFFSET = (Math.PI / 180) * (double)e.NewValue;
-            obj.FULL_ANGLE = 2 * Math.PI - 2 * obj.ANGLE_OFFSET;
-            if (obj != null)
+            progressBar.ANGLE_OFFSET = (Math.PI / 180) * (double)e.NewValue;
+            progressBar.FULL_ANGLE = 2 * Math.PI - 2 * progressBar.ANGLE_OFFSET;
+            if (progressBar != null)
             {
-                if (obj.IsLoaded)
+                if (progressBar.IsLoaded)
                 {
-                    obj.CalculateNewDimensions(obj.ActualWidth, obj.ActualHeight);
-                    obj.OnValueChanged(obj.Value);
+                    progressBar.CalculateNewDimensions(progressBar.ActualWidth, progressBar.ActualHeight);
+                    progressBar.OnValueChanged(progressBar.Value);
                 }
             }
         }
@@ -187,14 +187,14 @@ namespace TalnoNor.Controls
         }
         private static void OnAngleCoordinateChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var obj = (d as RadialProgressBar);
-            obj.ANGLE_COORDINATE_ROTATION = (Math.PI / 180) * (double)e.NewValue;
-            if (obj != null)
+            var progressBar = d as RadialProgressBar;
+            progressBar.ANGLE_COORDINATE_ROTATION = (Math.PI / 180) * (double)e.NewValue;
+            if (progressBar != null)
             {
-                if (obj.IsLoaded)
+                if (progressBar.IsLoaded)
                 {
-                    obj.CalculateNewDimensions(obj.ActualWidth, obj.ActualHeight);
-                    obj.OnValueChanged(obj.Value);
+                    progressBar.CalculateNewDimensions(progressBar.ActualWidth, progressBar.ActualHeight);
+                    progressBar.OnValueChanged(progressBar.Value);
                 }
             }
         }
