@@ -805,7 +805,7 @@ namespace TalnoNor
                         ClearFilesModalDialog clearFilesModalDialog = new ClearFilesModalDialog(GridWithDialogs, client.SelectedLogFile, client.SelectedReportPath, log);
                         if (clearFilesModalDialog.IsContainFilesForDelete)
                         {
-                            clearFilesModalDialog.Closed += (a, c) => {
+                            clearFilesModalDialog.Closed += (s, args) => {
 #if !DEBUG
                                 CheckClientLog(client);
                                 if (AppSettings.CommandLineOptions.CommandLine.Contains("--talnonorreport") ||
