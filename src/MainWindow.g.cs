@@ -93,7 +93,7 @@ namespace TalnoNor {
             this.GridSettings_PC = ((System.Windows.Controls.Grid)(target));
             return;
             case 12:
-            this.TogleButtonSettings_PC = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleButtonSettings_PC = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 13:
             this.ExpanderSettings_PC = ((System.Windows.Controls.Expander)(target));
@@ -102,7 +102,7 @@ namespace TalnoNor {
             this.GridLinks_PC = ((System.Windows.Controls.Grid)(target));
             return;
             case 15:
-            this.TogleButtonLinks_PC = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleButtonLinks_PC = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 16:
             this.ExpanderLinks_PC = ((System.Windows.Controls.Expander)(target));
@@ -236,7 +236,7 @@ namespace TalnoNor {
             this.ListBoxVideoCards_PC = ((System.Windows.Controls.ListBox)(target));
             return;
             case 45:
-            this.TextBlockDirctXComponents_PC = ((System.Windows.Controls.TextBlock)(target));
+            this.TextBlockDirectXComponents_PC = ((System.Windows.Controls.TextBlock)(target));
             return;
             case 46:
             this.ListBoxDirectXComponents_PC = ((System.Windows.Controls.ListBox)(target));
@@ -278,16 +278,16 @@ namespace TalnoNor {
             this.GridWithButtonCheckStart_PC = ((System.Windows.Controls.Grid)(target));
             return;
             case 57:
-            this.ButonCheckStart_PC = ((System.Windows.Controls.Button)(target));
+            this.ButtonCheckStart_PC = ((System.Windows.Controls.Button)(target));
             
             #line 1135 "..\..\Controls\GameControlPC.xaml"
-            this.ButonCheckStart_PC.Click += new System.Windows.RoutedEventHandler(this.Button_Click_11);
+            this.ButtonCheckStart_PC.Click += new System.Windows.RoutedEventHandler(this.ButtonCheckStart_Click);
             
             #line default
             #line hidden
             return;
             case 58:
-            this.TogleButtonCheckStart_PC = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleButtonCheckStart_PC = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 59:
             this.ExpanderStartToolTip_PC = ((System.Windows.Controls.Expander)(target));
@@ -356,7 +356,7 @@ namespace TalnoNor {
             this.GridPower_PC = ((System.Windows.Controls.Grid)(target));
             return;
             case 77:
-            this.TogleButtonPowerPlan_PC = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleButtonPowerPlan_PC = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 78:
             this.ExpanderPowerPlan_PC = ((System.Windows.Controls.Expander)(target));
@@ -392,7 +392,7 @@ namespace TalnoNor {
             #line hidden
             return;
             case 83:
-            this.TogleButtonTempRec_PC = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleButtonTempRec_PC = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 84:
             this.TabItem_WOTL = ((System.Windows.Controls.TabItem)(target));
@@ -410,7 +410,7 @@ namespace TalnoNor {
             this.GridSettings_WOTL = ((System.Windows.Controls.Grid)(target));
             return;
             case 87:
-            this.TogleButtonClientInfo_WOTL = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleButtonClientInfo_WOTL = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 88:
             this.ExpanderClientInfo_WOTL = ((System.Windows.Controls.Expander)(target));
@@ -445,7 +445,7 @@ namespace TalnoNor {
             #line hidden
             return;
             case 91:
-            this.TogleButtonSettings_WOTL = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleButtonSettings_WOTL = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 92:
             this.ExpanderSettings_WOTL = ((System.Windows.Controls.Expander)(target));
@@ -493,7 +493,7 @@ namespace TalnoNor {
             this.GridLinks_WOTL = ((System.Windows.Controls.Grid)(target));
             return;
             case 99:
-            this.TogleButtonLinks_WOTL = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleButtonLinks_WOTL = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 100:
             this.ExpanderLinks_WOTL = ((System.Windows.Controls.Expander)(target));
@@ -615,10 +615,10 @@ namespace TalnoNor {
             this.TextBlockGenConformConfig_WOTL = ((System.Windows.Controls.TextBlock)(target));
             return;
             case 125:
-            this.TextBlockClientPahInfo_WOTL = ((System.Windows.Controls.TextBlock)(target));
+            this.TextBlockClientPathInfo_WOTL = ((System.Windows.Controls.TextBlock)(target));
             return;
             case 126:
-            this.TextBlockClientPah_WOTL = ((System.Windows.Controls.TextBlock)(target));
+            this.TextBlockClientPath_WOTL = ((System.Windows.Controls.TextBlock)(target));
             return;
             case 127:
             this.TextBlockClientCheckSettings_WOTL = ((System.Windows.Controls.TextBlock)(target));
@@ -633,7 +633,7 @@ namespace TalnoNor {
             this.CheckBoxCheckPathPing_WOTL = ((System.Windows.Controls.CheckBox)(target));
             return;
             case 131:
-            this.ExpanderServersSlect_WOTL = ((System.Windows.Controls.Expander)(target));
+            this.ExpanderServersSelect_WOTL = ((System.Windows.Controls.Expander)(target));
             return;
             case 132:
             this.ListBoxServersList_WOTL = ((System.Windows.Controls.ListBox)(target));
@@ -645,16 +645,16 @@ namespace TalnoNor {
             this.TextBlockAdditionInfo_WOTL = ((System.Windows.Controls.TextBlock)(target));
             return;
             case 136:
-            this.TextBlockScrinsInfo_WOTL = ((System.Windows.Controls.TextBlock)(target));
+            this.TextBlockScreensInfo_WOTL = ((System.Windows.Controls.TextBlock)(target));
             return;
             case 137:
-            this.TextBlockScrinsCount_WOTL = ((System.Windows.Controls.TextBlock)(target));
+            this.TextBlockScreensCount_WOTL = ((System.Windows.Controls.TextBlock)(target));
             return;
             case 138:
-            this.ButtonSelectScrins_WOTL = ((System.Windows.Controls.Button)(target));
+            this.ButtonSelectScreens_WOTL = ((System.Windows.Controls.Button)(target));
             
             #line 3001 "..\..\Controls\GameControlWOTL.xaml"
-            this.ButtonSelectScrins_WOTL.Click += new System.Windows.RoutedEventHandler(this.ButtonSelectScrins_Click);
+            this.ButtonSelectScreens_WOTL.Click += new System.Windows.RoutedEventHandler(this.ButtonSelectScreens_Click);
             
             #line default
             #line hidden
@@ -687,16 +687,16 @@ namespace TalnoNor {
             this.GridWithButtonCheckStart_WOTL = ((System.Windows.Controls.Grid)(target));
             return;
             case 146:
-            this.ButonCheckStart_WOTL = ((System.Windows.Controls.Button)(target));
+            this.ButtonCheckStart_WOTL = ((System.Windows.Controls.Button)(target));
             
             #line 3124 "..\..\Controls\GameControlWOTL.xaml"
-            this.ButonCheckStart_WOTL.Click += new System.Windows.RoutedEventHandler(this.Button_Click_11);
+            this.ButtonCheckStart_WOTL.Click += new System.Windows.RoutedEventHandler(this.ButtonCheckStart_Click);
             
             #line default
             #line hidden
             return;
             case 147:
-            this.TogleButtonCheckStart_WOTL = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleButtonCheckStart_WOTL = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 148:
             this.ExpanderStartToolTip_WOTL = ((System.Windows.Controls.Expander)(target));
@@ -814,7 +814,7 @@ namespace TalnoNor {
             this.GridSettings_WOWSL = ((System.Windows.Controls.Grid)(target));
             return;
             case 171:
-            this.TogleButtonClientInfo_WOWSL = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleButtonClientInfo_WOWSL = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 172:
             this.ExpanderClientInfo_WOWSL = ((System.Windows.Controls.Expander)(target));
@@ -849,7 +849,7 @@ namespace TalnoNor {
             #line hidden
             return;
             case 175:
-            this.TogleButtonSettings_WOWSL = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleButtonSettings_WOWSL = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 176:
             this.ExpanderSettings_WOWSL = ((System.Windows.Controls.Expander)(target));
@@ -888,7 +888,7 @@ namespace TalnoNor {
             this.GridLinks_WOWSL = ((System.Windows.Controls.Grid)(target));
             return;
             case 182:
-            this.TogleButtonLinks_WOWSL = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleButtonLinks_WOWSL = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 183:
             this.ExpanderLinks_WOWSL = ((System.Windows.Controls.Expander)(target));
@@ -1010,10 +1010,10 @@ namespace TalnoNor {
             this.TextBlockGenConformConfig_WOWSL = ((System.Windows.Controls.TextBlock)(target));
             return;
             case 208:
-            this.TextBlockClientPahInfo_WOWSL = ((System.Windows.Controls.TextBlock)(target));
+            this.TextBlockClientPathInfo_WOWSL = ((System.Windows.Controls.TextBlock)(target));
             return;
             case 209:
-            this.TextBlockClientPah_WOWSL = ((System.Windows.Controls.TextBlock)(target));
+            this.TextBlockClientPath_WOWSL = ((System.Windows.Controls.TextBlock)(target));
             return;
             case 210:
             this.TextBlockClientCheckSettings_WOWSL = ((System.Windows.Controls.TextBlock)(target));
@@ -1028,7 +1028,7 @@ namespace TalnoNor {
             this.CheckBoxCheckPathPing_WOWSL = ((System.Windows.Controls.CheckBox)(target));
             return;
             case 214:
-            this.ExpanderServersSlect_WOWSL = ((System.Windows.Controls.Expander)(target));
+            this.ExpanderServersSelect_WOWSL = ((System.Windows.Controls.Expander)(target));
             return;
             case 215:
             this.ListBoxServersList_WOWSL = ((System.Windows.Controls.ListBox)(target));
@@ -1040,16 +1040,16 @@ namespace TalnoNor {
             this.TextBlockAdditionInfo_WOWSL = ((System.Windows.Controls.TextBlock)(target));
             return;
             case 219:
-            this.TextBlockScrinsInfo_WOWSL = ((System.Windows.Controls.TextBlock)(target));
+            this.TextBlockScreensInfo_WOWSL = ((System.Windows.Controls.TextBlock)(target));
             return;
             case 220:
-            this.TextBlockScrinsCount_WOWSL = ((System.Windows.Controls.TextBlock)(target));
+            this.TextBlockScreensCount_WOWSL = ((System.Windows.Controls.TextBlock)(target));
             return;
             case 221:
-            this.ButtonSelectScrins_WOWSL = ((System.Windows.Controls.Button)(target));
+            this.ButtonSelectScreens_WOWSL = ((System.Windows.Controls.Button)(target));
             
             #line 4427 "..\..\Controls\GameControlWOWSL.xaml"
-            this.ButtonSelectScrins_WOWSL.Click += new System.Windows.RoutedEventHandler(this.ButtonSelectScrins_Click);
+            this.ButtonSelectScreens_WOWSL.Click += new System.Windows.RoutedEventHandler(this.ButtonSelectScreens_Click);
             
             #line default
             #line hidden
@@ -1082,16 +1082,16 @@ namespace TalnoNor {
             this.GridWithButtonCheckStart_WOWSL = ((System.Windows.Controls.Grid)(target));
             return;
             case 229:
-            this.ButonCheckStart_WOWSL = ((System.Windows.Controls.Button)(target));
+            this.ButtonCheckStart_WOWSL = ((System.Windows.Controls.Button)(target));
             
             #line 4527 "..\..\Controls\GameControlWOWSL.xaml"
-            this.ButonCheckStart_WOWSL.Click += new System.Windows.RoutedEventHandler(this.Button_Click_11);
+            this.ButtonCheckStart_WOWSL.Click += new System.Windows.RoutedEventHandler(this.ButtonCheckStart_Click);
             
             #line default
             #line hidden
             return;
             case 230:
-            this.TogleButtonCheckStart_WOWSL = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleButtonCheckStart_WOWSL = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 231:
             this.ExpanderStartToolTip_WOWSL = ((System.Windows.Controls.Expander)(target));
@@ -1210,13 +1210,13 @@ namespace TalnoNor {
             this.GridSettings_WOTBlitzL = ((System.Windows.Controls.Grid)(target));
             return;
             case 254:
-            this.TogleButtonSettings_WOTBlitzL = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleButtonSettings_WOTBlitzL = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 255:
             this.ExpanderSettings_WOTBlitzL = ((System.Windows.Controls.Expander)(target));
             return;
             case 256:
-            this.TogleButtonClientInfo_WOTBlitzL = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleButtonClientInfo_WOTBlitzL = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 257:
             this.ExpanderClientInfo_WOTBlitzL = ((System.Windows.Controls.Expander)(target));
@@ -1254,7 +1254,7 @@ namespace TalnoNor {
             this.GridLinks_WOTBlitzL = ((System.Windows.Controls.Grid)(target));
             return;
             case 261:
-            this.TogleButtonLinks_WOTBlitzL = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleButtonLinks_WOTBlitzL = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 262:
             this.ExpanderLinks_WOTBlitzL = ((System.Windows.Controls.Expander)(target));
@@ -1376,10 +1376,10 @@ namespace TalnoNor {
             this.TextBlockGenConformConfig_WOTBlitzL = ((System.Windows.Controls.TextBlock)(target));
             return;
             case 287:
-            this.TextBlockClientPahInfo_WOTBlitzL = ((System.Windows.Controls.TextBlock)(target));
+            this.TextBlockClientPathInfo_WOTBlitzL = ((System.Windows.Controls.TextBlock)(target));
             return;
             case 288:
-            this.TextBlockClientPah_WOTBlitzL = ((System.Windows.Controls.TextBlock)(target));
+            this.TextBlockClientPath_WOTBlitzL = ((System.Windows.Controls.TextBlock)(target));
             return;
             case 289:
             this.TextBlockClientCheckSettings_WOTBlitzL = ((System.Windows.Controls.TextBlock)(target));
@@ -1394,7 +1394,7 @@ namespace TalnoNor {
             this.CheckBoxCheckPathPing_WOTBlitzL = ((System.Windows.Controls.CheckBox)(target));
             return;
             case 293:
-            this.ExpanderServersSlect_WOTBlitzL = ((System.Windows.Controls.Expander)(target));
+            this.ExpanderServersSelect_WOTBlitzL = ((System.Windows.Controls.Expander)(target));
             return;
             case 294:
             this.ListBoxServersList_WOTBlitzL = ((System.Windows.Controls.ListBox)(target));
@@ -1406,16 +1406,16 @@ namespace TalnoNor {
             this.TextBlockAdditionInfo_WOTBlitzL = ((System.Windows.Controls.TextBlock)(target));
             return;
             case 298:
-            this.TextBlockScrinsInfo_WOTBlitzL = ((System.Windows.Controls.TextBlock)(target));
+            this.TextBlockScreensInfo_WOTBlitzL = ((System.Windows.Controls.TextBlock)(target));
             return;
             case 299:
-            this.TextBlockScrinsCount_WOTBlitzL = ((System.Windows.Controls.TextBlock)(target));
+            this.TextBlockScreensCount_WOTBlitzL = ((System.Windows.Controls.TextBlock)(target));
             return;
             case 300:
-            this.ButtonSelectScrins_WOTBlitzL = ((System.Windows.Controls.Button)(target));
+            this.ButtonSelectScreens_WOTBlitzL = ((System.Windows.Controls.Button)(target));
             
             #line 5695 "..\..\Controls\GameControlWOTBlitzL.xaml"
-            this.ButtonSelectScrins_WOTBlitzL.Click += new System.Windows.RoutedEventHandler(this.ButtonSelectScrins_Click);
+            this.ButtonSelectScreens_WOTBlitzL.Click += new System.Windows.RoutedEventHandler(this.ButtonSelectScreens_Click);
             
             #line default
             #line hidden
@@ -1448,16 +1448,16 @@ namespace TalnoNor {
             this.GridWithButtonCheckStart_WOTBlitzL = ((System.Windows.Controls.Grid)(target));
             return;
             case 308:
-            this.ButonCheckStart_WOTBlitzL = ((System.Windows.Controls.Button)(target));
+            this.ButtonCheckStart_WOTBlitzL = ((System.Windows.Controls.Button)(target));
             
             #line 5801 "..\..\Controls\GameControlWOTBlitzL.xaml"
-            this.ButonCheckStart_WOTBlitzL.Click += new System.Windows.RoutedEventHandler(this.Button_Click_11);
+            this.ButtonCheckStart_WOTBlitzL.Click += new System.Windows.RoutedEventHandler(this.ButtonCheckStart_Click);
             
             #line default
             #line hidden
             return;
             case 309:
-            this.TogleButtonCheckStart_WOTBlitzL = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleButtonCheckStart_WOTBlitzL = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 310:
             this.ExpanderStartToolTip_WOTBlitzL = ((System.Windows.Controls.Expander)(target));
@@ -1570,13 +1570,13 @@ namespace TalnoNor {
             this.GridSettings_NET = ((System.Windows.Controls.Grid)(target));
             return;
             case 333:
-            this.TogleButtonSettings_NET = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleButtonSettings_NET = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 334:
             this.ExpanderSettings_NET = ((System.Windows.Controls.Expander)(target));
             return;
             case 335:
-            this.TogleButtonClientInfo_NET = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleButtonClientInfo_NET = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 336:
             this.ExpanderClientInfo_NET = ((System.Windows.Controls.Expander)(target));
@@ -1611,7 +1611,7 @@ namespace TalnoNor {
             this.GridLinks_NET = ((System.Windows.Controls.Grid)(target));
             return;
             case 341:
-            this.TogleButtonLinks_NET = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleButtonLinks_NET = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 342:
             this.ExpanderLinks_NET = ((System.Windows.Controls.Expander)(target));
@@ -1712,7 +1712,7 @@ namespace TalnoNor {
             this.TextBlockClientPath_NET = ((System.Windows.Controls.TextBlock)(target));
             return;
             case 360:
-            this.TextBlockChartPah_NET = ((System.Windows.Controls.TextBlock)(target));
+            this.TextBlockChartPath_NET = ((System.Windows.Controls.TextBlock)(target));
             return;
             case 361:
             this.listViewMtrChart_NET = ((TalnoNor.Controls.KirplotterUserControl)(target));
@@ -1727,16 +1727,16 @@ namespace TalnoNor {
             this.GridWithButtonCheckStart_NET = ((System.Windows.Controls.Grid)(target));
             return;
             case 365:
-            this.ButonCheckStart_NET = ((System.Windows.Controls.Button)(target));
+            this.ButtonCheckStart_NET = ((System.Windows.Controls.Button)(target));
             
             #line 6930 "..\..\Controls\GameControlNET.xaml"
-            this.ButonCheckStart_NET.Click += new System.Windows.RoutedEventHandler(this.Button_Click_11);
+            this.ButtonCheckStart_NET.Click += new System.Windows.RoutedEventHandler(this.ButtonCheckStart_Click);
             
             #line default
             #line hidden
             return;
             case 366:
-            this.TogleButtonCheckStart_NET = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleButtonCheckStart_NET = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 367:
             this.ExpanderStartToolTip_NET = ((System.Windows.Controls.Expander)(target));
@@ -1865,19 +1865,19 @@ namespace TalnoNor {
             #line hidden
             return;
             case 392:
-            this.TogleTableChart1_NET = ((System.Windows.Controls.RadioButton)(target));
+            this.ToggleTableChart1_NET = ((System.Windows.Controls.RadioButton)(target));
             return;
             case 393:
-            this.TogleGraphChart1_NET = ((System.Windows.Controls.RadioButton)(target));
+            this.ToggleGraphChart1_NET = ((System.Windows.Controls.RadioButton)(target));
             return;
             case 394:
-            this.TogleMapChart_NET = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleMapChart_NET = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 395:
-            this.TabItemVewReports = ((System.Windows.Controls.TabItem)(target));
+            this.TabItemViewReports = ((System.Windows.Controls.TabItem)(target));
             
             #line 7443 "..\..\Controls\GameControlNET.xaml"
-            this.TabItemVewReports.AddHandler(System.Windows.Controls.Primitives.Selector.SelectedEvent, new System.Windows.RoutedEventHandler(this.OnTabSelected));
+            this.TabItemViewReports.AddHandler(System.Windows.Controls.Primitives.Selector.SelectedEvent, new System.Windows.RoutedEventHandler(this.OnTabSelected));
             
             #line default
             #line hidden
@@ -1886,13 +1886,13 @@ namespace TalnoNor {
             this.GridSettings_REP = ((System.Windows.Controls.Grid)(target));
             return;
             case 397:
-            this.TogleButtonSettings_REP = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleButtonSettings_REP = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 398:
             this.ExpanderSettings_REP = ((System.Windows.Controls.Expander)(target));
             return;
             case 399:
-            this.TogleButtonClientInfo_REP = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleButtonClientInfo_REP = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 400:
             this.ExpanderClientInfo_REP = ((System.Windows.Controls.Expander)(target));
@@ -1927,7 +1927,7 @@ namespace TalnoNor {
             this.GridLinks_REP = ((System.Windows.Controls.Grid)(target));
             return;
             case 405:
-            this.TogleButtonLinks_REP = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleButtonLinks_REP = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 406:
             this.ExpanderLinks_REP = ((System.Windows.Controls.Expander)(target));
@@ -2037,7 +2037,7 @@ namespace TalnoNor {
             this.TreeViewItemDamageLocalFiles = ((System.Windows.Controls.TreeViewItem)(target));
             return;
             case 425:
-            this.TreeViewItemDamageLoncherFiles = ((System.Windows.Controls.TreeViewItem)(target));
+            this.TreeViewItemDamageLauncherFiles = ((System.Windows.Controls.TreeViewItem)(target));
             return;
             case 426:
             this.TreeViewItemExtraneousFiles = ((System.Windows.Controls.TreeViewItem)(target));
@@ -2139,7 +2139,7 @@ namespace TalnoNor {
             this.TreeViewItemScreenshots = ((System.Windows.Controls.TreeViewItem)(target));
             return;
             case 459:
-            this.TreeViewItemReplayes = ((System.Windows.Controls.TreeViewItem)(target));
+            this.TreeViewItemReplays = ((System.Windows.Controls.TreeViewItem)(target));
             return;
             case 460:
             this.TreeViewItemLauncherReports = ((System.Windows.Controls.TreeViewItem)(target));
@@ -2277,7 +2277,7 @@ namespace TalnoNor {
             #line hidden
             return;
             case 503:
-            this.TextBlockChartPah_REP = ((System.Windows.Controls.TextBlock)(target));
+            this.TextBlockChartPath_REP = ((System.Windows.Controls.TextBlock)(target));
             return;
             case 504:
             this.StackPanelLogList = ((System.Windows.Controls.StackPanel)(target));
@@ -2313,7 +2313,7 @@ namespace TalnoNor {
             this.listTreeViewSens_REP = ((TalnoNor.Controls.TreeListView)(target));
             return;
             case 511:
-            this.listViewMtrChart_REPqq = ((System.Windows.Controls.Grid)(target));
+            this.GridMtrChart_REP = ((System.Windows.Controls.Grid)(target));
             return;
             case 512:
             this.listViewMtr_REP = ((System.Windows.Controls.ListView)(target));
@@ -2334,16 +2334,16 @@ namespace TalnoNor {
             this.GridWithButtonSendReport_REP = ((System.Windows.Controls.Grid)(target));
             return;
             case 518:
-            this.ButonSendReport_REP = ((System.Windows.Controls.Button)(target));
+            this.ButtonSendReport_REP = ((System.Windows.Controls.Button)(target));
             
             #line 8542 "..\..\Controls\GameControlRPT.xaml"
-            this.ButonSendReport_REP.Click += new System.Windows.RoutedEventHandler(this.ButonSendReport_REP_Click);
+            this.ButtonSendReport_REP.Click += new System.Windows.RoutedEventHandler(this.ButtonSendReport_REP_Click);
             
             #line default
             #line hidden
             return;
             case 519:
-            this.TogleButtonSendReport_REP = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleButtonSendReport_REP = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 520:
             this.ExpanderSendReportToolTip_REP = ((System.Windows.Controls.Expander)(target));
@@ -2432,13 +2432,13 @@ namespace TalnoNor {
             this.ButtonPause__REP = ((System.Windows.Controls.Button)(target));
             return;
             case 541:
-            this.TogleTableChart1_REP = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleTableChart1_REP = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 542:
-            this.TogleGraphChart1_REP = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleGraphChart1_REP = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 543:
-            this.TogleMapChart_REP = ((System.Windows.Controls.Primitives.ToggleButton)(target));
+            this.ToggleMapChart_REP = ((System.Windows.Controls.Primitives.ToggleButton)(target));
             return;
             case 544:
             this.GridForMinimize = ((System.Windows.Controls.Grid)(target));
@@ -2501,16 +2501,16 @@ namespace TalnoNor {
             #line hidden
             return;
             case 552:
-            this.TabItemAplication = ((System.Windows.Controls.TabItem)(target));
+            this.TabItemApplication = ((System.Windows.Controls.TabItem)(target));
             
             #line 9324 "..\..\MainWindow.xaml"
-            this.TabItemAplication.PreviewMouseLeftButtonDown += new System.Windows.Input.MouseButtonEventHandler(this.TabItem_PreviewMouseLeftButtonDown_LeftMenuAnimation);
+            this.TabItemApplication.PreviewMouseLeftButtonDown += new System.Windows.Input.MouseButtonEventHandler(this.TabItem_PreviewMouseLeftButtonDown_LeftMenuAnimation);
             
             #line default
             #line hidden
             return;
             case 553:
-            this.GridForAplicationIcon = ((System.Windows.Controls.Grid)(target));
+            this.GridForApplicationIcon = ((System.Windows.Controls.Grid)(target));
             return;
             case 554:
             this.TextBoxAbout = ((System.Windows.Controls.TextBox)(target));
@@ -2627,16 +2627,16 @@ namespace TalnoNor {
             #line hidden
             return;
             case 568:
-            this.ListBoxQoueue = ((System.Windows.Controls.ListBox)(target));
+            this.ListBoxQueue = ((System.Windows.Controls.ListBox)(target));
             
             #line 9753 "..\..\MainWindow.xaml"
-            this.ListBoxQoueue.PreviewMouseDown += new System.Windows.Input.MouseButtonEventHandler(this.ListBoxQoueue_PreviewMouseDown);
+            this.ListBoxQueue.PreviewMouseDown += new System.Windows.Input.MouseButtonEventHandler(this.ListBoxQueue_PreviewMouseDown);
             
             #line default
             #line hidden
             
             #line 9760 "..\..\MainWindow.xaml"
-            this.ListBoxQoueue.SelectionChanged += new System.Windows.Controls.SelectionChangedEventHandler(this.ListBoxQoueue_SelectionChanged);
+            this.ListBoxQueue.SelectionChanged += new System.Windows.Controls.SelectionChangedEventHandler(this.ListBoxQueue_SelectionChanged);
             
             #line default
             #line hidden
@@ -2768,7 +2768,7 @@ namespace TalnoNor {
             this.TextBlockWgDates = ((System.Windows.Controls.TextBlock)(target));
             return;
             case 602:
-            this.GridWithlDialogs = ((System.Windows.Controls.Grid)(target));
+            this.GridWithDialogs = ((System.Windows.Controls.Grid)(target));
             return;
             case 603:
             this.ModalDialog = ((TalnoNor.Controls.ModalDialog)(target));

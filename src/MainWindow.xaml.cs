@@ -50,8 +50,8 @@ namespace TalnoNor
         public MainWindow()
         {
             InitializeComponent();
-            // Кнопки «Таблица»/«График» вкладки NET переключают вид хопов (TogleGraph контрола)
-            listViewMtrChart_NET.TogleGraph.SetBinding(ToggleButton.IsCheckedProperty, new System.Windows.Data.Binding("IsChecked") { Source = TogleGraphChart1_NET });
+            // Кнопки «Таблица»/«График» вкладки NET переключают вид хопов (ToggleGraph контрола)
+            listViewMtrChart_NET.ToggleGraph.SetBinding(ToggleButton.IsCheckedProperty, new System.Windows.Data.Binding("IsChecked") { Source = ToggleGraphChart1_NET });
         }
 
         public TalnoNorConfig TalnoNorConfig { get; set; }
@@ -82,7 +82,7 @@ namespace TalnoNor
         {
             Logging.OwnerWindow = this;
             Logging.Dialog = ModalDialog;
-            Logging.GridWithDialogs = GridWithlDialogs;
+            Logging.GridWithDialogs = GridWithDialogs;
             Logging.InitializationPercentOfProcess();
             QueueProcesses = new QueueProcesses(ModalDialog);
             TalnoNorConfig = (File.Exists(ConfigFilePath) ? FileManager.ReadStringFromFile(ConfigFilePath, Encoding.UTF8).DeserializeFromXmlString<TalnoNorConfig>() : null) ?? new TalnoNorConfig();
@@ -190,7 +190,7 @@ namespace TalnoNor
             return controlName.Substring(controlName.LastIndexOf('_') + 1);
         }
 
-        public bool CheckThertPartyFiles(ClientInfo client)
+        public bool CheckThirdPartyFiles(ClientInfo client)
         {
             return !string.IsNullOrEmpty(client.SelectedLogFile?.FoundThirdPartyFile);
         }
@@ -227,7 +227,7 @@ namespace TalnoNor
             client.SelectedLogFile = logFile;
             client.SelectedReportPath = reportPath;
             ListBoxClientInfo_REP.SelectedItem = client;
-            TabItemVewReports.IsSelected = true;
+            TabItemViewReports.IsSelected = true;
             ShowReportHeader(client);
             TreeViewItemTalnoNorLog.IsSelected = false;
             TreeViewItemTalnoNorLog.IsSelected = true;
@@ -332,7 +332,7 @@ namespace TalnoNor
         {
             ["TreeViewItemDamageClientFiles"] = l => l.FileModified + l.FileDidntExists,
             ["TreeViewItemDamageLocalFiles"] = l => l.FileLocaleModified + l.FileLocaleDidntExists,
-            ["TreeViewItemDamageLoncherFiles"] = l => l.FileLauncherModified + l.FileLauncherDidntExists,
+            ["TreeViewItemDamageLauncherFiles"] = l => l.FileLauncherModified + l.FileLauncherDidntExists,
             ["TreeViewItemExtraneousFiles"] = l => l.FoundThirdPartyFile,
             ["TreeViewItemModsFiles"] = l => l.FoundModificationFile,
             ["TreeViewItemTalnoNorLog"] = l => l.TalnoNorLog,
@@ -364,7 +364,7 @@ namespace TalnoNor
             ["TreeViewItemPreferencesXmlBak"] = l => l.PreferencesBak,
             ["TreeViewItemlocalOptionsYaml"] = l => l.LocalOptionsYaml,
             ["TreeViewItemScreenshots"] = l => l.DictScreens?.Values.Select(ToImage).ToList(),
-            ["TreeViewItemReplayes"] = l => l.DictReplays?.Select(r => $"{r.Key}  {r.Value.Length:N0} B").ToList(),
+            ["TreeViewItemReplays"] = l => l.DictReplays?.Select(r => $"{r.Key}  {r.Value.Length:N0} B").ToList(),
             ["TreeViewItemLauncherCfg"] = l => l.WOTLauncherCfg,
             ["TreeViewItemLauncherLog"] = l => l.WOTLauncherLog,
             ["TreeViewItemLauncherLogBak"] = l => l.WOTLauncherLogBak,
@@ -445,7 +445,7 @@ namespace TalnoNor
                         listTreeViewSens_REP.ItemsSource = hardwares;
                         break;
                     case KirplotterReport report:
-                        listViewMtrChart_REP.InizializeAllNodes(report.AllNodes, false);
+                        listViewMtrChart_REP.InitializeAllNodes(report.AllNodes, false);
                         break;
                     case List<string> lines:
                         ViewCollectionInListBoxReport(lines, TextWrapping.NoWrap);
@@ -509,7 +509,7 @@ namespace TalnoNor
         /// <summary>
         /// Протокола отправки нет: файл отчета показывается в папке, чтобы приложить его вручную (как ссылки подсказки кнопки)
         /// </summary>
-        private void ButonSendReport_REP_Click(object sender, RoutedEventArgs e)
+        private void ButtonSendReport_REP_Click(object sender, RoutedEventArgs e)
         {
             OpenClientLogDirectory((ListBoxClientInfo_REP.SelectedItem as ClientInfo)?.SelectedReportPath);
         }
@@ -599,7 +599,7 @@ namespace TalnoNor
         /// Выбор скриншотов из файловой системы сканируемого клиента игры
         /// </summary>
 
-        private void ButtonSelectScrins_Click(object sender, RoutedEventArgs e)
+        private void ButtonSelectScreens_Click(object sender, RoutedEventArgs e)
         {
             try
             {
@@ -666,8 +666,6 @@ namespace TalnoNor
 
                 if (sender is Button btn)
                 {
-                    string relpay = "Replay files|*.wowsreplay;*.wotreplay;*.wowpreplay;*.wotbreplay";
-
                     string prefix = GetPrefixByControlName(btn.Name);
 
                     ListBox listBoxClientInfo = FindName($"ListBoxClientInfo_{prefix}") as ListBox;
@@ -677,7 +675,7 @@ namespace TalnoNor
                     {
                         Microsoft.Win32.OpenFileDialog openFileDialog = new Microsoft.Win32.OpenFileDialog()
                         {
-                            Filter = relpay,
+                            Filter = "Replay files|*.wowsreplay;*.wotreplay;*.wowpreplay;*.wotbreplay",
                             RestoreDirectory = true
                         };
 
@@ -782,7 +780,7 @@ namespace TalnoNor
             {
                 if (client != null)
                 {
-                    bool foundThirdPartyFile = CheckThertPartyFiles(client);
+                    bool foundThirdPartyFile = CheckThirdPartyFiles(client);
                     bool foundModFile = CheckModsFiles(client);
                     if ((foundThirdPartyFile || foundModFile) && client.UpdaterType != Updater.MSStore && client.UpdaterType != Updater.EpicStore)
                     {
@@ -804,10 +802,10 @@ namespace TalnoNor
                             log = log + LocalizationManager.GetLocalizedString("Message_RecoveryWindow_FoundModificationFile_must_be_deleted") + " " + Environment.NewLine;
                         }
                         log = log + Environment.NewLine + LocalizationManager.GetLocalizedString("Message_RecoveryWindow_Press_button_Delete") + " " + Environment.NewLine;
-                        ClearFilesModalDialog clearFilesModalDialog = new ClearFilesModalDialog(GridWithlDialogs, client.SelectedLogFile, client.SelectedReportPath, log);
+                        ClearFilesModalDialog clearFilesModalDialog = new ClearFilesModalDialog(GridWithDialogs, client.SelectedLogFile, client.SelectedReportPath, log);
                         if (clearFilesModalDialog.IsContainFilesForDelete)
                         {
-                            clearFilesModalDialog.Closed += (a, c) => {
+                            clearFilesModalDialog.Closed += (s, args) => {
 #if !DEBUG
                                 CheckClientLog(client);
                                 if (AppSettings.CommandLineOptions.CommandLine.Contains("--talnonorreport") ||
@@ -874,7 +872,7 @@ namespace TalnoNor
             TabItem tabItem = sender as TabItem;
             if (tabItem != null)
             {
-                if (tabItem == TabItemVewReports && e.OriginalSource == TabItemVewReports)
+                if (tabItem == TabItemViewReports && e.OriginalSource == TabItemViewReports)
                 {
                     ClientInfo clientInfo = ListBoxClientInfo_REP.SelectedItem as ClientInfo;
                     ClearClientFiles(clientInfo);
@@ -920,7 +918,7 @@ namespace TalnoNor
         /// <summary>
         /// Проверка клиента или диагностика сети выбранного клиента вкладки (у вкладки PC клиента нет)
         /// </summary>
-        private void Button_Click_11(object sender, RoutedEventArgs e)
+        private void ButtonCheckStart_Click(object sender, RoutedEventArgs e)
         {
             ClientInfo client = GetClientOfTab(sender);
             if (client == null)
@@ -936,12 +934,12 @@ namespace TalnoNor
 
         private void ButtonStart_Click(object sender, RoutedEventArgs e)
         {
-            Button_Click_11(sender, e);
+            ButtonCheckStart_Click(sender, e);
         }
 
         private void TextBoxCheckRestart_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            Button_Click_11(sender, e);
+            ButtonCheckStart_Click(sender, e);
             e.Handled = true;
         }
 
@@ -1008,14 +1006,14 @@ namespace TalnoNor
             ListBox listBox = (ListBox)sender;
             if (ItemsControl.ContainerFromElement(listBox, (DependencyObject)e.OriginalSource) is ListBoxItem)
             {
-                ToggleButton toggleButton = (ToggleButton)FindName("TogleButtonClientInfo_" + GetPrefixByControlName(listBox.Name));
+                ToggleButton toggleButton = (ToggleButton)FindName("ToggleButtonClientInfo_" + GetPrefixByControlName(listBox.Name));
                 Dispatcher.BeginInvoke(new Action(() => toggleButton.IsChecked = false));
             }
         }
 
         private void ListBoxClientInfo_All_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            ((ToggleButton)FindName("TogleButtonClientInfo_" + GetPrefixByControlName(((FrameworkElement)sender).Name))).IsChecked = false;
+            ((ToggleButton)FindName("ToggleButtonClientInfo_" + GetPrefixByControlName(((FrameworkElement)sender).Name))).IsChecked = false;
         }
 
         private void ListBoxClientInfoWOWS_SelectionChanged(object sender, SelectionChangedEventArgs e)
@@ -1063,19 +1061,19 @@ namespace TalnoNor
         /// <summary>
         /// Пересчитывает разделители очереди (селектор стилей срабатывает только при создании элементов)
         /// </summary>
-        private void ListBoxQoueue_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        private void ListBoxQueue_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            StyleSelector styleSelector = ListBoxQoueue.ItemContainerStyleSelector;
-            ListBoxQoueue.ItemContainerStyleSelector = null;
-            ListBoxQoueue.ItemContainerStyleSelector = styleSelector;
+            StyleSelector styleSelector = ListBoxQueue.ItemContainerStyleSelector;
+            ListBoxQueue.ItemContainerStyleSelector = null;
+            ListBoxQueue.ItemContainerStyleSelector = styleSelector;
         }
 
         /// <summary>
         /// Щелчок по элементу очереди (не по его кнопкам) открывает вкладку его клиента
         /// </summary>
-        private void ListBoxQoueue_PreviewMouseDown(object sender, MouseButtonEventArgs e)
+        private void ListBoxQueue_PreviewMouseDown(object sender, MouseButtonEventArgs e)
         {
-            ListBoxItem item = ItemsControl.ContainerFromElement(ListBoxQoueue, (DependencyObject)e.OriginalSource) as ListBoxItem;
+            ListBoxItem item = ItemsControl.ContainerFromElement(ListBoxQueue, (DependencyObject)e.OriginalSource) as ListBoxItem;
             if (item == null || Selectors.VisualTreeFinder.FindParent<Button>(e.OriginalSource as FrameworkElement) != null)
                 return;
 
@@ -1163,7 +1161,7 @@ namespace TalnoNor
                 {
                     foreach (string[] names in new[] { new[] { "ClientInfo", "ClientInfo" }, new[] { "Settings", "Settings" }, new[] { "Links", "Links" }, new[] { "PowerPlan", "PowerPlan" }, new[] { "CheckStart", "StartToolTip" }, new[] { "SendReport", "SendReportToolTip" } })
                     {
-                        if (FindName($"TogleButton{names[0]}_{prefix}") is ToggleButton toggleButton && toggleButton.IsChecked == true
+                        if (FindName($"ToggleButton{names[0]}_{prefix}") is ToggleButton toggleButton && toggleButton.IsChecked == true
                             && !clicked.Contains(toggleButton) && !clicked.Contains(FindName($"Expander{names[1]}_{prefix}") as DependencyObject))
                             toggleButton.IsChecked = false;
                     }

@@ -49,13 +49,13 @@ namespace TalnoNor.Controls
         /// </summary>
         private static void OnMinOrMaxOrValueChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var obj = (d as RadialProgressBar);
-            if (obj != null)
+            var progressBar = d as RadialProgressBar;
+            if (progressBar != null)
             {
-                if (obj.IsLoaded)
+                if (progressBar.IsLoaded)
                 {
                     // Redraws the current Value, so a Max change rescales the arc.
-                    obj.OnValueChanged(obj.Value);
+                    progressBar.OnValueChanged(progressBar.Value);
                 }
             }
         }
@@ -72,13 +72,13 @@ namespace TalnoNor.Controls
         /// </summary>
         private static void OnStrokeThicknessChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var obj = (d as RadialProgressBar);
-            if (obj != null)
+            var progressBar = d as RadialProgressBar;
+            if (progressBar != null)
             {
-                if (obj.IsLoaded)
+                if (progressBar.IsLoaded)
                 {
-                    obj.CalculateNewDemensions(obj.ActualWidth, obj.ActualHeight);
-                    obj.OnValueChanged(obj.Value);
+                    progressBar.CalculateNewDimensions(progressBar.ActualWidth, progressBar.ActualHeight);
+                    progressBar.OnValueChanged(progressBar.Value);
                 }
             }
         }
@@ -93,12 +93,12 @@ namespace TalnoNor.Controls
         }
         private static void OnDigitStyleValueChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var obj = (d as RadialProgressBar);
-            if (obj != null)
+            var progressBar = d as RadialProgressBar;
+            if (progressBar != null)
             {
-                if (obj.IsLoaded)
+                if (progressBar.IsLoaded)
                 {
-                    obj.OnValueChanged(obj.Value);
+                    progressBar.OnValueChanged(progressBar.Value);
                 }
             }
         }
@@ -151,25 +151,25 @@ namespace TalnoNor.Controls
         /// In degrees. WPF does not raise the callback for the default 0.01, so the fields above
         /// keep their initial values until the property is set.
         /// </summary>
-        public static readonly DependencyProperty AngelOffsetProperty =
-            DependencyProperty.Register("AngelOffset", typeof(double), typeof(RadialProgressBar), new PropertyMetadata(0.01, OnAngelOffsetChanged));
-        public double AngelOffset
+        public static readonly DependencyProperty AngleOffsetProperty =
+            DependencyProperty.Register("AngleOffset", typeof(double), typeof(RadialProgressBar), new PropertyMetadata(0.01, OnAngleOffsetChanged));
+        public double AngleOffset
         {
-            get { return (double)GetValue(AngelOffsetProperty); }
-            set { SetValue(AngelOffsetProperty, value); }
+            get { return (double)GetValue(AngleOffsetProperty); }
+            set { SetValue(AngleOffsetProperty, value); }
         }
-        private static void OnAngelOffsetChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        private static void OnAngleOffsetChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var obj = (d as RadialProgressBar);
+            var progressBar = d as RadialProgressBar;
             // Degrees to radians, e.g. 0.01 becomes 0.000174533.
-            obj.ANGLE_OFFSET = 0.017453292519943295 * (double)e.NewValue;
-            obj.FULL_ANGLE = 6.283185307179586 - 2 * obj.ANGLE_OFFSET;
-            if (obj != null)
+            progressBar.ANGLE_OFFSET = (Math.PI / 180) * (double)e.NewValue;
+            progressBar.FULL_ANGLE = 2 * Math.PI - 2 * progressBar.ANGLE_OFFSET;
+            if (progressBar != null)
             {
-                if (obj.IsLoaded)
+                if (progressBar.IsLoaded)
                 {
-                    obj.CalculateNewDemensions(obj.ActualWidth, obj.ActualHeight);
-                    obj.OnValueChanged(obj.Value);
+                    progressBar.CalculateNewDimensions(progressBar.ActualWidth, progressBar.ActualHeight);
+                    progressBar.OnValueChanged(progressBar.Value);
                 }
             }
         }
@@ -178,30 +178,30 @@ namespace TalnoNor.Controls
         /// In degrees. The default does not raise the callback, so the rotation stays at 90 degrees
         /// (the top) until the property is set.
         /// </summary>
-        public static readonly DependencyProperty AngelCoordinateProperty =
-            DependencyProperty.Register("AngelCoordinate", typeof(double), typeof(RadialProgressBar), new PropertyMetadata(0.01, OnAngelCoordinateChanged));
-        public double AngelCoordinate
+        public static readonly DependencyProperty AngleCoordinateProperty =
+            DependencyProperty.Register("AngleCoordinate", typeof(double), typeof(RadialProgressBar), new PropertyMetadata(0.01, OnAngleCoordinateChanged));
+        public double AngleCoordinate
         {
-            get { return (double)GetValue(AngelCoordinateProperty); }
-            set { SetValue(AngelCoordinateProperty, value); }
+            get { return (double)GetValue(AngleCoordinateProperty); }
+            set { SetValue(AngleCoordinateProperty, value); }
         }
-        private static void OnAngelCoordinateChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        private static void OnAngleCoordinateChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var obj = (d as RadialProgressBar);
-            obj.ANGLE_COORDINATE_ROTATION = (Math.PI / 180) * (double)e.NewValue;
-            if (obj != null)
+            var progressBar = d as RadialProgressBar;
+            progressBar.ANGLE_COORDINATE_ROTATION = (Math.PI / 180) * (double)e.NewValue;
+            if (progressBar != null)
             {
-                if (obj.IsLoaded)
+                if (progressBar.IsLoaded)
                 {
-                    obj.CalculateNewDemensions(obj.ActualWidth, obj.ActualHeight);
-                    obj.OnValueChanged(obj.Value);
+                    progressBar.CalculateNewDimensions(progressBar.ActualWidth, progressBar.ActualHeight);
+                    progressBar.OnValueChanged(progressBar.Value);
                 }
             }
         }
 
 
         /// <summary>
-        /// Both set by CalculateNewDemensions; they stay zero until the first layout after Loaded.
+        /// Both set by CalculateNewDimensions; they stay zero until the first layout after Loaded.
         /// </summary>
         private double mRadius;
         private Point mMiddle;
@@ -231,10 +231,10 @@ namespace TalnoNor.Controls
                 var grid = GetTemplateChild("_RootGrid") as Grid;
                 if (grid != null)
                 {
-                    CalculateNewDemensions(grid.ActualWidth, grid.ActualHeight);
+                    CalculateNewDimensions(grid.ActualWidth, grid.ActualHeight);
                     OnValueChanged(Value);
                     // Keeps the arcs matched to the grid's size after each resize.
-                    grid.SizeChanged += (object s, SizeChangedEventArgs e) => CalculateNewDemensions(e.NewSize.Width, e.NewSize.Height);
+                    grid.SizeChanged += (object s, SizeChangedEventArgs e) => CalculateNewDimensions(e.NewSize.Width, e.NewSize.Height);
                 }
             }
             catch (System.Exception)
@@ -253,7 +253,7 @@ namespace TalnoNor.Controls
         /// Example: width 200 gives centre x 100 and radius 100 − 20 = 80, so a fifth of the
         /// half-width is left free. Only the width sets the radius.
         /// </summary>
-        private void CalculateNewDemensions(double width, double height)
+        private void CalculateNewDimensions(double width, double height)
         {
             this.mMiddle = new Point(width / 2, height / 2);
             this.mRadius = mMiddle.X - mMiddle.X / 5.0;
@@ -289,7 +289,7 @@ namespace TalnoNor.Controls
                 }
                 // Example: Min 0, Max 200, value 50 gives 25. Values below Min give a negative
                 // percentage.
-                var realValue = 100.0d * ((double)newValue.Value - Min) / (Max - Min);
+                var realValue = 100.0d * (newValue.Value - Min) / (Max - Min);
                 UpdateTextBlock(newValue, realValue);
                 // Clamped at 100 so the arc never sweeps past the gap at the start.
                 mValueArc.Point = CalculateEndpoint(realValue > 100 ? 100 : realValue);
@@ -343,10 +343,10 @@ namespace TalnoNor.Controls
                             mValueText.Text = ((int)value.Value).ToString();
                             break;
                         case NumericStyle.AbsoluteValue_1_DecimalPlaces:
-                            mValueText.Text = ((double)value.Value).ToString("0.0");
+                            mValueText.Text = value.Value.ToString("0.0");
                             break;
                         case NumericStyle.AbsoluteValue_2_DecimalPlaces:
-                            mValueText.Text = ((double)value.Value).ToString("0.00");
+                            mValueText.Text = value.Value.ToString("0.00");
                             break;
                         case NumericStyle.Percentage_1_DecimalPlaces:
                             mValueText.Text = percentage.ToString("0.0") + " %";
@@ -358,7 +358,7 @@ namespace TalnoNor.Controls
                             mValueText.Text = ((int)value.Value).ToString() + " RPM";
                             break;
                         case NumericStyle.DegreeCentigrade_1_DecimalPlaces:
-                            mValueText.Text = ((double)value.Value).ToString("0.0") + (" °C");
+                            mValueText.Text = value.Value.ToString("0.0") + (" °C");
                             break;
                         case NumericStyle.MHz_0_DecimalPlaces:
                             mValueText.Text = ((int)value.Value).ToString() + " MHz";

@@ -124,8 +124,8 @@ namespace TalnoNor.Diagnostics
                         client.SelectedServer.RouteList = RouteList;
                         AppCurrentDispatcherInvoke(new Action(() =>
                         {
-                            (System.Windows.Application.Current.MainWindow as MainWindow).KirplotterChartControl.InizializeAllNodes(AllNodes);
-                            (System.Windows.Application.Current.MainWindow as MainWindow).KirplotterChartControl.TogleGraph.IsChecked = true;
+                            (System.Windows.Application.Current.MainWindow as MainWindow).KirplotterChartControl.InitializeAllNodes(AllNodes);
+                            (System.Windows.Application.Current.MainWindow as MainWindow).KirplotterChartControl.ToggleGraph.IsChecked = true;
                         }));
                     }
                     // нужно для того чтобы понять сколько имено первоначально было запросов маршрута,  понадобится для случая когда новый маршрут оказался полностью длинее первоначального
@@ -172,7 +172,7 @@ namespace TalnoNor.Diagnostics
                             client.SelectedServer.RouteList = RouteList;
                             AppCurrentDispatcherInvoke(new Action(() =>
                             {
-                                (System.Windows.Application.Current.MainWindow as MainWindow).KirplotterChartControl.InizializeAllNodes(AllNodes);
+                                (System.Windows.Application.Current.MainWindow as MainWindow).KirplotterChartControl.InitializeAllNodes(AllNodes);
                             }));
                         }
                         NewNodesList.Add((RoutData)(new RoutData(startTime.ToString("HH:mm:ss"), 0, startTime, finishTime, new ObservableCollection<NetworkNode>(AllNodes))).Clone());
@@ -256,8 +256,8 @@ namespace TalnoNor.Diagnostics
                     {
                         AppCurrentDispatcherInvoke(new Action(() =>
                         {
-                            (System.Windows.Application.Current.MainWindow as MainWindow).KirplotterChartControl.InizializeAllNodes(AllNodes);
-                            (System.Windows.Application.Current.MainWindow as MainWindow).KirplotterChartControl.TogleGraph.IsChecked = true;
+                            (System.Windows.Application.Current.MainWindow as MainWindow).KirplotterChartControl.InitializeAllNodes(AllNodes);
+                            (System.Windows.Application.Current.MainWindow as MainWindow).KirplotterChartControl.ToggleGraph.IsChecked = true;
                         }));
                         client.SelectedServer.RouteList = RouteList;
                     }
@@ -304,7 +304,7 @@ namespace TalnoNor.Diagnostics
                         {
                             AppCurrentDispatcherInvoke(new Action(() =>
                             {
-                                (System.Windows.Application.Current.MainWindow as MainWindow).KirplotterChartControl.InizializeAllNodes(AllNodes);
+                                (System.Windows.Application.Current.MainWindow as MainWindow).KirplotterChartControl.InitializeAllNodes(AllNodes);
 
                             }));
                             client.SelectedServer.RouteList = RouteList;
