@@ -8,7 +8,7 @@ namespace TalnoNor.EVRETIA.Responses
     /// "torrent" element name comes from the XmlElement on Patch.Torrent.
     /// </summary>
     [XmlRoot(ElementName = "torrent")]
-    public class TorrentPatchChane
+    public class TorrentPatchChain
     {
         [XmlElement(ElementName = "hash")]
         public string Hash { get; set; }
@@ -22,7 +22,7 @@ namespace TalnoNor.EVRETIA.Responses
         [XmlElement(ElementName = "files")]
         public Files Files { get; set; }
         [XmlElement(ElementName = "torrent")]
-        public TorrentPatchChane Torrent { get; set; }
+        public TorrentPatchChain Torrent { get; set; }
         /// <summary>
         /// Kept as a string, so the serializer never fails on a non-numeric part value.
         /// </summary>

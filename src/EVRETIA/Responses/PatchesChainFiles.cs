@@ -7,7 +7,7 @@ namespace TalnoNor.EVRETIA.Responses
     /// One patch file entry; sizes are kept as strings exactly as the service sends them.
     /// </summary>
     [XmlRoot(ElementName = "file")]
-    public class FilePatchChane
+    public class FilePatchChain
     {
         [XmlElement(ElementName = "name")]
         public string Name { get; set; }
@@ -26,7 +26,7 @@ namespace TalnoNor.EVRETIA.Responses
     public class Files
     {
         [XmlElement(ElementName = "file")]
-        public List<FilePatchChane> File { get; set; }
+        public List<FilePatchChain> File { get; set; }
     }
 
     [XmlRoot(ElementName = "urls")]
