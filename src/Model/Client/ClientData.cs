@@ -35,7 +35,7 @@ namespace TalnoNor.Model.Client
         public string HdcontentVersion { get; set; }
         public string HdcontentEtalonVersion { get; set; }
         public string ClientAppType { get; set; }
-        public string ClienName { get; set; }
+        public string ClientName { get; set; }
         public string MiniClientName { get; set; }
         public string ResModsVersion { get; set; }
         public string UpdateHost { get; set; }
@@ -99,7 +99,7 @@ namespace TalnoNor.Model.Client
             HdcontentVersion = "unknown";
             HdcontentEtalonVersion = "unknown";
             ClientAppType = "unknown";
-            ClienName = "unknown";
+            ClientName = "unknown";
             ResModsVersion = "0";
             MiniClientName = "wot";
             UpdateHost = string.Empty;
@@ -126,7 +126,7 @@ namespace TalnoNor.Model.Client
         }
 
         /// <summary>
-        /// The order matters. Reference versions need UpdateHost, ClienName and LocaleLang from the
+        /// The order matters. Reference versions need UpdateHost, ClientName and LocaleLang from the
         /// local config. The package and checksum links are then built from those reference
         /// versions.
         /// </summary>
@@ -153,7 +153,7 @@ namespace TalnoNor.Model.Client
 
             // Only the region codes listed below map to a package host. Any other region leaves
             // the link as "unknown".
-            if (ClienName.Equals(ClientType.WorldOfTanksL.GetParameters().ClientName))
+            if (ClientName.Equals(ClientType.WorldOfTanksL.GetParameters().ClientName))
             {
                 if (ClientRegion.Equals("RU") && ClientEtalonVersion != "unknown")
                 {
@@ -280,7 +280,7 @@ namespace TalnoNor.Model.Client
                         HdcontentPKGListLink = "error";
                 }
             }
-            else if (ClienName.Equals("WorldOfWarplanes"))
+            else if (ClientName.Equals("WorldOfWarplanes"))
             {
                 if (ClientRegion.Equals("RU") && ClientEtalonVersion != "unknown")
                 {
@@ -358,7 +358,7 @@ namespace TalnoNor.Model.Client
                         HdcontentPKGListLink = "error";
                 }
             }
-            else if (ClienName.Equals(ClientType.WorldOfWarshipsL.GetParameters().ClientName))
+            else if (ClientName.Equals(ClientType.WorldOfWarshipsL.GetParameters().ClientName))
             {
                 // This client type has no client package list; only sdcontent is checked.
                 ClientPKGListLink = "-";
@@ -419,11 +419,11 @@ namespace TalnoNor.Model.Client
             LocaleEtalonMD5FileInfoList = new List<ClientFileInfo>();
             LauncherEtalonMD5FileInfoList = new List<ClientFileInfo>();
 
-            if (!ClienName.Equals("unknown") && !ClientRegion.Equals("unknown") && !ClientEtalonVersion.Equals("unknown"))
+            if (!ClientName.Equals("unknown") && !ClientRegion.Equals("unknown") && !ClientEtalonVersion.Equals("unknown"))
             {
                 // This relies on the format string in settings using placeholders {0} to {3} in
                 // this order: name, region, version, file name.
-                string link = string.Format(AppSettings.Properties.ClientEtalonLinkFormatString, ClienName, ClientRegion, ClientEtalonVersion, "CheckList.xml");
+                string link = string.Format(AppSettings.Properties.ClientEtalonLinkFormatString, ClientName, ClientRegion, ClientEtalonVersion, "CheckList.xml");
                 ClientEtalonMD5FileInfoList = GetEtalonFileInfoList(link);
 
                 if (ClientEtalonMD5FileInfoList != null && ClientEtalonMD5FileInfoList.Count > 0)
@@ -436,11 +436,11 @@ namespace TalnoNor.Model.Client
             else
                 ClientEtalonMD5Link = "unknown";
 
-            if (!ClienName.Equals("unknown") && !ClientRegion.Equals("unknown") && !LocaleLang.Equals("unknown") & !LocaleEtalonVersion.Equals("unknown"))
+            if (!ClientName.Equals("unknown") && !ClientRegion.Equals("unknown") && !LocaleLang.Equals("unknown") & !LocaleEtalonVersion.Equals("unknown"))
             {
                 // The locale format takes five arguments. The language appears twice: once as a
                 // path part and once as the file name, for example "ru" gives "ru.xml".
-                string link = string.Format(AppSettings.Properties.LocaleEtalonLinkFormatString, ClienName, ClientRegion, LocaleLang, LocaleEtalonVersion, LocaleLang + ".xml");
+                string link = string.Format(AppSettings.Properties.LocaleEtalonLinkFormatString, ClientName, ClientRegion, LocaleLang, LocaleEtalonVersion, LocaleLang + ".xml");
                 LocaleEtalonMD5FileInfoList = GetEtalonFileInfoList(link);
 
                 if (LocaleEtalonMD5FileInfoList != null && LocaleEtalonMD5FileInfoList.Count > 0)
@@ -453,9 +453,9 @@ namespace TalnoNor.Model.Client
             else
                 LocaleEtalonMD5Link = "unknown";
 
-            if (!ClienName.Equals("unknown") && !ClientRegion.Equals("unknown") && !LauncherEtalonVersion.Equals("unknown"))
+            if (!ClientName.Equals("unknown") && !ClientRegion.Equals("unknown") && !LauncherEtalonVersion.Equals("unknown"))
             {
-                string link = string.Format(AppSettings.Properties.LauncherEtalonLinkFormatString, ClienName, ClientRegion, LauncherEtalonVersion, "CheckList.xml");
+                string link = string.Format(AppSettings.Properties.LauncherEtalonLinkFormatString, ClientName, ClientRegion, LauncherEtalonVersion, "CheckList.xml");
                 LauncherEtalonMD5FileInfoList = GetEtalonFileInfoList(link);
 
                 if (LauncherEtalonMD5FileInfoList != null && LauncherEtalonMD5FileInfoList.Count > 0)
@@ -565,7 +565,7 @@ namespace TalnoNor.Model.Client
             SdcontentVersion = "unknown";
             HdcontentVersion = "unknown";
             ClientAppType = "unknown";
-            ClienName = "unknown";
+            ClientName = "unknown";
             ResModsVersion = "0";
             UpdateHost = string.Empty;
 
@@ -597,22 +597,22 @@ namespace TalnoNor.Model.Client
             }
 
             // The client type comes from the folder contents. When no known type matches,
-            // ClienName stays "unknown" and no launcher config path is set, so no config is read.
+            // ClientName stays "unknown" and no launcher config path is set, so no config is read.
             if (ClientType.WorldOfTanksL.GetParameters().IsClientTypeContainInDirctory(ClientPath))
             {
-                ClienName = ClientType.WorldOfTanksL.GetParameters().ClientName;
+                ClientName = ClientType.WorldOfTanksL.GetParameters().ClientName;
                 localClientConfig = ClientPath + "\\WoTLauncher.cfg";
                 MiniClientName = "wot";
             }
             else if (ClientType.WorldOfWarshipsL.GetParameters().IsClientTypeContainInDirctory(ClientPath))
             {
-                ClienName = ClientType.WorldOfWarshipsL.GetParameters().ClientName;
+                ClientName = ClientType.WorldOfWarshipsL.GetParameters().ClientName;
                 localClientConfig = ClientPath + "\\WoWsLauncher.cfg";
                 MiniClientName = "wows";
             }
             else
             {
-                ClienName = "unknown";
+                ClientName = "unknown";
             }
 
             if (File.Exists(localClientConfig))
@@ -680,7 +680,7 @@ namespace TalnoNor.Model.Client
                         {
                         }
 
-                        if (ClienName.Equals(ClientType.WorldOfTanksL.GetParameters().ClientName))
+                        if (ClientName.Equals(ClientType.WorldOfTanksL.GetParameters().ClientName))
                         {
                             if (string.IsNullOrEmpty(ResModsVersion))
                             {
@@ -738,7 +738,7 @@ namespace TalnoNor.Model.Client
                                 }
                             }
                         }
-                        else if(ClienName.Equals(ClientType.WorldOfWarshipsL.GetParameters().ClientName))
+                        else if(ClientName.Equals(ClientType.WorldOfWarshipsL.GetParameters().ClientName))
                         {
                             if (string.IsNullOrEmpty(ResModsVersion))
                             {
@@ -927,7 +927,7 @@ namespace TalnoNor.Model.Client
             try
             {
                 PatchResponse _patchResponce;
-                if (ClienName.Equals(ClientType.WorldOfTanksL.GetParameters().ClientName))
+                if (ClientName.Equals(ClientType.WorldOfTanksL.GetParameters().ClientName))
                 {
                     // For this client type, one request from the seed version is taken as enough.
                     // Its VersionTo is used directly as the reference version.
@@ -991,7 +991,7 @@ namespace TalnoNor.Model.Client
                     } while (_patchResponce.VersionTo != null);
 
                 }
-                else if (ClienName.Equals(ClientType.WorldOfWarshipsL.GetParameters().ClientName))
+                else if (ClientName.Equals(ClientType.WorldOfWarshipsL.GetParameters().ClientName))
                 {
 
                     string clientLastExistedVer = "0.001";
