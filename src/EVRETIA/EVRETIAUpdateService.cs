@@ -51,7 +51,7 @@ namespace TalnoNor.EVRETIA
                     // slash of request.Url; a base without a trailing slash loses its last
                     // segment.
                     var responseXmlByte = webClient.DownloadData(new Uri(uriRequest, "api/v1/metadata/"));
-                    string responeg = Encoding.UTF8.GetString(responseXmlByte);
+                    string responseXml = Encoding.UTF8.GetString(responseXmlByte);
                   
                     MetadataResponse response = 
                         Serialize.DeserializeFromXmlString<MetadataResponse>(
@@ -67,32 +67,32 @@ namespace TalnoNor.EVRETIA
                         // A null resolver stops the document from fetching external DTDs or
                         // entities during parsing.
                         doc.XmlResolver = null;
-                        doc.LoadXml(responeg);
+                        doc.LoadXml(responseXml);
                         if (doc.DocumentElement != null)
                         {
-                            var node = doc.DocumentElement.SelectSingleNode("//protocol//predefined_section//app_id");
-                            if (node != null)
+                            var appIdNode = doc.DocumentElement.SelectSingleNode("//protocol//predefined_section//app_id");
+                            if (appIdNode != null)
                             {
-                                response.App_id = node.InnerText;
+                                response.App_id = appIdNode.InnerText;
                             }
-                            var node0 = doc.DocumentElement.SelectSingleNode("//protocol//predefined_section//chain_id");
-                            if (node0 != null)
+                            var chainIdNode = doc.DocumentElement.SelectSingleNode("//protocol//predefined_section//chain_id");
+                            if (chainIdNode != null)
                             {
-                                response.Chain_id = node0.InnerText;
+                                response.Chain_id = chainIdNode.InnerText;
                             }
                             // The metadata version element is looked up first; the protocol
                             // version element is the fallback.
-                            var node1 = doc.DocumentElement.SelectSingleNode("//protocol//predefined_section//metadata_version");
-                            if (node1 != null)
+                            var metadataVersionNode = doc.DocumentElement.SelectSingleNode("//protocol//predefined_section//metadata_version");
+                            if (metadataVersionNode != null)
                             {
-                                response.Metadata_version = node1.InnerText;
+                                response.Metadata_version = metadataVersionNode.InnerText;
                             }
                             else
                             {
-                                var node2 = doc.DocumentElement.SelectSingleNode("//protocol//version");
-                                if (node2 != null)
+                                var versionNode = doc.DocumentElement.SelectSingleNode("//protocol//version");
+                                if (versionNode != null)
                                 {
-                                    response.Metadata_version = node2.InnerText;
+                                    response.Metadata_version = versionNode.InnerText;
                                 }
                             }
                         }
