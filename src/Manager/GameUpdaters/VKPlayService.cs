@@ -141,17 +141,17 @@ namespace TalnoNor.Manager.GameUpdaters
 		/// The first document gives GupUrlBase, and "_head.xml" is added to it to fetch the
 		/// document that holds BuildId.
 		/// </summary>
-		public string GetEtalonBuildVersion(string GameId)
+		public string GetEtalonBuildVersion(string gameId)
 		{
-			using XmlReader xmlReader = XmlReader.Create(string.Format(AppSettings.Properties.VkPlayMetaLink, GameId));
+			using XmlReader xmlReader = XmlReader.Create(string.Format(AppSettings.Properties.VkPlayMetaLink, gameId));
 			XmlDocument xmlDocument = new XmlDocument();
 			xmlDocument.Load(xmlReader);
 
-			using XmlReader xmlReader1 = XmlReader.Create(Serialize.GetAtributeValueFromXmlDocument(xmlDocument, "//Game//GameItem", "GupUrlBase") + "_head.xml");
-			XmlDocument xmlDocument1 = new XmlDocument();
-			xmlDocument1.Load(xmlReader1);
+			using XmlReader headXmlReader = XmlReader.Create(Serialize.GetAtributeValueFromXmlDocument(xmlDocument, "//Game//GameItem", "GupUrlBase") + "_head.xml");
+			XmlDocument headXmlDocument = new XmlDocument();
+			headXmlDocument.Load(headXmlReader);
 
-			return Serialize.GetAtributeValueFromXmlDocument(xmlDocument1, "//Main ", "BuildId");
+			return Serialize.GetAtributeValueFromXmlDocument(headXmlDocument, "//Main ", "BuildId");
 		}
 	}
 }
