@@ -145,7 +145,7 @@ namespace TalnoNor.Manager
         /// Returns null when the file is missing, cannot be parsed, or has no matching node or
         /// attribute.
         /// </summary>
-        public static string GetAtributeValueFromXmlFile(string xmlFilePath, string xPath, string atributeName)
+        public static string GetAttributeValueFromXmlFile(string xmlFilePath, string xPath, string attributeName)
         {
             try
             {
@@ -161,7 +161,7 @@ namespace TalnoNor.Manager
                     xmlTextReader.XmlResolver = null;
                     xmlDocument.Load(xmlTextReader);
 
-                    return GetAtributeValueFromXmlDocument(xmlDocument, xPath, atributeName);
+                    return GetAttributeValueFromXmlDocument(xmlDocument, xPath, attributeName);
                 }
             }
             catch (Exception) { }
@@ -193,7 +193,7 @@ namespace TalnoNor.Manager
         /// xmlUri may be a local path or a web URL. It is loaded with XmlReader's default settings,
         /// and any failure returns null.
         /// </summary>
-        public static string GetAtributeValueFromXmlUri(string xmlUri, string xPath, string atributeName)
+        public static string GetAttributeValueFromXmlUri(string xmlUri, string xPath, string attributeName)
         {
             try
             {
@@ -202,17 +202,17 @@ namespace TalnoNor.Manager
                 XmlDocument xmlDocument = new XmlDocument();
                 xmlDocument.Load(xmlReader);
 
-                return GetAtributeValueFromXmlDocument(xmlDocument, xPath, atributeName);
+                return GetAttributeValueFromXmlDocument(xmlDocument, xPath, attributeName);
             }
             catch (Exception) { }
             return null;
         }
 
         /// <summary>
-        /// This works like GetAtributeValueFromXmlFile, except that the file is gzip-compressed XML
+        /// This works like GetAttributeValueFromXmlFile, except that the file is gzip-compressed XML
         /// and is unpacked in memory as it is read.
         /// </summary>
-        public static string GetAtributeValueFromGzipFile(string gzipFilePath, string xPath, string atributeName)
+        public static string GetAttributeValueFromGzipFile(string gzipFilePath, string xPath, string attributeName)
         {
             try
             {
@@ -229,7 +229,7 @@ namespace TalnoNor.Manager
 
                             // The return comes from inside both using blocks, so both streams are
                             // disposed after the value is read.
-                            return GetAtributeValueFromXmlDocument(xmlDocument, xPath, atributeName);
+                            return GetAttributeValueFromXmlDocument(xmlDocument, xPath, attributeName);
                         }
                 }
             }
@@ -281,9 +281,9 @@ namespace TalnoNor.Manager
         /// Returns null for an empty attribute name, an empty document, a node that is not found,
         /// or an attribute that is missing.
         /// </summary>
-        public static string GetAtributeValueFromXmlDocument(XmlDocument document, string xPath, string atributeName)
+        public static string GetAttributeValueFromXmlDocument(XmlDocument document, string xPath, string attributeName)
         {
-            if (document == null || string.IsNullOrEmpty(atributeName) == true)
+            if (document == null || string.IsNullOrEmpty(attributeName) == true)
                 return null;
 
             XmlElement xRoot = document.DocumentElement;
@@ -293,7 +293,7 @@ namespace TalnoNor.Manager
             // The query runs on the document rather than on xRoot. Absolute paths like
             // "//Manifest" behave the same either way.
             XmlNode xNode = document.SelectSingleNode(xPath);
-            return xNode?.Attributes[atributeName]?.Value;
+            return xNode?.Attributes[attributeName]?.Value;
         }
 
         /// <summary>
@@ -366,11 +366,11 @@ namespace TalnoNor.Manager
         /// For example, "-id=5" with param "-id=" gives "5". Returns an empty string if no argument
         /// matches.
         /// </summary>
-        public static string GetCommandLineValue(IEnumerable<string> comandLineArgs, string param)
+        public static string GetCommandLineValue(IEnumerable<string> commandLineArgs, string param)
         {
             try
             {
-                foreach (string str in comandLineArgs)
+                foreach (string str in commandLineArgs)
                 {
                     if (str.Contains(param) == true)
                         return str.Replace(param, string.Empty);

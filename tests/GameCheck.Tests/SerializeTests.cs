@@ -28,9 +28,9 @@ namespace GameCheck.Tests
             var path = TempFile();
             File.WriteAllText(path, "<Manifest xmlns=\"urn:m\" VersionNum=\"1.2\"/>");
 
-            Assert.Equal("1.2", Serialize.GetAtributeValueFromXmlFile(path, "//Manifest", "VersionNum"));
-            Assert.Null(Serialize.GetAtributeValueFromXmlFile(path, "//Manifest", "Build"));
-            Assert.Null(Serialize.GetAtributeValueFromXmlFile(TempFile(), "//Manifest", "VersionNum"));
+            Assert.Equal("1.2", Serialize.GetAttributeValueFromXmlFile(path, "//Manifest", "VersionNum"));
+            Assert.Null(Serialize.GetAttributeValueFromXmlFile(path, "//Manifest", "Build"));
+            Assert.Null(Serialize.GetAttributeValueFromXmlFile(TempFile(), "//Manifest", "VersionNum"));
         }
 
         [Fact]

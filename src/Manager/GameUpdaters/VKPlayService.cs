@@ -106,9 +106,9 @@ namespace TalnoNor.Manager.GameUpdaters
 				client.ClientLang = "ru";
 				// Any attribute that is missing or unreadable falls back to "unknown" and not to
 				// null.
-				client.ClientVersion = Serialize.GetAtributeValueFromXmlFile(client.VkPlayLastXmlPath, "//Manifest", "VersionNum") ?? "unknown";
-				client.GameId = Serialize.GetAtributeValueFromXmlFile(client.VkPlayLastXmlPath, "//Manifest//Misc", "GAMEID") ?? "unknown";
-				client.VKBuildVersion = Serialize.GetAtributeValueFromXmlFile(client.VkPlayLastXmlPath, "//Manifest", "Build") ?? "unknown";
+				client.ClientVersion = Serialize.GetAttributeValueFromXmlFile(client.VkPlayLastXmlPath, "//Manifest", "VersionNum") ?? "unknown";
+				client.GameId = Serialize.GetAttributeValueFromXmlFile(client.VkPlayLastXmlPath, "//Manifest//Misc", "GAMEID") ?? "unknown";
+				client.VKBuildVersion = Serialize.GetAttributeValueFromXmlFile(client.VkPlayLastXmlPath, "//Manifest", "Build") ?? "unknown";
 			}
 		}
 
@@ -147,11 +147,11 @@ namespace TalnoNor.Manager.GameUpdaters
 			XmlDocument xmlDocument = new XmlDocument();
 			xmlDocument.Load(xmlReader);
 
-			using XmlReader headXmlReader = XmlReader.Create(Serialize.GetAtributeValueFromXmlDocument(xmlDocument, "//Game//GameItem", "GupUrlBase") + "_head.xml");
+			using XmlReader headXmlReader = XmlReader.Create(Serialize.GetAttributeValueFromXmlDocument(xmlDocument, "//Game//GameItem", "GupUrlBase") + "_head.xml");
 			XmlDocument headXmlDocument = new XmlDocument();
 			headXmlDocument.Load(headXmlReader);
 
-			return Serialize.GetAtributeValueFromXmlDocument(headXmlDocument, "//Main ", "BuildId");
+			return Serialize.GetAttributeValueFromXmlDocument(headXmlDocument, "//Main ", "BuildId");
 		}
 	}
 }
