@@ -23,22 +23,16 @@ namespace TalnoNor.Manager
         /// </summary>
         public static T DeserializeJson<T>(string strData) where T : class
         {
-            T result;
-
             try
             {
-                T t;
                 using (MemoryStream memoryStream = new MemoryStream(Encoding.UTF8.GetBytes(strData)))
-                    t = (T)new DataContractJsonSerializer(typeof(T)).ReadObject(memoryStream);
-
-                return t;
+                    return (T)new DataContractJsonSerializer(typeof(T)).ReadObject(memoryStream);
             }
             catch (Exception)
             {
-                result = default(T);
             }
 
-            return result;
+            return default(T);
         }
 
         /// <summary>
@@ -48,22 +42,16 @@ namespace TalnoNor.Manager
         /// </summary>
         public static T DeserializeJson<T>(byte[] data) where T : class
         {
-            T result;
-
             try
             {
-                T t;
                 using (MemoryStream memoryStream = new MemoryStream(data))
-                    t = (T)new DataContractJsonSerializer(typeof(T)).ReadObject(memoryStream);
-
-                return t;
+                    return (T)new DataContractJsonSerializer(typeof(T)).ReadObject(memoryStream);
             }
             catch (Exception)
             {
-                result = default(T);
             }
 
-            return result;
+            return default(T);
         }
 
         /// <summary>
@@ -109,7 +97,6 @@ namespace TalnoNor.Manager
         /// </summary>
         public static T DeserializeFromXmlString<T>(this string xmlString) where T : class
         {
-            T result;
             try
             {
                 XmlSerializer xmlSerializer = new XmlSerializer(typeof(T));
@@ -118,10 +105,9 @@ namespace TalnoNor.Manager
             }
             catch (Exception)
             {
-                result = default(T);
             }
 
-            return result;
+            return default(T);
         }
 
         /// <summary>
@@ -302,11 +288,9 @@ namespace TalnoNor.Manager
         /// </summary>
         public static T DeserializeGzipXMLFile<T>(string gzipFilePath)
         {
-            T t1;
             if (!File.Exists(gzipFilePath))
             {
-                t1 = default(T);
-                return t1;
+                return default(T);
             }
             using (FileStream origStream = new FileStream(gzipFilePath, FileMode.Open, FileAccess.Read))
             using (GZipStream decompZippedStream = new GZipStream(origStream, CompressionMode.Decompress))
@@ -314,10 +298,8 @@ namespace TalnoNor.Manager
                 XmlTextReader reader = new XmlTextReader(decompZippedStream);
                 reader.XmlResolver = null;
                 XmlSerializer serializer = new XmlSerializer(typeof(T));
-                T t2 = (T)serializer.Deserialize(reader);
-                t1 = t2;
+                return (T)serializer.Deserialize(reader);
             }
-            return t1;
         }
 
         /// <summary>
