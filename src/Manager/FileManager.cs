@@ -57,28 +57,28 @@ namespace TalnoNor.Manager
                         filename = splittedTokens.Last(item => !String.IsNullOrEmpty(item));
                 }
 
-                var fileLenght = filename.Length;
-                var absoluteLenght = absolutepath.Length;
+                var fileLength = filename.Length;
+                var absoluteLength = absolutepath.Length;
 
-                var front = absolutepath.Substring(0, absoluteLenght - fileLenght);
-                var delimiterLenght = delimiter.Length;
-                var totalLenght = fileLenght + delimiterLenght;
+                var front = absolutepath.Substring(0, absoluteLength - fileLength);
+                var delimiterLength = delimiter.Length;
+                var totalLength = fileLength + delimiterLength;
                 var separatorString = absolutepath.IndexOf("/", StringComparison.Ordinal) > -1
                     ? "/" : "\\";
 
-                if (limit < 2 * delimiterLenght + 1)
+                if (limit < 2 * delimiterLength + 1)
                     return "";
 
-                if (limit >= absoluteLenght)
+                if (limit >= absoluteLength)
                     return absolutepath;
 
-                if (limit < totalLenght)
-                    return delimiter + filename.Substring(0, limit - 2 * delimiterLenght) + delimiter;
+                if (limit < totalLength)
+                    return delimiter + filename.Substring(0, limit - 2 * delimiterLength) + delimiter;
 
-                if (limit == totalLenght)
+                if (limit == totalLength)
                     return delimiter + filename;
 
-                return front.Substring(0, limit - (totalLenght + 1)) + delimiter + separatorString + filename;
+                return front.Substring(0, limit - (totalLength + 1)) + delimiter + separatorString + filename;
             }
             catch (Exception ex)
             {
@@ -291,7 +291,7 @@ namespace TalnoNor.Manager
             return retval;
         }
 
-        public static string GetSpecialFolderForFilePatern(string directory, string filePatern)
+        public static string GetSpecialFolderForFilePattern(string directory, string filePattern)
         {
             String retval = String.Empty;
 
@@ -310,12 +310,12 @@ namespace TalnoNor.Manager
                     if (Directory.Exists(directory))
                     {
                         DirectoryInfo d = new DirectoryInfo(directory);
-                        fileList.AddRange(d.GetFiles(filePatern, SearchOption.TopDirectoryOnly).OrderBy(file => file.LastWriteTime).ToList());
+                        fileList.AddRange(d.GetFiles(filePattern, SearchOption.TopDirectoryOnly).OrderBy(file => file.LastWriteTime).ToList());
                     }
                     if (Directory.Exists(directory.Replace(environmentUserName, userName)))
                     {
                         DirectoryInfo d = new DirectoryInfo(directory.Replace(environmentUserName, userName));
-                        fileList.AddRange(d.GetFiles(filePatern, SearchOption.TopDirectoryOnly).OrderBy(file => file.LastWriteTime).ToList());
+                        fileList.AddRange(d.GetFiles(filePattern, SearchOption.TopDirectoryOnly).OrderBy(file => file.LastWriteTime).ToList());
                     }
                     if (fileList.Count > 0)
                     {
@@ -457,12 +457,12 @@ namespace TalnoNor.Manager
             try
             {
                 String logsDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\TanksBlitz";
-                String logsDirectoryPath = GetSpecialFolderForFilePatern(logsDirectory, "blitz-logs*");
+                String logsDirectoryPath = GetSpecialFolderForFilePattern(logsDirectory, "blitz-logs*");
 
                 if (updater == Updater.MSStore)
                 {
                     logsDirectory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Packages", @"7458BE2C.WorldofTanksBlitz_x4tje2y229k00", "LocalState", "DAVAProject");
-                    logsDirectoryPath = GetSpecialFolderForFilePatern(logsDirectory, "blitz-logs*");
+                    logsDirectoryPath = GetSpecialFolderForFilePattern(logsDirectory, "blitz-logs*");
                 }
 
                 if (Directory.Exists(logsDirectoryPath))
@@ -483,7 +483,7 @@ namespace TalnoNor.Manager
             try
             {
                 String logFileDirectory = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData).Replace(@"Roaming", @"Local") + @"\ProjectR3\Saved\Logs";
-                String logFileDirectoryPath = GetSpecialFolderForFilePatern(logFileDirectory, "ProjectR*");
+                String logFileDirectoryPath = GetSpecialFolderForFilePattern(logFileDirectory, "ProjectR*");
 
                 if (Directory.Exists(logFileDirectoryPath))
                 {
@@ -502,7 +502,7 @@ namespace TalnoNor.Manager
             try
             {
                 String logFileDirectory = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData).Replace(@"Roaming", @"Local") + @"\ProjectR3\Saved\Config\WindowsNoEditor";
-                String logFileDirectoryPath = GetSpecialFolderForFilePatern(logFileDirectory, "Game.ini");
+                String logFileDirectoryPath = GetSpecialFolderForFilePattern(logFileDirectory, "Game.ini");
 
                 if (Directory.Exists(logFileDirectoryPath))
                 {
@@ -608,7 +608,7 @@ namespace TalnoNor.Manager
         /// <summary>
         /// Получает данные из файла лога
         /// </summary>
-        public static LogFile GetDataFromZipFile(String filePath, String extantion, bool showError)
+        public static LogFile GetDataFromZipFile(String filePath, String extension, bool showError)
         {
             LogFile retVal = new LogFile();
 
@@ -620,7 +620,7 @@ namespace TalnoNor.Manager
                     {
                         foreach (ZipStorer.ZipFileEntry entry in ZipStorer.ReadCentralDir())
                         {
-                            if (Path.GetFileName(entry.FilenameInZip).EndsWith(extantion))
+                            if (Path.GetFileName(entry.FilenameInZip).EndsWith(extension))
                             {
                                 using (MemoryStream zipStream = new MemoryStream())
                                 {
@@ -658,7 +658,7 @@ namespace TalnoNor.Manager
             return retVal;
         }
 
-        public static Stream GetStremFromZipFile(String filePath, String fileNameInZip, bool showError)
+        public static Stream GetStreamFromZipFile(String filePath, String fileNameInZip, bool showError)
         {
             try
             {
@@ -729,7 +729,7 @@ namespace TalnoNor.Manager
         {
             try
             {
-                String fixedXml = FixllegalXMLNodes(xml);
+                String fixedXml = FixIllegalXMLNodes(xml);
 
                 XmlDocument doc = new XmlDocument();
                 doc.LoadXml(fixedXml);
@@ -767,7 +767,7 @@ namespace TalnoNor.Manager
             return xml;
         }
 
-        public static String FixllegalXMLNodes(string xml)
+        public static String FixIllegalXMLNodes(string xml)
         {
             if (String.IsNullOrEmpty(xml))
                 return String.Empty;
@@ -775,7 +775,7 @@ namespace TalnoNor.Manager
             {
                 string regexPattern = "(?<=</?)(?=[-0-9])";
                 String retval = Regex.Replace(xml, regexPattern, "num");
-                retval = DeleteSimbolsFromNodes(retval, new string[] { "@", "{", "}", ":", "[", "]", "|", ",", "+" });
+                retval = DeleteSymbolsFromNodes(retval, new string[] { "@", "{", "}", ":", "[", "]", "|", ",", "+" });
                 return retval;
             }
             catch (Exception) { }
@@ -783,16 +783,16 @@ namespace TalnoNor.Manager
             return xml;
         }
 
-        public static String DeleteSimbolsFromNodes(String xml, String[] simbolCollection)
+        public static String DeleteSymbolsFromNodes(String xml, String[] symbolCollection)
         {
-            foreach (var simbol in simbolCollection)
+            foreach (var symbol in symbolCollection)
             {
                 try
                 {
-                    string pattern = String.Format(@"(?<=</).*?{0}.*?(?=>)", Regex.Escape(simbol));
+                    string pattern = String.Format(@"(?<=</).*?{0}.*?(?=>)", Regex.Escape(symbol));
                     foreach (Match match in Regex.Matches(xml, pattern))
                     {
-                        xml = xml.Replace(match.Value, match.Value.Replace(simbol, string.Empty));
+                        xml = xml.Replace(match.Value, match.Value.Replace(symbol, string.Empty));
                     }
                 }
                 catch (Exception) { }

@@ -141,7 +141,7 @@ namespace TalnoNor.Client.Model
                             LogFile.WOTBlitzLogs = FileManager.GetWOTBLogs(UpdaterType);
                             // The options file is searched under Documents\TanksBlitz in this
                             // method, while the Steam variant searches Documents\DAVAProject.
-                            var optionsYamlPath = FileManager.GetSpecialFolderForFilePatern(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "TanksBlitz"), "blitz-logs*");
+                            var optionsYamlPath = FileManager.GetSpecialFolderForFilePattern(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "TanksBlitz"), "blitz-logs*");
                             LogFile.LocalOptionsYaml = FileManager.ReadStringFromFile(Path.Combine(optionsYamlPath, "ExportedOptions.yaml"), Encoding.GetEncoding(1251));
                             LogFile.CommonClientLog = FileManager.GetWOTBSpecialDirectorysCreationTime(UpdaterType);
 
@@ -381,7 +381,7 @@ namespace TalnoNor.Client.Model
                             LogFile.WOTBlitzLogs = FileManager.GetWOTBLogs(UpdaterType);
                             // Steam Blitz options are searched under Documents\DAVAProject for a
                             // folder matching "blitz-logs*".
-                            var optionsYamlPath = FileManager.GetSpecialFolderForFilePatern(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "DAVAProject"), "blitz-logs*");
+                            var optionsYamlPath = FileManager.GetSpecialFolderForFilePattern(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "DAVAProject"), "blitz-logs*");
                             LogFile.LocalOptionsYaml = FileManager.ReadStringFromFile(Path.Combine(optionsYamlPath, "ExportedOptions.yaml"), Encoding.GetEncoding(1251));
                             LogFile.CommonClientLog = FileManager.GetWOTBSpecialDirectorysCreationTime(UpdaterType);
                             return true;
@@ -448,7 +448,7 @@ namespace TalnoNor.Client.Model
                             // Store installs keep the Blitz options inside the app package's
                             // LocalState folder under the local application data directory, not
                             // under Documents.
-                            var optionsYamlPath = FileManager.GetSpecialFolderForFilePatern(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Packages", "7458BE2C.WorldofTanksBlitz_x4tje2y229k00", "LocalState", "DAVAProject"), "blitz-logs*");
+                            var optionsYamlPath = FileManager.GetSpecialFolderForFilePattern(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Packages", "7458BE2C.WorldofTanksBlitz_x4tje2y229k00", "LocalState", "DAVAProject"), "blitz-logs*");
                             LogFile.LocalOptionsYaml = FileManager.ReadStringFromFile(Path.Combine(optionsYamlPath, "ExportedOptions.yaml"), Encoding.GetEncoding(1251));
                             LogFile.CommonClientLog = FileManager.GetWOTBSpecialDirectorysCreationTime(UpdaterType);
                             return true;

@@ -37,7 +37,7 @@ namespace TalnoNor.Manager.GameUpdaters
 
 				try
 				{
-					_directoryPath = FileManager.GetSpecialFolderForFilePatern(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), _appDataLocalDirectoryName), _exeFileName);
+					_directoryPath = FileManager.GetSpecialFolderForFilePattern(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), _appDataLocalDirectoryName), _exeFileName);
 					if (Directory.Exists(_directoryPath))
 						return _directoryPath;
 
