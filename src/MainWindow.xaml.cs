@@ -110,7 +110,7 @@ namespace TalnoNor
             var directories = new List<string>();
             foreach (var gameCenterType in new[] { GameCenterTypeEnum.WGC, GameCenterTypeEnum.WGCSteam, GameCenterTypeEnum.WGC360, GameCenterTypeEnum.LGC })
             {
-                directories.AddRange(ClientManager.GetLauncherGameDirectories(GameCenterService.GetDirectoty(gameCenterType)));
+                directories.AddRange(ClientManager.GetLauncherGameDirectories(GameCenterService.GetDirectory(gameCenterType)));
             }
 
             try

@@ -44,7 +44,7 @@ namespace TalnoNor.Client.Model
 
                 // The game-center files are skipped entirely when no directory is resolved for
                 // this GameCenterType, leaving those LogFile fields unset.
-                var wgcDir = GameCenterService.GetDirectoty(GameCenterType);
+                var wgcDir = GameCenterService.GetDirectory(GameCenterType);
                 if (!string.IsNullOrEmpty(wgcDir))
                 {
                     LogFile.WGCNotificationsXml = FileManager.ReadStringFromFile(Path.Combine(wgcDir, "notifications.xml"), Encoding.UTF8);

@@ -213,7 +213,7 @@ namespace TalnoNor.Manager.GameUpdaters
         /// Unknown and unlisted values map to an empty string, which matches the "not installed"
         /// result of the path properties.
         /// </summary>
-        public static string GetDirectoty(GameCenterTypeEnum gamecenterType)
+        public static string GetDirectory(GameCenterTypeEnum gamecenterType)
         {
             switch (gamecenterType)
             {
