@@ -111,7 +111,7 @@ namespace TalnoNor.Manager
         /// Returns the first match in depth-first order, or null. Unlike RegFindList, the value
         /// name is tested before the data.
         /// </summary>
-        public RegFindValue RegFind1(RegistryKey key, string find)
+        public RegFindValue RegFindFirst(RegistryKey key, string find)
         {
             if (key == null || string.IsNullOrEmpty(find))
             {
@@ -149,7 +149,7 @@ namespace TalnoNor.Manager
                 {
                     try
                     {
-                        retRegEntry = this.RegFind1(key.OpenSubKey(subKeyName, RegistryKeyPermissionCheck.ReadSubTree), find);
+                        retRegEntry = this.RegFindFirst(key.OpenSubKey(subKeyName, RegistryKeyPermissionCheck.ReadSubTree), find);
                     }
                     catch (Exception)
                     {
