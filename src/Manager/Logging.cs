@@ -152,7 +152,7 @@ namespace TalnoNor.Manager
         /// Unlike the other overload, this one does not catch exceptions, and its dialog goes
         /// through the shared Dialog with the given icon.
         /// </summary>
-        public static void LogAction(LogFile logFile, string actionString, InfoBlockIcon showMessageBox, ViewParam view, WriteToLog writeToLog, Exception except = null)
+        public static void LogAction(LogFile logFile, string actionString, InfoBlockIcon messageIcon, ViewParam view, WriteToLog writeToLog, Exception except = null)
         {
             if (writeToLog == WriteToLog.LogFile)
             {
@@ -166,9 +166,9 @@ namespace TalnoNor.Manager
                 actionString = actionString.Remove(actionString.Length - 1, 1);
             }
             // InfoBlockIcon.None means no dialog is shown.
-            if (showMessageBox != InfoBlockIcon.None && Dialog != null)
+            if (messageIcon != InfoBlockIcon.None && Dialog != null)
             {
-                Dialog.Dispatcher.Invoke(new Action(() => { Dialog.ShowDialog(actionString, showMessageBox, ModalDialogButtons.OK); }));
+                Dialog.Dispatcher.Invoke(new Action(() => { Dialog.ShowDialog(actionString, messageIcon, ModalDialogButtons.OK); }));
             }
             if (view != null)
             {
