@@ -152,7 +152,7 @@ namespace TalnoNor.Diagnostics
                             TimeSpan leftTime = maxTimeFProgress - passedTime;
                             if (leftTime >= TimeSpan.Zero)
                             {
-                                client.ViewClientCheckInfo.NetDiagTemer = leftTime.ToString(@"hh\:mm\:ss");
+                                client.ViewClientCheckInfo.NetDiagTimer = leftTime.ToString(@"hh\:mm\:ss");
                             }
                         }
                     }
@@ -286,7 +286,7 @@ namespace TalnoNor.Diagnostics
                             TimeSpan leftTime = maxTimeFProgress - passedTime;
                             if (leftTime >= TimeSpan.Zero)
                             {
-                                client.ViewClientCheckInfo.NetDiagTemer = leftTime.ToString(@"hh\:mm\:ss");
+                                client.ViewClientCheckInfo.NetDiagTimer = leftTime.ToString(@"hh\:mm\:ss");
                             }
                         }
                     }

@@ -352,7 +352,7 @@ namespace TalnoNor.Client.Model
         public bool NetworkDiag(CancellationToken cancelToken)
         {
             ViewClientCheckInfo.ProgressValue = 0;
-            ViewClientCheckInfo.NetDiagTemer = string.Empty;
+            ViewClientCheckInfo.NetDiagTimer = string.Empty;
             ViewClientCheckInfo.ProgressIsIndeterminate = true;
             ViewClientCheckInfo.InfoBlock = InfoBlockIcon.Progress;
             ClientCheckingState = CheckingState.InProgressNetworkCheck;

@@ -38,7 +38,7 @@ namespace TalnoNor.Model.Client
 
         private string message;
 
-        private string netDiagTemer;
+        private string netDiagTimer;
 
         private double progressValue;
 
@@ -102,13 +102,13 @@ namespace TalnoNor.Model.Client
             }
         }
 
-        public string NetDiagTemer
+        public string NetDiagTimer
         {
-            get { return netDiagTemer; }
+            get { return netDiagTimer; }
             set
             {
-                netDiagTemer = value;
-                RaisePropertyChanged("NetDiagTemer");
+                netDiagTimer = value;
+                RaisePropertyChanged("NetDiagTimer");
             }
         }
 
