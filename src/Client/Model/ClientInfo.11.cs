@@ -449,7 +449,7 @@ namespace TalnoNor.Client.Model
             {
                 // The power-manager log is appended even when PowScheme is null; only the scheme
                 // JSON depends on PowScheme.
-                LogFile.TalnoNorLog += PowerManager.LogForPowwerManager;
+                LogFile.TalnoNorLog += PowerManager.LogForPowerManager;
                 if (PowerManager.PowScheme != null)
                 {
                     LogFile.PowerScheme = Serialize.SerializeJsonToString(PowerManager.PowScheme);
