@@ -18,13 +18,13 @@ namespace TalnoNor.Components
 		/// <summary>
 		/// Метод, предназначенный для получения цифрового отпечатка файла (md5)
 		/// </summary>
-		/// <param name="filee">Путь к файлу</param>
+		/// <param name="filePath">Путь к файлу</param>
 		/// <returns>Возвращает string с md5-хэшем указанного файла</returns>
-		public static string GetFilesMd5Hash(string filee)
+		public static string GetFilesMd5Hash(string filePath)
 		{
 			var md5Hasher = new MD5CryptoServiceProvider();
 			// 8 KB buffer. The stream is closed only on success, because there is no using block.
-			var rdr = new FileStream(filee, FileMode.Open, FileAccess.Read, FileShare.Read, 8192);
+			var rdr = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.Read, 8192);
 			md5Hasher.ComputeHash(rdr);
 			rdr.Close();
 
@@ -70,7 +70,7 @@ namespace TalnoNor.Components
 				// ASCII encoding turns every non-ASCII character into '?', so different non-Latin
 				// strings can produce the same hash.
 				byte[] sha1Bytes = Encoding.ASCII.GetBytes(inputString);
-				byte[] hash = sha1.ComputeHash(sha1Bytes); ;
+				byte[] hash = sha1.ComputeHash(sha1Bytes);
 				return BitConverter.ToString(hash).Replace("-", String.Empty);
 			}
 			catch (Exception ex)
