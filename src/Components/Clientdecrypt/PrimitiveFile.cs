@@ -21,20 +21,20 @@ namespace TalnoNor.Components.Clientdecrypt
         {
             // The last 4 bytes of the stream hold the byte length of the index table that sits
             // just before them.
-            int fileLent = (int)reader.BaseStream.Length;
-            reader.BaseStream.Position = reader.BaseStream.Position + fileLent - 4;
+            int fileLength = (int)reader.BaseStream.Length;
+            reader.BaseStream.Position = reader.BaseStream.Position + fileLength - 4;
             int countList = reader.ReadInt32();
             // The index table starts at length minus table size minus the 4-byte trailer.
-            int list = fileLent - (countList + 4);
+            int list = fileLength - (countList + 4);
             reader.BaseStream.Position = list;
             long lastOffset = 4;
-            while (list < fileLent - 4)
+            while (list < fileLength - 4)
             {
                 int sizeFile = 0;
                 int lenName = 0;
                 // Zero bytes between fields are skipped; the first non-zero byte starts the next
                 // Int32, so a size or name length whose low byte is zero would be misread.
-                for (int i = 0; i < fileLent - reader.BaseStream.Position; i++)
+                for (int i = 0; i < fileLength - reader.BaseStream.Position; i++)
                 {
                     byte readByte = reader.ReadByte();
                     if (readByte != 0)
@@ -45,7 +45,7 @@ namespace TalnoNor.Components.Clientdecrypt
                     }
                 }
 
-                for (int i = 0; i < fileLent - reader.BaseStream.Position; i++)
+                for (int i = 0; i < fileLength - reader.BaseStream.Position; i++)
                 {
                     byte readByte = reader.ReadByte();
                     if (readByte != 0)
