@@ -25,7 +25,7 @@ namespace TalnoNor.Manager
 
         private Dictionary<string, object> dict;
 
-        private object someObject = new object();
+        private object value = new object();
 
         public Dictionary<string, object> Dict
         {
@@ -82,21 +82,21 @@ namespace TalnoNor.Manager
                 case '7':
                 case '8':
                 case '9':
-                    someObject = ReadString();
+                    value = ReadString();
                     break;
                 case 'i':
-                    someObject = ReadInteger();
+                    value = ReadInteger();
                     break;
                 case 'l':
-                    someObject = ReadList();
+                    value = ReadList();
                     break;
                 case 'd':
-                    someObject = ReadDictionary();
+                    value = ReadDictionary();
                     break;
                 default:
                     throw new Exception("Структура файла не соответствует .torrent файлам");
             }
-            return someObject;
+            return value;
         }
 
         private object ReadDictionary()
