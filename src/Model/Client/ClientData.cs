@@ -584,16 +584,15 @@ namespace TalnoNor.Model.Client
 
             string localClientConfig = string.Empty;
 
-            string tempPath = clientPath;
             // ClientPath always ends with a backslash after this. Later code appends file names
             // directly to it.
-            if (tempPath.EndsWith("\\"))
+            if (clientPath.EndsWith("\\"))
             {
-                ClientPath = tempPath;
+                ClientPath = clientPath;
             }
             else
             {
-                ClientPath = tempPath + '\\';
+                ClientPath = clientPath + '\\';
             }
 
             // The client type comes from the folder contents. When no known type matches,
