@@ -4,7 +4,7 @@ using WGUpdateServiceApi.model;
 namespace WGUpdateServiceApi
 {
     /// <summary>
-    /// The legacy patch service: posts the request and reads the reply (ClientData.GetPatchResponce).
+    /// The legacy patch service: posts the request and reads the reply (ClientData.GetPatchResponse).
     /// </summary>
     public class WgUpdateService
     {
@@ -15,9 +15,9 @@ namespace WGUpdateServiceApi
             _request = request;
         }
 
-        public PatchResponse GetPatchResponce()
+        public PatchResponse GetPatchResponse()
         {
-            return ClientData.GetPatchResponce(_request);
+            return ClientData.GetPatchResponse(_request);
         }
     }
 }

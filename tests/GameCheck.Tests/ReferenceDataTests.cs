@@ -130,7 +130,7 @@ namespace GameCheck.Tests
             {
                 asked.Add(version);
                 request.LauncherVer = request.UdSoundVer = version;
-                version = new WgUpdateService(request).GetPatchResponce().VersionTo;
+                version = new WgUpdateService(request).GetPatchResponse().VersionTo;
             }
 
             Assert.Null(version);

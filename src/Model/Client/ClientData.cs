@@ -1075,7 +1075,7 @@ namespace TalnoNor.Model.Client
                 };
 
                 WgUpdateService _service = new WgUpdateService(_patchRequest);
-                return _service.GetPatchResponce();
+                return _service.GetPatchResponse();
             }
             catch (Exception ex)
             {
@@ -1105,7 +1105,7 @@ namespace TalnoNor.Model.Client
                 };
 
                 WgUpdateService _service = new WgUpdateService(_patchRequest);
-                return _service.GetPatchResponce();
+                return _service.GetPatchResponse();
             }
             catch (Exception ex)
             {
@@ -1130,7 +1130,7 @@ namespace TalnoNor.Model.Client
                 };
 
                 WgUpdateService _service = new WgUpdateService(_patchRequest);
-                return _service.GetPatchResponce();
+                return _service.GetPatchResponse();
             }
             catch (Exception ex)
             {
@@ -1155,7 +1155,7 @@ namespace TalnoNor.Model.Client
                 };
 
                 WgUpdateService _service = new WgUpdateService(_patchRequest);
-                return _service.GetPatchResponce();
+                return _service.GetPatchResponse();
             }
             catch (Exception ex)
             {
@@ -1183,7 +1183,7 @@ namespace TalnoNor.Model.Client
                 };
 
                 WgUpdateService _service = new WgUpdateService(_patchRequest);
-                return _service.GetPatchResponce();
+                return _service.GetPatchResponse();
             }
             catch (Exception ex)
             {
@@ -1209,7 +1209,7 @@ namespace TalnoNor.Model.Client
                 };
 
                 WgUpdateService _service = new WgUpdateService(_patchRequest);
-                return _service.GetPatchResponce();
+                return _service.GetPatchResponse();
             }
             catch (Exception ex)
             {
@@ -1286,7 +1286,7 @@ namespace TalnoNor.Model.Client
         /// Empty request fields fall back to default versions and language. Missing nodes leave the
         /// matching response fields unset.
         /// </summary>
-        internal static PatchResponse GetPatchResponce(PatchRequest _patchRequest)
+        internal static PatchResponse GetPatchResponse(PatchRequest _patchRequest)
         {
             using (WebClient _webClient = new WebClient())
             {
