@@ -1,6 +1,5 @@
-// Stand-in for the game's update service, its legacy patch service and the CDN, for the tests only
-// (formats: shared/gaps/2-reference-data.md §5). A plain HTTP server on 127.0.0.1 that answers from
-// a folder the test lays out:
+// Stand-in for the game's update service, its legacy patch service and the CDN, for the tests only.
+// A plain HTTP server on 127.0.0.1 that answers from a folder the test lays out:
 // - GET/HEAD <path>?k1=v1&k2=v2: the first existing file of <folder>/<path>/k1=v1,
 //   <folder>/<path>/k2=v2, ..., <folder>/<path>; "Range: bytes=N-" gives 206 from byte N
 //   (416 past the end); a missing file gives 404.
