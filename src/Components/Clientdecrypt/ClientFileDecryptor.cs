@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Text;
 using System.Xml;
-using TalnoNor.Components.Clientdecrypt;
 
 
 
