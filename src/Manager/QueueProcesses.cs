@@ -128,7 +128,7 @@ namespace TalnoNor.Manager
         {
             try
             {
-                CancellationToken cancellToken;
+                CancellationToken cancelToken;
 
                 switch (checkingState)
                 {
@@ -137,12 +137,12 @@ namespace TalnoNor.Manager
                         // Each run gets a fresh token source, so a later cancel affects only this
                         // run and not a token left over from an earlier pre-empted run.
                         client.TokenSource = new CancellationTokenSource();
-                        cancellToken = client.TokenSource.Token;
+                        cancelToken = client.TokenSource.Token;
 
                         // The same token is passed to StartNew. If it is cancelled before the task
                         // starts, the task ends as Canceled and the body never runs. The
                         // NotOnFaulted continuation still runs in that case.
-                        var task_run_client_check = new TaskFactory().StartNew((r) => { client.CheckClient(cancellToken); }, cancellToken);
+                        var task_run_client_check = new TaskFactory().StartNew((r) => { client.CheckClient(cancelToken); }, cancelToken);
                         // The state becomes cancelled only if it is still the one CancelProcess
                         // set. A job re-queued by ChangeAllProcessesToQueue is left as InQueue, so
                         // it runs again later from the start.
@@ -176,9 +176,9 @@ namespace TalnoNor.Manager
                     case CheckingState.InQueueClientRepair:
                     case CheckingState.InProgressClientRepair:
                         client.TokenSource = new CancellationTokenSource();
-                        cancellToken = client.TokenSource.Token;
+                        cancelToken = client.TokenSource.Token;
 
-                        var task_run_client_recovery = new TaskFactory().StartNew((r) => { client.RecoveryClient(cancellToken, this.Dialog); }, cancellToken);
+                        var task_run_client_recovery = new TaskFactory().StartNew((r) => { client.RecoveryClient(cancelToken, this.Dialog); }, cancelToken);
                         task_run_client_recovery.ContinueWith((t) =>
                         {
                             if (client.ClientCheckingState == CheckingState.UserPressedCancellClientRepair)
@@ -206,9 +206,9 @@ namespace TalnoNor.Manager
                     case CheckingState.InQueueNetworkCheck:
                     case CheckingState.InProgressNetworkCheck:
                         client.TokenSource = new CancellationTokenSource();
-                        cancellToken = client.TokenSource.Token;
+                        cancelToken = client.TokenSource.Token;
 
-                        var task_run_network_check = new TaskFactory().StartNew((r) => { client.NetworkDiag(cancellToken); }, cancellToken);
+                        var task_run_network_check = new TaskFactory().StartNew((r) => { client.NetworkDiag(cancelToken); }, cancelToken);
                         task_run_network_check.ContinueWith((t) =>
                         {
                             if (client.ClientCheckingState == CheckingState.UserPressedCancellNetworkCheck)
