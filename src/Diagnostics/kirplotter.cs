@@ -150,7 +150,7 @@ namespace TalnoNor.Diagnostics
                             TimeSpan leftTime = maxProgressTime - passedTime;
                             if (leftTime >= TimeSpan.Zero)
                             {
-                                client.ViewClientCheckInfo.NetDiagTemer = leftTime.ToString(@"hh\:mm\:ss");
+                                client.ViewClientCheckInfo.NetDiagTimer = leftTime.ToString(@"hh\:mm\:ss");
                             }
                         }
                     }
@@ -283,7 +283,7 @@ namespace TalnoNor.Diagnostics
                             TimeSpan leftTime = maxProgressTime - passedTime;
                             if (leftTime >= TimeSpan.Zero)
                             {
-                                client.ViewClientCheckInfo.NetDiagTemer = leftTime.ToString(@"hh\:mm\:ss");
+                                client.ViewClientCheckInfo.NetDiagTimer = leftTime.ToString(@"hh\:mm\:ss");
                             }
                         }
                     }

@@ -37,7 +37,7 @@ namespace TalnoNor.Manager.GameUpdaters
 
 				try
 				{
-					_directoryPath = FileManager.GetSpecialFolderForFilePatern(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), _appDataLocalDirectoryName), _exeFileName);
+					_directoryPath = FileManager.GetSpecialFolderForFilePattern(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), _appDataLocalDirectoryName), _exeFileName);
 					if (Directory.Exists(_directoryPath))
 						return _directoryPath;
 
@@ -106,9 +106,9 @@ namespace TalnoNor.Manager.GameUpdaters
 				client.ClientLang = "ru";
 				// Any attribute that is missing or unreadable falls back to "unknown" and not to
 				// null.
-				client.ClientVersion = Serialize.GetAtributeValueFromXmlFile(client.VkPlayLastXmlPath, "//Manifest", "VersionNum") ?? "unknown";
-				client.GameId = Serialize.GetAtributeValueFromXmlFile(client.VkPlayLastXmlPath, "//Manifest//Misc", "GAMEID") ?? "unknown";
-				client.VKBuildVersion = Serialize.GetAtributeValueFromXmlFile(client.VkPlayLastXmlPath, "//Manifest", "Build") ?? "unknown";
+				client.ClientVersion = Serialize.GetAttributeValueFromXmlFile(client.VkPlayLastXmlPath, "//Manifest", "VersionNum") ?? "unknown";
+				client.GameId = Serialize.GetAttributeValueFromXmlFile(client.VkPlayLastXmlPath, "//Manifest//Misc", "GAMEID") ?? "unknown";
+				client.VKBuildVersion = Serialize.GetAttributeValueFromXmlFile(client.VkPlayLastXmlPath, "//Manifest", "Build") ?? "unknown";
 			}
 		}
 
@@ -141,17 +141,17 @@ namespace TalnoNor.Manager.GameUpdaters
 		/// The first document gives GupUrlBase, and "_head.xml" is added to it to fetch the
 		/// document that holds BuildId.
 		/// </summary>
-		public string GetEtalonBuildVersion(string GameId)
+		public string GetEtalonBuildVersion(string gameId)
 		{
-			using XmlReader xmlReader = XmlReader.Create(string.Format(AppSettings.Properties.VkPlayMetaLink, GameId));
+			using XmlReader xmlReader = XmlReader.Create(string.Format(AppSettings.Properties.VkPlayMetaLink, gameId));
 			XmlDocument xmlDocument = new XmlDocument();
 			xmlDocument.Load(xmlReader);
 
-			using XmlReader xmlReader1 = XmlReader.Create(Serialize.GetAtributeValueFromXmlDocument(xmlDocument, "//Game//GameItem", "GupUrlBase") + "_head.xml");
-			XmlDocument xmlDocument1 = new XmlDocument();
-			xmlDocument1.Load(xmlReader1);
+			using XmlReader headXmlReader = XmlReader.Create(Serialize.GetAttributeValueFromXmlDocument(xmlDocument, "//Game//GameItem", "GupUrlBase") + "_head.xml");
+			XmlDocument headXmlDocument = new XmlDocument();
+			headXmlDocument.Load(headXmlReader);
 
-			return Serialize.GetAtributeValueFromXmlDocument(xmlDocument1, "//Main ", "BuildId");
+			return Serialize.GetAttributeValueFromXmlDocument(headXmlDocument, "//Main ", "BuildId");
 		}
 	}
 }
