@@ -349,7 +349,7 @@ namespace TalnoNor.Client.Model
                         // none is configured.
                         this.ViewClientCheckInfo.ProgressValue += Logging.SelectedProcessPercent.ContainsKey("DownloadEtalonClientData") ? Logging.SelectedProcessPercent["DownloadEtalonClientData"] : 1D;
                         // Reference entries are compared using MD5 from this point on.
-                        _hashMetod = HashMetod.MD5;
+                        _hashMethod = HashMethod.MD5;
 
                         return true;
                         #endregion       
@@ -516,7 +516,7 @@ namespace TalnoNor.Client.Model
                         Logging.LogAction(LogFile, String.Format(LocalizationManager.GetLocalizedString("Message_Loaded_Info_For_Etalon_Client"), _etalonFileInfos.Count), false);
                         // Adds this step's configured progress share, or 1 when the key is absent.
                         this.ViewClientCheckInfo.ProgressValue += Logging.SelectedProcessPercent.ContainsKey("DownloadEtalonClientData") ? Logging.SelectedProcessPercent["DownloadEtalonClientData"] : 1D;
-                        _hashMetod = HashMetod.MD5;
+                        _hashMethod = HashMethod.MD5;
 
                         return true;
                         #endregion       

@@ -91,7 +91,7 @@ namespace TalnoNor.Client.Model
                         ViewClientCheckInfo.ProgressValue += Logging.SelectedProcessPercent.ContainsKey("DownloadEtalonClientData") ? Logging.SelectedProcessPercent["DownloadEtalonClientData"] : 1; 
                         // The hash method set here picks the branch in HashLocalClientData, so
                         // this step must run before hashing.
-                        _hashMetod = HashMetod.MD5;
+                        _hashMethod = HashMethod.MD5;
                         return true;
                     default:
                         throw new Exception(LocalizationManager.GetLocalizedString("Message_Unsopported_Client"));
@@ -139,7 +139,7 @@ namespace TalnoNor.Client.Model
 
                         Logging.LogAction(LogFile, String.Format(LocalizationManager.GetLocalizedString("Message_Loaded_Info_For_Etalon_Client"), _etalonFileInfos.Count));
                         ViewClientCheckInfo.ProgressValue += Logging.SelectedProcessPercent.ContainsKey("DownloadEtalonClientData") ? Logging.SelectedProcessPercent["DownloadEtalonClientData"] : 1;
-                        _hashMetod = HashMetod.MD5;
+                        _hashMethod = HashMethod.MD5;
                         return true;
                     default:
                         throw new Exception(LocalizationManager.GetLocalizedString("Message_Unsopported_Client"));
@@ -183,7 +183,7 @@ namespace TalnoNor.Client.Model
 
                         Logging.LogAction(LogFile, String.Format(LocalizationManager.GetLocalizedString("Message_Loaded_Info_For_Etalon_Client"), _etalonFileInfos.Count));
                         ViewClientCheckInfo.ProgressValue += Logging.SelectedProcessPercent.ContainsKey("DownloadEtalonClientData") ? Logging.SelectedProcessPercent["DownloadEtalonClientData"] : 1;
-                        _hashMetod = HashMetod.MD5;
+                        _hashMethod = HashMethod.MD5;
                         return true;
                     default:
                         throw new Exception(LocalizationManager.GetLocalizedString("Message_Unsopported_Client"));
@@ -241,7 +241,7 @@ namespace TalnoNor.Client.Model
                 
                 Logging.LogAction(LogFile, String.Format(LocalizationManager.GetLocalizedString("Message_Loaded_Info_For_Etalon_Client"), _etalonFileInfos.Count));
                 ViewClientCheckInfo.ProgressValue += Logging.SelectedProcessPercent.ContainsKey("DownloadEtalonClientData") ? Logging.SelectedProcessPercent["DownloadEtalonClientData"] : 1;
-                _hashMetod = HashMetod.MD5;
+                _hashMethod = HashMethod.MD5;
                 return true;
             }
             catch (Exception ex)
@@ -346,15 +346,15 @@ namespace TalnoNor.Client.Model
                         // assigns a hash.
                         string hash = "unknown";
 
-                        switch (_hashMetod)
+                        switch (_hashMethod)
                         {
-                            case HashMetod.MD5: hash = MD5.GetFilesMd5Hash(file);
+                            case HashMethod.MD5: hash = MD5.GetFilesMd5Hash(file);
                                 break;
 
                             // In SHA1 mode, launcher files and res_mods files that are not listed
                             // in _restrictFilesFromHotfix are still hashed with MD5. Only the
                             // remaining files get SHA1.
-                            case HashMetod.SHA1:
+                            case HashMethod.SHA1:
                                 if(_etalonLauncherFileInfos != null && _etalonLauncherFileInfos.FirstOrDefault(item => relativePath.ToLower().Contains(item.FilePath.ToLower())) != null)
                                 {
                                     hash = MD5.GetFilesMd5Hash(file);

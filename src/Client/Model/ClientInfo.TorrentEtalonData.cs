@@ -549,7 +549,7 @@ namespace TalnoNor.Client.Model
                     Logging.SelectedProcessPercent["DownloadEtalonClientData"] : 1;
                 // Reference hashes from these torrent lists are SHA-1, so local files must be
                 // hashed the same way to be compared.
-                _hashMetod = HashMetod.SHA1;
+                _hashMethod = HashMethod.SHA1;
                 return true;
             }
             catch (Exception ex)

@@ -695,7 +695,7 @@ namespace TalnoNor.Client.Model
 
         // Остальные параметры
 
-        private HashMetod _hashMetod;
+        private HashMethod _hashMethod;
 
         private PatchResponse _etalonClientInfo;
         private PatchResponse _etalonLocalizationInfo;

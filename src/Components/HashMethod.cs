@@ -1,6 +1,6 @@
 namespace TalnoNor.Components
 {
-    public enum HashMetod
+    public enum HashMethod
     {
         MD5,
         SHA1
