@@ -21,7 +21,7 @@ namespace TalnoNor.Client.Model
 {
     public partial class ClientInfo : ViewModelNotify, ICloneable
     {
-        #region metods
+        #region methods
         /// <summary>
         /// Builds the mask of path fragments excluded from the check. Entries are compared later as
         /// case-insensitive substrings of each file path, so a short entry such as "unins" already

@@ -925,45 +925,45 @@ namespace TalnoNor.Model.Client
 
             try
             {
-                PatchResponse _patchResponce;
+                PatchResponse _patchResponse;
                 if (ClientName.Equals(ClientType.WorldOfTanksL.GetParameters().ClientName))
                 {
                     // For this client type, one request from the seed version is taken as enough.
                     // Its VersionTo is used directly as the reference version.
-                    _patchResponce = GetClientPatchResponse(UpdateHost, "0.001", true);
-                    if (_patchResponce != null)
+                    _patchResponse = GetClientPatchResponse(UpdateHost, "0.001", true);
+                    if (_patchResponse != null)
                     {
-                        etalonClientInfo = _patchResponce;
+                        etalonClientInfo = _patchResponse;
                         // VersionTo is null if the response had no version_to node. In that
                         // case the reference version stays "unknown".
-                        ClientEtalonVersion = _patchResponce.VersionTo ?? "unknown";
+                        ClientEtalonVersion = _patchResponse.VersionTo ?? "unknown";
                     }
                     else
                         ClientEtalonVersion = "error";
 
-                    _patchResponce = GetLocaleInfo(UpdateHost, LocaleLang, "locale", true);
-                    if (_patchResponce != null)
+                    _patchResponse = GetLocaleInfo(UpdateHost, LocaleLang, "locale", true);
+                    if (_patchResponse != null)
                     {
-                        etalonLocaleInfo = _patchResponce;
+                        etalonLocaleInfo = _patchResponse;
                         LocaleEtalonVersion = etalonLocaleInfo.VersionTo ?? "unknown";
                     }
                     else
                         LocaleEtalonVersion = "error";
 
-                    _patchResponce = GetHdContentInfo(UpdateHost, true);
-                    if (_patchResponce != null)
+                    _patchResponse = GetHdContentInfo(UpdateHost, true);
+                    if (_patchResponse != null)
                     {
-                        etalonHdContentInfo = _patchResponce;
-                        HdcontentEtalonVersion = _patchResponce.VersionTo;
+                        etalonHdContentInfo = _patchResponse;
+                        HdcontentEtalonVersion = _patchResponse.VersionTo;
                     }
                     else
                         HdcontentEtalonVersion = "error";
 
-                    _patchResponce = GetSdContentInfo(UpdateHost, "0.001", true);
-                    if (_patchResponce != null)
+                    _patchResponse = GetSdContentInfo(UpdateHost, "0.001", true);
+                    if (_patchResponse != null)
                     {
-                        etalonSdContentInfo = _patchResponce;
-                        SdcontentEtalonVersion = _patchResponce.VersionTo;
+                        etalonSdContentInfo = _patchResponse;
+                        SdcontentEtalonVersion = _patchResponse.VersionTo;
                     }
                     else
                         SdcontentEtalonVersion = "error";
@@ -975,19 +975,19 @@ namespace TalnoNor.Model.Client
                     // walk.
                     do
                     {
-                        _patchResponce = GetLauncherInfo(UpdateHost, LocaleLang, launcherLastExistedVer, true);
-                        if (_patchResponce != null && _patchResponce.VersionTo != null)
+                        _patchResponse = GetLauncherInfo(UpdateHost, LocaleLang, launcherLastExistedVer, true);
+                        if (_patchResponse != null && _patchResponse.VersionTo != null)
                         {
-                            etalonLauncherInfo = _patchResponce;
-                            LauncherEtalonVersion = _patchResponce.VersionTo;
-                            launcherLastExistedVer = _patchResponce.VersionTo;
+                            etalonLauncherInfo = _patchResponse;
+                            LauncherEtalonVersion = _patchResponse.VersionTo;
+                            launcherLastExistedVer = _patchResponse.VersionTo;
                         }
                         // This short pause sits between chained requests to the update server.
                         Thread.Sleep(20);
-                        if (_patchResponce == null)
+                        if (_patchResponse == null)
                             break;
 
-                    } while (_patchResponce.VersionTo != null);
+                    } while (_patchResponse.VersionTo != null);
 
                 }
                 else if (ClientName.Equals(ClientType.WorldOfWarshipsL.GetParameters().ClientName))
@@ -999,20 +999,20 @@ namespace TalnoNor.Model.Client
                     // the last VersionTo the server returned.
                     do
                     {
-                        _patchResponce = GetClientPatchResponse(UpdateHost, clientLastExistedVer, true);
-                        if (_patchResponce != null && _patchResponce.VersionTo != null)
+                        _patchResponse = GetClientPatchResponse(UpdateHost, clientLastExistedVer, true);
+                        if (_patchResponse != null && _patchResponse.VersionTo != null)
                         {
-                            etalonClientInfo = _patchResponce;
-                            ClientEtalonVersion = _patchResponce.VersionTo;
-                            clientLastExistedVer = _patchResponce.VersionTo;
+                            etalonClientInfo = _patchResponse;
+                            ClientEtalonVersion = _patchResponse.VersionTo;
+                            clientLastExistedVer = _patchResponse.VersionTo;
                         }
                         Thread.Sleep(20);
-                    } while (_patchResponce != null && _patchResponce.VersionTo != null);
+                    } while (_patchResponse != null && _patchResponse.VersionTo != null);
 
-                    _patchResponce = GetLocaleInfo(UpdateHost, LocaleLang, "locale", true);
-                    if (_patchResponce != null)
+                    _patchResponse = GetLocaleInfo(UpdateHost, LocaleLang, "locale", true);
+                    if (_patchResponse != null)
                     {
-                        etalonLocaleInfo = _patchResponce;
+                        etalonLocaleInfo = _patchResponse;
                         LocaleEtalonVersion = etalonLocaleInfo.VersionTo ?? "unknown";
                     }
                     else
@@ -1023,28 +1023,28 @@ namespace TalnoNor.Model.Client
                     // error-dialog argument, so the default applies.
                     do
                     {
-                        _patchResponce = GetSdContentInfo(UpdateHost, sdContentLastExistedVer);
-                        if (_patchResponce != null && _patchResponce.VersionTo != null)
+                        _patchResponse = GetSdContentInfo(UpdateHost, sdContentLastExistedVer);
+                        if (_patchResponse != null && _patchResponse.VersionTo != null)
                         {
-                            etalonSdContentInfo = _patchResponce;
-                            SdcontentEtalonVersion = _patchResponce.VersionTo;
-                            sdContentLastExistedVer = _patchResponce.VersionTo;
+                            etalonSdContentInfo = _patchResponse;
+                            SdcontentEtalonVersion = _patchResponse.VersionTo;
+                            sdContentLastExistedVer = _patchResponse.VersionTo;
                         }
                         Thread.Sleep(20);
-                    } while (_patchResponce != null && _patchResponce.VersionTo != null);
+                    } while (_patchResponse != null && _patchResponse.VersionTo != null);
 
                     string launcherLastExistedVer = "0.001";
                     do
                     {
-                        _patchResponce = GetLauncherInfo(UpdateHost, LocaleLang, launcherLastExistedVer);
-                        if (_patchResponce != null && _patchResponce.VersionTo != null)
+                        _patchResponse = GetLauncherInfo(UpdateHost, LocaleLang, launcherLastExistedVer);
+                        if (_patchResponse != null && _patchResponse.VersionTo != null)
                         {
-                            etalonLauncherInfo = _patchResponce;
-                            LauncherEtalonVersion = _patchResponce.VersionTo;
-                            launcherLastExistedVer = _patchResponce.VersionTo;
+                            etalonLauncherInfo = _patchResponse;
+                            LauncherEtalonVersion = _patchResponse.VersionTo;
+                            launcherLastExistedVer = _patchResponse.VersionTo;
                         }
                         Thread.Sleep(20);
-                    } while (_patchResponce != null && _patchResponce.VersionTo != null);
+                    } while (_patchResponse != null && _patchResponse.VersionTo != null);
 
                     // This client type has no hdcontent, so "-" marks the component as not
                     // applicable.
@@ -1339,30 +1339,30 @@ namespace TalnoNor.Model.Client
                 xmlResponceDoc.XmlResolver = null;
                 xmlResponceDoc.LoadXml(responceXML);
 
-                PatchResponse _patchResponce = new PatchResponse();
+                PatchResponse _patchResponse = new PatchResponse();
 
                 XmlNode nDescription = xmlResponceDoc.DocumentElement.SelectSingleNode("//description");
                 if (nDescription != null)
                 {
-                    _patchResponce.Description = nDescription.InnerText;
+                    _patchResponse.Description = nDescription.InnerText;
                 }
 
                 XmlNode nTarget = xmlResponceDoc.DocumentElement.SelectSingleNode("//target");
                 if (nTarget != null)
                 {
-                    _patchResponce.Target = nTarget.InnerText;
+                    _patchResponse.Target = nTarget.InnerText;
                 }
 
                 XmlNode nVersionFrom = xmlResponceDoc.DocumentElement.SelectSingleNode("//version_from");
                 if (nVersionFrom != null)
                 {
-                    _patchResponce.VersionFrom = nVersionFrom.InnerText;
+                    _patchResponse.VersionFrom = nVersionFrom.InnerText;
                 }
 
                 XmlNode nVersionTo = xmlResponceDoc.DocumentElement.SelectSingleNode("//version_to");
                 if (nVersionTo != null)
                 {
-                    _patchResponce.VersionTo = nVersionTo.InnerText;
+                    _patchResponse.VersionTo = nVersionTo.InnerText;
                 }
 
               
@@ -1419,10 +1419,10 @@ namespace TalnoNor.Model.Client
                     }
                     _patchContent.Files = _patchContentFileList;
 
-                    _patchResponce.Content = _patchContent;
+                    _patchResponse.Content = _patchContent;
                 }
 
-                return _patchResponce;
+                return _patchResponse;
             }
         }
     }
