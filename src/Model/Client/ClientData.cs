@@ -1330,36 +1330,36 @@ namespace TalnoNor.Model.Client
                 }
                 paramsCollection["protocol_ver"] = string.IsNullOrEmpty(_patchRequest.ProtocolVer) ? "3" : _patchRequest.ProtocolVer;
 
-                byte[] responceData = _webClient.UploadValues(_patchRequest.Url, "POST", paramsCollection);
-                string responceXML = Encoding.UTF8.GetString(responceData);
+                byte[] responseData = _webClient.UploadValues(_patchRequest.Url, "POST", paramsCollection);
+                string responseXML = Encoding.UTF8.GetString(responseData);
 
-                XmlDocument xmlResponceDoc = new XmlDocument();
+                XmlDocument xmlResponseDoc = new XmlDocument();
                 // With no resolver, external DTDs and entities in the server reply are never
                 // fetched.
-                xmlResponceDoc.XmlResolver = null;
-                xmlResponceDoc.LoadXml(responceXML);
+                xmlResponseDoc.XmlResolver = null;
+                xmlResponseDoc.LoadXml(responseXML);
 
                 PatchResponse _patchResponse = new PatchResponse();
 
-                XmlNode nDescription = xmlResponceDoc.DocumentElement.SelectSingleNode("//description");
+                XmlNode nDescription = xmlResponseDoc.DocumentElement.SelectSingleNode("//description");
                 if (nDescription != null)
                 {
                     _patchResponse.Description = nDescription.InnerText;
                 }
 
-                XmlNode nTarget = xmlResponceDoc.DocumentElement.SelectSingleNode("//target");
+                XmlNode nTarget = xmlResponseDoc.DocumentElement.SelectSingleNode("//target");
                 if (nTarget != null)
                 {
                     _patchResponse.Target = nTarget.InnerText;
                 }
 
-                XmlNode nVersionFrom = xmlResponceDoc.DocumentElement.SelectSingleNode("//version_from");
+                XmlNode nVersionFrom = xmlResponseDoc.DocumentElement.SelectSingleNode("//version_from");
                 if (nVersionFrom != null)
                 {
                     _patchResponse.VersionFrom = nVersionFrom.InnerText;
                 }
 
-                XmlNode nVersionTo = xmlResponceDoc.DocumentElement.SelectSingleNode("//version_to");
+                XmlNode nVersionTo = xmlResponseDoc.DocumentElement.SelectSingleNode("//version_to");
                 if (nVersionTo != null)
                 {
                     _patchResponse.VersionTo = nVersionTo.InnerText;
@@ -1372,7 +1372,7 @@ namespace TalnoNor.Model.Client
                
                 // Content is attached only when the file query returns a node list. A file node
                 // with no children still adds an entry whose fields are all empty.
-                XmlNodeList nContentFiles = xmlResponceDoc.DocumentElement.SelectNodes("//content//file");
+                XmlNodeList nContentFiles = xmlResponseDoc.DocumentElement.SelectNodes("//content//file");
 
                 if (nContentFiles != null)
                 {
