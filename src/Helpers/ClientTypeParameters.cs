@@ -23,7 +23,7 @@ namespace TalnoNor.Helpers
 
         public string ReportName { get; set; }
 
-        public bool IsClientTypeContainInDirctory(string directory)
+        public bool IsClientTypeContainInDirectory(string directory)
         {
             if (string.IsNullOrWhiteSpace(directory))
                 return false;

@@ -154,7 +154,7 @@ namespace TalnoNor.Manager
         /// </summary>
         public static ClientType GetClientType(string clientDirectoryPath)
         {
-            return Enum.GetValues(typeof(ClientType)).Cast<ClientType>().FirstOrDefault(type => type.GetParameters().IsClientTypeContainInDirctory(clientDirectoryPath));
+            return Enum.GetValues(typeof(ClientType)).Cast<ClientType>().FirstOrDefault(type => type.GetParameters().IsClientTypeContainInDirectory(clientDirectoryPath));
         }
 
         /// <summary>

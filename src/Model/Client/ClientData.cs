@@ -597,13 +597,13 @@ namespace TalnoNor.Model.Client
 
             // The client type comes from the folder contents. When no known type matches,
             // ClientName stays "unknown" and no launcher config path is set, so no config is read.
-            if (ClientType.WorldOfTanksL.GetParameters().IsClientTypeContainInDirctory(ClientPath))
+            if (ClientType.WorldOfTanksL.GetParameters().IsClientTypeContainInDirectory(ClientPath))
             {
                 ClientName = ClientType.WorldOfTanksL.GetParameters().ClientName;
                 localClientConfig = ClientPath + "\\WoTLauncher.cfg";
                 MiniClientName = "wot";
             }
-            else if (ClientType.WorldOfWarshipsL.GetParameters().IsClientTypeContainInDirctory(ClientPath))
+            else if (ClientType.WorldOfWarshipsL.GetParameters().IsClientTypeContainInDirectory(ClientPath))
             {
                 ClientName = ClientType.WorldOfWarshipsL.GetParameters().ClientName;
                 localClientConfig = ClientPath + "\\WoWsLauncher.cfg";
