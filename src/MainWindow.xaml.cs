@@ -976,7 +976,7 @@ namespace TalnoNor
             {
                 Microsoft.Win32.OpenFileDialog openFileDialog = new Microsoft.Win32.OpenFileDialog()
                 {
-                    Filter = "Report files|" + string.Join(";", AppSettings.Properties.ReportExtentions.Select(x => "*" + x)),
+                    Filter = "Report files|" + string.Join(";", AppSettings.Properties.ReportExtensions.Select(x => "*" + x)),
                     RestoreDirectory = true,
                     InitialDirectory = GetClientOfTab(sender)?.NetReportsDirectoryPath
                 };

@@ -43,7 +43,7 @@ namespace TalnoNor.Manager
                 clientInfo.LauncherCfgPath = Path.Combine(clientDirectoryPath, clientInfo.ClientType == ClientType.WorldOfTanksL ? "WoTLauncher.cfg" : "WoWsLauncher.cfg");
                 clientInfo.LauncherExePath = clientInfo.ClientFilePath;
             }
-            clientInfo.LastCreatedReportPath = Path.Combine(clientDirectoryPath, (parameters.ReportName ?? "GameCheck_" + parameters.Prefix) + AppSettings.Properties.CurrentReportExtention);
+            clientInfo.LastCreatedReportPath = Path.Combine(clientDirectoryPath, (parameters.ReportName ?? "GameCheck_" + parameters.Prefix) + AppSettings.Properties.CurrentReportExtension);
             if (File.Exists(clientInfo.LastCreatedReportPath))
                 clientInfo.SelectedReportPath = clientInfo.LastCreatedReportPath;
             clientInfo.NetReportsDirectoryPath = Path.Combine(clientDirectoryPath, "NetReports");

@@ -419,7 +419,7 @@ namespace TalnoNor.Client.Model
                     Directory.CreateDirectory(NetReportsDirectoryPath);
                 }
 
-                string lastReportName = SelectedServer.ServerIp.Replace("https://", string.Empty).Replace("http://", string.Empty) + "(" + DateTime.Now.ToString("dd.MM.yy") + ")" + AppSettings.Properties.CurrentReportExtention;
+                string lastReportName = SelectedServer.ServerIp.Replace("https://", string.Empty).Replace("http://", string.Empty) + "(" + DateTime.Now.ToString("dd.MM.yy") + ")" + AppSettings.Properties.CurrentReportExtension;
 
                 LastCreatedReportPath = Path.Combine(NetReportsDirectoryPath, lastReportName);
 

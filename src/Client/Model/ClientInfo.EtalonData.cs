@@ -47,7 +47,7 @@ namespace TalnoNor.Client.Model
                 _restrictFiles.Add(@"metadata.xml");
                 _restrictFiles.Add(@"game_metadata\");
                 _restrictFiles.Add(".wgc");
-                _restrictFiles.AddRange(AppSettings.Properties.ReportExtentions);
+                _restrictFiles.AddRange(AppSettings.Properties.ReportExtensions);
                 _restrictFiles.AddRange(GameCenterService.RestrictFiles);
 
 
@@ -179,7 +179,7 @@ namespace TalnoNor.Client.Model
                         _restrictFiles.Add(@".wgc");
                     // Except adds only the configured values not yet in the list, and it also
                     // collapses duplicates within the configured list.
-                    _restrictFiles.AddRange(AppSettings.Properties.ReportExtentions.Except(_restrictFiles));
+                    _restrictFiles.AddRange(AppSettings.Properties.ReportExtensions.Except(_restrictFiles));
                     _restrictFiles.AddRange(GameCenterService.RestrictFiles.Except(_restrictFiles));
                 
                

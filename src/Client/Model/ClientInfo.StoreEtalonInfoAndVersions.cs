@@ -48,7 +48,7 @@ namespace TalnoNor.Client.Model
 
                     // The format fills three slots (type, region, app type); the EpicStore link
                     // gets only two, so the two format strings differ in their placeholders.
-                    using XmlReader xmlFile = XmlReader.Create(String.Format(AppSettings.Properties.MSStoretVerLinkFormatString, ClientType, ClientRegion, AppType));
+                    using XmlReader xmlFile = XmlReader.Create(String.Format(AppSettings.Properties.MSStoreVerLinkFormatString, ClientType, ClientRegion, AppType));
                     XmlSerializer serializer = new XmlSerializer(typeof(SteamVersion));
                     steamVersion = (SteamVersion)serializer.Deserialize(xmlFile);
 

@@ -317,7 +317,7 @@ namespace TalnoNor.Client.Model
         }
 
         /// <summary>
-        /// Searches path and all its subfolders for each extension in ReportExtentions. Returns
+        /// Searches path and all its subfolders for each extension in ReportExtensions. Returns
         /// true even when the folder is missing or holds no reports; false only on cancellation or
         /// an exception. NetworkDiagLog is appended to, so calls for several folders concatenate
         /// their results.
@@ -335,7 +335,7 @@ namespace TalnoNor.Client.Model
                     string.Format(LocalizationManager.GetLocalizedString("Message_Searching_Net_Diag_In_Folder"), path));
                 if (Directory.Exists(path))
                 {
-                    var reportFiles = TalnoNor.Model.AppConfig.AppSettings.Properties.ReportExtentions
+                    var reportFiles = TalnoNor.Model.AppConfig.AppSettings.Properties.ReportExtensions
                         .SelectMany(e => Directory.GetFiles(path, "*" + e, SearchOption.AllDirectories)).ToArray();
                     if (reportFiles.Length != 0)
                     {

@@ -384,7 +384,7 @@ namespace TalnoNor.Client.Model
                     if (Directory.Exists(NetReportsDirectoryPath))
                     {
                         var files =
-                            AppSettings.Properties.ReportExtentions
+                            AppSettings.Properties.ReportExtensions
                                 .SelectMany(e => Directory.GetFiles(NetReportsDirectoryPath,
                                     "*" + e, SearchOption.AllDirectories))
                                 .ToArray();
@@ -772,7 +772,7 @@ namespace TalnoNor.Client.Model
                 // wins. If no file or no folder is found, both report paths become an empty
                 // string.
                 var fileInfo =
-                    (from file in AppSettings.Properties.ReportExtentions.SelectMany(e =>
+                    (from file in AppSettings.Properties.ReportExtensions.SelectMany(e =>
                         dir.GetFiles("*" + e, SearchOption.TopDirectoryOnly)) orderby file.LastWriteTime select file)
                         .LastOrDefault();
                 if (fileInfo != null)
@@ -803,7 +803,7 @@ namespace TalnoNor.Client.Model
                 {
                     var dir = new DirectoryInfo(newClientInfo.NetReportsDirectoryPath);
                     var fileInfo =
-                        (from file in AppSettings.Properties.ReportExtentions.SelectMany(e =>
+                        (from file in AppSettings.Properties.ReportExtensions.SelectMany(e =>
                             dir.GetFiles("*" + e, SearchOption.TopDirectoryOnly)) orderby file.LastWriteTime select file)
                             .LastOrDefault();
                     if (fileInfo != null)

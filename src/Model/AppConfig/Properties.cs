@@ -11,11 +11,11 @@ namespace TalnoNor.Model.AppConfig
         }
 
         /// <summary>
-        /// New reports are written with this extension, but both extensions in ReportExtentions are
+        /// New reports are written with this extension, but both extensions in ReportExtensions are
         /// read.
         /// </summary>
-        private readonly string currentReportExtention = ".gch";
-        private readonly string[] reportExtentions = {".wgc", ".gch"};
+        private readonly string currentReportExtension = ".gch";
+        private readonly string[] reportExtensions = {".wgc", ".gch"};
         /// <summary>
         /// Both install ids are kept, so older and newer installs are both recognised.
         /// </summary>
@@ -37,14 +37,14 @@ namespace TalnoNor.Model.AppConfig
         /// Address members are virtual so the variant classes can override them; the format strings
         /// below are built from CdnBaseLink.
         /// </summary>
-        public virtual string CurrentReportExtention
+        public virtual string CurrentReportExtension
         {
-            get { return currentReportExtention; }
+            get { return currentReportExtension; }
         }
 
-        public virtual string[] ReportExtentions
+        public virtual string[] ReportExtensions
         {
-            get { return reportExtentions; }
+            get { return reportExtensions; }
         }
 
         public virtual string[] InstallIds
@@ -114,7 +114,7 @@ namespace TalnoNor.Model.AppConfig
         /// <summary>
         /// Three arguments, one level deeper than the supertest version file.
         /// </summary>
-        public string MSStoretVerLinkFormatString
+        public string MSStoreVerLinkFormatString
         {
             get { return CdnBaseLink + "/{0}/{1}/{2}/version.xml"; }
         }
