@@ -358,7 +358,7 @@ namespace TalnoNor.Manager
             return new DirectoryInfo(directory);
         }
 
-        public static string GetWOTBSpecialDirectorysCreationTime(Updater updater)
+        public static string GetWOTBSpecialDirectoriesCreationTime(Updater updater)
         {
             try
             {
@@ -389,7 +389,7 @@ namespace TalnoNor.Manager
             return String.Empty;
         }
 
-        public static string GetWOTSpecialDirectorysCreationTime()
+        public static string GetWOTSpecialDirectoriesCreationTime()
         {
             try
             {

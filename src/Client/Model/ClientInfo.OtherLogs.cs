@@ -111,7 +111,7 @@ namespace TalnoNor.Client.Model
                             }
                             LogFile.Preferences = FileManager.GetPreferences(this.ClientType, ClientRegion, clientDirectoryPath);
                             LogFile.ZipFiles = GetMiniDumps(ClientType, Path.Combine(ClientDirectoryPath, "Reports"), false);
-                            LogFile.CommonClientLog = FileManager.GetWOTSpecialDirectorysCreationTime();
+                            LogFile.CommonClientLog = FileManager.GetWOTSpecialDirectoriesCreationTime();
 
                             return true;
                         }
@@ -143,7 +143,7 @@ namespace TalnoNor.Client.Model
                             // method, while the Steam variant searches Documents\DAVAProject.
                             var optionsYamlPath = FileManager.GetSpecialFolderForFilePattern(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "TanksBlitz"), "blitz-logs*");
                             LogFile.LocalOptionsYaml = FileManager.ReadStringFromFile(Path.Combine(optionsYamlPath, "ExportedOptions.yaml"), Encoding.GetEncoding(1251));
-                            LogFile.CommonClientLog = FileManager.GetWOTBSpecialDirectorysCreationTime(UpdaterType);
+                            LogFile.CommonClientLog = FileManager.GetWOTBSpecialDirectoriesCreationTime(UpdaterType);
 
                             return true;
                         }
@@ -225,7 +225,7 @@ namespace TalnoNor.Client.Model
                             LogFile.DictScreens = GetAdditionalFiles(SettingsForClientCheck.ScreensFiles);
                             LogFile.MonitorLog32 = FileManager.ReadLogsFromDirectory(Path.Combine(ClientDirectoryPath, "win32", "Logs"), "monitor*.log", Encoding.GetEncoding(1251), 10);
                             LogFile.MonitorLog64 = FileManager.ReadLogsFromDirectory(Path.Combine(ClientDirectoryPath, "win64", "Logs"), "monitor*.log", Encoding.GetEncoding(1251), 10);
-                            LogFile.CommonClientLog = FileManager.GetWOTSpecialDirectorysCreationTime();
+                            LogFile.CommonClientLog = FileManager.GetWOTSpecialDirectoriesCreationTime();
                             return true;
                         }
                     case ClientType.WorldOfWarshipsL:
@@ -362,7 +362,7 @@ namespace TalnoNor.Client.Model
                             LogFile.DictScreens = GetAdditionalFiles(SettingsForClientCheck.ScreensFiles);
                             LogFile.MonitorLog32 = FileManager.ReadLogsFromDirectory(Path.Combine(ClientDirectoryPath, "win32", "Logs"), "monitor*.log", Encoding.GetEncoding(1251), 10);
                             LogFile.MonitorLog64 = FileManager.ReadLogsFromDirectory(Path.Combine(ClientDirectoryPath, "win64", "Logs"), "monitor*.log", Encoding.GetEncoding(1251), 10);
-                            LogFile.CommonClientLog = FileManager.GetWOTSpecialDirectorysCreationTime();
+                            LogFile.CommonClientLog = FileManager.GetWOTSpecialDirectoriesCreationTime();
                             return true;
                         }
                     case ClientType.WotblitzL:
@@ -383,7 +383,7 @@ namespace TalnoNor.Client.Model
                             // folder matching "blitz-logs*".
                             var optionsYamlPath = FileManager.GetSpecialFolderForFilePattern(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "DAVAProject"), "blitz-logs*");
                             LogFile.LocalOptionsYaml = FileManager.ReadStringFromFile(Path.Combine(optionsYamlPath, "ExportedOptions.yaml"), Encoding.GetEncoding(1251));
-                            LogFile.CommonClientLog = FileManager.GetWOTBSpecialDirectorysCreationTime(UpdaterType);
+                            LogFile.CommonClientLog = FileManager.GetWOTBSpecialDirectoriesCreationTime(UpdaterType);
                             return true;
                         }
                     case ClientType.WorldOfWarshipsL:
@@ -450,7 +450,7 @@ namespace TalnoNor.Client.Model
                             // under Documents.
                             var optionsYamlPath = FileManager.GetSpecialFolderForFilePattern(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Packages", "7458BE2C.WorldofTanksBlitz_x4tje2y229k00", "LocalState", "DAVAProject"), "blitz-logs*");
                             LogFile.LocalOptionsYaml = FileManager.ReadStringFromFile(Path.Combine(optionsYamlPath, "ExportedOptions.yaml"), Encoding.GetEncoding(1251));
-                            LogFile.CommonClientLog = FileManager.GetWOTBSpecialDirectorysCreationTime(UpdaterType);
+                            LogFile.CommonClientLog = FileManager.GetWOTBSpecialDirectoriesCreationTime(UpdaterType);
                             return true;
                         }
                     default:
