@@ -719,7 +719,7 @@ namespace TalnoNor
             }
 
        
-        private bool CloseRuningProcesses(ClientType clientType)
+        private bool CloseRunningProcesses(ClientType clientType)
         {
             try
             {
